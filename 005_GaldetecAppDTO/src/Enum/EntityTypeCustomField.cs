@@ -1,0 +1,15 @@
+namespace Galdetec.App.DTO.Enum
+{
+    /// <summary>
+    /// GestionError is -1, outside the positive range; 4 is unused.
+    /// </summary>
+    public enum EntityTypeCustomField
+    {
+        Ticket = 1,
+        Report = 2,
+        User = 3,
+        Workflow = 5,
+        Anticipo = 6,
+        GestionError = -1,
+    }
+}

@@ -1,0 +1,10 @@
+namespace Galdetec.App.Components
+{
+    public interface IFastCellCache
+    {
+        /// <summary>
+        /// Empties every cache at once; there is no per-item flush.
+        /// </summary>
+        void FlushAllCaches();
+    }
+}

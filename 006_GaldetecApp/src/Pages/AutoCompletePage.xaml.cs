@@ -1,0 +1,16 @@
+using Galdetec.App.Core.VMs;
+using Galdetec.App.Model;
+using Xamarin.Forms;
+
+namespace Galdetec.App.Pages
+{
+    public partial class AutoCompletePage : GaldetecBaseContentPage
+    {
+        public AutoCompletePage()
+        {
+            InitializeComponent();
+            // Empty title shows the back button without text on the next page.
+            NavigationPage.SetBackButtonTitle(this, "");
+        }
+    }
+}

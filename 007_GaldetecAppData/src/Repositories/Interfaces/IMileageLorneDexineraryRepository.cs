@@ -1,0 +1,13 @@
+using Galdetec.App.Core.Infrastructure;
+using Galdetec.App.Data.Entities;
+
+namespace Galdetec.App.Data.Repositories.Interfaces
+{
+    public interface IMileageLorneDexineraryRepository : IRepository<DTO.MileageLorneDexinerary, MileageLorneDexinerary>
+    {
+        /// <summary>
+        /// Removes itinerary rows of the mileage expense with this external id.
+        /// </summary>
+        void DeleteByExternalId(string externalId);
+    }
+}

@@ -1,0 +1,25 @@
+using System;
+using Galdetec.App.Data.Entities;
+using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Data.Resources;
+using Galdetec.App.Core.Infrastructure;
+
+namespace Galdetec.App.Data.Repositories
+{
+	public class PerDiemLorneDexemRepository : Repository<Galdetec.App.DTO.PerDiemLorneDexem, Galdetec.App.Data.Entities.PerDiemLorneDexem>, IPerDiemLorneDexemRepository
+	{
+		public PerDiemLorneDexemRepository(IDatabase context) : base(context)
+		{
+		}
+
+		public void DeleteByExpenseExternalId(string expenseExternalId)
+		{
+			lock (Locker.Object)
+			{
+				// Removes every item row of the expense with this external id, with no profile
+				// filter.
+				_table.Delete(c => c.ExpenseExternalId == expenseExternalId);
+			}
+		}
+	}
+}
