@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
-using Galdetec.App.Core.Models;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Infrastructure.Ioc;
 using Galdetec.App.Core.Managers;
 using Polly;
 using TinyMessenger;
-using TinyMessenger.Extensions;
 
 namespace Galdetec.App.Core.Synchronization
 {

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using Autofac;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure.Ioc;
-using Galdetec.App.Core.Presenters;
+using IContainer = Autofac.IContainer;
 using Galdetec.App.Core.Views;
 using TinyMessenger;
 using Xamarin.Forms;

@@ -24,7 +24,6 @@ using Galdetec.Service.Http.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using IDeviceInfoProvider = Galdetec.App.Core.Helpers.IDeviceInfoProvider;
-using IRepository = Galdetec.App.Core.Infrastructure.IRepository;
 using ToastNotificationType = Galdetec.App.Core.Helpers.ToastNotificationType;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Interfaces;

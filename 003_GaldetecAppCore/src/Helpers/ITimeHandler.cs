@@ -1,0 +1,9 @@
+using System;
+
+namespace Galdetec.App.Core.Helpers
+{
+    public interface ITimeHandler
+    {
+        DateTime GetUTCDate();
+    }
+}

@@ -1,0 +1,9 @@
+using SQLite;
+
+namespace Galdetec.App.Core.Infrastructure
+{
+    public interface IDatabase
+    {
+        SQLiteConnection Connection { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Galdetec.App.Core.Synchronization
+{
+    public enum SyncContextMode
+    {
+        Sync,
+        NoSync
+    }
+}

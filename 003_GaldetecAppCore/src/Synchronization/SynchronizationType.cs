@@ -1,0 +1,10 @@
+namespace Galdetec.App.Core.Synchronization
+{
+    public enum SynchronizationType
+    {
+        SyncOneEntity,
+        SyncAllEntities,
+        ReSyncOneEntity,
+        ReSyncAllEntities
+    }
+}
