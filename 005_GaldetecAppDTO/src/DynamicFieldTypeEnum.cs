@@ -7,6 +7,10 @@ namespace Galdetec.App.DTO
     /// </summary>
     public enum DynamicFieldTypeEnum
     {
+        /// <summary>
+        /// Unset type; a record of this type is stored as Text.
+        /// </summary>
+        Default = 0,
         TextBoxText = 1,
         DatePicker = 2,
         TextBoxNumber = 3,
@@ -17,8 +21,33 @@ namespace Galdetec.App.DTO
         BooleanCheckBox = 8,
         AnalyticalAxesListPicker = 9,
         WebService = 11,
-        WebServiceList = 12,
+        WebserviceList = 12,
         Combined = 13,
-        Nested = 14
+        Nested = 14,
+        /// <summary>
+        /// Members from 15 on follow in name order.
+        /// </summary>
+        AutocompleteList = 15,
+        Boolean = 16,
+        Check = 17,
+        Counter = 18,
+        CustomField = 19,
+        Date = 20,
+        Digit = 21,
+        ExpenseListAPI = 22,
+        Extended = 23,
+        FactCard = 24,
+        Form = 25,
+        List = 26,
+        ListDetail = 27,
+        Location = 28,
+        NestedCustomField = 29,
+        NestedFieldAPI = 30,
+        Number = 31,
+        Other = 32,
+        PaymentType = 33,
+        SelectList = 34,
+        Text = 35,
+        WebServiceSelect = 36
     }
 }

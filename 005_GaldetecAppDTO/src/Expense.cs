@@ -8,12 +8,12 @@ namespace Galdetec.App.DTO {
 	public static class EntityExtensions {
 		/// <summary>
 		/// Key is a 20-digit timestamp with microseconds, then an underscore and the MD5 of the
-		/// entity. Forcing a new time requires a non-default utcNow, or an exception is thrown.
+		/// entity. Forcing a new time requires a non-default date, or an exception is thrown.
 		/// Without forcing, UpdatedAt is used, so two identical entities with equal UpdatedAt give
 		/// the same hash.
 		/// </summary>
-		public static string GetDTOUniqueHash<TEntity>(this TEntity entity, bool forceToGetNewDateTime = false, DateTime utcNow = default(DateTime)) where TEntity : BaseModel, new()
-			=> $"{(forceToGetNewDateTime ? utcNow != default(DateTime) ? utcNow.ToString("yyyyMMddHHmmssffffff") : throw new Exception("The parameter utcNow is required when forceToGetNewDateTime is true") : entity.UpdatedAt.ToString("yyyyMMddHHmmssffffff"))}_{MD5.GetMd5String(entity)}";
+		public static string GetDTOUniqueHash<TEntity>(this TEntity entity, bool generateNewHash = false, DateTime date = default(DateTime)) where TEntity : BaseModel, new()
+			=> $"{(generateNewHash ? date != default(DateTime) ? date.ToString("yyyyMMddHHmmssffffff") : throw new Exception("The parameter date is required when generateNewHash is true") : entity.UpdatedAt.ToString("yyyyMMddHHmmssffffff"))}_{MD5.GetMd5String(entity)}";
 	}
 
 	public class Expense : SummarizedExpense {
@@ -35,7 +35,7 @@ namespace Galdetec.App.DTO {
 		/// <summary>
 		/// Flag taken from the server, with no logic of its own here.
 		/// </summary>
-		public bool IsRensavexConciliation { get; set; }
+		public bool IsBankinterConciliation { get; set; }
 
         /// <summary>
         /// does the expense need a receipt if it hasn't been conciliated with a statement movement

@@ -411,8 +411,13 @@ namespace Galdetec.App.DTO
 {
     public enum ReportsToReviewModeEnum
     {
-        Older = 0,
-        Newer = 1
+        OlderUpdatedAt = 0,
+        NewerUpdatedAt = 1,
+        CentralPoint = 2,
+        Form = 3,
+        Initial = 4,
+        New = 5,
+        ReportsToAccept = 6
     }
 
     public class ReportsToReviewInApp
@@ -493,6 +498,14 @@ namespace Galdetec.App.DTO
 {
     public class SummarizedExpense : BaseModel
     {
+        /// <summary>
+        /// ExpenseTypeId values read through SummarizedExpense.
+        /// </summary>
+        public enum ExpenseTypeEnum
+        {
+            PerDiem = 6
+        }
+
         public int Id { get; set; }
         public string ExternalId { get; set; }
         public string Provider { get; set; }

@@ -1,4 +1,3 @@
-using Galdetec.App.Core.Data;
 using System.Windows.Input;
 
 namespace Galdetec.App.DTO {

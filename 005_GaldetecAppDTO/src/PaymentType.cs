@@ -7,6 +7,14 @@ namespace Galdetec.App.DTO
     public class PaymentType : BaseModel
     {
         /// <summary>
+        /// ConciliationType values; OffLine is the real-time reconcilable type.
+        /// </summary>
+        public enum PaymentTypeConciliationType
+        {
+            OffLine = 2
+        }
+
+        /// <summary>
         /// Entity id.
         /// </summary>
         public int Id { get; set; }

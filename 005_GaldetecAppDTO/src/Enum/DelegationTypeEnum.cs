@@ -9,10 +9,10 @@ namespace Galdetec.App.DTO.Enum
         /// <summary>
         ///  The delegated user will manage all your reports and expenses
         /// </summary>
-		Total = 1,
+		Normal = 1,
         /// <summary>
         /// The delegated user will manage all your reports and expenses based on a specific workflow
         /// </summary>
-		Partial = 2
+		Approver = 2
     }
 }

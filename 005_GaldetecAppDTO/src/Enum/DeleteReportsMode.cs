@@ -2,12 +2,13 @@ using System;
 namespace Galdetec.App.DTO.Enum
 {
     /// <summary>
-    /// NoMode is 0, so an unset DeleteReportsMode reads as NoMode.
+    /// none is 0, so an unset DeleteReportsMode reads as none.
     /// </summary>
     public enum DeleteReportsMode
     {
-        NoMode = 0,
+        none = 0,
         UserMode = 1,
         CustomerMode = 2,
+        Disable = 3,
     }
 }

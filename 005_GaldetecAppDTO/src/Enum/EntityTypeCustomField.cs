@@ -5,11 +5,11 @@ namespace Galdetec.App.DTO.Enum
     /// </summary>
     public enum EntityTypeCustomField
     {
-        Ticket = 1,
+        Expense = 1,
         Report = 2,
         User = 3,
         Workflow = 5,
-        Anticipo = 6,
+        Advance = 6,
         GestionError = -1,
     }
 }

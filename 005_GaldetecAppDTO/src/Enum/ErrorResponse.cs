@@ -54,8 +54,23 @@ namespace Galdetec.App.DTO.Enum
         FailBankMovementAlreadyConciliated = 38,
         FailCheckRequiredFieldsBankMovement = 39,
         /// <summary>
-        /// Highest code is 40; values run contiguously from 0.
+        /// Values run contiguously from 0.
         /// </summary>
-        FailBankMovementNotFound = 40
+        FailBankMovementNotFound = 40,
+        /// <summary>
+        /// Codes from 41 on follow in name order.
+        /// </summary>
+        AmountAndCurrencyCantBeChanged = 41,
+        ConciliatedExpenseCantHaveChangeSignal = 42,
+        ConciliatedExpenseHasMissingDataSignal = 43,
+        DateCantBeChanged = 44,
+        ErrorCustom = 45,
+        GaldetecCardHasNotConfirmedReceipts = 46,
+        GenericError = 47,
+        None = 48,
+        QuiteExpensesNotEnabled = 49,
+        RecoverReportNotEnabled = 50,
+        ReportCecoPeriodMisMatch = 51,
+        ReportExpensesOutsidePeriod = 52
     }
 }

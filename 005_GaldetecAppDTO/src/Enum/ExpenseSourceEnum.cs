@@ -9,5 +9,7 @@ namespace Galdetec.App.DTO.Enum
         Gestion = 2,
         CardTransaction = 3,
         Payment = 4,
+        BankMovement = 5,
+        CaptureBankMovement = 6,
     }
 }

@@ -9,9 +9,13 @@ namespace Galdetec.App.DTO.Enum
         PDF = 2,
         Txt = 3,
         Mileage = 5,
-        Perdiem = 6,
-        Cabify = 7,
+        PerDiem = 6,
+        CABIFY = 7,
         TravelPerk = 8,
-        GrupoAuro = 9
+        GrupoAuro = 9,
+        PAYPAL = 10,
+        REVOLUT = 11,
+        UBER = 12,
+        INVOICE_TO_ACCOUNT = 13
     }
 }

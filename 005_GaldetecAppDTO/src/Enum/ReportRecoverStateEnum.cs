@@ -7,6 +7,8 @@ namespace Galdetec.App.DTO.Enum
     public enum ReportRecoverStateEnum
     {
         RecoveredFromApproved = 1,
-        RecoveredFromPendingApproval = 2
+        RecoveredFromPendingApproval = 2,
+        Recovered = 3,
+        Refused = 4
     }
 }

@@ -5,7 +5,6 @@ using AutoMapper;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.DTO.Globalization;
 using Galdetec.Service.Http.Interfaces;
 
 namespace Galdetec.App.Managers

@@ -7,7 +7,6 @@ using Galdetec.App.ViewModels.DynamicFields;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Forms;
 using Galdetec.App.DTO;
-using Galdetec.Service.Http.DTO.Enum;
 using Galdetec.App.Components;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;

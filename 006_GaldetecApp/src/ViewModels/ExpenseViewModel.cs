@@ -341,7 +341,7 @@ namespace Galdetec.App.ViewModels
         public bool CanMultiCapture => UserProfile != null &&
                                        UserProfile.MultiCapture &&
                                        ExpenseData != null &&
-                                       !(ExpenseData as Expense).IsRensavexConciliation &&
+                                       !(ExpenseData as Expense).IsBankinterConciliation &&
                                        !(ExpenseData as Expense).IsBankMovement;
 
         private bool _canSaveExpense;
@@ -1463,7 +1463,7 @@ namespace Galdetec.App.ViewModels
                 }
 
                 var currency = Currencies.FirstOrDefault(x => x.Id == (ExpenseData as Expense).CurrencyId);
-                var report = Reports.FirstOrDefault(x => x.Id == ExpenseData.ReportId);
+                var report = Reports.FirstOrDefault(x => x.ExternalId == ExpenseData.ReportId);
 
                 if (currency != null)
                 {
@@ -2114,7 +2114,7 @@ namespace Galdetec.App.ViewModels
                 });
             }
 
-            if ((ExpenseData as Expense).IsRensavexConciliation)
+            if ((ExpenseData as Expense).IsBankinterConciliation)
             {
                 if (!String.IsNullOrEmpty((ExpenseData as Expense).JustificantExternalId))
                 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Galdetec.App.DTO;
-using Galdetec.App.DTO.CustomFields;
 
 namespace Galdetec.App.Managers.Interfaces
 {

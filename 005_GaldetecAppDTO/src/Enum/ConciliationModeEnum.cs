@@ -3,9 +3,9 @@ namespace Galdetec.App.DTO.Enum
     /// <summary>
     /// Starts at 1, so a default 0 matches no member.
     /// </summary>
-    public enum ConciliationTypeEnum
+    public enum ConciliationModeEnum
     {
-        Conventional = 1,
-        RealTime = 2
+        ConventionalReconciliation = 1,
+        RealTimeReconciliation = 2
     }
 }
