@@ -18,7 +18,6 @@ using Newtonsoft.Json;
 using Galdetec.App.DTO;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Managers;
-using Galdetec.App.Core.Exceptions;
 
 namespace Galdetec.Service.Http
 {

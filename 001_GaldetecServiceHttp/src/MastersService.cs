@@ -3,11 +3,9 @@ using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Managers;
 using Galdetec.Service.Http.Interfaces;
 using Galdetec.Service.Http.Models;
-using Galdetec.Service.Http.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Token = Galdetec.App.DTO.Token;
 using System.Net.Http;
 using System.Threading.Tasks;
 

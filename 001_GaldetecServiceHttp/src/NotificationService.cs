@@ -4,7 +4,6 @@ using AutoMapper;
 using Galdetec.Service.Http.Interfaces;
 using Galdetec.Service.Http.Models;
 using Galdetec.App.Core.Managers;
-using Galdetec.App.Core.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using Galdetec.App.Core.Infrastructure;

@@ -8,7 +8,6 @@ using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.DTO;
-using Galdetec.App.DTO.Exceptions;
 using Galdetec.Service.Http.Interfaces;
 using Galdetec.Service.Http.Models;
 using Newtonsoft.Json;

@@ -1,0 +1,23 @@
+using System;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace Galdetec.App.Core.Helpers
+{
+    /// <summary>
+    /// Reads values from the payload of a JWT access token without checking its signature.
+    /// </summary>
+    public static class JwtDecodification
+    {
+        /// <summary>
+        /// The token's "exp" claim (seconds since 1970-01-01 UTC) as a UTC DateTime.
+        /// </summary>
+        public static DateTime GetTokenExpirationTime(string token)
+        {
+            var payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
+            payload = payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '=');
+            var claims = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(payload)));
+            return DateTimeOffset.FromUnixTimeSeconds(claims.Value<long>("exp")).UtcDateTime;
+        }
+    }
+}
