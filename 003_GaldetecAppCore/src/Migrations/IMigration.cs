@@ -1,3 +1,5 @@
+using System;
+
 namespace Galdetec.App.Core.Migrations
 {
     /// <summary>
@@ -6,5 +8,13 @@ namespace Galdetec.App.Core.Migrations
     /// </summary>
     public interface IMigration
     {
+        /// <summary>
+        /// The app version the migration belongs to; migrations run in its order.
+        /// </summary>
+        Version Version { get; }
+
+        void Upgrade(IDatabaseContext context);
+
+        void Downgrade(IDatabaseContext context);
     }
 }

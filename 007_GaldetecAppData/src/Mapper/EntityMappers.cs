@@ -8,7 +8,7 @@ namespace Galdetec.App.Data.Mapper
     /// from the delegation key and the cash advance amounts, members pair by name, so renaming a
     /// property on one side silently leaves it unmapped unless configuration validation is run.
     /// </summary>
-    public class EntityMappers : Profile
+    public class EntityMappers : AutoMapper.Profile
     {
         /// <summary>
         /// Registration order carries no meaning; AutoMapper resolves maps after the whole profile

@@ -1,4 +1,3 @@
-using Galdetec.App.Core.Extensions;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;

@@ -2,7 +2,6 @@ using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.DTO;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 using System;
 
 namespace Galdetec.App.Data.Repositories

@@ -5,7 +5,6 @@ using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 
 namespace Galdetec.App.Data.Repositories
 {

@@ -4,7 +4,6 @@ using Galdetec.App.Core.Managers;
 using Galdetec.App.DTO;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 using Galdetec.App.Data.Mapper;
 
 namespace Galdetec.App.Data.Repositories

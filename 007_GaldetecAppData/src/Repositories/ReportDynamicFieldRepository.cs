@@ -1,7 +1,6 @@
 using System;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Core.Helpers;

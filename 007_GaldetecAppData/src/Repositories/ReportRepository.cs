@@ -1,12 +1,10 @@
 using System;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Core.Synchronization;
-using Galdetec.App.Core.Services;
 
 namespace Galdetec.App.Data.Repositories
 {

@@ -2,7 +2,6 @@ using System;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 
 namespace Galdetec.App.Data.Repositories
 {

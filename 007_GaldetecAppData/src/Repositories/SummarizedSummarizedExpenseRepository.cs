@@ -1,6 +1,5 @@
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Resources;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Data.Mapper;
 

@@ -1,7 +1,6 @@
 using Galdetec.App.Core;
 using Galdetec.App.DTO;
 using Galdetec.App.Data.Entities;
-using Galdetec.App.Data.Resources;
 using System.Linq;
 using System.Collections.Generic;
 using System;

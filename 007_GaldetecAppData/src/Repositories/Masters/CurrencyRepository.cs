@@ -3,7 +3,6 @@ using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.DTO;
 using Galdetec.App.Data.Entities;
-using Galdetec.App.Data.Resources;
 using System.Linq;
 using System;
 using Galdetec.App.Data.Repositories.Interfaces;

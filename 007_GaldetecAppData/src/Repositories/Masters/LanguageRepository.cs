@@ -7,7 +7,6 @@ using Galdetec.App.Data.Mapper;
 using Galdetec.App.Data.Repositories.Interfaces;
 using System.Linq.Expressions;
 using Galdetec.App.DTO;
-using Galdetec.App.Data.Repositories.Users;
 
 // ReSharper disable once CheckNamespace
 namespace Galdetec.App.Data.Repositories.Masters

@@ -4,7 +4,6 @@ using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Settings;
 using Galdetec.App.DTO;
 
 using System.Linq.Expressions;

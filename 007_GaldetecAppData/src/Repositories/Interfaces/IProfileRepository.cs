@@ -1,0 +1,9 @@
+using Galdetec.App.Core.Infrastructure;
+using Galdetec.App.Data.Entities;
+
+namespace Galdetec.App.Data.Repositories.Interfaces
+{
+    public interface IProfileRepository : IRepository<DTO.Profile, Profile>
+    {
+    }
+}
