@@ -24,6 +24,8 @@ using Microsoft.AppCenter.Crashes;
 using Xamarin.Plugin.FirebaseRemoteConfig;
 using Galdetec.App.Pages;
 using Galdetec.App.Services.Interfaces;
+using Device = Xamarin.Forms.Device;
+using Style = Xamarin.Forms.Style;
 
 namespace Galdetec.App
 {

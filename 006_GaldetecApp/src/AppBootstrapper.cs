@@ -16,7 +16,6 @@ using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Data.Repositories.Masters;
-using Galdetec.App.DTO;
 using Galdetec.App.Helpers;
 using Galdetec.App.Interfaces;
 using Galdetec.App.Managers;
@@ -143,7 +142,7 @@ namespace Galdetec.App
             // "baseUrl" is bound by name to the ImageUploadManager constructor parameter. It must
             // match that parameter name exactly. The other dependencies of this manager come from
             // the container.
-            builder.RegisterType<ImageUploadManager>().As<IImageUploadManager>().As<IStartable>().SingleInstance().WithParameter("baseUrl", "https://mobileapi.example/");
+            builder.RegisterType<ImageUploadManager>().As<IImageUploadManager>().As<IStartable>().SingleInstance().WithParameter("baseUrl", Constants.Server("https://mobileapi.example/"));
             builder.RegisterType<DynamicFieldViewFactory>().As<IDynamicFieldViewFactory>();
             // The view-model factory is shared as one instance. The view factory on the line above
             // has no SingleInstance, so it is created per resolve.
@@ -196,6 +195,7 @@ namespace Galdetec.App
             builder.RegisterType<DynamicFieldValueRepository>().As<IDynamicFieldValueRepository>().SingleInstance();
 
             builder.RegisterType<AttachedImageRepository>().As<IAttachedImageRepository>().SingleInstance();
+            builder.RegisterType<ImageRepository>().As<IImageRepository>().SingleInstance();
 
             builder.RegisterType<StyleRepository>().As<IStyleRepository>().SingleInstance();
             builder.RegisterType<StylePropertyRepository>().As<IStylePropertyRepository>().SingleInstance();
@@ -257,7 +257,7 @@ namespace Galdetec.App
             // from the container.
             builder.RegisterType<CustomVATService>().As<ICustomVATService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -265,7 +265,7 @@ namespace Galdetec.App
 
             builder.RegisterType<ProfileService>().As<IProfileService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -273,7 +273,7 @@ namespace Galdetec.App
 
             builder.RegisterType<ExpenseService>().As<IExpenseService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -281,7 +281,7 @@ namespace Galdetec.App
 
             builder.RegisterType<ReportService>().As<IReportService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -289,7 +289,7 @@ namespace Galdetec.App
 
             builder.RegisterType<MastersService>().As<IMastersService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -297,7 +297,7 @@ namespace Galdetec.App
 
             builder.RegisterType<DynamicFieldService>().As<IDynamicFieldService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -305,7 +305,7 @@ namespace Galdetec.App
 
             builder.RegisterType<NotificationService>().As<INotificationService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -313,7 +313,7 @@ namespace Galdetec.App
 
             builder.RegisterType<AdvanceService>().As<IAdvanceService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://mobileapi.example/"),
+                new NamedParameter("baseUrl", Constants.Server("https://mobileapi.example/")),
                 new NamedParameter("publicKeys", Constants.API_PUBLIC_KEYS),
                 new NamedParameter("rawData", "YOUR_CLIENT_CERTIFICATE_BASE64"),
                 new NamedParameter("passPhrase", "YOUR_CERTIFICATE_PASSPHRASE"),
@@ -324,7 +324,7 @@ namespace Galdetec.App
             // match the IdentityServerService constructor.
             builder.RegisterType<IdentityServerService>().As<IIdentityServerService>().SingleInstance().WithParameters(new List<Parameter>()
             {
-                new NamedParameter("baseUrl", "https://login.example/identity/connect/token"),
+                new NamedParameter("baseUrl", Constants.Server("https://login.example/identity/connect/token")),
                 new NamedParameter("clientId", "YOUR_CLIENT_ID"),
                 new NamedParameter("clientSecret", "YOUR_CLIENT_SECRET"),
             });
@@ -336,8 +336,8 @@ namespace Galdetec.App
             builder.RegisterType<GoogleMapsService>().As<IGoogleMapsService>().SingleInstance().WithParameters(new List<Parameter>()
             {
                 new NamedParameter("apiKey", "YOUR_GOOGLE_MAPS_API_KEY"),
-                new NamedParameter("googleAutocompleteApiPath", "https://maps.googleapis.com/maps/api/place/autocomplete/json?key={0}&input={1}&language={2}&sessiontoken={3}"),
-                new NamedParameter("googleDirectionsApiPath", "https://maps.googleapis.com/maps/api/directions/json?origin={0}&destination={1}{2}&key={3}"),
+                new NamedParameter("googleAutocompleteApiPath", Constants.Server("https://maps.googleapis.com/maps/api/place/autocomplete/json?key={0}&input={1}&language={2}&sessiontoken={3}")),
+                new NamedParameter("googleDirectionsApiPath", Constants.Server("https://maps.googleapis.com/maps/api/directions/json?origin={0}&destination={1}{2}&key={3}")),
             });
 
             

@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Input;
-using Galdetec.App.Core.Api.Request.Reports;
 using Galdetec.App.Helpers;
 using Galdetec.App.Resources;
 using Galdetec.App.Views;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using Autofac;
 using Galdetec.App.Core.Infrastructure.Ioc;
+using Galdetec.App.Helpers;
 using Galdetec.App.Interfaces;
 using IdentityModel.Client;
 using Xamarin.Forms;
@@ -91,7 +92,7 @@ namespace Galdetec.App.Components
                 return;
             }
 
-            if (Uri.UnescapeDataString(url).StartsWith("https://login.galdetec.net/identity/login", StringComparison.Ordinal))
+            if (Uri.UnescapeDataString(url).StartsWith(Constants.Server("https://login.galdetec.net/identity/login"), StringComparison.Ordinal))
             {
                 // _isLoginPage keeps the login page from restarting the flow each time it reloads;
                 // it clears on any other page, so a later return starts a fresh flow.
@@ -113,7 +114,7 @@ namespace Galdetec.App.Components
             _isLoginPage = true;
 
             var parameters = GetParameters();
-            var request = new RequestUrl("https://login.galdetec.net/identity/connect/authorize");
+            var request = new RequestUrl(Constants.Server("https://login.galdetec.net/identity/connect/authorize"));
             Source = request.Create(parameters);
         }
 

@@ -1,5 +1,4 @@
 using Galdetec.App.Filters;
-using Galdetec.App.Infrastructure.Localization;
 using Galdetec.App.Managers.Interfaces;
 using System.Collections.Generic;
 using System.Windows.Input;

@@ -502,4 +502,11 @@ namespace Galdetec.App.Components
             }
         }
     }
+
+    /// <summary>
+    /// Platform picker; the dynamic-field list view opens it by focusing it.
+    /// </summary>
+    public class ExtendedPicker : Picker
+    {
+    }
 }

@@ -2,12 +2,6 @@ using Xamarin.Forms;
 
 namespace Galdetec.App.Components
 {
-    public interface IFastCellCache
-    {
-        T Get<T>(string key) where T : View;
-        void Add(string key, View cell);
-    }
-
     public abstract class FastCell : ViewCell
     {
         bool _isInitialized;

@@ -1,3 +1,5 @@
+using Xamarin.Forms;
+
 namespace Galdetec.App.Components
 {
     public interface IFastCellCache
@@ -6,5 +8,7 @@ namespace Galdetec.App.Components
         /// Empties every cache at once; there is no per-item flush.
         /// </summary>
         void FlushAllCaches();
+        T Get<T>(string key) where T : View;
+        void Add(string key, View cell);
     }
 }

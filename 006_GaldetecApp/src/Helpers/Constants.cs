@@ -212,5 +212,95 @@ namespace Galdetec.App.Helpers
         /// </summary>
         public const int MaxDelegationsToShow = 50;
 
+        #region Local server
+        /// <summary>
+        /// GALDETEC_SERVER_URL (e.g. "http://127.0.0.1:5080/", ending in '/') points every server
+        /// call at one local server; unset, the production URLs stand.
+        /// </summary>
+        public static readonly string LocalServerUrl = System.Environment.GetEnvironmentVariable("GALDETEC_SERVER_URL");
+
+        public static bool UseLocalServer => !string.IsNullOrEmpty(LocalServerUrl);
+
+        /// <summary>
+        /// Keeps only the path (and query, for URL templates) of productionUrl on the local server,
+        /// e.g. "https://login.example/identity/connect/token" gives "http://127.0.0.1:5080/identity/connect/token".
+        /// </summary>
+        public static string Server(string productionUrl) =>
+            UseLocalServer ? LocalServerUrl + productionUrl.Substring(productionUrl.IndexOf('/', productionUrl.IndexOf("//") + 2) + 1) : productionUrl;
+        #endregion
+
+        /// <summary>
+        /// Literal keys for LiteralsHelper.GetLiteral.
+        /// </summary>
+        public static class Literals
+        {
+            public const string AdvanceResumePage_HelpModalBody = "AdvanceResumePage_HelpModalBody";
+            public const string AlertMessage_ExpenseUploadFailed = "AlertMessage_ExpenseUploadFailed";
+            public const string AlertMessage_ReportUploadFailed = "AlertMessage_ReportUploadFailed";
+            public const string CommonMobileApp_Comments = "CommonMobileApp_Comments";
+            public const string CommonMobileApp_Edit = "CommonMobileApp_Edit";
+            public const string CommonMobileApp_Undo = "CommonMobileApp_Undo";
+            public const string EditReportPage_EditHeader = "EditReportPage_EditHeader";
+            public const string ExpensePage_InfoErrorLecturaDigitalExpense = "ExpensePage_InfoErrorLecturaDigitalExpense";
+            public const string ExpensePage_InfoErrorLecturaOCR = "ExpensePage_InfoErrorLecturaOCR";
+            public const string ExpensePage_InfoNeedMetadata = "ExpensePage_InfoNeedMetadata";
+            public const string ForgetPasswordPage_Accept = "ForgetPasswordPage_Accept";
+            public const string ImageSourceSelectorModal_Manually = "ImageSourceSelectorModal_Manually";
+            public const string ImageSourceSelectorModal_PickPicture = "ImageSourceSelectorModal_PickPicture";
+            public const string ImageSourceSelectorModal_TakePicture = "ImageSourceSelectorModal_TakePicture";
+            public const string InternationalVAT_InfoDefaultRate = "InternationalVAT_InfoDefaultRate";
+            public const string InternationalVAT_InfoNotDefaultRate = "InternationalVAT_InfoNotDefaultRate";
+            public const string InternationalVAT_InfoRate = "InternationalVAT_InfoRate";
+            public const string ManualExpensePage_SaveRecords = "ManualExpensePage_SaveRecords";
+            public const string ModalButton_Understood = "ModalButton_Understood";
+            public const string Modal_BlockTipFields_BodyContentInfo = "Modal_BlockTipFields_BodyContentInfo";
+            public const string Modal_DigitalExpensesInfoBody = "Modal_DigitalExpensesInfoBody";
+            public const string Modal_DigitalExpensesInfoTitle = "Modal_DigitalExpensesInfoTitle";
+            public const string Modal_PdfTooBigBody = "Modal_PdfTooBigBody";
+            public const string Modal_PdfTooBigTitle = "Modal_PdfTooBigTitle";
+            public const string NewReportPage_EditHeader = "NewReportPage_EditHeader";
+            public const string PerDiemWizardPage_ModalPercentageBody = "PerDiemWizardPage_ModalPercentageBody";
+            public const string PerDiemWizardPage_ModalPercentageTitle = "PerDiemWizardPage_ModalPercentageTitle";
+            public const string RatingMessage = "RatingMessage";
+            public const string RatingMessage2 = "RatingMessage2";
+            public const string RatingMessage3 = "RatingMessage3";
+            public const string RatingMessageTitle = "RatingMessageTitle";
+            public const string RatingMessageTitle2 = "RatingMessageTitle2";
+            public const string ReportPage_Aproval = "ReportPage_Aproval";
+            public const string ReportPage_CardTransactionsPendingModalBody = "ReportPage_CardTransactionsPendingModalBody";
+            public const string ReportPage_CardTransactionsPendingModalTitle = "ReportPage_CardTransactionsPendingModalTitle";
+            public const string ReportPage_ExchangeRateRequired = "ReportPage_ExchangeRateRequired";
+            public const string ReportPage_Reject = "ReportPage_Reject";
+            public const string ReportPage_RequestAproval = "ReportPage_RequestAproval";
+            public const string ReportPage_RequestAprovalEmail = "ReportPage_RequestAprovalEmail";
+            public const string ReportPage_RequestError = "ReportPage_RequestError";
+            public const string ReportPage_RequesterDigitalSignatureRequired = "ReportPage_RequesterDigitalSignatureRequired";
+            public const string ReportPage_ShowReportsSamePeriod = "ReportPage_ShowReportsSamePeriod";
+            public const string ReportPage_SubmitReportSubTitle = "ReportPage_SubmitReportSubTitle";
+            public const string ReportPage_SubmitReportSubTitle2 = "ReportPage_SubmitReportSubTitle2";
+            public const string ReportPage_SubmitReportTitle = "ReportPage_SubmitReportTitle";
+            public const string ReportPage_ViewPendingExpensesToBeConfirmed = "ReportPage_ViewPendingExpensesToBeConfirmed";
+            public const string ReportProblemPage_Comment = "ReportProblemPage_Comment";
+            public const string ReportProblemPage_PageTitle2 = "ReportProblemPage_PageTitle2";
+            public const string ReportProblemPage_PageTitle3 = "ReportProblemPage_PageTitle3";
+            public const string ReportProblemPage_ProblemTitle = "ReportProblemPage_ProblemTitle";
+            public const string ReportProblemPage_Send = "ReportProblemPage_Send";
+            public const string ReportProblemPage_Thank = "ReportProblemPage_Thank";
+            public const string ReportProblemPage_ThankSubTitle = "ReportProblemPage_ThankSubTitle";
+            public const string ReportProblemPage_ThankSubTitle2 = "ReportProblemPage_ThankSubTitle2";
+            public const string ReportToReviewPage_ReviewerDigitalSignatureRequired = "ReportToReviewPage_ReviewerDigitalSignatureRequired";
+            public const string SaveCardTransactionModal_AddLater = "SaveCardTransactionModal_AddLater";
+            public const string SaveCardTransactionModal_Body = "SaveCardTransactionModal_Body";
+            public const string SaveCardTransactionModal_JustifyNow = "SaveCardTransactionModal_JustifyNow";
+            public const string SaveCardTransactionModal_SaveWithoutJustifying = "SaveCardTransactionModal_SaveWithoutJustifying";
+            public const string SaveCardTransactionModal_Title = "SaveCardTransactionModal_Title";
+            public const string SaveCardTransaction_AddComments = "SaveCardTransaction_AddComments";
+            public const string SavedExpensePage_ErrorOnSaveImage = "SavedExpensePage_ErrorOnSaveImage";
+            public const string SubmitFeedBack_SubTitle = "SubmitFeedBack_SubTitle";
+            public const string SubmitFeedBack_SubTitle2 = "SubmitFeedBack_SubTitle2";
+            public const string SubmitFeedBack_Title = "SubmitFeedBack_Title";
+            public const string SubmitFeedBack_Title2 = "SubmitFeedBack_Title2";
+        }
+
     }
 }

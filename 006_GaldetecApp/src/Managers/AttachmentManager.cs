@@ -1,6 +1,7 @@
 using Galdetec.App.Core.Backgrounding;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
+using Galdetec.App.DTO.Enum;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.ViewModels.NavigationParameters;
 using Galdetec.Service.Http.Interfaces;
@@ -49,7 +50,7 @@ namespace Galdetec.App.Managers
             {
                 // Only records with entity type Expense are loaded here, so mileage attachments
                 // with the same Id are left out.
-                expense.AttachedImages = _attachedImageRepository.Select(i => i.EntityId == expense.Id && i.EntityType == (int)ExpenseFilterType.Expense)
+                expense.AttachedImages = _attachedImageRepository.Select(i => i.EntityId == expense.Id && i.EntityType == (int)EntityTypeEnum.Expense)
                     .Select(i => _mapper.Map<Data.Entities.AttachedImage>(i));
             }
         }
@@ -71,7 +72,7 @@ namespace Galdetec.App.Managers
 
         public void SaveAttachedImages(SummarizedExpense expense)
         {
-            // Any other SummarizedExpense subtype is stored under ExpenseFilterType.All.
+            // Any other SummarizedExpense subtype is stored under EntityTypeEnum.None.
             int entityType = GetExpenseEntityType(expense);
 
             // The existing attachments are replaced outright. An empty AttachedImages list leaves
@@ -154,14 +155,14 @@ namespace Galdetec.App.Managers
 
         private int GetExpenseEntityType(SummarizedExpense expense)
         {
-            int entityType = (int)ExpenseFilterType.All;
+            int entityType = (int)EntityTypeEnum.None;
             if (expense is Expense)
             {
-                entityType = (int)ExpenseFilterType.Expense;
+                entityType = (int)EntityTypeEnum.Expense;
             }
             else if (expense is Mileage)
             {
-                entityType = (int)ExpenseFilterType.Mileage;
+                entityType = (int)EntityTypeEnum.Mileage;
             }
 
             return entityType;

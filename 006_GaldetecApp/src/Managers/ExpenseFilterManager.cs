@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Galdetec.App.DTO;
-using Galdetec.App.Data.Entities;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Filters;
 using Galdetec.App.Helpers;

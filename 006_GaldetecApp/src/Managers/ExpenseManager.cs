@@ -435,6 +435,42 @@ namespace Galdetec.App.Managers
             expense.CustomVATRateAmounts = _customVATRateAmountRepository.Select(v => v.ExternalId == expenseExternalId).ToList();
         }
 
+        /// <summary>
+        /// Fills stored entities before they are sent: the same values as for a single expense,
+        /// in entity form.
+        /// </summary>
+        public void LoadDynamicFieldValues(IEnumerable<Galdetec.App.Data.Entities.Expense> expenses)
+        {
+            var currentProfile = _profileManager.GetActiveProfile();
+
+            if (currentProfile == null)
+                return;
+
+            foreach (var expense in expenses)
+            {
+                expense.DynamicFieldValues = _dynamicFieldValueRepository.Select(v => v.ExternalId == expense.ExternalId)
+                    .Select(v => _mapper.Map<Galdetec.App.Data.Entities.DynamicFieldValue>(v))
+                    .Select(v =>
+                    {
+                        var configValue = _expenseDynamicFieldRepository.FirstOrDefault(f => f.Id == v.DynamicFieldId && f.IdProfile == currentProfile.IdProfile);
+                        if (configValue != null)
+                        {
+                            v.Type = configValue.Type;
+                        }
+                        return v;
+                    }).ToList();
+            }
+        }
+
+        public void LoadCustomVATRateAmounts(IEnumerable<Galdetec.App.Data.Entities.Expense> expenses)
+        {
+            foreach (var expense in expenses)
+            {
+                expense.CustomVATRateAmounts = _customVATRateAmountRepository.Select(v => v.ExternalId == expense.ExternalId)
+                    .Select(v => _mapper.Map<Galdetec.App.Data.Entities.CustomVATRateAmount>(v)).ToList();
+            }
+        }
+
         public void SaveDynamicFieldValues(Expense expense)
         {
             // Deleting before adding makes the stored set match the list exactly, and an empty

@@ -6,6 +6,7 @@ using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.ViewModels;
 using Galdetec.Service.Http;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Xamarin.Plugin.FirebaseRemoteConfig;
 
 namespace Galdetec.App.Managers

@@ -90,7 +90,7 @@ namespace Galdetec.App.Managers
             if (mileage != null)
             {
                 mileage.DynamicFieldValues = _dynamicFieldValueRepository.Select(v => v.ExternalId == mileage.ExternalId);
-                mileage.AttachedImages = _attachmentManager.GetAttachedImages(id, (int)AttachmentType.Mileage);
+                mileage.AttachedImages = _attachmentManager.GetAttachedImages(id, (int)EntityTypeEnum.Mileage);
                 // Itineraries are linked by external id, so they follow the expense across the
                 // temporary-to-server id change only if both are updated together.
                 mileage.MileageLorneDexinerary = _mileageLorneDexineraryRepository.Select(i => i.MileageExternalId == mileage.ExternalId);
@@ -115,7 +115,7 @@ namespace Galdetec.App.Managers
             if (mileage != null)
             {
                 mileage.DynamicFieldValues = _dynamicFieldValueRepository.Select(v => v.ExternalId == mileage.ExternalId);
-                mileage.AttachedImages = _attachmentManager.GetAttachedImages(mileage.Id, (int)AttachmentType.Mileage);
+                mileage.AttachedImages = _attachmentManager.GetAttachedImages(mileage.Id, (int)EntityTypeEnum.Mileage);
 
                 if (mileage.HasAlerts)
                 {
@@ -183,7 +183,7 @@ namespace Galdetec.App.Managers
             if (mileage != null)
             {
                 _dynamicFieldValueRepository.DeleteByExternalId(mileage.ExternalId);
-                _attachmentManager.RemoveAttachedImages(mileage.Id, (int)AttachmentType.Mileage);
+                _attachmentManager.RemoveAttachedImages(mileage.Id, (int)EntityTypeEnum.Mileage);
                 mileage.IsRemoved = true;
 
                 _mileageRepository.Update(mileage);
@@ -264,6 +264,30 @@ namespace Galdetec.App.Managers
                                                   .Select(v => v.MileageExternalId == mileage.ExternalId)
                                                   .Select(v => _mapper.Map<DTO.MileageLorneDexinerary, Data.Entities.MileageLorneDexinerary>(v))
                                                   .ToList();
+            }
+        }
+
+        public void LoadDynamicFieldValues(IEnumerable<Data.Entities.SummarizedExpense> mileages)
+        {
+            foreach (var mileage in mileages)
+            {
+                mileage.DynamicFieldValues = _dynamicFieldValueRepository.Select(v => v.ExternalId == mileage.ExternalId)
+                                                                         .Select(v => _mapper.Map<Data.Entities.DynamicFieldValue>(v))
+                                                                         .Select(SetDynamicFieldValueType)
+                                                                         .ToList();
+            }
+        }
+
+        /// <summary>
+        /// Only attachments stored with the mileage entity type are loaded.
+        /// </summary>
+        public void LoadAttachedImages(IEnumerable<Data.Entities.Mileage> mileages)
+        {
+            foreach (var mileage in mileages)
+            {
+                mileage.AttachedImages = _attachmentManager.GetAttachedImages(mileage.Id, (int)EntityTypeEnum.Mileage)
+                                                           .Select(i => _mapper.Map<Data.Entities.AttachedImage>(i))
+                                                           .ToList();
             }
         }
 

@@ -15,7 +15,6 @@ using Galdetec.App.Managers.Interfaces;
 using Galdetec.Service.Http.Interfaces;
 using IdentityModel.Client;
 using Microsoft.AppCenter.Analytics;
-using Xamarin.Forms.Internals;
 
 namespace Galdetec.App.Managers
 {

@@ -324,7 +324,7 @@ namespace Galdetec.App.Managers
 
         public void SaveOverlapedReportExpenses(Data.Entities.Report report)
         {
-            Profile profile = _profileManager.GetActiveProfile();
+            DTO.Profile profile = _profileManager.GetActiveProfile();
             // Without report periods on the profile, nothing is changed.
             if (profile.HasReportsGaldetecPeriods)
             {
@@ -349,7 +349,7 @@ namespace Galdetec.App.Managers
         {
             if (reportExpenses != null && reportExpenses.Any())
             {
-                Profile profile = _profileManager.GetActiveProfile();
+                DTO.Profile profile = _profileManager.GetActiveProfile();
                 var curentExpenses = _expenseRepository
                     .Select(x => x.IdProfile == profile.IdProfile && reportExpenses.Contains(x.ExternalId))
                     .Cast<SummarizedExpense>();

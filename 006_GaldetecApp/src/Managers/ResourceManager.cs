@@ -8,6 +8,7 @@ using Galdetec.App.Resources;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.Managers
 {

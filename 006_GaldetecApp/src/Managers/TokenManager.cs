@@ -39,7 +39,7 @@ namespace Galdetec.App.Managers
         /// </summary>
         public async Task<TokenResponse> GetToken(AuthorizeResponse authorizeResponse)
         {
-            var response = await _identityServerService.GetRefreshToken("https://login.identity.example/identity/connect/token", authorizeResponse.Code, "<client-id>", "<client-secret>", "intent://app.mobile.example/redirect");
+            var response = await _identityServerService.GetRefreshToken(Galdetec.App.Helpers.Constants.Server("https://login.identity.example/identity/connect/token"), authorizeResponse.Code, "<client-id>", "<client-secret>", "intent://app.mobile.example/redirect");
             return response;
         }
     }

@@ -1,7 +1,4 @@
 using System.Linq;
-using Galdetec.App.Core.DocumentViewModels;
-using Galdetec.App.Core.ViewModel.DocumentViewModel;
-using Galdetec.App.Pages.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -9,10 +6,11 @@ namespace Galdetec.App.Pages
 {
     public partial class AdvanceDetailPage : GaldetecBaseContentPage
     {
-        public AdvanceDetailPage()
+        /// <summary>
+        /// Called from the constructor once the XAML is loaded.
+        /// </summary>
+        private void SetDynamicFieldsValuesListItemTemplate()
         {
-            InitializeComponent();
-
             // The factory runs once per cell the list creates, so each row gets its own component
             // instance.
             DynamicFieldsValuesList.ItemTemplate = new DataTemplate(() => {

@@ -15,6 +15,7 @@ namespace Galdetec.App.Pages
         public AdvanceDetailPage()
         {
             this.InitializeComponent();
+            this.SetDynamicFieldsValuesListItemTemplate();
 
             // Clearing the selection keeps no row highlighted and lets the same row raise
             // ItemSelected again when tapped later.

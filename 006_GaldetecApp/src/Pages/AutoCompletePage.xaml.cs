@@ -1,5 +1,3 @@
-using Galdetec.App.Core.VMs;
-using Galdetec.App.Model;
 using Xamarin.Forms;
 
 namespace Galdetec.App.Pages

@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using System.Transactions;
-using Galdetec.App.Events;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
 using Xamarin.Essentials;

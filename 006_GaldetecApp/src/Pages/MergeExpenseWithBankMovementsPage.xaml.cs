@@ -5,7 +5,6 @@ using Galdetec.App.Components;
 
 using Galdetec.App.Views;
 using Galdetec.App.ViewModels;
-using Galdetec.App.ViewModels.Components;
 
 using Galdetec.App.Data;
 

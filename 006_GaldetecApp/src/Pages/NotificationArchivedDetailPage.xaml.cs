@@ -1,8 +1,4 @@
 using Autofac;
-using Galdetec.App.Controls;
-using Galdetec.App.Core.Services;
-using Galdetec.App.Core.Services.Contracts;
-using Galdetec.App.General;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

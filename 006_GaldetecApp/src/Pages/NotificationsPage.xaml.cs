@@ -24,7 +24,7 @@ namespace Galdetec.App.Pages
             var screenCoords = ScreenCoordinatesHelper.GetScreenCoordinates(sender as View);
 
             // Only X moves; the underline slides to the tapped tab's screen X over 250 ms.
-            await UnderlineActiveTab.TranslateTo(screenCoords.x, 0, 250);
+            await UnderlineActiveTab.TranslateTo(screenCoords.positionX, 0, 250);
         }
     }
 }

@@ -1,4 +1,3 @@
-using Galdetec.App.Core.Contract;
 using Galdetec.App.DTO;
 using Galdetec.App.Helpers;
 using Galdetec.App.ViewModels;

@@ -6,12 +6,10 @@ using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
 using Galdetec.App.Core.Backgrounding;
-using Galdetec.App.Core.Extensions;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure.Ioc;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Core.Synchronization;
-using Galdetec.App.Core.Utils;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
@@ -24,6 +22,7 @@ using Microsoft.AppCenter.Crashes;
 using Newtonsoft.Json;
 using TinyMessenger;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 using Image = Galdetec.App.Core.Backgrounding.Image;
 
 namespace Galdetec.App.Services
@@ -362,7 +361,7 @@ namespace Galdetec.App.Services
             // waiting in the Queued state.
             if (!failedUploadExpenses.Any())
             {
-                var failedExpenses = _expenseRepository.Select(x => x.IdProfile == activeProfile.IdProfile && x.State == ExpenseStateEnum.CaptureFailed);
+                var failedExpenses = _expenseRepository.Select(x => x.IdProfile == activeProfile.IdProfile && x.State == (int)ExpenseStateEnum.CaptureFailed);
                 
                 if (failedExpenses.Any())
                 {

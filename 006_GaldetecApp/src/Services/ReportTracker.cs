@@ -2,7 +2,6 @@ using Galdetec.App.Core.Backgrounding;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Infrastructure.Ioc;
 using Galdetec.App.Core.Synchronization;
-using Galdetec.App.DTO;
 using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;

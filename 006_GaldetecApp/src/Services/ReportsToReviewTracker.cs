@@ -8,6 +8,7 @@ using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.Services
 {

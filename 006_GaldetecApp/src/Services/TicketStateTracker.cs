@@ -5,7 +5,6 @@ using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Infrastructure.Ioc;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.DTO;
 using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;

@@ -20,7 +20,7 @@ namespace Galdetec.App.Synchronizers
     /// Read-only master data: definitions are only pulled from the server and written locally,
     /// never uploaded from this synchronizer.
     /// </summary>
-    [SynchronizatonStrategy(SynchronizatonStrategies.OneWayReadOnlySyncStrategy, Group = SynchronizatonGroups.Master)]
+    [SynchronizatonStrategy(SyncStrategy.OneWayReadOnly, Group = SynchronizatonGroups.Master)]
     class AdvanceDynamicFieldSynchronizer : BaseEntitySynchronizer<AdvanceDynamicField>
     {
         private readonly IDynamicFieldService _dynamicFieldService;

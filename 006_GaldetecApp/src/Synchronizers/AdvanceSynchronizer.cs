@@ -20,7 +20,6 @@ using Galdetec.App.Data;
 
 using Galdetec.Service.Http.Interfaces;
 
-using Galdetec.App.Utils;
 using ExpDto = Galdetec.App.DTO.Advance;
 using Advance = Galdetec.App.Data.Entities.Advance;
 
@@ -30,7 +29,7 @@ namespace Galdetec.App.Synchronizers
     /// Two-way strategy: advances are both downloaded and uploaded, and the Impersonation group
     /// also includes them in impersonated syncs.
     /// </summary>
-    [SynchronizatonStrategy(SynchronizatonStrategies.TwoWaySyncStrategy, Group = SynchronizatonGroups.Advance + "," + SynchronizatonGroups.Impersonation)]
+    [SynchronizatonStrategy(SyncStrategy.TwoWay, Group = SynchronizatonGroups.Advance + "," + SynchronizatonGroups.Impersonation)]
     public class AdvanceSynchronizer : BaseEntitySynchronizer<Advance>
     {
         private readonly IAdvanceService _advanceService;
@@ -167,8 +166,8 @@ namespace Galdetec.App.Synchronizers
 
                     // Writes the new server id and status back locally right away, so a later sync
                     // does not post the same advance again.
-                    _advanceRepository.Update(dto, UpdateBehaviour.CheckUpdatedState);
-                    _dynamicFieldValueRepository.Update(dto.DynamicFieldValues, UpdateBehaviour.CheckUpdatedState);
+                    _advanceRepository.Update(dto);
+                    _dynamicFieldValueRepository.Update(dto.DynamicFieldValues);
 
                     _advanceManager.SaveAdvanceForeignExchanges(dto);
                 }

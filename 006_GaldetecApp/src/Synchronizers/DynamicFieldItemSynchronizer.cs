@@ -20,7 +20,7 @@ namespace Galdetec.App.Synchronizers
     /// <summary>
     /// Field items are read-only master data, also synced under the Impersonation group.
     /// </summary>
-    [SynchronizatonStrategy(SynchronizatonStrategies.OneWayReadOnlySyncStrategy, Group = SynchronizatonGroups.Master + "," + SynchronizatonGroups.Impersonation)]
+    [SynchronizatonStrategy(SyncStrategy.OneWayReadOnly, Group = SynchronizatonGroups.Master + "," + SynchronizatonGroups.Impersonation)]
     public class DynamicFieldItemSynchronizer : BaseEntitySynchronizer<DynamicFieldItem>
 	{
         private readonly IDynamicFieldService _service;

@@ -18,7 +18,7 @@ namespace Galdetec.App.Synchronizers
 	/// <summary>
 	/// Expense field definitions are read-only master data, only downloaded from the server.
 	/// </summary>
-	[SynchronizatonStrategy(SynchronizatonStrategies.OneWayReadOnlySyncStrategy, Group = SynchronizatonGroups.Master)]
+	[SynchronizatonStrategy(SyncStrategy.OneWayReadOnly, Group = SynchronizatonGroups.Master)]
 	public class ExpenseDynamicFieldSynchronizer : BaseEntitySynchronizer<ExpenseDynamicField>
 	{
         private readonly IDynamicFieldService _service;

@@ -12,8 +12,6 @@ using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Services.Interfaces;
-using Galdetec.App.Styles;
 using Galdetec.App.ViewModels.NavigationParameters;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Forms;

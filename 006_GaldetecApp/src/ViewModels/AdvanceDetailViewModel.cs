@@ -7,24 +7,22 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Autofac.Core;
 using Galdetec.App.Components;
-using Galdetec.App.Core.ApplicationSettings;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure;
-using Galdetec.App.Core.Messages;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Core.ViewModels;
-using Galdetec.App.Core.ViewModels.Authorization;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Validators;
 using Galdetec.App.ViewModels.NavigationParameters;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Profile = Galdetec.App.DTO.Profile;
+using Style = Xamarin.Forms.Style;
 
 namespace Galdetec.App.ViewModels
 {
@@ -253,7 +251,7 @@ namespace Galdetec.App.ViewModels
             _dynamicFieldValueManager = dynamicFieldValueManager;
             // The profile is captured once, so the screen keeps the profile that was active when
             // it was created.
-            _profile               = AppContext.ActiveProfilesStore.GetActiveProfile();
+            _profile               = ProfileManager.GetActiveProfile();
 
             AttachAdvanceToReportCommand = new Command(async () =>
             {
@@ -366,7 +364,7 @@ namespace Galdetec.App.ViewModels
                 new ExtendedPickerModel(-1, NoSelectedValue, default(int)),
             };
 
-            var recoverReorportOptions = RecoverReportOptionsApplicationSettings.GetRecoverReportOptions(_profile.IdProfile);
+            var recoverReorportOptions = ProfileManager.GetRecoverReportOptions(_profile.IdProfile);
 
             // Lazy query: every later Any, Where and ForEach re-runs it against the report
             // manager, and the filters added below are layered onto it.

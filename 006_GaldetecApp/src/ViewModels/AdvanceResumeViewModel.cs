@@ -11,16 +11,16 @@ namespace Galdetec.App.ViewModels
     using Galdetec.App.Enum;
     using Galdetec.App.Helpers;
     using Galdetec.App.Managers.Interfaces;
-    using Galdetec.App.Models;
     using Galdetec.App.ViewModels.NavigationParameters;
     using Xamarin.Forms;
     using Xamarin.Forms.Internals;
+    using Style = Xamarin.Forms.Style;
 
     public class AdvanceResumeViewModel : GaldetecBaseViewModel, IParametizableViewModel<AdvanceDetailParameters>
     {
         private readonly IAdvanceManager _advanceManager;
         private readonly ICurrencyManager _currencyManager;
-        private Profile _profile;
+        private DTO.Profile _profile;
         private int _reportId;
         private bool _toReview;
 

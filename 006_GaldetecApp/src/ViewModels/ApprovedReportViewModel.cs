@@ -1,6 +1,5 @@
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
-using Galdetec.App.Core.Localization;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
@@ -307,7 +306,7 @@ namespace Galdetec.App.ViewModels
         {
             if (_userProfile != null && BaseReportData != null)
             {
-                var advances = _advanceManager.GetAdvancesByReportId(_userProfile.IdProfile, BaseReportData.ExternalId);
+                var advances = _advanceManager.GetAdvancesByReportId(_userProfile.IdProfile, BaseReportData.ExternalId, false, false);
                 // A null or empty advance list both count as having no advance.
                 HasAdvance = advances != null && advances.Any();
             }
@@ -335,12 +334,12 @@ namespace Galdetec.App.ViewModels
                 // order is kept: lowest State, then newest Date, then highest Id. For example, two
                 // entries with the same ExternalId and State, dated the 3rd and the 5th, keep only
                 // the one dated the 5th.
-                var expenseList = expenses
+                var expenseList = ListsHelper.DistinctBy(expenses
                                     .Concat(mileages)
                                     .OrderBy(x => x.State)
                                     .ThenByDescending(y => y.Date)
                                     .ThenByDescending(z => z.Id)
-                                    .DistinctBy(i => i.ExternalId).AsEnumerable();
+                                    , i => i.ExternalId).AsEnumerable();
                 var menuItemSummarizedExpenseObservableCollectionTemp = new ObservableCollection<MenuItemSummarizedExpense>();
 
                 IEnumerable<Category> allCategories = _categoryManager.GetCurrentUserAllCategories();
@@ -399,7 +398,7 @@ namespace Galdetec.App.ViewModels
             {
                 // A null ExpenseTypeId counts as Normal, so only an explicit PerDiem type opens
                 // the per diem wizard.
-                if ((expense.ExpenseTypeId ?? (int)ExpenseTypes.Normal) == (int)ExpenseTypes.PerDiem)
+                if ((expense.ExpenseTypeId ?? (int)ExpenseTypeEnum.Standard) == (int)ExpenseTypeEnum.PerDiem)
                 {
                     await Navigation.PushAsync<PerDiemWizardViewModel, ExpenseParameters>(parameters);
                 }

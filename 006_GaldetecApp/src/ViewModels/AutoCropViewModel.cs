@@ -11,6 +11,7 @@ using Galdetec.App.DTO.Enum;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Services;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {

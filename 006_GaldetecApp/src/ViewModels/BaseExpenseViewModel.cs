@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using AutoMapper;
 using Galdetec.App.Components;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
@@ -18,7 +17,6 @@ using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.ViewModels.DynamicFields;
 using Galdetec.App.ViewModels.NavigationParameters;
 using Galdetec.App.Views;
-using Galdetec.App.Views.Configuration;
 using Microsoft.AppCenter.Analytics;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -450,7 +448,7 @@ namespace Galdetec.App.ViewModels
                 // Formatted with two decimals in the app culture, so 12.5 shows as "12.50" (or
                 // "12,50" in a comma-decimal culture).
                 if (ammount != null)
-                    AmmountStr = ammount.Value.ToString("0.00", UtilsHelper.GetCultureInfo());
+                    AmmountStr = ammount.Value.ToString("0.00", ProfileManager.GetCultureInfo());
                 else
                     AmmountStr = null;
 
@@ -514,8 +512,6 @@ namespace Galdetec.App.ViewModels
                 OnPropertyChanged(nameof(CategoryTitle));
             }
         }
-
-        public abstract Task ClearCurrentExpense();
 
         private bool isEmptySelectedCategory;
 
@@ -1406,7 +1402,7 @@ namespace Galdetec.App.ViewModels
 
             // The profile is needed before any title is built. A null profile leaves every field
             // optional.
-            UserProfile = UtilsHelper.GetActiveProfile();
+            UserProfile = ProfileManager.GetActiveProfile();
             CurrentUserId = profileManager.GetActiveUserId();
 
             HasDynamicFields = true;
@@ -1447,7 +1443,7 @@ namespace Galdetec.App.ViewModels
             base.OnAppearing();
             // The profile is reloaded on each appearance, so settings changed elsewhere update the
             // visibility and title bindings.
-            UserProfile = UtilsHelper.GetActiveProfile();
+            UserProfile = ProfileManager.GetActiveProfile();
 
             // Tapping a tip-blocked custom field opens the matching modal. The subscription is
             // removed in OnDisappearing so only the visible screen reacts.

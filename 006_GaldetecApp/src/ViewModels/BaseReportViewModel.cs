@@ -18,7 +18,6 @@ using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Resources;
 using Galdetec.App.ViewModels.DynamicFields;
 using Galdetec.App.ViewModels.NavigationParameters;
-using Galdetec.App.ViewModels.NavigationResults;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Forms;
 

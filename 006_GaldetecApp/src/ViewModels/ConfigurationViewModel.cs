@@ -5,11 +5,8 @@ using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
-using Galdetec.App.Extensions;
 using Galdetec.App.Helpers;
-using Galdetec.App.Manager;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Managers.Models;
 using Galdetec.App.Pages;
 using Microsoft.AppCenter.Analytics;
 using Rg.Plugins.Popup.Services;
@@ -19,7 +16,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Galdetec.Service.Http.Extensions;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -27,6 +23,7 @@ using IDeviceInfoProvider = Galdetec.App.Core.Helpers.IDeviceInfoProvider;
 using ToastNotificationType = Galdetec.App.Core.Helpers.ToastNotificationType;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Interfaces;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {
@@ -97,11 +94,11 @@ namespace Galdetec.App.ViewModels
         {
             if (notificationsEnabled)
             {
-                UserProfiles.SubscribeNotifications();
+                ProfileManager.SubscribeNotifications();
             }
             else
             {
-                UserProfiles.UnSubscribeNotifications();
+                ProfileManager.UnSubscribeNotifications();
             }
         }
 
@@ -760,7 +757,7 @@ namespace Galdetec.App.ViewModels
 
             // The profile is read before LoadData, so the bindings already have a user name and
             // credits.
-            UserProfile = UserProfiles.GetActiveProfile();
+            UserProfile = ProfileManager.GetActiveProfile();
 
             ShowFeedBack = false;
             CanSendProblem = true;
@@ -813,7 +810,7 @@ namespace Galdetec.App.ViewModels
         {
             Analytics.TrackEvent("App - Settings - Logout");
 
-            UserProfiles.CleanLogedUser();
+            ProfileManager.CleanLogedUser();
 
             Navigation.PushRootAsync();
         }
@@ -824,7 +821,7 @@ namespace Galdetec.App.ViewModels
         /// </summary>
         private void LoadData()
         {
-            UserProfile = UserProfiles.GetActiveProfile();
+            UserProfile = ProfileManager.GetActiveProfile();
 
             // A missing key is written as false, so the notification setter later sees a stored
             // value and does not subscribe on first load.

@@ -184,7 +184,7 @@ namespace Galdetec.App.ViewModels
                 };
                 // The seed is derived from the new expense and the current UTC time, and the
                 // upload parameters carry the same seed as the expense.
-                expense.Seed = EntityExtensions.GetDTOUniqueHash(expense, true, _timeHandler.GetUTCDate());
+                expense.Seed = DTO.EntityExtensions.GetDTOUniqueHash(expense, true, _timeHandler.GetUTCDate());
 
                 expense = _expenseRepository.Add(expense);
             }

@@ -35,7 +35,7 @@ namespace Galdetec.App.ViewModels
         private int? _categoryId;
         private decimal? _amount;
         private bool _canEdit;
-        private Profile _userProfile;
+        private DTO.Profile _userProfile;
         private decimal _Percentage;
         private string _PercentageStr;
         private string _RateName;
@@ -141,7 +141,7 @@ namespace Galdetec.App.ViewModels
                 OnPropertyChanged(nameof(CanEdit));
             }
         }
-        public Profile UserProfile
+        public DTO.Profile UserProfile
         {
             get => _userProfile;
             set
@@ -307,13 +307,13 @@ namespace Galdetec.App.ViewModels
             // after the field defaults were applied.
             CanEditDeductibleRate = CanEdit && DeductibleRate;
 
-            UserProfile = _cachingManager.GetActiveProfile();
+            UserProfile = _profileManager.GetActiveProfile();
 
             // Without an active profile the list is left unchanged.
             if (UserProfile == null)
                 return;
 
-            var culture = _cachingManager.GetCultureInfo();
+            var culture = _profileManager.GetCultureInfo();
 
             var categories = _CustomVATRateCategoryRepository.Select(
                 x => x.IdProfile == UserProfile.IdMaster &&
@@ -374,7 +374,7 @@ namespace Galdetec.App.ViewModels
 
             if (DeductibleRate)
             {
-                var userCulture = _cachingManager.GetCultureInfo();
+                var userCulture = _profileManager.GetCultureInfo();
 
                 // Only rows whose text parses as a number in the user's culture are kept. The
                 // query is deferred, so each later use of customVatRates filters again on the
@@ -451,7 +451,7 @@ namespace Galdetec.App.ViewModels
 
         private void ShowRatesHelp()
         {
-            UserProfile = _cachingManager.GetActiveProfile();
+            UserProfile = _profileManager.GetActiveProfile();
 
             // Profiles that require custom VAT info get an extra notice in the help modal.
             // Otherwise any previous notice is cleared.

@@ -11,6 +11,7 @@ using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Resources;
 using Rg.Plugins.Popup.Services;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {

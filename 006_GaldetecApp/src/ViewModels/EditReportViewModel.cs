@@ -10,7 +10,6 @@ using Galdetec.App.DTO;
 using Galdetec.App.Components;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Core.Validations;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Resources;
 using Galdetec.App.Core.Connectivity;
@@ -56,7 +55,20 @@ namespace Galdetec.App.ViewModels
 			}
 		}
 
-		public override string SelectedWorkflowStr => _selectedWorkflow;
+		public override string SelectedWorkflowStr
+		{
+			get => _selectedWorkflow;
+			set
+			{
+				// The chosen name is mapped back to its workflow; the placeholder clears it.
+				if (string.Equals(_selectedWorkflow, value, StringComparison.Ordinal)) return;
+				_selectedWorkflow = value;
+				IsEmptySelectedWorkflow = value.Equals(NoSelectedValue);
+				SelectedWorkflow = !IsEmptySelectedWorkflow ? Workflows.FirstOrDefault(x => x.Name == value) : null;
+				OnPropertyChanged(nameof(SelectedWorkflowStr));
+				OnPropertyChanged(nameof(SelectedValue));
+			}
+		}
 
 		public EditReportViewModel(IReportRepository reportRepository, IWorkflowRepository workflowRepository,
 			IProfileManager profileManager, IConnectivityManager connectivityManager, IMastersService masterService,
@@ -220,7 +232,7 @@ namespace Galdetec.App.ViewModels
 					_reportData.EndPeriod = EndDateValue;
 				}
 
-				_reportRepository.Update(_reportData, ModelState.Modified);
+				_reportRepository.Update(_reportData);
                 _dynamicFieldValueManager.SaveReportDynamicFieldValues(_reportData.DynamicFieldValues, _reportData.ReportIdentifier);
             }
 

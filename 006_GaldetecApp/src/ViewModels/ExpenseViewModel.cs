@@ -25,6 +25,8 @@ using Microsoft.AppCenter.Analytics;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Entities = Galdetec.App.Data.Entities;
+using Device = Xamarin.Forms.Device;
+using ExpenseTypeEnum = Galdetec.App.DTO.Enum.ExpenseTypeEnum;
 
 namespace Galdetec.App.ViewModels
 {
@@ -2213,8 +2215,8 @@ namespace Galdetec.App.ViewModels
                 _notificationAreaElements.Add(new NotificationAreaElement
                 {
                     NotificationType = ExpenseParameters.IsReview.GetValueOrDefault(false)
-                        ? NotificationAreaType.RejectedFromReport
-                        : NotificationAreaType.RejectedFromReportUserView
+                        ? NotificationAreaType.RejectedExpenseInfo
+                        : NotificationAreaType.RejectedExpense
                 });
             }
 
@@ -2567,7 +2569,7 @@ namespace Galdetec.App.ViewModels
                             ConciliatorExternalId = ExpenseToReConcilie.FirstOrDefault().ExternalId
                         };
 
-                        var result = await _expenseService.ManualConciliation(conciliation);
+                        var result = await _expenseService.ManualConciliation<BaseApiResponse>(conciliation);
 
                         if (result.Succeeded)
                         {
@@ -3219,7 +3221,7 @@ namespace Galdetec.App.ViewModels
 
                 if (SelectedCategory != null)
                 {
-                    CheckCategoryAmount(ExpenseData, SelectedCategory, SelectedSubCategory);
+                    CheckCategoryAmount(ExpenseData, SelectedCategory, SelectedSubCategory, null, null);
                 }
             }
             else

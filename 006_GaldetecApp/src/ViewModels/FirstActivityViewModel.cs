@@ -2,14 +2,13 @@ using Galdetec.App.Core;
 using Galdetec.App.Core.Managers;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
-using Galdetec.App.Data.Specifications;
 using Galdetec.App.DTO;
-using Galdetec.App.Extensions;
 using Galdetec.App.Interfaces;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Synchronizers;
 using Xamarin.Forms;
 using Xamarin.Plugin.FirebaseRemoteConfig;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {
@@ -114,7 +113,7 @@ namespace Galdetec.App.ViewModels
                     Toast(message));
 
             //Susbscribe Notifications if it possible, not do it if migrated to FCM
-            var user = UserProfile.GetActiveProfile();
+            var user = ProfileManager.GetActiveProfile();
             // Push alerts are only subscribed when there is an active profile and the app has not
             // migrated to FCM notifications. The setting is stored per user under the IdMaster
             // prefix, and a missing key leaves alerts off.
@@ -123,7 +122,7 @@ namespace Galdetec.App.ViewModels
                 if (_secureManager.Contains(user.IdMaster + "NotificationsEnabled"))
                 {
                     var notificationsEnabled = _secureManager.Get<bool>(user.IdMaster + "NotificationsEnabled");
-                    if (notificationsEnabled) UserProfile.SubscribeNotifications();
+                    if (notificationsEnabled) ProfileManager.SubscribeNotifications();
                 }
             }
         }
@@ -142,7 +141,7 @@ namespace Galdetec.App.ViewModels
         {
             // Background sync only starts for a user already marked synchronized and with an
             // active profile; first-time users are synchronized on another screen.
-            if (_userSynchronizedManager.IsUserSynchronized() && UserProfile.GetActiveProfile() != null)
+            if (_userSynchronizedManager.IsUserSynchronized() && ProfileManager.GetActiveProfile() != null)
             {
                 _synchronizer.SynchronizeAll(null, msg => { });
             }
@@ -150,7 +149,7 @@ namespace Galdetec.App.ViewModels
 
         private void LoadStyleProperties()
         {
-            var user = UserProfile.GetActiveProfile();
+            var user = ProfileManager.GetActiveProfile();
 
             if (user != null)
             {
@@ -169,7 +168,7 @@ namespace Galdetec.App.ViewModels
 
         private void LoadThemeLogo()
         {
-            var user = UserProfile.GetActiveProfile();
+            var user = ProfileManager.GetActiveProfile();
 
             // The logo resource is left untouched when the profile has no logo, keeping whatever
             // default is already set.

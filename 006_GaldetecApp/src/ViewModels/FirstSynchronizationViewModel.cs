@@ -14,7 +14,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.PancakeView;
-using ReportManager = Galdetec.App.Managers.Impl.ReportManager;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {
@@ -205,7 +205,7 @@ namespace Galdetec.App.ViewModels
             _synchronizer.SynchronizationAllStarted += SubscribeSynchronizationEvents;
             _userSynchronizedManager.SetCurrentUserSynchronized(false);
 
-            _adviceElements = UserProfile.GetAdviceElements(backToLoggedUser);
+            _adviceElements = ProfileManager.GetAdviceElements(backToLoggedUser);
 
             // Tips rotate on the main thread alongside the sync and are not awaited here.
             Device.BeginInvokeOnMainThread(async () => await StartTimerAsync());
@@ -297,7 +297,7 @@ namespace Galdetec.App.ViewModels
             {
                 _synchronizer.ReSynchronizeAll();
                 _reportToReviewManager.DeleteReportsToReviewByUserId();
-                _expenseManager.DeleteAllExpensesWaitingToBeProcessedLongTime(UserProfile.GetActiveProfile()?.IdMaster);
+                _expenseManager.DeleteAllExpensesWaitingToBeProcessedLongTime(ProfileManager.GetActiveProfile()?.IdMaster);
                 _expenseManager.DeleteAllExpenseBankMovementsByProfileId();
             }
             else if (_parameters.FirstSynchronizationType == FirstSynchronizationType.SynchronizeAll)

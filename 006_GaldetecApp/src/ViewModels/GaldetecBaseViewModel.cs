@@ -10,7 +10,9 @@ namespace Galdetec.App.ViewModels {
     /// Galdetec base класс для view model классов.
     /// </summary>
     public class GaldetecBaseViewModel : BaseViewModel {
-        protected readonly IProfileManager profileManager;
+        protected readonly IProfileManager _profileManager;
+
+        protected IProfileManager ProfileManager => _profileManager;
 
         /// <summary>
         /// В зависимости от типа модального окна показывает различную информацию.
@@ -45,7 +47,7 @@ namespace Galdetec.App.ViewModels {
         /// </summary>
         /// <param name="profileManager">Profile manager.</param>
         public GaldetecBaseViewModel(IProfileManager profileManager) {
-            this.profileManager = profileManager;
+            _profileManager = profileManager;
         }
 
         #endregion
@@ -92,8 +94,8 @@ namespace Galdetec.App.ViewModels {
         private async Task LogoutIdentity() {
             // With no active profile the message is ignored, so duplicate sign-out messages do
             // nothing after the first.
-            if (profileManager.GetActiveProfile() != null) {
-                profileManager.CleanLogedUser();
+            if (_profileManager.GetActiveProfile() != null) {
+                _profileManager.CleanLogedUser();
                 // Navigation is marshalled to the main thread because the message can arrive from
                 // background work.
                 Device.BeginInvokeOnMainThread(() => {

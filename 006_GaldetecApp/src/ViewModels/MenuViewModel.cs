@@ -13,7 +13,6 @@ using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
-using Galdetec.App.Extensions;
 using Galdetec.App.Helpers;
 using Galdetec.App.Interfaces;
 using Galdetec.App.Managers.Interfaces;

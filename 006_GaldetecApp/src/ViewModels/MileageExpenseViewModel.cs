@@ -10,7 +10,6 @@ using System.Windows.Input;
 using Galdetec.App.Components;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
-using Galdetec.App.Core.Repositories.Interfaces;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Core.ViewModels;
 using Galdetec.App.Data.Repositories.Interfaces;

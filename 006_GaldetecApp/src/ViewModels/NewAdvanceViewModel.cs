@@ -1,16 +1,14 @@
 using Galdetec.App.Components;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
+using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Core.ViewModels;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
-using Galdetec.App.Extensions;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Managers.Managers;
-using Galdetec.App.Models;
 using Galdetec.App.Resources;
 using Galdetec.App.ViewModels.DynamicFields;
 using Galdetec.App.ViewModels.NavigationParameters;
@@ -24,6 +22,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using ExtendedPickerModel = Galdetec.App.Components.ExtendedPickerModel;
+using Style = Xamarin.Forms.Style;
 
 namespace Galdetec.App.ViewModels
 {

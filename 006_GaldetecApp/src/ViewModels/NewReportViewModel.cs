@@ -3,10 +3,7 @@ using Galdetec.App.Components;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Synchronization;
-using Galdetec.App.Core.Utils;
-using Galdetec.App.Core.UWP.Interfaces;
 using Galdetec.App.Core.Views;
-using Galdetec.App.Data.Entities.Enum;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
@@ -32,6 +29,16 @@ namespace Galdetec.App.ViewModels
     {
         public override string SelectedWorkflowStr {
             get { return _selectedWorkflow; }
+            set
+            {
+                // The chosen name is mapped back to its workflow; the placeholder clears it.
+                if (string.Equals(_selectedWorkflow, value, StringComparison.Ordinal)) return;
+                _selectedWorkflow = value;
+                IsEmptySelectedWorkflow = value.Equals(NoSelectedValue);
+                SelectedWorkflow = !IsEmptySelectedWorkflow ? Workflows.FirstOrDefault(x => x.Name == value) : null;
+                OnPropertyChanged(nameof(SelectedWorkflowStr));
+                OnPropertyChanged(nameof(SelectedValue));
+            }
         }
 
         readonly IReportService _reportService;
@@ -258,7 +265,7 @@ namespace Galdetec.App.ViewModels
                 // Expenses count as available when they are valid, not removed, belong to this
                 // user and are not yet in any report; mileage entries are counted without the
                 // state check.
-                HasExpenses = _expenseRepository.Count(x => x.State == SummarizedExpenseStateEnum.Valid && !x.IsRemoved && x.IdProfile == Convert.ToInt32(_userProfile.IdMaster) && x.ReportId == null) > 0 ||
+                HasExpenses = _expenseRepository.Count(x => x.State == (int)ExpenseStateEnum.Ready && !x.IsRemoved && x.IdProfile == Convert.ToInt32(_userProfile.IdMaster) && x.ReportId == null) > 0 ||
                               _mileageExpenseRepository.Count(x => !x.IsRemoved && x.IdProfile == Convert.ToInt32(_userProfile.IdMaster) && x.ReportId == null) > 0;
             }
 

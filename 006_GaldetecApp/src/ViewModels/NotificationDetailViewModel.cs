@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {

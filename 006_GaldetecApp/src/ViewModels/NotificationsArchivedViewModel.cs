@@ -74,7 +74,7 @@ namespace Galdetec.App.ViewModels
         private ObservableCollection<IGrouping<DateTime, MenuItemNotification>> _notificationsData;
         private MenuItemNotification _selectedNotificationData;
         private bool _isRefreshing;
-        private Profile _userProfile;
+        private DTO.Profile _userProfile;
         #endregion
 
         #region Constructor

@@ -193,7 +193,7 @@ namespace Galdetec.App.ViewModels
         private ObservableCollection<IGrouping<DateTime, MenuItemNotification>> _tasksNotifications;
         private MenuItemNotification _selectedNotificationData;
 
-        private Profile _userProfile;
+        private DTO.Profile _userProfile;
 
         private bool _unreadMailboxNotifications;
         private bool _unreadTasksNotifications;

@@ -211,7 +211,7 @@ namespace Galdetec.App.ViewModels
 
                 }
 
-                if (report is ReportToReview)
+                if (report is DTO.ReportToReview)
                 {
                     await Navigation.PushAsync<ReportToReviewViewModel, ReportParameters>(reportParameters);
                 }

@@ -12,6 +12,7 @@ using Galdetec.App.Services;
 using Xamarin.Forms;
 using Galdetec.App.Core.Infrastructure;
 using Galdetec.App.Core.Synchronization;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {

@@ -1,4 +1,3 @@
-using Galdetec.App.Controls.Report.Modals.Reviewed;
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Synchronization;
@@ -18,6 +17,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Xamarin.Forms;
+using ExpenseTypeEnum = Galdetec.App.DTO.Enum.ExpenseTypeEnum;
 
 namespace Galdetec.App.ViewModels
 {
@@ -597,7 +597,7 @@ namespace Galdetec.App.ViewModels
             {
                 // Per diem expenses open in their own wizard and every other expense opens in the
                 // standard editor.
-                if (expense.ExpenseTypeId == (int)ExpenseType.PerDiem)
+                if (expense.ExpenseTypeId == (int)ExpenseTypeEnum.PerDiem)
                 {
                     await Navigation.PushAsync<PerDiemWizardViewModel, ExpenseParameters>(navigationParameters);
                 }
@@ -638,7 +638,7 @@ namespace Galdetec.App.ViewModels
                     ExternalId = ReportToReviewData.ExternalId,
                     Cc = string.IsNullOrEmpty(CC) ? new List<string>() : (IList<string>)CC.Split(','),
                     Comments = Comments ?? string.Empty,
-                    Language = CountriesHelper.GetCultureInfoCode()
+                    Language = ProfileManager.GetCultureInfoCode()
                 };
 
                 using (_synchronizer.CreateNoSynchronizationContext())
@@ -737,7 +737,7 @@ namespace Galdetec.App.ViewModels
                     ExternalId = ReportToReviewData.ExternalId,
                     Cc = string.IsNullOrEmpty(CC) ? new List<string>() : (IList<string>)CC.Split(','),
                     Comments = Comments ?? string.Empty,
-                    Language = CountriesHelper.GetCultureInfoCode()
+                    Language = ProfileManager.GetCultureInfoCode()
                 };
 
                 ReportToReviewData.State = ReportStateEnum.Creating;
@@ -807,7 +807,7 @@ namespace Galdetec.App.ViewModels
                 // the first of each ExternalId, so duplicates keep the one that sorts first.
                 var maExpenses = expenses.Concat(mileages).OrderBy(x => x.State).ThenByDescending(y => y.Date).ThenByDescending(z => z.Id).AsEnumerable();
 
-                maExpenses = maExpenses.DistinctBy(i => i.ExternalId);
+                maExpenses = ListsHelper.DistinctBy(maExpenses, i => i.ExternalId);
 
                 var menuItemExpenseData = new List<MenuItemSummarizedExpense>();
 

@@ -25,6 +25,7 @@ using Galdetec.App.ViewModels.PerDiem;
 using Galdetec.Service.Http.Interfaces;
 using Xamarin.Forms;
 using Entities = Galdetec.App.Data.Entities;
+using ExpenseTypeEnum = Galdetec.App.DTO.Enum.ExpenseTypeEnum;
 
 namespace Galdetec.App.ViewModels
 {
@@ -175,7 +176,7 @@ namespace Galdetec.App.ViewModels
             _recoverReportOptionsRepository = recoverReportOptionsRepository;
             _connectivityManager = connectivityManager;
             _reportManager = reportManager;
-            _userProfile = UserTypeManager.GetActiveProfile();
+            _userProfile = ProfileManager.GetActiveProfile();
             _categoryManager = categoryManager;
             _advanceManager = advanceManager;
             _paymentTypeManager = paymentTypeManager;
@@ -583,7 +584,7 @@ namespace Galdetec.App.ViewModels
             }
         }
 
-        public int UserType => (int)UserTypeManager.GetActiveProfile().UserType;
+        public int UserType => (int)ProfileManager.GetActiveProfile().UserType;
 
         /// <summary>
         /// The arrow opens the advance summary and is hidden while the clock is shown.
@@ -1039,7 +1040,7 @@ namespace Galdetec.App.ViewModels
                 }
                 else
                 {
-                    Toast(LiteralsHelper.GetLiteral("ReportPage_GenericExpensesNoAdded"), durationSeconds: 2);
+                    Toast(LiteralsHelper.GetLiteral("ReportPage_GenericExpensesNoAdded"), duration: 2);
                     return;
                 }
             }
@@ -1133,7 +1134,7 @@ namespace Galdetec.App.ViewModels
                     .Where(x => !string.IsNullOrEmpty(x) && x.IsValidEmailAddress())
                     .ToList() : new List<string>(),
                 Comments = Comments ?? string.Empty,
-                Language = UserTypeManager.GetCultureInfoCode(),
+                Language = ProfileManager.GetCultureInfoCode(),
                 ElectronicSignatureImage = ElectronicSignatureImage
             };
 
@@ -1340,11 +1341,10 @@ namespace Galdetec.App.ViewModels
                     // Receipts are sorted by State, then newest Date, then highest Id. DistinctBy
                     // keeps the first item for each ExternalId, so when an expense and a mileage
                     // share an ExternalId, the one that sorts first is the one shown.
-                    var receipts = expenses.Concat(mileages).OrderBy(x => x.State)
+                    var receipts = ListsHelper.DistinctBy(expenses.Concat(mileages).OrderBy(x => x.State)
                         .ThenByDescending(y => y.Date)
                         .ThenByDescending(z => z.Id)
-                        .AsEnumerable()
-                        .DistinctBy(i => i.ExternalId);
+                        .AsEnumerable(), i => i.ExternalId);
 
                     var items = new ObservableCollection<MenuItemSummarizedExpense>();
 
@@ -1585,7 +1585,7 @@ namespace Galdetec.App.ViewModels
                         ExternalId = ReportData.ExternalId,
                         Cc = new List<string>(),
                         Comments = string.Empty,
-                        Language = UserTypeManager.GetCultureInfoCode(),
+                        Language = ProfileManager.GetCultureInfoCode(),
                     };
 
                     ReportData.State = ReportStateEnum.AuthorizationPending;

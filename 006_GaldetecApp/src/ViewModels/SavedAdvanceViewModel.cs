@@ -3,10 +3,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Input;
 using Galdetec.App.Core.Connectivity;
-using Galdetec.App.Core.Extensions;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
+using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
@@ -209,7 +209,7 @@ namespace Galdetec.App.ViewModels
 
             // The profile is read once here; CanCreateAdvances does not follow a later profile
             // switch.
-            _userProfile = ModuleManager.GetActiveProfile();
+            _userProfile = ProfileManager.GetActiveProfile();
 
             ChangeFilterCommand = new Command(ChangeFilter);
 
@@ -292,7 +292,7 @@ namespace Galdetec.App.ViewModels
         {
             // Both lists are filtered by the user active at load time, so a user switch shows up
             // on the next reload.
-            var activeUserId = ModuleManager.GetActiveUserId();
+            var activeUserId = ProfileManager.GetActiveUserId();
 
             var activeAdvances = _advanceManager.GetActiveAdvances(activeUserId);
             ActiveAdvancesData = new ObservableCollection<Advance>(activeAdvances);
@@ -382,18 +382,18 @@ namespace Galdetec.App.ViewModels
             {
                 // Draft and denied advances reopen in the editor so they can be changed and
                 // resubmitted.
-                case (int) AdvancesStateEnum.Draft:
-                case (int) AdvancesStateEnum.Denied:
+                case (int) AdvanceStatusEnum.Initial:
+                case (int) AdvanceStatusEnum.Rejected:
                 {
                     await Navigation.PushAsync<NewAdvanceViewModel, Advance>(advance);
                 }
                     break;
                 // Advances already submitted or beyond open read-only in the detail view; a status
                 // outside these cases does nothing.
-                case (int) AdvancesStateEnum.Pending:
-                case (int) AdvancesStateEnum.Approved:
-                case (int) AdvancesStateEnum.Signed:
-                case (int) AdvancesStateEnum.Delivered:
+                case (int) AdvanceStatusEnum.Requested:
+                case (int) AdvanceStatusEnum.Current:
+                case (int) AdvanceStatusEnum.Approved:
+                case (int) AdvanceStatusEnum.Liquidated:
                 {
                     await Navigation.PushAsync<AdvanceDetailViewModel, Advance>(advance);
                 }

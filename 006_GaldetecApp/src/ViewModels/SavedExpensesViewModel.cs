@@ -1,7 +1,6 @@
 using Galdetec.App.Core.Connectivity;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Managers;
-using Galdetec.App.Core.Navigation;
 using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Core.ViewModels;
 using Galdetec.App.Data.Repositories.Interfaces;
@@ -25,6 +24,7 @@ using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using ToastNotificationType = Galdetec.App.Core.Helpers.ToastNotificationType;
+using Device = Xamarin.Forms.Device;
 
 namespace Galdetec.App.ViewModels
 {

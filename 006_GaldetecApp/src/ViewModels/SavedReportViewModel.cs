@@ -10,7 +10,6 @@ using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Core.Infrastructure;
-using Galdetec.App.Core.Notifications;
 using Galdetec.App.Core.Helpers;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Helpers;
@@ -521,7 +520,7 @@ namespace Galdetec.App.ViewModels
 
             // The profile is read once at construction, so permission checks that use _userProfile
             // do not follow later profile switches.
-            _userProfile = this.GetActiveProfile();
+            _userProfile = ProfileManager.GetActiveProfile();
 
             Subscriptions();
         }
@@ -688,7 +687,7 @@ namespace Galdetec.App.ViewModels
                 this.Toast(GetLiteral("CommonResources_CheckNetwork"));
                 return;
             }
-            var profile = this.GetActiveProfile();
+            var profile = ProfileManager.GetActiveProfile();
             // This guard keeps a second page request from starting while one is in flight. The
             // flag is cleared only in EndGettingApprovedReports, so each request relies on that
             // event to unlock paging again.
@@ -709,7 +708,7 @@ namespace Galdetec.App.ViewModels
                 this.Toast(GetLiteral("CommonResources_CheckNetwork"));
                 return;
             }
-            var profile = this.GetActiveProfile();
+            var profile = ProfileManager.GetActiveProfile();
             // The loading flag blocks overlapping requests until EndGettingOlderReportsToReview
             // clears it.
             if (!_isLoadingMoreReportsToReview && _thereAreMoreReportsToReviewToDownload && profile != null)
@@ -738,7 +737,7 @@ namespace Galdetec.App.ViewModels
 
         void LoadReportsData()
         {
-            var userId = GetActiveUserId();
+            var userId = ProfileManager.GetActiveUserId();
             var reports = _reportManager.GetReports(userId);
 
             var resultData = new ObservableCollection<MenuItemReport>();
@@ -799,8 +798,8 @@ namespace Galdetec.App.ViewModels
 
         void LoadReportsToReviewData()
         {
-            var profile = this.GetActiveProfile();
-            var logedProfile = GetLogedProfile();
+            var profile = ProfileManager.GetActiveProfile();
+            var logedProfile = ProfileManager.GetLogedProfile();
 
             if (profile == null && logedProfile == null)
             {
@@ -831,7 +830,7 @@ namespace Galdetec.App.ViewModels
 
             // A user who acts as a delegated approver for the active profile never sees the
             // to-review tab, even when the list has items.
-            if (this.IsDelegation()
+            if (ProfileManager.IsDelegation()
                 && logedProfile.UsersToDelegate != null
                 && logedProfile.UsersToDelegate.Any(x => x.UserId == profile.Id && x.DelegationType == DelegationTypeEnum.Approver))
             {
@@ -850,7 +849,7 @@ namespace Galdetec.App.ViewModels
 
         void LoadApprovedReportsData()
         {
-            var userId = GetActiveUserId();
+            var userId = ProfileManager.GetActiveUserId();
             var reports = _reportManager.GetApprovedReports(userId);
 
 
@@ -1091,7 +1090,7 @@ namespace Galdetec.App.ViewModels
                      report.State == ReportStateEnum.Recovered ||
                      report.State == ReportStateEnum.RecoveredOnErp ||
                      report.State == ReportStateEnum.RejectedButRecoveredFromReport) &&
-                    (this.GetActiveProfile().DeleteReportsMode == DeleteReportsMode.Disable))
+                    (ProfileManager.GetActiveProfile().DeleteReportsMode == DeleteReportsMode.Disable))
                 {
                     return false;
                 }

@@ -3,6 +3,7 @@ using System.Linq;
 using Galdetec.App.Core.ViewModels;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
+using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.ViewModels.NavigationParameters;

@@ -43,7 +43,8 @@ namespace Galdetec.App.Views
         /// Two-way by default, so a command the view sets flows back to the bound source.
         /// </summary>
         public static readonly Xamarin.Forms.BindableProperty OnTakePictureProperty = Xamarin.Forms.BindableProperty.Create<CameraPreview, System.Windows.Input.ICommand>(
-            property: x => x.OnTakePicture,
+            getter: x => x.OnTakePicture,
+            defaultValue: null,
             defaultBindingMode: Xamarin.Forms.BindingMode.TwoWay);
 
         public System.Windows.Input.ICommand OnTakePicture

@@ -80,7 +80,7 @@ namespace Galdetec.App.Views
             // The view autoplays in XAML; a reappearing cell still showing the spinner is
             // restarted here.
             if (item.ShowAnimation && animationView.Animation == _spinnerAnimation)
-                Device.BeginInvokeOnMainThread(() => { animationView.Play(); });
+                Xamarin.Forms.Device.BeginInvokeOnMainThread(() => { animationView.Play(); });
         }
 
         #endregion
@@ -123,7 +123,7 @@ namespace Galdetec.App.Views
 
             // Animation changes run on the main thread because this event may fire while the list
             // is rebinding.
-            Device.BeginInvokeOnMainThread(() =>
+            Xamarin.Forms.Device.BeginInvokeOnMainThread(() =>
             {
                 LoadCorrectAnimation(item?.SummarizedExpense?.Id, item?.SummarizedExpense?.State,
                     item?.PreviousState);

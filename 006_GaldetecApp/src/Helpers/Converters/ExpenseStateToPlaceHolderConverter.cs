@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using Galdetec.App.Components.Entries;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Xamarin.Forms;

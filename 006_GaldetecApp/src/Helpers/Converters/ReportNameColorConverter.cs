@@ -3,6 +3,7 @@ using System.Globalization;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Xamarin.Forms;
+using Style = Xamarin.Forms.Style;
 
 namespace Galdetec.App.Helpers.Converters
 {

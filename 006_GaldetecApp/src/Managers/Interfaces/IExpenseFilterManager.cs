@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Galdetec.App.DTO;
-using Galdetec.App.Managers.Filterings;
 
 namespace Galdetec.App.Managers.Interfaces
 {

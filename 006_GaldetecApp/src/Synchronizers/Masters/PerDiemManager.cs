@@ -7,7 +7,6 @@ using Galdetec.App.Data.Repositories.Interfaces;
 using DTO = Galdetec.App.DTO;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
-using Galdetec.App.Synchronizers.Masters.Interfaces;
 using Xamarin.Forms.Internals;
 
 namespace Galdetec.App.Synchronizers.Masters

@@ -36,7 +36,7 @@ namespace Galdetec.App.Synchronizers.Masters
 			UpdateDatabaseEntitiesUsingRepository(_repository, ref adds, ref updates);
 
 			// Always load resources in memory after a sync
-			_resourceManager.LoadResourcesInMemory(forceReload: true);
+			_resourceManager.LoadResourcesInMemory(force: true);
 		}
 
 		/// <summary>

@@ -405,7 +405,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
         {
             var fieldViewModels = new ObservableCollection<DynamicFieldViewModel>();
 
-            var profile = Galdetec.App.Managers.ApplicationManager.GetActiveProfile();
+            var profile = _profileManager.GetActiveProfile();
             var dynamicField = _dynamicFieldManager.GetDynamicField(profile.IdMaster, record.DynamicFieldSourceId);
             if (dynamicField != null)
             {

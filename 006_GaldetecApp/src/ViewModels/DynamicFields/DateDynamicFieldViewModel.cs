@@ -18,7 +18,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
             bool isEditable) : base(
             dynamicField: dynamicField,
             dynamicFieldValue: dynamicFieldValue,
-            showBox: true, isEditable)
+            hasToLoadFavouriteValue: true, isEditable)
         {
             // If parsing fails, _value is left as DateTime.MinValue, so HasDate becomes false
             // instead of an exception being thrown.

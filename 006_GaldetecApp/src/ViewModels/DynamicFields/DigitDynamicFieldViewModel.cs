@@ -73,7 +73,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
 
         public DigitDynamicFieldViewModel(DynamicField dynamicField, DynamicFieldValue dynamicFieldValue,
             bool isEditable, bool blockedByAssociatedTip, IProfileManager profileManager)
-            : base(dynamicField: dynamicField, dynamicFieldValue: dynamicFieldValue, showBox: false, isEditable)
+            : base(dynamicField: dynamicField, dynamicFieldValue: dynamicFieldValue, hasToLoadFavouriteValue: false, isEditable)
         {
             BlockedByAssociatedTip = blockedByAssociatedTip;
             // A linked tip makes the field read-only whatever isEditable says.

@@ -78,8 +78,8 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 _name = value;
                 // ExtendedName is computed from Name, so bindings to it must be refreshed whenever
                 // Name changes.
-                RaisePropertyChanged(nameof(ExtendedName));
-                RaisePropertyChanged(nameof(Name));
+                OnPropertyChanged(nameof(ExtendedName));
+                OnPropertyChanged(nameof(Name));
             }
         }
 
@@ -110,7 +110,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _isEmptyAndRequired = value;
-                RaisePropertyChanged(nameof(IsEmptyAndRequired));
+                OnPropertyChanged(nameof(IsEmptyAndRequired));
             }
         }
 
@@ -131,8 +131,8 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 _isRequired = value;
                 // The required marker in ExtendedName depends on IsRequired, so it is re-raised
                 // together with it.
-                RaisePropertyChanged(nameof(ExtendedName));
-                RaisePropertyChanged(nameof(IsRequired));
+                OnPropertyChanged(nameof(ExtendedName));
+                OnPropertyChanged(nameof(IsRequired));
             }
         }
 
@@ -150,7 +150,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _isValid = value;
-                RaisePropertyChanged(nameof(IsValid));
+                OnPropertyChanged(nameof(IsValid));
             }
         }
 
@@ -169,7 +169,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _isEditable = value;
-                RaisePropertyChanged(nameof(IsEditable));
+                OnPropertyChanged(nameof(IsEditable));
             }
         }
 
@@ -186,7 +186,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _order = value;
-                RaisePropertyChanged(nameof(Order));
+                OnPropertyChanged(nameof(Order));
             }
         }
 
@@ -205,7 +205,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _externalId = value;
-                RaisePropertyChanged(nameof(ExternalId));
+                OnPropertyChanged(nameof(ExternalId));
             }
         }
 
@@ -224,7 +224,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _validationExpression = value;
-                RaisePropertyChanged(nameof(ValidationExpression));
+                OnPropertyChanged(nameof(ValidationExpression));
             }
         }
 
@@ -239,7 +239,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _hasToLoadFavouriteValue = value;
-                RaisePropertyChanged(nameof(HasToLoadFavouriteValue));
+                OnPropertyChanged(nameof(HasToLoadFavouriteValue));
             }
         }
 
@@ -317,7 +317,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _showBoxView = value;
-                RaisePropertyChanged(nameof(ShowBoxView));
+                OnPropertyChanged(nameof(ShowBoxView));
             }
         }
 
@@ -336,7 +336,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _noSelectedValue = value;
-                RaisePropertyChanged(nameof(NoSelectedValue));
+                OnPropertyChanged(nameof(NoSelectedValue));
             }
         }
 
@@ -355,7 +355,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _blockedByAssociatedTip = value;
-                RaisePropertyChanged(nameof(BlockedByAssociatedTip));
+                OnPropertyChanged(nameof(BlockedByAssociatedTip));
             }
         }
 
@@ -374,7 +374,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _nestedFieldId = value;
-                RaisePropertyChanged(nameof(NestedFieldId));
+                OnPropertyChanged(nameof(NestedFieldId));
             }
         }
 
@@ -393,7 +393,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _nestedFieldNodeLevel = value;
-                RaisePropertyChanged(nameof(NestedFieldNodeLevel));
+                OnPropertyChanged(nameof(NestedFieldNodeLevel));
             }
         }
 
@@ -412,7 +412,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 }
 
                 _nestedFieldNodeId = value;
-                RaisePropertyChanged(nameof(NestedFieldNodeId));
+                OnPropertyChanged(nameof(NestedFieldNodeId));
             }
         }
 
@@ -423,7 +423,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
         {
         }
 
-        protected void RaisePropertyChanged(string propertyName)
+        protected void OnPropertyChanged(string propertyName)
         {
             // The handler is copied to a local so a subscriber removed between the null check and
             // the call cannot cause a null dereference.

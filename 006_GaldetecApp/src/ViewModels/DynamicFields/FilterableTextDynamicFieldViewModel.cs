@@ -1,5 +1,4 @@
 using Galdetec.App.Components;
-using Galdetec.App.Core.Resources;
 using Galdetec.App.Core.Views;
 using Galdetec.App.DTO;
 using Galdetec.App.Interfaces;

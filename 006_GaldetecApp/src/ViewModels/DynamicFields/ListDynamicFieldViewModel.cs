@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Galdetec.App.Components;
-using Galdetec.App.Data.Attributes;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.Helpers;

@@ -1,5 +1,4 @@
 using System;
-using Galdetec.App.Data.Attributes;
 using Galdetec.App.DTO;
 
 namespace Galdetec.App.ViewModels.DynamicFields

@@ -1,5 +1,4 @@
 using Galdetec.App.DTO.Enum;
-using Galdetec.App.ViewModels.Expenses;
 using System.Diagnostics.CodeAnalysis;
 
 namespace Galdetec.App.ViewModels.NavigationParameters

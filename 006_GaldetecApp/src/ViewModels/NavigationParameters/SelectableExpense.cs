@@ -1,5 +1,4 @@
 using Galdetec.App.DTO;
-using Galdetec.App.ViewModels.Expenses;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 

@@ -5,16 +5,13 @@ using System.Globalization;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Galdetec.App.Alerts.Interfaces;
 using Galdetec.App.Components;
-using Galdetec.App.Core.Services.Interfaces;
 using Galdetec.App.Core.ViewModels;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
 using Galdetec.App.Exceptions;
-using Galdetec.App.Extensions;
 using Galdetec.App.Helpers;
 using Galdetec.App.ViewModels.DynamicFields;
 using Galdetec.App.ViewModels.NavigationParameters;
@@ -22,6 +19,7 @@ using AppEnumLegacy = Galdetec.App.Enum;
 using Galdetec.App.Managers.Interfaces;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Style = Xamarin.Forms.Style;
 
 namespace Galdetec.App.ViewModels.PerDiem
 {
@@ -750,7 +748,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 else
                 {
                     // Load DynamicFields, if a category was not selected already
-                    LoadDynamicFields();
+                    LoadDynamicFields(null, 0);
                 }
 
                 SetDefaultCategoryAndSubCategory();

@@ -1,4 +1,3 @@
-using Galdetec.App.Utility.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,6 +1,4 @@
 using Galdetec.App.Behaviors;
-using Galdetec.Domain.Model.Models;
-using Galdetec.Domain.Model.ViewModels.DynamicFieldViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

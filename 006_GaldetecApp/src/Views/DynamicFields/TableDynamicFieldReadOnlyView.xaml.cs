@@ -1,4 +1,3 @@
-using Galdetec.App.Core.Helpers.Converters;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,8 +1,5 @@
-using Xamarin.Forms.Xaml;
-
 namespace Galdetec.App.Views.DynamicFields
 {
-    [XamlFilePath("Views\\DynamicFields\\WebServiceDynamicFieldView.xaml")]
     public partial class WebServiceDynamicFieldView : DynamicFieldView
     {
         /// <summary>

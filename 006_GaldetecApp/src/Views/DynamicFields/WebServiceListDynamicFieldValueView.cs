@@ -1,6 +1,5 @@
 using System;
 using Xamarin.Forms;
-using Galdetec.App.Persistence;
 using Galdetec.App.ViewModels.NavigationParameters;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;

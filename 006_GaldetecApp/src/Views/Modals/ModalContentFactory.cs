@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using AutoMapper;
-using Galdetec.App.Components.Cells;
+using Galdetec.App.ViewModels;
 using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Resources;
@@ -35,7 +35,7 @@ namespace Galdetec.App.Views.Modals
                     {
                         Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_RequestAproval),
                         Style = "E8.4",
-                        Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.SendReportCommand),
+                        Command = nameof(ReportViewModel.SendReportCommand),
                         StyleId = "requestApprovalButton"
                     };
                     // The three report actions share the same e-mail and comment controls and
@@ -47,7 +47,7 @@ namespace Galdetec.App.Views.Modals
                     {
                         Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_Aproval),
                         Style = "E8.4",
-                        Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.ApproveReportCommand)
+                        Command = nameof(ReportToReviewViewModel.ApproveReportCommand)
                     };
                     return new EntryAndEditorModalTemplate(null, _emailLabel, _emailEntry, _commentLabel, _commentEditor, _approveProperty);
                 case FloatingModalTypeEnum.RejectReport:
@@ -55,7 +55,7 @@ namespace Galdetec.App.Views.Modals
                     {
                         Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_Reject),
                         Style = "E8.4",
-                        Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.RejectReportCommand)
+                        Command = nameof(ReportToReviewViewModel.RejectReportCommand)
                     };
                     return new EntryAndEditorModalTemplate(null, _emailLabel, _emailEntry, _commentLabel, _commentEditor, _rejectProperty);
                 case FloatingModalTypeEnum.FeedBack:
@@ -145,7 +145,7 @@ namespace Galdetec.App.Views.Modals
                         {
                             Value = AppResources.CommonResources_Retry,
                             Style = "E8.4",
-                            Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.PickPDFCommand)
+                            Command = nameof(SavedExpensesViewModel.PickPDFCommand)
                         }
                     };
                     // The placeholder in the literal is replaced with the fixed text "4". For
@@ -431,7 +431,7 @@ namespace Galdetec.App.Views.Modals
                 Style = "LinkButton",
                 StyleId = "btnViewPendingExpensesToBeConfirmed",
                 AutomationId = "btnViewPendingExpensesToBeConfirmed",
-                Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.ShowExpensesPendingToBeConfirmedCommand),
+                Command = nameof(SavedReportViewModel.ShowExpensesPendingToBeConfirmedCommand),
                 CommandParameter = pendingExpenses,
                 ModalItemType = ModalItemTypeEnum.Label
             };
@@ -467,15 +467,15 @@ namespace Galdetec.App.Views.Modals
         /// reflected in these shared buttons, while the modals built inside the methods read their
         /// literals on each call.
         /// </summary>
-        private static ModalItemProperty _takePictureButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_TakePicture), Style = "E8.4", Command = nameof(Common.ViewModels.Captures.BaseCapturesViewModel.ImageSourceSelectorTakeCaptureCommand), StyleId = "takePictureButton" };
-        private static ModalItemProperty _galleryButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_PickPicture), Style = "E8.4", Command = nameof(Common.ViewModels.Captures.BaseCapturesViewModel.ImageSourceSelectorPickCaptureCommand) };
-        private static ModalItemProperty _manualButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_Manually), Style = "E8.4", Command = nameof(Common.ViewModels.Captures.BaseCapturesViewModel.ImageSourceSelectorManuallyCommand) };
+        private static ModalItemProperty _takePictureButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_TakePicture), Style = "E8.4", Command = nameof(ExpenseViewModel.ImageSourceSelectorTakeCaptureCommand), StyleId = "takePictureButton" };
+        private static ModalItemProperty _galleryButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_PickPicture), Style = "E8.4", Command = nameof(ExpenseViewModel.ImageSourceSelectorPickCaptureCommand) };
+        private static ModalItemProperty _manualButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ImageSourceSelectorModal_Manually), Style = "E8.4", Command = nameof(ExpenseViewModel.ImageSourceSelectorManuallyCommand) };
         private static ModalItemProperty _emailLabel = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_RequestAprovalEmail), Style = "E12.1", StyleId = "emailLabel" };
         /// <summary>
         /// Value holds sample text that shows the expected comma-separated format. Command names
         /// the view-model property that receives the e-mail addresses.
         /// </summary>
-        private static ModalItemProperty _emailEntry = new ModalItemProperty { Value = "email1, email2,...", Style = "PrincipalEntryStyle", Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.CC), StyleId = "emailEntry" };
+        private static ModalItemProperty _emailEntry = new ModalItemProperty { Value = "email1, email2,...", Style = "PrincipalEntryStyle", Command = nameof(ReportViewModel.CC), StyleId = "emailEntry" };
         private static ModalItemProperty _commentLabel = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportProblemPage_Comment), Style = "E12.1", StyleId = "commentLabel" };
         private static ModalItemProperty _commentEditor = new ModalItemProperty { Style = "AreaStyle", Command = "Comments", StyleId = "commentEditor" };
         /// <summary>
@@ -484,9 +484,9 @@ namespace Galdetec.App.Views.Modals
         /// </summary>
         private static ModalItemProperty _acceptButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ForgetPasswordPage_Accept), Style = "E8.4", Command = "AcceptCloseModalCommand" };
         private static ModalItemProperty _understoodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ModalButton_Understood), Style = "E8.4", Command = "AcceptCloseModalCommand" };
-        private static ModalItemProperty _showReportSamePeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_ShowReportsSamePeriod), Style = "E8.4", Command = nameof(Common.ViewModels.Reports.ReportViewModelBase.ShowOverlapingReportsCommand) };
-        private static ModalItemProperty _editPeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.CommonMobileApp_Edit), Style = "E8.4", Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.EditHeaderPeriodCommand) };
-        private static ModalItemProperty _undoPeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.CommonMobileApp_Undo), Style = "E8.4", Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.UndoReportChangesCommand) };
+        private static ModalItemProperty _showReportSamePeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ReportPage_ShowReportsSamePeriod), Style = "E8.4", Command = nameof(ReportViewModel.ShowOverlapingReportsCommand) };
+        private static ModalItemProperty _editPeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.CommonMobileApp_Edit), Style = "E8.4", Command = nameof(ReportViewModel.EditHeaderPeriodCommand) };
+        private static ModalItemProperty _undoPeriodButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.CommonMobileApp_Undo), Style = "E8.4", Command = nameof(ReportViewModel.UndoReportChangesCommand) };
         private static ModalItemProperty _retryButton = new ModalItemProperty { Value = AppResources.CommonResources_Retry, Style = "E8.4", Command = "RetryButtonCommand" };
         /// <summary>
         /// This button reuses the "send" literal from the problem report, but it opens the store.
@@ -496,7 +496,7 @@ namespace Galdetec.App.Views.Modals
         /// This button shows the "understood" text, yet it starts the PDF picker rather than only
         /// closing.
         /// </summary>
-        private static ModalItemProperty _pickPDFButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ModalButton_Understood), Style = "E8.4", Command = nameof(Common.ViewModels.Reports.ReportDetailViewModelBase.PickPDFCommand) };
+        private static ModalItemProperty _pickPDFButton = new ModalItemProperty { Value = LiteralsHelper.GetLiteral(Constants.Literals.ModalButton_Understood), Style = "E8.4", Command = nameof(SavedExpensesViewModel.PickPDFCommand) };
 
         private static string _modal_no_read = "modal_no_read";
         private static string _interrogation_sign = "interrogation_sign";

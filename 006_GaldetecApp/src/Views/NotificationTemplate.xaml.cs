@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace Galdetec.App.Views
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class NotificationTemplate : ViewCell
+    {
+        public NotificationTemplate()
+        {
+            InitializeComponent();
+        }
+    }
+}
