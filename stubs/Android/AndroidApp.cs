@@ -733,6 +733,9 @@ namespace Android.App
                     case global::Android.Content.Context.RestrictionsService:
                         service = new RestrictionsManager();
                         break;
+                    case global::Android.Content.Context.LocationService:
+                        service = new global::Android.Locations.LocationManager();
+                        break;
                     default:
                         return null;
                 }

@@ -22,6 +22,7 @@ namespace Android.Content
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string RestrictionsService = "restrictions";
+        public const string LocationService = "location";
 
         protected Context()
         {
@@ -49,6 +50,16 @@ namespace Android.Content
             get
             {
                 var path = Path.Combine(ActivityHost.DataDirectory, "files");
+                Directory.CreateDirectory(path);
+                return new Java.IO.File(path);
+            }
+        }
+
+        public virtual Java.IO.File CacheDir
+        {
+            get
+            {
+                var path = Path.Combine(ActivityHost.DataDirectory, "cache");
                 Directory.CreateDirectory(path);
                 return new Java.IO.File(path);
             }

@@ -251,6 +251,11 @@ namespace Android.OS
             /// </summary>
             public static BuildVersionCodes SdkInt => (BuildVersionCodes)Android.App.ActivityHost.SdkInt;
         }
+
+        /// <summary>
+        /// The stand-in is a release build signed with release keys.
+        /// </summary>
+        public static string Tags => "release-keys";
     }
 
     /// <summary>
@@ -347,6 +352,11 @@ namespace Android.OS
         public int GetInt(string key, int defaultValue)
         {
             return Get(key) is int value ? value : defaultValue;
+        }
+
+        public byte[] GetByteArray(string key)
+        {
+            return Get(key) as byte[];
         }
 
         internal object Get(string key)
@@ -618,6 +628,21 @@ namespace Android.Net.Http
     {
         public SslCertificate()
         {
+        }
+
+        /// <summary>
+        /// The DER bytes of the X.509 certificate (none: the stand-in loads no https page).
+        /// </summary>
+        internal byte[] Encoded { get; set; }
+
+        public static Android.OS.Bundle SaveState(SslCertificate certificate)
+        {
+            var state = new Android.OS.Bundle();
+            if (certificate?.Encoded != null)
+            {
+                state.Put("x509-certificate", certificate.Encoded);
+            }
+            return state;
         }
     }
 

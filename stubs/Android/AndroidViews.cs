@@ -37,6 +37,18 @@ namespace Android.Views
         Exactly = 1073741824,
     }
 
+    public enum StatusBarVisibility
+    {
+        Visible = 0,
+    }
+
+    [Flags]
+    public enum SystemUiFlags
+    {
+        LightNavigationBar = 16,
+        LightStatusBar = 8192,
+    }
+
     public enum MotionEventActions
     {
         Down = 0,
@@ -93,6 +105,8 @@ namespace Android.Views
 
         public MotionEventActions Action { get; }
 
+        public int PointerCount => 1;
+
         public float GetX()
         {
             return 0;
@@ -101,6 +115,16 @@ namespace Android.Views
         public float GetY()
         {
             return 0;
+        }
+
+        public float GetX(int pointerIndex)
+        {
+            return GetX();
+        }
+
+        public float GetY(int pointerIndex)
+        {
+            return GetY();
         }
     }
 
@@ -114,6 +138,8 @@ namespace Android.Views
         }
 
         public WindowManagerFlags Flags { get; private set; }
+
+        public virtual View DecorView { get; } = new View(Android.App.Application.Context);
 
         public SoftInput SoftInputMode { get; private set; }
 
@@ -244,6 +270,8 @@ namespace Android.Views
         public virtual float Elevation { get; set; }
 
         public virtual string ContentDescription { get; set; }
+
+        public virtual StatusBarVisibility SystemUiVisibility { get; set; }
 
         public Color BackgroundColor { get; private set; }
 

@@ -9,6 +9,10 @@ namespace Galdetec.App.Enum
 		All,
 		TodayAndPast,
 		TodayAndFuture,
-		OnlyPast
+		OnlyPast,
+		Past = TodayAndPast,
+		Future = TodayAndFuture,
+		FutureWOToda = OnlyPast,
+		None = All
 	}
 }

@@ -6,7 +6,7 @@ using Java.Interop;
 namespace Com.Galvemex.Androidsdk.Views.Phone {
 	// Metadata.xml XPath class reference: path="/api/package[@name='com.galvemex.androidsdk.views.phone']/class[@name='SurveyLayoutPhone']"
 	[global::Android.Runtime.Register ("com/galvemex/androidsdk/views/phone/SurveyLayoutPhone", DoNotGenerateAcw=true)]
-	public class SurveyLayoutPhone : global::Android.Widget.LinearLayout, global::Com.Galvemex.Androidsdk.Views.ISurveyLayout, global::Com.Galvemex.Androidsdk.Views.IThankYouLayoutListener, global::Com.Galvemex.Androidsdk.Views.IOnScoreChangedListener {
+	public class SurveyLayoutPhone : global::Android.Widget.LinearLayout, global::Com.Galvemex.Androidsdk.Views.ISurveyLayout, global::Com.Galvemex.Androidsdk.Views.IThankYouLayoutListener, global::Com.Galvemex.Androidsdk.Views.Phone.IOnScoreChangedListener {
 		/// <summary>
 		/// All JNI calls in this class resolve methods through this one table, keyed by the Java
 		/// class name. That name must match the Register attribute on the class, or lookups fail at

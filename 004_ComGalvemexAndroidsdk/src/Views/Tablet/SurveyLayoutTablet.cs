@@ -354,7 +354,7 @@ namespace Com.Galvemex.Androidsdk.Views.Tablet
 		/// Read-only from managed code: only a Java getter is bound, so the email entered in the
 		/// view cannot be set through this property.
 		/// </summary>
-		public virtual string Email {
+		public virtual unsafe string Email {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.galvemex.androidsdk.views.tablet']/class[@name='SurveyLayoutTablet']/method[@name='getEmail' and count(parameter)=0]"
 			[Register ("getEmail", "()Ljava/lang/String;", "GetGetEmailHandler")]
 			get {
@@ -388,7 +388,7 @@ namespace Com.Galvemex.Androidsdk.Views.Tablet
 		/// <summary>
 		/// Free-text feedback read from the Java view; null passes through when Java returns null.
 		/// </summary>
-		public virtual string Feedback {
+		public virtual unsafe string Feedback {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.galvemex.androidsdk.views.tablet']/class[@name='SurveyLayoutTablet']/method[@name='getFeedback' and count(parameter)=0]"
 			[Register ("getFeedback", "()Ljava/lang/String;", "GetGetFeedbackHandler")]
 			get {
@@ -421,7 +421,7 @@ namespace Com.Galvemex.Androidsdk.Views.Tablet
 		/// The score currently chosen in the view, taken as given from Java with no range check
 		/// here.
 		/// </summary>
-		public virtual int SelectedScore {
+		public virtual unsafe int SelectedScore {
 			// Metadata.xml XPath method reference: path="/api/package[@name='com.galvemex.androidsdk.views.tablet']/class[@name='SurveyLayoutTablet']/method[@name='getSelectedScore' and count(parameter)=0]"
 			[Register ("getSelectedScore", "()I", "GetGetSelectedScoreHandler")]
 			get {

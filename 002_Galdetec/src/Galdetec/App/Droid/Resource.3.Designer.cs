@@ -1676,6 +1676,15 @@ namespace Galdetec.App.Droid {
 			// aapt resource value: 0x7f07022e
 			public const int galvemex_tablet_feedback_cursor = 2131165742;
 			
+			// aapt resource value: 0x7f07022f
+			public const int logo_notification = 2131165743;
+			
+			// aapt resource value: 0x7f070230
+			public const int Appicon = 2131165744;
+			
+			// aapt resource value: 0x7f070231
+			public const int menu_tiene_nd = 2131165745;
+			
 			static Drawable() {
 				Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -3,12 +3,7 @@
 namespace Galdetec.App.Droid {
     
     
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.0.0.73")]
     public partial class Resource {
-        
-        static Resource() {
-            global::Android.Runtime.ResourceIdManager.UpdateIdValues();
-        }
         
         public partial class Style {
             

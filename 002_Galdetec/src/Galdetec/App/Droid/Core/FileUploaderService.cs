@@ -14,7 +14,7 @@ namespace Galdetec.App.Droid.Core
     /// not supported.
     /// </summary>
     [Service(Exported = true)]
-    public class FileUploaderService : Service, IContainerHost
+    public class FileUploaderService : Android.App.Service, IContainerHost
     {
         private Autofac.IContainer _container;
 

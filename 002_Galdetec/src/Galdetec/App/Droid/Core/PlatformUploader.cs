@@ -9,7 +9,6 @@ using Android.Content;
 
 using Galdetec.App.Core.Backgrounding;
 using Galdetec.App.Core.Infrastructure.Ioc;
-using Galdetec.App.Core.Logging;
 using Galdetec.App.Managers.Interfaces;
 
 using Java.Nio;

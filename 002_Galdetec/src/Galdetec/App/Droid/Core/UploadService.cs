@@ -13,7 +13,6 @@ using AndroidX.Core.App;
 using AndroidX.LocalBroadcastManager.Content;
 
 using Galdetec.App.Core.Helpers;
-using Galdetec.App.Core.Server;
 
 using Java.Lang;
 

@@ -16,7 +16,7 @@ namespace Galdetec.App.Droid.Providers
     }
 
     [Service(Exported = true)]
-    public class LongRunningTaskService : Service
+    public class LongRunningTaskService : Android.App.Service
     {
         System.Threading.CancellationTokenSource _cts;
 

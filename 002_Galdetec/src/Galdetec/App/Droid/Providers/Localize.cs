@@ -7,6 +7,7 @@ using Application = Android.App.Application;
 using System;
 using System.Globalization;
 
+[assembly: Xamarin.Forms.Dependency(typeof(Galdetec.App.Droid.Providers.Localize))]
 namespace Galdetec.App.Droid.Providers
 {
     public class Localize : ILocalize

@@ -24,7 +24,7 @@ namespace Galdetec.App.Droid.Renderers
                 cookieManager.RemoveAllCookie();
         }
 
-        protected override void OnElementChanged(ElementChangedEventArgs<WebView> e)
+        protected override void OnElementChanged(ElementChangedEventArgs<Xamarin.Forms.WebView> e)
         {
             base.OnElementChanged(e);
             // A null OldElement means this is the first attach. Cookies are accepted from then on,

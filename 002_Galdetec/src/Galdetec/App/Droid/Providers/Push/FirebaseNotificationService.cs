@@ -99,7 +99,7 @@ namespace Galdetec.App.Droid.Providers.Push
         {
             Notification notif = null;
 
-            var notificationManager = GetSystemService(NotificationService) as NotificationManager;
+            var notificationManager = GetSystemService(NotificationService) as Android.App.NotificationManager;
 
             Intent intent;
 
@@ -171,7 +171,7 @@ namespace Galdetec.App.Droid.Providers.Push
 
                 var icon = Icon.CreateWithResource(this, Resource.Drawable.logo_notification);
 
-                var notifs = ((NotificationManager)GetSystemService(NotificationService)).GetActiveNotifications();
+                var notifs = ((Android.App.NotificationManager)GetSystemService(NotificationService)).GetActiveNotifications();
 
                 // The group summary is posted only while nothing from this app is showing; later
                 // messages join GROUP_1 beneath it.

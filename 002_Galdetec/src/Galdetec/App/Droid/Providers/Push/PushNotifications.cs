@@ -4,7 +4,6 @@ using Android.Gms.Extensions;
 using Android.OS;
 using Galdetec.App.Core;
 using Galdetec.App.DTO;
-using Galdetec.App.Infrastructure;
 using Galdetec.App.Interfaces;
 using Galdetec.App.Managers;
 using Galdetec.App.Managers.Interfaces;
