@@ -1,0 +1,157 @@
+using System;
+using System.Collections;
+using System.IO;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using System.Reflection;
+using System.Threading.Tasks;
+using Android.App;
+using Android.OS;
+using Autofac;
+using Galdetec.StandIn;
+using Microsoft.AspNetCore.Builder;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    /// <summary>
+    /// Starts the app as the device stand-in does, against the stand-in server started in-process on
+    /// a free 127.0.0.1 port, with a fresh data folder (SQLite file, preferences) per instance.
+    /// </summary>
+    public sealed class AppHarness : IDisposable
+    {
+        private static readonly object _serverPadlock = new object();
+        private static WebApplication _server;
+
+        public AppHarness()
+        {
+            StartServer();
+            var folder = Path.Combine(Path.GetTempPath(), "galdetec-tests", Guid.NewGuid().ToString("N"));
+            ActivityHost.DataDirectory = folder;
+            Directory.CreateDirectory(folder);
+            System.Environment.SetEnvironmentVariable("HOME", folder);
+            Xamarin.Essentials.VersionTracking.SettingsFile = Path.Combine(folder, "VersionTracking.txt");
+            ResetStatic("Galdetec.App.Core.Infrastructure.Database, Galdetec.App.Core", "_connection");
+            ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+            AndroidDevice.Start(page => { });
+        }
+
+        public static string ServerUrl { get; private set; }
+
+        public Galdetec.App.App App => (Galdetec.App.App)Xamarin.Forms.Application.Current;
+
+        public T Resolve<T>() => App.Container.Resolve<T>();
+
+        public T OnUi<T>(Func<T> func) => Looper.MainLooper.Invoke(func);
+
+        public Task OnUiAsync(Func<Task> func) => Looper.MainLooper.InvokeAsync(func);
+
+        /// <summary>
+        /// The page the user sees: the top modal, else the current page of the navigation (inside
+        /// a main-detail page, of its detail).
+        /// </summary>
+        public Page CurrentPage => OnUi(() =>
+        {
+            var root = App.MainPage;
+            if (root.Navigation.ModalStack.Count > 0)
+            {
+                return root.Navigation.ModalStack.Last();
+            }
+            if (root is MasterDetailPage masterDetail)
+            {
+                root = masterDetail.Detail;
+            }
+            return root is NavigationPage navigation ? navigation.CurrentPage : root;
+        });
+
+        public async Task WaitUntil(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!OnUi(condition))
+            {
+                if (DateTime.UtcNow > end)
+                {
+                    throw new TimeoutException("The app did not reach the expected state.");
+                }
+                await Task.Delay(50);
+            }
+        }
+
+        public async Task<TPage> WaitForPage<TPage>(int seconds = 20) where TPage : Page
+        {
+            await WaitUntil(() => CurrentPage is TPage, seconds);
+            return (TPage)CurrentPage;
+        }
+
+        /// <summary>
+        /// Does what the user and the login web view do: opens the authorize page the login view
+        /// asks for, submits the form, and hands the redirect the server answers to the login view.
+        /// Returns the redirect, or null when the server showed the form again.
+        /// </summary>
+        public async Task<string> SignIn(string user, string password)
+        {
+            var page = await WaitForPage<Galdetec.App.Pages.IdentityLoginPage>();
+            var loginView = OnUi(() => page.FindByName<Galdetec.App.Components.CustomWebViewLogin>("wvLogin"));
+            var authorizeUrl = OnUi(() => ((UrlWebViewSource)loginView.Source).Url);
+            using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
+            {
+                var form = await client.GetStringAsync(authorizeUrl);
+                var fields = Regex.Matches(form, "<input type=\"hidden\" name=\"([^\"]*)\" value=\"([^\"]*)\">")
+                    .ToDictionary(m => WebUtility.HtmlDecode(m.Groups[1].Value), m => WebUtility.HtmlDecode(m.Groups[2].Value));
+                fields["username"] = user;
+                fields["password"] = password;
+                var action = WebUtility.HtmlDecode(Regex.Match(form, "<form method=\"post\" action=\"([^\"]*)\"").Groups[1].Value);
+                var response = await client.PostAsync(new Uri(new Uri(authorizeUrl), action), new FormUrlEncodedContent(fields));
+                var redirect = response.Headers.Location?.OriginalString;
+                if (redirect != null)
+                {
+                    OnUi(() => { loginView.OnNavigated(redirect); return true; });
+                }
+                return redirect;
+            }
+        }
+
+        /// <summary>
+        /// Signs in and waits for the first synchronization to reach the menu.
+        /// </summary>
+        public async Task SignInAndSynchronize(string user, string password)
+        {
+            await WaitUntil(() => CurrentPage is Galdetec.App.Pages.IdentityLoginPage || CurrentPage is Galdetec.App.Pages.OnBoardingPage);
+            if (CurrentPage is Galdetec.App.Pages.OnBoardingPage)
+            {
+                OnUi(() => { App.MainPage = new NavigationPage(App.Container.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<Galdetec.App.ViewModels.IdentityLoginViewModel>()); return true; });
+            }
+            Assert.NotNull(await SignIn(user, password));
+            await WaitUntil(() => App.MainPage is MasterDetailPage, 60);
+        }
+
+        public void Dispose()
+        {
+            AndroidDevice.Stop();
+        }
+
+        private static void StartServer()
+        {
+            lock (_serverPadlock)
+            {
+                if (_server != null)
+                {
+                    return;
+                }
+                _server = Galdetec.StandIn.StandInServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
+                _server.StartAsync().GetAwaiter().GetResult();
+                ServerUrl = _server.Urls.First().TrimEnd('/') + "/";
+                System.Environment.SetEnvironmentVariable("GALDETEC_SERVER_URL", ServerUrl);
+            }
+        }
+
+        private static void ResetStatic(string typeName, string fieldName)
+        {
+            Type.GetType(typeName, true).GetField(fieldName, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+    }
+}
