@@ -42,6 +42,11 @@ namespace Galdetec.Tests.App
 
         public static string ServerUrl { get; private set; }
 
+        /// <summary>
+        /// The stand-in server, for reading what reached it.
+        /// </summary>
+        public static WebApplication Server => _server;
+
         public Galdetec.App.App App => (Galdetec.App.App)Xamarin.Forms.Application.Current;
 
         public T Resolve<T>() => App.Container.Resolve<T>();
