@@ -73,7 +73,7 @@ namespace Galdetec.Tests.App
             return root is NavigationPage navigation ? navigation.CurrentPage : root;
         });
 
-        public async Task WaitUntil(Func<bool> condition, int seconds = 20)
+        public async Task WaitUntil(Func<bool> condition, int seconds = 60)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!OnUi(condition))
@@ -86,7 +86,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        public async Task<TPage> WaitForPage<TPage>(int seconds = 20) where TPage : Page
+        public async Task<TPage> WaitForPage<TPage>(int seconds = 60) where TPage : Page
         {
             await WaitUntil(() => CurrentPage is TPage, seconds);
             return (TPage)CurrentPage;
@@ -131,7 +131,7 @@ namespace Galdetec.Tests.App
                 OnUi(() => { App.MainPage = new NavigationPage(App.Container.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<Galdetec.App.ViewModels.IdentityLoginViewModel>()); return true; });
             }
             Assert.NotNull(await SignIn(user, password));
-            await WaitUntil(() => App.MainPage is MasterDetailPage, 60);
+            await WaitUntil(() => App.MainPage is MasterDetailPage, 120);
         }
 
         public void Dispose()

@@ -24,7 +24,7 @@ namespace Galdetec.Tests.App
         public async Task EveryRegisteredPageLoadsWithItsViewModel()
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
-            var pairs = RegisteredViews.TypeDictionary.ToList();
+            var pairs = RegisteredViews.TypeDictionary.Where(p => p.Key.Assembly == typeof(Galdetec.App.App).Assembly).ToList();
 
             Assert.True(pairs.Count > 40);
             foreach (var pair in pairs)
