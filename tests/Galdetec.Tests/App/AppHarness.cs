@@ -36,6 +36,7 @@ namespace Galdetec.Tests.App
             System.Environment.SetEnvironmentVariable("HOME", folder);
             Xamarin.Essentials.VersionTracking.SettingsFile = Path.Combine(folder, "VersionTracking.txt");
             ResetStatic("Galdetec.App.Core.Infrastructure.Database, Galdetec.App.Core", "_connection");
+            ResetStatic("Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper, Galdetec.App.Core", "_container");
             ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             AndroidDevice.Start(page => { });
         }
