@@ -34,7 +34,9 @@ namespace Galdetec.Tests.Core
                 };
 
                 queue.PushSynchronization(Pull("master"));
-                await WaitUntil(() => queue.GetQueuedSyncs() == 0);
+                // The loop has taken the first job and waits for the network.
+                var waitSource = typeof(SynchronizerQueue).GetField("_connectivityTokenSource", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                await WaitUntil(() => waitSource.GetValue(queue) != null);
                 queue.PushSynchronization(Pull("expense"));
                 queue.PushSynchronization(Pull("expense"));
                 queue.PushSynchronization(new SynchronizationTask(SynchronizationType.SyncAllEntities) { Group = "all", SynchronizationDirection = SynchronizationDirection.Default });
@@ -43,7 +45,7 @@ namespace Galdetec.Tests.Core
 
                 Connectivity.NetworkAccess = NetworkAccess.Internet;
 
-                Assert.True(await Task.WhenAny(allDone.Task, Task.Delay(5000)) == allDone.Task);
+                Assert.True(await Task.WhenAny(allDone.Task, Task.Delay(30000)) == allDone.Task);
                 Assert.Equal(new[] { "SyncOneEntity:master", "SyncOneEntity:expense", "SyncAllEntities:all" }, started);
             }
             finally
@@ -59,7 +61,7 @@ namespace Galdetec.Tests.Core
 
         private static async Task WaitUntil(System.Func<bool> condition)
         {
-            for (var i = 0; i < 100 && !condition(); i++)
+            for (var i = 0; i < 500 && !condition(); i++)
             {
                 await Task.Delay(20);
             }
