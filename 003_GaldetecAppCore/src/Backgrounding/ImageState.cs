@@ -1,13 +1,15 @@
 namespace Galdetec.App.Core.Backgrounding
 {
     /// <summary>
-    /// Where a stored image is in its life; only Queued images are sent by the upload queue.
+    /// Where a stored image is in its life; only Queued images are sent by the upload queue. A
+    /// capture in processing is queued; a local image is new until its entity is saved, and a saved
+    /// one waits (paused) until its entity has a server id.
     /// </summary>
     public enum ImageState
     {
         New = 0,
-        Local = 1,
-        Processing = 2,
+        Local = New,
+        Processing = Queued,
         Queued = 3,
         Uploading = 4,
         Uploaded = 5,
@@ -15,7 +17,7 @@ namespace Galdetec.App.Core.Backgrounding
         Failing = 7,
         Failed = 8,
         Paused = 9,
-        Saved = 10,
+        Saved = Paused,
         OcrRequested = 11
     }
 }
