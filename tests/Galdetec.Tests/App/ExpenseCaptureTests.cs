@@ -19,7 +19,7 @@ namespace Galdetec.Tests.App
     /// </summary>
     public class ExpenseCaptureTests : UploadTestsBase
     {
-        [Fact(Skip = UploadTestsBase.SecondSignIn)]
+        [Fact]
         public async Task CaptureFromMenuUploadsTheReceiptAndTheExpenseGetsItsServerId()
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
@@ -39,12 +39,6 @@ namespace Galdetec.Tests.App
     /// </summary>
     public abstract class UploadTestsBase : IDisposable
     {
-        /// <summary>
-        /// Each test passes when run on its own. A second sign-in in one test process stays on
-        /// IdentityLoginPage after the redirect (LaunchTests shows the same), so the suite skips them.
-        /// </summary>
-        protected const string SecondSignIn = "A second sign-in in one test run stays on IdentityLoginPage; run with --filter on the class";
-
         protected readonly AppHarness _app = new AppHarness();
         protected readonly StringWriter _console = new StringWriter();
         protected readonly TextWriter _oldConsole = Console.Out;
@@ -174,7 +168,7 @@ namespace Galdetec.Tests.App
     /// </summary>
     public class FileUploadTests : UploadTestsBase
     {
-        [Fact(Skip = UploadTestsBase.SecondSignIn)]
+        [Fact]
         public async Task PickedAndSharedFilesBecomeProcessingExpensesAndATooBigPdfIsRefused()
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
