@@ -26,9 +26,9 @@ namespace Galdetec.App.Core.Synchronization
         Pending = Added,
         ReadOnlySynchronized = Added,
         ConflictUploadPending = Added,
+        Modified = Added,
 
         UpdatePending = Updated,
-        Modified = Updated,
         ConflictUploadPreProcessed = Updated,
 
         DeleteUpdatePending = AddFailed,

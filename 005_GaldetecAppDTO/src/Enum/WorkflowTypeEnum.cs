@@ -8,8 +8,8 @@ namespace Galdetec.App.DTO.Enum
     {
         Report = 1,
         Advance = 2,
-        Expense = 3,
-        Filter = 4,
+        Expense = Report,
+        Filter = Report,
         Dynamic = 5,
     }
 }

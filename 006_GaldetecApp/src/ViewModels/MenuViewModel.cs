@@ -462,6 +462,7 @@ namespace Galdetec.App.ViewModels
             PickPdfCommand = new Command(async (param) => await PickPdf());
             NotificationsCommand = new Command(Notifications);
             SavedReportsCommand = new Command(async (param) => await SavedReports());
+            NewReportCommand = new Command(async (param) => await NewReport());
             CreateFastReportCommand = new Command(async (param) => await CreateFastReport());
             AdvancesListCommand = new Command(async (param) => await AdvancesList());
             PerDiemCommand = new Command(async (param) => await PerDiemExpense());
@@ -726,6 +727,14 @@ namespace Galdetec.App.ViewModels
             
             MenuItemSelected = MenuItemsEnum.SavedReports;
             await PushMain<SavedReportViewModel>();
+        }
+
+        private async Task NewReport()
+        {
+            Analytics.TrackEvent("App - Menu - NewReport");
+            
+            MenuItemSelected = MenuItemsEnum.NewReport;
+            await PushAsync<NewReportViewModel>();
         }
 
         private async Task CreateFastReport()

@@ -36,6 +36,7 @@ namespace Galdetec.App.ViewModels
                 _selectedWorkflow = value;
                 IsEmptySelectedWorkflow = value.Equals(NoSelectedValue);
                 SelectedWorkflow = !IsEmptySelectedWorkflow ? Workflows.FirstOrDefault(x => x.Name == value) : null;
+                if (SelectedWorkflow != null && ReportData != null) ReportData.WorkflowId = SelectedWorkflow.Id;
                 OnPropertyChanged(nameof(SelectedWorkflowStr));
                 OnPropertyChanged(nameof(SelectedValue));
             }
