@@ -287,6 +287,8 @@ namespace Galdetec.Service.Http.Mapper
             CreateMap<ReportLiquidation, ReportLiquidationApiModel>();
 
             CreateMap<ReportApiModel, Galdetec.App.Data.Entities.Report>()
+                .ForMember(dest => dest.Expense, opt => opt.Ignore())
+                .ForMember(dest => dest.MileageExpense, opt => opt.Ignore())
                 .AfterMap((src, dest) =>
                 {
                     // This mirrors the Report DTO map above, so the stored entity gets the same

@@ -38,7 +38,7 @@ namespace Galdetec.App.DTO.Enum
         Closed = 24,
         Creating = 25,
         Editing = 26,
-        Enabled = 27,
+        Enabled = Draft,
         Exported = 28,
         InProgress = 29,
         InvalidCECOPeriodo = 30,
