@@ -526,7 +526,7 @@ namespace Galdetec.App.ViewModels
             IsDelegating = true;
             OperateOnBehalfVisible = false;
             ChangeButtonVisible = impersonatedUser.Count > 1;
-            ShowNotificationsMenu = _delegationManager.GetDelegationType(LoggedProfile.IdMaster, UserProfile.Id) == DelegationTypeEnum.Normal;
+            ShowNotificationsMenu = _delegationManager.GetDelegationType(LoggedProfile.IdMaster, UserProfile.IdMaster) == DelegationTypeEnum.Normal;
         }
 
         private async void CaptureExpense()
