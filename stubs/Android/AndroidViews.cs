@@ -627,12 +627,9 @@ namespace Android.Widget
             return new Toast(text);
         }
 
-        /// <summary>The text of every toast shown, in order.</summary>
-        public static readonly System.Collections.Concurrent.ConcurrentQueue<string> Shown = new System.Collections.Concurrent.ConcurrentQueue<string>();
-
         public virtual void Show()
         {
-            Shown.Enqueue(_text);
+            RecordedCalls.Add("Toast.show " + _text);
             Console.WriteLine("I/Toast: " + _text);
         }
     }

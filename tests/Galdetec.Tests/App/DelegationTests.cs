@@ -1,0 +1,108 @@
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using Android.Runtime;
+using Galdetec.App.Resources;
+using Xamarin.Essentials;
+using System.Threading.Tasks;
+using Galdetec.App.Core.Managers;
+using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Managers.Interfaces;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    public class DelegationTests : System.IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose() => _app.Dispose();
+
+        private Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        private MenuViewModel Menu => _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
+
+        /// <summary>
+        /// Each harness stands for a new process, but MessagingCenter is shared by the whole test
+        /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
+        /// page had gone) would answer this app's sign-in too.
+        /// </summary>
+        private async Task SignIn()
+        {
+            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
+            foreach (var key in subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,")).ToList())
+            {
+                subscriptions.Remove(key);
+            }
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            await _app.WaitForPage<SavedExpensesPage>();
+        }
+
+        private async Task<DelegationViewModel> OpenDelegation()
+        {
+            await SignIn();
+            _app.OnUi(() => { Menu.ChooseDelegatorCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<DelegationPage>();
+            var vm = _app.OnUi(() => (DelegationViewModel)page.BindingContext);
+            await _app.WaitUntil(() => vm.UsersToDelegate != null);
+            return vm;
+        }
+
+        [Fact]
+        public async Task PickingAUserOfflineClearsTheSelection()
+        {
+            var vm = await OpenDelegation();
+            Connectivity.NetworkAccess = NetworkAccess.None;
+            try
+            {
+                _app.OnUi(() => vm.SelectedDelegatedUser = vm.UsersToDelegate.Single());
+                Assert.Null(vm.SelectedDelegatedUser);
+                Assert.Equal("Toast.show " + AppResources.CommonResources_CheckNetwork, RecordedCalls.Snapshot().Last(c => c.StartsWith("Toast.show")));
+                Assert.False(_app.Resolve<ISecureManager>().Contains("impersonatedGaldetecUserToRefreshToken"));
+                Assert.IsType<DelegationPage>(_app.CurrentPage);
+            }
+            finally
+            {
+                Connectivity.NetworkAccess = NetworkAccess.Internet;
+            }
+        }
+
+        [Fact]
+        public async Task ActingForAColleagueAndBack()
+        {
+            lock (Store.Gate)
+            {
+                var expense = new JObject { ["Provider"] = "Taxi Luis", ["Date"] = "2024-05-03T10:00:00", ["Ammount"] = 12.5, ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = 1, ["ExternalId"] = Store.NewId().ToString() };
+                Api.EnrichExpense(Store, expense, Store.User(3));
+                Store.List("Expenses").Add(expense);
+            }
+            var vm = await OpenDelegation();
+            _app.OnUi(() => vm.SelectedDelegatedUser = vm.UsersToDelegate.Single(u => u.Name == "Luis Martín"));
+            await _app.WaitForPage<FirstSynchronizationPage>();
+            await _app.WaitForPage<SavedExpensesPage>(60);
+
+            // The delegated refresh gave a token that acts as the colleague for the employee.
+            var secure = _app.Resolve<ISecureManager>();
+            var grant = Store.Check(secure.Get<string>("impersonatedGaldetecToken"));
+            Assert.Equal((3, 1), (grant.UserId, grant.ActorId));
+            var expenses = _app.Resolve<IExpenseRepository>();
+            Assert.Equal(103, _app.Resolve<IProfileManager>().GetActiveProfile().IdMaster);
+            Assert.Contains(expenses.Select(x => x.IdProfile == 103), x => x.Provider == "Taxi Luis");
+            await _app.WaitUntil(() => Menu.IsDelegating);
+
+            _app.OnUi(() => { Menu.BackToLoggedUserCommand.Execute(null); return true; });
+            await _app.WaitForPage<FirstSynchronizationPage>();
+            await _app.WaitForPage<SavedExpensesPage>(60);
+            Assert.False(secure.Contains("impersonatedGaldetecToken"));
+            Assert.Equal(1, Store.Check(secure.GetCurrentToken()).UserId);
+            Assert.Equal(101, _app.Resolve<IProfileManager>().GetActiveProfile().IdMaster);
+            await _app.WaitUntil(() => !Menu.IsDelegating);
+        }
+    }
+}
