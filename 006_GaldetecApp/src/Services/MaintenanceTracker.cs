@@ -50,6 +50,7 @@ namespace Galdetec.App.Services
             var pushStatus = this._profileManager.GetNotificationStatus();
             if (_connectivity.IsNetworkAvailable)
             {
+                _maintenanceManager.FetchMaintenanceStatus();
             }
         }
 
