@@ -66,6 +66,8 @@ namespace Java.Interop
             _floating = value;
         }
 
+        internal IntPtr Handle => new IntPtr(_integral);
+
         public override string ToString()
         {
             return _floating != 0 ? _floating.ToString(System.Globalization.CultureInfo.InvariantCulture) : _integral.ToString(System.Globalization.CultureInfo.InvariantCulture);
@@ -101,9 +103,10 @@ namespace Java.Interop
     }
 
     /// <summary>
-    /// Member access of one Java class. No JVM is behind it: each call is recorded and returns the
-    /// type's default, except that a method returning an object (other than a string) returns a
-    /// new Java object, so fluent and factory calls such as <c>init(...)</c> give a usable peer.
+    /// Member access of one Java class. No JVM is behind it: each call is recorded (a void instance
+    /// method with the values it passes) and returns the type's default, except that a method
+    /// returning an object (other than a string) returns a new Java object, so fluent and factory
+    /// calls such as <c>init(...)</c> give a usable peer.
     /// </summary>
     public class JniPeerMembers
     {
@@ -132,6 +135,29 @@ namespace Java.Interop
         internal void Record(string encodedMember)
         {
             RecordedCalls.Add(JniPeerTypeName + "." + encodedMember);
+        }
+
+        /// <summary>
+        /// Records the call with the values it passes, read by its signature, e.g.
+        /// <c>setEndUserEmail.(Ljava/lang/String;)V "ana@example.test"</c>.
+        /// </summary>
+        internal unsafe void Record(string encodedMember, JniArgumentValue* parameters)
+        {
+            var signature = encodedMember.Substring(encodedMember.IndexOf('(') + 1);
+            signature = signature.Substring(0, Math.Max(0, signature.IndexOf(')')));
+            var values = new System.Collections.Generic.List<string>();
+            for (var at = 0; parameters != null && at < signature.Length; )
+            {
+                var start = at;
+                while (signature[at] == '[')
+                {
+                    at++;
+                }
+                at = signature[at] == 'L' ? signature.IndexOf(';', at) + 1 : at + 1;
+                var value = parameters[values.Count];
+                values.Add(signature.Substring(start, at - start) == "Ljava/lang/String;" ? "\"" + JniHandles.Get(value.Handle) + "\"" : value.ToString());
+            }
+            Record(values.Count == 0 ? encodedMember : encodedMember + " " + string.Join(" ", values));
         }
 
         internal static JniObjectReference ObjectFor(string encodedMember, char separator)
@@ -166,7 +192,7 @@ namespace Java.Interop
 
             public unsafe void InvokeVirtualVoidMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
             {
-                _members.Record(encodedMember);
+                _members.Record(encodedMember, parameters);
             }
 
             public unsafe JniObjectReference InvokeVirtualObjectMethod(string encodedMember, IJavaPeerable self, JniArgumentValue* parameters)
