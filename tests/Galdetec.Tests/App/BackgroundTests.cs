@@ -24,7 +24,11 @@ namespace Galdetec.Tests.App
 
         private readonly AppHarness _app = new AppHarness();
 
-        public void Dispose() => _app.Dispose();
+        public void Dispose()
+        {
+            _app.Dispose();
+            ForgetLoginViews();
+        }
 
         private Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
@@ -33,13 +37,23 @@ namespace Galdetec.Tests.App
         /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
         /// page had gone) would answer this app's sign-in too.
         /// </summary>
-        private async Task SignIn()
+        /// <summary>
+        /// Each harness stands for a new process, but MessagingCenter is shared by the whole test
+        /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
+        /// page had gone) would answer a later app's sign-in too.
+        /// </summary>
+        private static void ForgetLoginViews()
         {
             var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
             foreach (var key in subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,")).ToList())
             {
                 subscriptions.Remove(key);
             }
+        }
+
+        private async Task SignIn()
+        {
+            ForgetLoginViews();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             await _app.WaitForPage<SavedExpensesPage>();
         }
@@ -74,7 +88,9 @@ namespace Galdetec.Tests.App
             var currencies = _app.Resolve<ICurrencyRepository>();
             var currency = new JObject { ["id"] = 99, ["name"] = "Swiss Franc", ["code"] = "CHF", ["sign"] = "CHF", ["decimalNumbers"] = 2, ["exchangeRate"] = 0.95, ["IsRemoved"] = false };
             var expense = new JObject { ["Provider"] = "Hotel Sol", ["Date"] = "2024-05-04T09:00:00", ["Ammount"] = 80, ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = 1 };
+            Connectivity.NetworkAccess = NetworkAccess.None;
             ActivityHost.MoveToBackground();
+            await Task.Delay(500);
             lock (Store.Gate)
             {
                 ((JArray)Store.Seed["Masters"]["Currency"]).Add(currency.Set("UpdatedAt", Store.Now()));
@@ -85,7 +101,6 @@ namespace Galdetec.Tests.App
             }
             try
             {
-                Connectivity.NetworkAccess = NetworkAccess.None;
                 ActivityHost.MoveToForeground();
                 await Task.Delay(1500);
                 Assert.Null(expenses.FirstOrDefault(x => x.Provider == "Hotel Sol"));

@@ -22,7 +22,11 @@ namespace Galdetec.Tests.App
     {
         private readonly AppHarness _app = new AppHarness();
 
-        public void Dispose() => _app.Dispose();
+        public void Dispose()
+        {
+            _app.Dispose();
+            ForgetLoginViews();
+        }
 
         private Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
@@ -33,13 +37,23 @@ namespace Galdetec.Tests.App
         /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
         /// page had gone) would answer this app's sign-in too.
         /// </summary>
-        private async Task SignIn()
+        /// <summary>
+        /// Each harness stands for a new process, but MessagingCenter is shared by the whole test
+        /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
+        /// page had gone) would answer a later app's sign-in too.
+        /// </summary>
+        private static void ForgetLoginViews()
         {
             var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
             foreach (var key in subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,")).ToList())
             {
                 subscriptions.Remove(key);
             }
+        }
+
+        private async Task SignIn()
+        {
+            ForgetLoginViews();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             await _app.WaitForPage<SavedExpensesPage>();
         }
@@ -76,9 +90,10 @@ namespace Galdetec.Tests.App
         [Fact]
         public async Task ActingForAColleagueAndBack()
         {
+            JObject expense;
             lock (Store.Gate)
             {
-                var expense = new JObject { ["Provider"] = "Taxi Luis", ["Date"] = "2024-05-03T10:00:00", ["Ammount"] = 12.5, ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = 1, ["ExternalId"] = Store.NewId().ToString() };
+                expense = new JObject { ["Provider"] = "Taxi Luis", ["Date"] = "2024-05-03T10:00:00", ["Ammount"] = 12.5, ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = 1, ["ExternalId"] = Store.NewId().ToString() };
                 Api.EnrichExpense(Store, expense, Store.User(3));
                 Store.List("Expenses").Add(expense);
             }
@@ -103,6 +118,10 @@ namespace Galdetec.Tests.App
             Assert.Equal(1, Store.Check(secure.GetCurrentToken()).UserId);
             Assert.Equal(101, _app.Resolve<IProfileManager>().GetActiveProfile().IdMaster);
             await _app.WaitUntil(() => !Menu.IsDelegating);
+            lock (Store.Gate)
+            {
+                Store.List("Expenses").Remove(expense);
+            }
         }
     }
 }
