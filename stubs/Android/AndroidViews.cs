@@ -629,6 +629,7 @@ namespace Android.Widget
 
         public virtual void Show()
         {
+            RecordedCalls.Add("toast " + _text);
             Console.WriteLine("I/Toast: " + _text);
         }
     }

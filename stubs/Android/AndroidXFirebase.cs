@@ -1,6 +1,7 @@
 // Stand-in for the Android platform (called members only): AndroidX (JobIntentService, NotificationCompat, SplashScreen, LocalBroadcastManager), Firebase and Android.Gms.Tasks.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -445,8 +446,33 @@ namespace Firebase.Messaging
 
     public class FirebaseMessagingService : Service
     {
+        static readonly Dictionary<Type, FirebaseMessagingService> s_services = new Dictionary<Type, FirebaseMessagingService>();
+
         public FirebaseMessagingService()
         {
+        }
+
+        /// <summary>
+        /// Delivers a message as FCM does: to the app's service declared for
+        /// com.google.firebase.MESSAGING_EVENT (made once), on a worker thread.
+        /// </summary>
+        public static System.Threading.Tasks.Task Deliver(RemoteMessage message)
+        {
+            FirebaseMessagingService service;
+            lock (s_services)
+            {
+                var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic && a.GetReferencedAssemblies().Any(r => r.Name == typeof(FirebaseMessagingService).Assembly.GetName().Name)).SelectMany(a => a.GetTypes())
+                    .First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && !t.IsAbstract
+                        && ((IntentFilterAttribute)Attribute.GetCustomAttribute(t, typeof(IntentFilterAttribute)))?.Actions.Contains("com.google.firebase.MESSAGING_EVENT") == true);
+                if (!s_services.TryGetValue(type, out service))
+                {
+                    service = (FirebaseMessagingService)Activator.CreateInstance(type);
+                    s_services[type] = service;
+                    service.OnCreate();
+                }
+            }
+            RecordedCalls.Add("FirebaseMessaging.deliver " + string.Join(",", message.Data.Keys));
+            return System.Threading.Tasks.Task.Run(() => service.OnMessageReceived(message));
         }
 
         public virtual void OnMessageReceived(RemoteMessage message)

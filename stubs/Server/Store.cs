@@ -56,6 +56,12 @@ namespace Galdetec.StandIn
                 expense["ExternalId"] = NewId().ToString();
                 Api.EnrichExpense(this, expense, owner);
                 List("Expenses").Add(expense);
+                if (expense.I("Source") == 3 || expense.I("Source") == 4)
+                {
+                    // A card transaction or payment reaching the bank feed tells its owner.
+                    Notify(owner.I("Id") ?? 0, "CardTransactionReceivedNotMatch", "Card transaction", expense.S("Provider"),
+                        $"{expense.S("Provider")}: {expense.S("AmmountStr")}", int.Parse(expense.S("ExternalId")), "CardTransactionExternalId");
+                }
             }
         }
 
