@@ -9,7 +9,8 @@ namespace Galdetec.App.DTO.Enum
         Gestion = 2,
         CardTransaction = 3,
         Payment = 4,
-        BankMovement = 5,
-        CaptureBankMovement = 6,
+        // The bank movements (Expense.IsBankMovement): a card transaction and a payment.
+        BankMovement = CardTransaction,
+        CaptureBankMovement = Payment,
     }
 }

@@ -6,6 +6,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
 using Xamarin.Forms;
 using Notification = Galdetec.App.DTO.Notification;
 
@@ -67,6 +68,16 @@ namespace Galdetec.App.ViewModels
                 _isRefreshing = value; OnPropertyChanged("IsRefreshing");
             }
         }
+        /// <summary>
+        /// Pull to refresh: archiving is kept locally, so the list is read again and the spinner
+        /// stopped.
+        /// </summary>
+        public ICommand RefreshCommand => new Command(() =>
+        {
+            IsRefreshing = true;
+            LoadNotifications();
+            IsRefreshing = false;
+        });
         #endregion
 
         #region Members
