@@ -1,0 +1,116 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Runtime;
+using Firebase.Messaging;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    public class PushNotificationTests : IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        private readonly string _title = "Viaje " + Guid.NewGuid().ToString("N");
+
+        public void Dispose() => _app.Dispose();
+
+        private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        /// <summary>
+        /// Signs the employee in once the login page has been up as long as a person needs: its view
+        /// model subscribes 350 ms after it appears, and one that subscribes after it has gone stays
+        /// subscribed and answers the next test's sign-in.
+        /// </summary>
+        private async Task SignIn()
+        {
+            await _app.WaitUntil(() => _app.CurrentPage is IdentityLoginPage || _app.CurrentPage is OnBoardingPage);
+            if (_app.CurrentPage is OnBoardingPage)
+            {
+                _app.OnUi(() => { _app.App.MainPage = new NavigationPage(_app.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<IdentityLoginViewModel>()); return true; });
+            }
+            await Task.Delay(1000);
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+        }
+
+        /// <summary>FCM: the server's notification as the push payload, delivered to the app's service.</summary>
+        private static async Task<Android.App.Notification> Push(JObject n, params string[] skip)
+        {
+            var builder = new RemoteMessage.Builder("device");
+            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" }.Except(skip))
+            {
+                builder.AddData(key, (string)n[key == "Id" ? "id" : char.ToLowerInvariant(key[0]) + key.Substring(1)]);
+            }
+            var manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
+            var before = manager.GetActiveNotifications().Length;
+            await FirebaseMessagingService.Deliver(builder.Build());
+            return manager.GetActiveNotifications().Select(s => s.Notification).LastOrDefault(x => !x.IsGroupSummary);
+        }
+
+        [Fact]
+        public async Task TappedWhileRunningOpensItsDetail()
+        {
+            await SignIn();
+            Store.Notify(1, "Report", "Report rejected", _title, "Marta rejected Viaje", 5, "ReportId");
+            var shown = await Push(Store.List("Notifications").Last());
+            Assert.Equal("Report rejected", shown.Title);
+            shown.ContentIntent.Send();
+            var detail = await _app.WaitForPage<NotificationDetailPage>();
+            Assert.Equal(_title, _app.OnUi(() => ((NotificationDetailViewModel)detail.BindingContext).Notification.Title));
+        }
+    
+        /// <summary>The system ends the app: every activity destroyed, no Forms application left.</summary>
+        private void CloseApp()
+        {
+            foreach (var activity in ActivityHost.Activities.Reverse())
+            {
+                ActivityHost.Destroy(activity);
+            }
+            _app.OnUi(() => { Xamarin.Forms.Application.Current = null; return true; });
+        }
+
+        [Fact]
+        public async Task TappedWithTheAppClosedStartsOnItsDetail()
+        {
+            await SignIn();
+            CloseApp();
+            Store.Notify(1, "ReportApproved", "Report approved", _title, "Marta approved Mayo", 7, "ReportId");
+            var shown = await Push(Store.List("Notifications").Last());
+            shown.ContentIntent.Send();
+            await _app.WaitUntil(() => Xamarin.Forms.Application.Current?.MainPage != null);
+            var detail = await _app.WaitForPage<NotificationDetailPage>();
+            Assert.Equal(_title, _app.OnUi(() => ((NotificationDetailViewModel)detail.BindingContext).Notification.Title));
+        }
+
+        [Fact]
+        public async Task APayloadWithoutIdTitleAndMessageStartsAsUsual()
+        {
+            await SignIn();
+            CloseApp();
+            var intent = new Android.Content.Intent(Android.App.Application.Context, typeof(Galdetec.App.Droid.SplashActivity));
+            intent.PutExtra("Action", "Report");
+            ActivityHost.Launch(typeof(Galdetec.App.Droid.SplashActivity), intent);
+            await _app.WaitUntil(() => Xamarin.Forms.Application.Current?.MainPage != null);
+            await _app.WaitForPage<SavedExpensesPage>();
+        }
+
+        [Fact]
+        public async Task ACardTransactionTappedOpensItsExpense()
+        {
+            await SignIn();
+            var card = Store.List("Notifications").Last(n => (string)n["action"] == "CardTransactionReceivedNotMatch" && (int)n["_Owner"] == 1);
+            var shown = await Push(card);
+            shown.ContentIntent.Send();
+            var page = await _app.WaitForPage<ExpensePage>();
+            var vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
+            Assert.True(_app.OnUi(() => vm.IsBankMovement));
+        }
+    }
+}
