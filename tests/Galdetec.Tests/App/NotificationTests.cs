@@ -25,21 +25,7 @@ namespace Galdetec.Tests.App
 
         private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
-        /// <summary>
-        /// Signs the employee in once the login page has been up as long as a person needs: its view
-        /// model subscribes 350 ms after it appears, and one that subscribes after it has gone stays
-        /// subscribed and answers the next test's sign-in.
-        /// </summary>
-        private async Task SignIn()
-        {
-            await _app.WaitUntil(() => _app.CurrentPage is IdentityLoginPage || _app.CurrentPage is OnBoardingPage);
-            if (_app.CurrentPage is OnBoardingPage)
-            {
-                _app.OnUi(() => { _app.App.MainPage = new NavigationPage(_app.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<IdentityLoginViewModel>()); return true; });
-            }
-            await Task.Delay(1000);
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
-        }
+        private Task SignIn() => _app.SignInAndSynchronize("employee@galdetec.test", "employee");
 
         private async Task<NotificationsViewModel> OpenInbox()
         {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
-using Android.Runtime;
 using Firebase.Messaging;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
@@ -24,32 +23,17 @@ namespace Galdetec.Tests.App
 
         private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
-        /// <summary>
-        /// Signs the employee in once the login page has been up as long as a person needs: its view
-        /// model subscribes 350 ms after it appears, and one that subscribes after it has gone stays
-        /// subscribed and answers the next test's sign-in.
-        /// </summary>
-        private async Task SignIn()
-        {
-            await _app.WaitUntil(() => _app.CurrentPage is IdentityLoginPage || _app.CurrentPage is OnBoardingPage);
-            if (_app.CurrentPage is OnBoardingPage)
-            {
-                _app.OnUi(() => { _app.App.MainPage = new NavigationPage(_app.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<IdentityLoginViewModel>()); return true; });
-            }
-            await Task.Delay(1000);
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
-        }
+        private Task SignIn() => _app.SignInAndSynchronize("employee@galdetec.test", "employee");
 
         /// <summary>FCM: the server's notification as the push payload, delivered to the app's service.</summary>
-        private static async Task<Android.App.Notification> Push(JObject n, params string[] skip)
+        private static async Task<Android.App.Notification> Push(JObject n)
         {
             var builder = new RemoteMessage.Builder("device");
-            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" }.Except(skip))
+            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" })
             {
                 builder.AddData(key, (string)n[key == "Id" ? "id" : char.ToLowerInvariant(key[0]) + key.Substring(1)]);
             }
             var manager = (NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
-            var before = manager.GetActiveNotifications().Length;
             await FirebaseMessagingService.Deliver(builder.Build());
             return manager.GetActiveNotifications().Select(s => s.Notification).LastOrDefault(x => !x.IsGroupSummary);
         }
