@@ -28,26 +28,26 @@ namespace Galdetec.App.DTO
         /// Members from 15 on follow in name order.
         /// </summary>
         AutocompleteList = 15,
-        Boolean = 16,
+        Boolean = BooleanCheckBox,
         Check = 17,
         Counter = 18,
-        CustomField = 19,
-        Date = 20,
-        Digit = 21,
+        CustomField = Nested,
+        Date = DatePicker,
+        Digit = TextBoxDigit,
         ExpenseListAPI = 22,
-        Extended = 23,
+        Extended = Combined,
         FactCard = 24,
         Form = 25,
-        List = 26,
+        List = ListPicker,
         ListDetail = 27,
         Location = 28,
-        NestedCustomField = 29,
-        NestedFieldAPI = 30,
-        Number = 31,
+        NestedCustomField = Nested,
+        NestedFieldAPI = Nested,
+        Number = TextBoxNumber,
         Other = 32,
         PaymentType = 33,
         SelectList = 34,
-        Text = 35,
-        WebServiceSelect = 36
+        Text = TextBoxText,
+        WebServiceSelect = WebService
     }
 }

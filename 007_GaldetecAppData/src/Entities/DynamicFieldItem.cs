@@ -27,7 +27,7 @@ namespace Galdetec.App.Data.Entities
             {
                 if (UserId == 0)
                 {
-                    _syncId = ExternalId.ToString();
+                    _syncId = ExternalId;
                 }
                 else
                 {
@@ -41,7 +41,7 @@ namespace Galdetec.App.Data.Entities
             {
                 if (UserId == 0)
                 {
-                    _syncId = ExternalId.ToString();
+                    _syncId = ExternalId;
                 }
                 else
                 {
