@@ -413,11 +413,11 @@ namespace Galdetec.App.DTO
     {
         OlderUpdatedAt = 0,
         NewerUpdatedAt = 1,
-        CentralPoint = 2,
-        Form = 3,
-        Initial = 4,
-        New = 5,
-        ReportsToAccept = 6
+        CentralPoint = NewerUpdatedAt,
+        Form = OlderUpdatedAt,
+        Initial = NewerUpdatedAt,
+        New = NewerUpdatedAt,
+        ReportsToAccept = NewerUpdatedAt
     }
 
     public class ReportsToReviewInApp
