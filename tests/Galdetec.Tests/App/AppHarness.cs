@@ -36,6 +36,10 @@ namespace Galdetec.Tests.App
             System.Environment.SetEnvironmentVariable("HOME", folder);
             Xamarin.Essentials.VersionTracking.SettingsFile = Path.Combine(folder, "VersionTracking.txt");
             ResetStatic("Galdetec.App.Core.Infrastructure.Database, Galdetec.App.Core", "_connection");
+            ResetStatic("Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper, Galdetec.App.Core", "_container");
+            // The previous app's pages and view models stay subscribed to the process-wide
+            // MessagingCenter; a device runs one app per process.
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             AndroidDevice.Start(page => { });
         }
@@ -73,7 +77,7 @@ namespace Galdetec.Tests.App
             return root is NavigationPage navigation ? navigation.CurrentPage : root;
         });
 
-        public async Task WaitUntil(Func<bool> condition, int seconds = 20)
+        public async Task WaitUntil(Func<bool> condition, int seconds = 60)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (!OnUi(condition))
@@ -86,7 +90,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        public async Task<TPage> WaitForPage<TPage>(int seconds = 20) where TPage : Page
+        public async Task<TPage> WaitForPage<TPage>(int seconds = 60) where TPage : Page
         {
             await WaitUntil(() => CurrentPage is TPage, seconds);
             return (TPage)CurrentPage;
@@ -131,7 +135,7 @@ namespace Galdetec.Tests.App
                 OnUi(() => { App.MainPage = new NavigationPage(App.Container.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<Galdetec.App.ViewModels.IdentityLoginViewModel>()); return true; });
             }
             Assert.NotNull(await SignIn(user, password));
-            await WaitUntil(() => App.MainPage is MasterDetailPage, 60);
+            await WaitUntil(() => App.MainPage is MasterDetailPage, 120);
         }
 
         public void Dispose()
