@@ -433,6 +433,8 @@ namespace Android.App
             {
                 intent.ComponentType = activityType;
             }
+            // On a device the app's documents folder (MyDocuments) always exists.
+            System.IO.Directory.CreateDirectory(System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments, System.Environment.SpecialFolderOption.DoNotVerify));
             return Looper.MainLooper.Invoke(() => LaunchOnUiThread(activityType, intent));
         }
 

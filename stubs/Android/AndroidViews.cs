@@ -630,6 +630,7 @@ namespace Android.Widget
         public virtual void Show()
         {
             Console.WriteLine("I/Toast: " + _text);
+            Android.Runtime.RecordedCalls.Add("Toast: " + _text);
         }
     }
 

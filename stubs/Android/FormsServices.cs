@@ -139,9 +139,41 @@ namespace Xamarin.Forms.Platform.Android
             throw new NotSupportedException();
         }
 
+        /// <summary>
+        /// The app's own storage (Xamarin.Forms keeps its image cache there), a folder in the data directory.
+        /// </summary>
         public IIsolatedStorageFile GetUserStoreForApplication()
         {
-            throw new NotSupportedException();
+            return new FolderStorage(Path.Combine(global::Android.App.ActivityHost.DataDirectory, "files", ".config", ".isolated-storage"));
+        }
+
+        sealed class FolderStorage : IIsolatedStorageFile
+        {
+            readonly string _root;
+
+            public FolderStorage(string root)
+            {
+                _root = root;
+            }
+
+            string Full(string path) => Path.Combine(_root, path);
+
+            public Task CreateDirectoryAsync(string path)
+            {
+                Directory.CreateDirectory(Full(path));
+                return Task.CompletedTask;
+            }
+
+            public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+            public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+            public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+            public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+                Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
         }
 
         public void QuitApplication()
