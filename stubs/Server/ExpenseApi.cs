@@ -1,5 +1,6 @@
 // Stand-in for the company's mobile API: expenses, mileages, per diems, reconciliation, the four image/PDF
 // uploads and the files they are served back from (ref/api-endpoints.md §2.1, §3, §5).
+using System.Globalization;
 using System.Security.Cryptography;
 using Newtonsoft.Json.Linq;
 
@@ -37,10 +38,10 @@ namespace Galdetec.StandIn
             });
             R("POST", "Api/Expense/Manually", r => Create(r, r.Obj, 1));
             R("POST", "Api/Expense/Mileage", r => Create(r, r.Obj, 5));
-            R("POST", "Api/Expense/PerDiem", r => Create(r, PerDiem(r.Obj), 6));
+            R("POST", "Api/Expense/PerDiem", r => Create(r, PerDiem(s, r.Obj), 6));
             R("PUT", "Api/Expense/Manually", r => Update(r, r.Obj, 1));
             R("PUT", "Api/Expense/Mileage", r => Update(r, r.Obj, 5));
-            R("PUT", "Api/Expense/PerDiem", r => Update(r, PerDiem(r.Obj), 6));
+            R("PUT", "Api/Expense/PerDiem", r => Update(r, PerDiem(s, r.Obj), 6));
             R("DELETE", "Api/Expense/{externalId}", r =>
             {
                 var e = FindExpense(r, r.R("externalId"), mine: true);
@@ -162,12 +163,27 @@ namespace Galdetec.StandIn
             s.Touch(e);
         }
 
-        /// <summary>The per-diem body as an expense: Reason, Description and the day items become the expense's fields.</summary>
-        private static JObject PerDiem(JObject body)
+        /// <summary>
+        /// The per-diem body as an expense: Reason, Description and the day items become the expense's fields. The amount
+        /// is the items' sum with the policy's rules: a type 1 rule matching the start time reduces the first day, a type 2
+        /// rule matching the end time the last day (a one-day claim counts as its last day).
+        /// </summary>
+        private static JObject PerDiem(Store s, JObject body)
         {
             var e = (JObject)body.DeepClone();
             e.Set("Provider", body.S("Reason")).Set("Notes", body.S("Description")).Set("Date", body.G("StartDate"));
-            e.Set("Ammount", body.A("ExpensePerDiemItems").Cast<JObject>().Sum(i => i.D("Amount") ?? 0));
+            DateTime? start = body.T("StartDate"), end = body.T("EndDate");
+            var policy = s.Masters("PerDiem").FirstOrDefault(x => x.A("Destinations").Cast<JObject>().Any(d => d.I("Id") == body.I("PerDiemPolicyDestinationId")));
+            decimal Percentage(int type, DateTime? at)
+            {
+                var rule = policy?.A("Rules").Cast<JObject>().FirstOrDefault(x => ((JObject)x.G("RuleType"))?.I("Id") == type && at != null
+                    && TimeSpan.TryParse(x.S("Threshold"), CultureInfo.InvariantCulture, out var limit)
+                    && (x.S("Operator") == "<" ? at.Value.TimeOfDay <= limit : x.S("Operator") == ">" && at.Value.TimeOfDay >= limit));
+                return rule?.D("Percentage") ?? 100;
+            }
+            var days = body.A("ExpensePerDiemItems").Cast<JObject>().GroupBy(i => i.T("Date")?.Date).Select(g => new { Day = g.Key, Sum = g.Sum(i => i.D("Amount") ?? 0) });
+            e.Set("Ammount", days.Sum(d => d.Day == end?.Date ? d.Sum * Percentage(2, end) / 100
+                : d.Day == start?.Date ? d.Sum * Percentage(1, start) / 100 : d.Sum));
             e.Set("PerDiem", new JObject
             {
                 ["StartDate"] = body.G("StartDate"), ["EndDate"] = body.G("EndDate"),
