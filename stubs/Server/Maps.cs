@@ -1,6 +1,7 @@
-// Stand-in for the Google Maps calls GoogleMapsService makes (places autocomplete and directions), answered from the
-// seed's "Places"; distances are great-circle distances between their coordinates.
+// Stand-in for the Google Maps calls the app makes (places autocomplete, directions and the static route map), answered
+// from the seed's "Places"; distances are great-circle distances between their coordinates.
 using System.Globalization;
+using System.IO.Compression;
 using System.Text;
 using Newtonsoft.Json.Linq;
 
@@ -59,6 +60,115 @@ namespace Galdetec.StandIn
                 };
                 return Res.Ok(new { geocoded_waypoints = new JArray(), routes = new JArray(route), status = "OK" });
             });
+            MapStatic(app, s);
+        }
+
+        /// <summary>
+        /// The static map: a PNG of the size asked for (at its scale) with the encoded path drawn on white, fitted to the image.
+        /// </summary>
+        private static void MapStatic(WebApplication app, Store s)
+        {
+            StandInServer.Route(app, s, "GET", "maps/api/staticmap", r =>
+            {
+                var size = (r.Q("size") ?? "420x500").Split('x');
+                int scale = J.Int(r.Q("scale")) ?? 1, width = (J.Int(size[0]) ?? 420) * scale, height = (J.Int(size.ElementAtOrDefault(1)) ?? 500) * scale;
+                var path = (r.Q("path") ?? "").Split('|').FirstOrDefault(p => p.StartsWith("enc:"));
+                var points = path == null ? new List<(double Lat, double Lng)>() : Decode(path.Substring(4));
+                var pixels = Enumerable.Repeat((byte)255, width * height * 3).ToArray();
+                if (points.Count > 0)
+                {
+                    double minLat = points.Min(p => p.Lat), maxLat = points.Max(p => p.Lat), minLng = points.Min(p => p.Lng), maxLng = points.Max(p => p.Lng);
+                    var k = Math.Min((width - 40) / Math.Max(maxLng - minLng, 1e-6), (height - 40) / Math.Max(maxLat - minLat, 1e-6));
+                    (double X, double Y) P((double Lat, double Lng) p) => (20 + (p.Lng - minLng) * k, height - 20 - (p.Lat - minLat) * k);
+                    for (var i = 0; i < points.Count; i++)
+                    {
+                        var (a, b) = (P(points[i]), P(points[Math.Min(i + 1, points.Count - 1)]));
+                        var steps = (int)Math.Max(Math.Abs(b.X - a.X), Math.Abs(b.Y - a.Y)) + 1;
+                        for (var t = 0; t <= steps; t++)
+                        {
+                            int x = (int)(a.X + (b.X - a.X) * t / steps), y = (int)(a.Y + (b.Y - a.Y) * t / steps);
+                            for (var d = -2 * scale; d <= 2 * scale; d++)
+                            {
+                                foreach (var (px, py) in new[] { (x + d, y), (x, y + d) })
+                                {
+                                    if (px >= 0 && py >= 0 && px < width && py < height)
+                                    {
+                                        pixels[(py * width + px) * 3] = 0;
+                                        pixels[(py * width + px) * 3 + 1] = 0;
+                                        pixels[(py * width + px) * 3 + 2] = 139;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                return new Res { Bytes = Png(width, height, pixels), Type = "image/png" };
+            });
+        }
+
+        private static List<(double Lat, double Lng)> Decode(string text)
+        {
+            var points = new List<(double, double)>();
+            int index = 0, lat = 0, lng = 0;
+            int Next()
+            {
+                int result = 0, shift = 0, b;
+                do
+                {
+                    b = text[index++] - 63;
+                    result |= (b & 0x1f) << shift;
+                    shift += 5;
+                } while (b >= 0x20 && index < text.Length);
+                return (result & 1) == 1 ? ~(result >> 1) : result >> 1;
+            }
+            while (index < text.Length)
+            {
+                lat += Next();
+                if (index >= text.Length)
+                {
+                    break;
+                }
+                lng += Next();
+                points.Add((lat / 100000.0, lng / 100000.0));
+            }
+            return points;
+        }
+
+        private static byte[] Png(int width, int height, byte[] rgb)
+        {
+            var raw = new MemoryStream();
+            using (var z = new ZLibStream(raw, CompressionLevel.Fastest, true))
+            {
+                for (var y = 0; y < height; y++)
+                {
+                    z.WriteByte(0);
+                    z.Write(rgb, y * width * 3, width * 3);
+                }
+            }
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            void Chunk(string type, byte[] data)
+            {
+                var body = Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+                uint crc = 0xffffffff;
+                foreach (var b in body)
+                {
+                    crc ^= b;
+                    for (var i = 0; i < 8; i++)
+                    {
+                        crc = (crc & 1) != 0 ? 0xedb88320 ^ (crc >> 1) : crc >> 1;
+                    }
+                }
+                byte[] Be(uint v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+                png.Write(Be((uint)data.Length));
+                png.Write(body);
+                png.Write(Be(~crc));
+            }
+            byte[] Be32(int v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+            Chunk("IHDR", Be32(width).Concat(Be32(height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+            Chunk("IDAT", raw.ToArray());
+            Chunk("IEND", new byte[0]);
+            return png.ToArray();
         }
 
         private static IEnumerable<JObject> Places(Store s) => s.Seed["Places"].Children<JObject>();

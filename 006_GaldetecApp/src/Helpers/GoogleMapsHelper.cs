@@ -18,7 +18,7 @@ namespace Galdetec.App.Helpers
 
         public static string GetMapUrl(string bounds, string routeOverviewPolylinePoints)
         {
-            return string.Format(Constants.GOOGLE_MAPS_STATIC_MAP_API_PATH, bounds, routeOverviewPolylinePoints, Constants.GOOGLE_MAPS_API_KEY);
+            return string.Format(Constants.Server(Constants.GOOGLE_MAPS_STATIC_MAP_API_PATH), bounds, routeOverviewPolylinePoints, Constants.GOOGLE_MAPS_API_KEY);
         }
 
         /// <summary>
