@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Android.Runtime;
+using Galdetec.App.Components;
+using Galdetec.App.Helpers;
+using Galdetec.App.Managers.Interfaces;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.StandIn;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    public class MileageExpenseTests : IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose()
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            _app.Dispose();
+            DropLoginSubscriptions();
+        }
+
+        [Fact]
+        public async Task MapRouteMileageIsStoredPostedDuplicatedAndDeleted()
+        {
+            await SignIn();
+            var vm = await OpenNewMileage();
+            _app.OnUi(() => { vm.OpenGoogleMapsCommand.Execute(null); return true; });
+            var maps = await _app.WaitForPage<GoogleMapsPage>();
+            await PickPlace(maps, 0, "Madr");
+            await PickPlace(maps, 1, "Tole");
+            var mapsVm = _app.OnUi(() => (GoogleMapsViewModel)maps.BindingContext);
+            await _app.WaitUntil(() => mapsVm.Distance > 0);
+            _app.OnUi(() => { mapsVm.SaveMileageRouteCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => _app.CurrentPage is MileageExpensePage && !string.IsNullOrEmpty(vm.AmmountStr));
+            _app.OnUi(() => { vm.AddMileageExpenseCommand.Execute(null); return true; });
+
+            // Route distance into amount: the distance is the amount the app keeps, the group's rate makes the money.
+            var posted = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 1);
+            Assert.Equal("Madrid, España - Toledo, España 67.46 km.", posted[0].S("Notes"));
+            Assert.Equal(67.46m, posted[0].D("Ammount"));
+            Assert.Equal(Math.Round(67.46m * 0.26m, 2), posted[0].D("MileageAmount"));
+            Assert.Equal(new[] { "Madrid, España", "Toledo, España" }, posted[0].A("MileageLorneDexinerary").Select(i => (string)i["location"]));
+            await _app.WaitUntil(() => SavedMileages().Any(m => m.ExternalId == posted[0].S("ExternalId")));
+            var local = _app.OnUi(() => SavedMileages().Single(m => m.ExternalId == posted[0].S("ExternalId")));
+            Assert.StartsWith(AppHarness.ServerUrl + "maps/api/staticmap?", local.MapUrl);
+            using (var client = new HttpClient())
+            {
+                Assert.Equal("image/png", (await client.GetAsync(local.MapUrl)).Content.Headers.ContentType.MediaType);
+            }
+
+            // Duplicate from the saved mileage: a second one with the same itinerary reaches the server.
+            AnswerAlerts();
+            var page = await OpenFromList(local.Id);
+            var detail = _app.OnUi(() => (MileageExpenseViewModel)page.BindingContext);
+            _app.OnUi(() => { detail.DuplicateExpenseCommand.Execute(null); return true; });
+            var both = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 2);
+            Assert.Equal(posted[0].S("Notes"), both[1].S("Notes"));
+            Assert.Equal(2, both[1].A("MileageLorneDexinerary").Count);
+            Assert.Contains("Toast: " + _app.OnUi(() => LiteralsHelper.GetLiteral("MileageExpensePage_DuplicationSucceeded")), RecordedCalls.Snapshot());
+
+            // Delete the original: the server marks it removed.
+            await _app.OnUiAsync(() => page.Navigation.PopAsync());
+            var original = await OpenFromList(local.Id);
+            _app.OnUi(() => { ((MileageExpenseViewModel)original.BindingContext).DeleteExpenseCommand.Execute(null); return true; });
+            var left = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 1);
+            Assert.NotEqual(local.ExternalId, left[0].S("ExternalId"));
+        }
+
+        [Fact]
+        public async Task NegativeDistanceShowsItsToastAndSavesNothing()
+        {
+            await SignIn();
+            var vm = await OpenNewMileage();
+            var before = _app.OnUi(() => SavedMileages().Count);
+            _app.OnUi(() => { vm.AmmountStr = "-12,5"; vm.AddMileageExpenseCommand.Execute(null); return true; });
+
+            Assert.Contains("Toast: " + _app.OnUi(() => LiteralsHelper.GetLiteral("MileageExpensePage_ErrorNegativeDistance")), RecordedCalls.Snapshot());
+            Assert.IsType<MileageExpensePage>(_app.CurrentPage);
+            Assert.Equal(before, _app.OnUi(() => SavedMileages().Count));
+        }
+
+        /// <summary>
+        /// Signs in on the fresh install. A login view model of an app launched earlier in this test process (never
+        /// the case on a device, where a launch is a new process) stays subscribed to the static MessagingCenter and
+        /// would spend the sign-in code first, so its subscription is dropped before signing in.
+        /// </summary>
+        private async Task SignIn()
+        {
+            await _app.WaitForPage<OnBoardingPage>();
+            DropLoginSubscriptions();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+        }
+
+        internal static void DropLoginSubscriptions()
+        {
+            var subscriptions = (System.Collections.IDictionary)typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessagingCenter.Instance);
+            var stale = subscriptions.Keys.Cast<object>().Where(k => k.ToString().Contains("AuthorizeResponse")).SelectMany(k => ((System.Collections.IEnumerable)subscriptions[k]).Cast<object>())
+                .Select(x => (x.GetType().GetProperty("Subscriber", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(x) as WeakReference)?.Target)
+                .Where(x => x != null).ToList();
+            stale.ForEach(x => MessagingCenter.Unsubscribe<IdentityModel.Client.AuthorizeResponse>(x, "AuthorizeResponse"));
+        }
+
+        private async Task<MileageExpenseViewModel> OpenNewMileage()
+        {
+            var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
+            _app.OnUi(() => { menu.MileageExpenseCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<MileageExpensePage>();
+            return _app.OnUi(() => (MileageExpenseViewModel)page.BindingContext);
+        }
+
+        /// <summary>Taps the stop's place picker, types in the autocomplete page and picks the first suggestion.</summary>
+        private async Task PickPlace(GoogleMapsPage maps, int stop, string text)
+        {
+            var picker = _app.OnUi(() => (NewExtendedPickerGoogleMaps)((ContentView)maps.FindByName<StackLayout>("itineraryList").Children[stop]).Content);
+            _app.OnUi(() => { picker.PressExtendedPickerCommand.Execute(null); return true; });
+            var search = await _app.WaitForPage<ExtendedPickerGoogleMapsPage>();
+            _app.OnUi(() => { search.FindByName<Entry>("search").Text = text; return true; });
+            var list = _app.OnUi(() => search.FindByName<ListView>("listOfOptions"));
+            await _app.WaitUntil(() => list.ItemsSource?.Cast<object>().Any() == true);
+            _app.OnUi(() => { list.SelectedItem = list.ItemsSource.Cast<object>().First(); return true; });
+            await _app.WaitForPage<GoogleMapsPage>();
+        }
+
+        /// <summary>Taps the mileage in the expense list.</summary>
+        private async Task<MileageExpensePage> OpenFromList(int id)
+        {
+            var list = await _app.WaitForPage<SavedExpensesPage>();
+            _app.OnUi(() => { ((SavedExpensesViewModel)list.BindingContext).SelectedExpenseData = _app.Resolve<IMileageManager>().GetMileage(id); return true; });
+            var page = await _app.WaitForPage<MileageExpensePage>();
+            _app.OnUi(() => page.IsPlatformEnabled = true);
+            return page;
+        }
+
+        private List<Galdetec.App.DTO.Mileage> SavedMileages() =>
+            _app.Resolve<IMileageManager>().GetSavedMileagesCurrentUser(_app.Resolve<IProfileManager>().GetActiveUserId()).ToList();
+
+        private void AnswerAlerts() =>
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
+
+        private async Task<List<JObject>> WaitForServer(Func<JObject, bool> match, int count)
+        {
+            var store = (Store)AppHarness.Server.Services.GetService(typeof(Store));
+            List<JObject> Found()
+            {
+                lock (store.Gate)
+                {
+                    return store.List("Expenses").Where(e => e.I("_Owner") == 1 && match(e)).Select(e => (JObject)e.DeepClone()).ToList();
+                }
+            }
+            await _app.WaitUntil(() => Found().Count == count, 30);
+            return Found();
+        }
+    }
+}
