@@ -25,7 +25,7 @@ namespace Galdetec.Tests.App
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             _app.Dispose();
-            DropLoginSubscriptions();
+            DropSubscriptionsOfClosedApp();
         }
 
         [Fact]
@@ -100,6 +100,12 @@ namespace Galdetec.Tests.App
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
         }
 
+        /// <summary>
+        /// The closed app's subscriptions to the static MessagingCenter go with it, as they would with its process.
+        /// </summary>
+        internal static void DropSubscriptionsOfClosedApp() =>
+            ((System.Collections.IDictionary)typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessagingCenter.Instance)).Clear();
+
         internal static void DropLoginSubscriptions()
         {
             var subscriptions = (System.Collections.IDictionary)typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessagingCenter.Instance);
@@ -111,6 +117,10 @@ namespace Galdetec.Tests.App
 
         private async Task<MileageExpenseViewModel> OpenNewMileage()
         {
+            await _app.WaitForPage<SavedExpensesPage>();
+            // At a user's pace: the start page may still be replaced right after the first synchronization.
+            await Task.Delay(1000);
+            await _app.WaitForPage<SavedExpensesPage>();
             var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
             _app.OnUi(() => { menu.MileageExpenseCommand.Execute(null); return true; });
             var page = await _app.WaitForPage<MileageExpensePage>();

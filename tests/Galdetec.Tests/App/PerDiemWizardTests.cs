@@ -21,7 +21,7 @@ namespace Galdetec.Tests.App
         public void Dispose()
         {
             _app.Dispose();
-            MileageExpenseTests.DropLoginSubscriptions();
+            MileageExpenseTests.DropSubscriptionsOfClosedApp();
         }
 
         [Fact]
@@ -30,6 +30,10 @@ namespace Galdetec.Tests.App
             await _app.WaitForPage<OnBoardingPage>();
             MileageExpenseTests.DropLoginSubscriptions();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            await _app.WaitForPage<SavedExpensesPage>();
+            // At a user's pace: the start page may still be replaced right after the first synchronization.
+            await Task.Delay(1000);
+            await _app.WaitForPage<SavedExpensesPage>();
             var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
             _app.OnUi(() => { menu.PerDiemCommand.Execute(null); return true; });
             var page = await _app.WaitForPage<PerDiemWizardPage>();
@@ -50,8 +54,20 @@ namespace Galdetec.Tests.App
             var expected = (26.67m + 53.34m) * 50 / 100 + 26.67m + 53.34m + 26.67m;
             Assert.Equal(string.Format("{0:N2} €", expected), _app.OnUi(() => vm.TotalToReimburse));
 
-            _app.OnUi(() => { vm.SaveCommand.Execute(null); return true; });
-            var list = await _app.WaitForPage<SavedExpensesPage>();
+            // Saved while the list comes back before the upload answers (the stand-in answers at once, a device's
+            // network does not): offline until the list shows, then the upload and the list's snackbar.
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            SavedExpensesPage list;
+            try
+            {
+                _app.OnUi(() => { vm.SaveCommand.Execute(null); return true; });
+                list = await _app.WaitForPage<SavedExpensesPage>();
+                await Task.Delay(500);
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
             var store = (Store)AppHarness.Server.Services.GetService(typeof(Store));
             Func<Newtonsoft.Json.Linq.JObject> posted = () =>
             {
