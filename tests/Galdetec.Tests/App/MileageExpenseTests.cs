@@ -25,13 +25,12 @@ namespace Galdetec.Tests.App
         {
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             _app.Dispose();
-            DropSubscriptionsOfClosedApp();
         }
 
         [Fact]
         public async Task MapRouteMileageIsStoredPostedDuplicatedAndDeleted()
         {
-            await SignIn();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             var vm = await OpenNewMileage();
             _app.OnUi(() => { vm.OpenGoogleMapsCommand.Execute(null); return true; });
             var maps = await _app.WaitForPage<GoogleMapsPage>();
@@ -78,7 +77,7 @@ namespace Galdetec.Tests.App
         [Fact]
         public async Task NegativeDistanceShowsItsToastAndSavesNothing()
         {
-            await SignIn();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             var vm = await OpenNewMileage();
             var before = _app.OnUi(() => SavedMileages().Count);
             _app.OnUi(() => { vm.AmmountStr = "-12,5"; vm.AddMileageExpenseCommand.Execute(null); return true; });
@@ -86,33 +85,6 @@ namespace Galdetec.Tests.App
             Assert.Contains("Toast: " + _app.OnUi(() => LiteralsHelper.GetLiteral("MileageExpensePage_ErrorNegativeDistance")), RecordedCalls.Snapshot());
             Assert.IsType<MileageExpensePage>(_app.CurrentPage);
             Assert.Equal(before, _app.OnUi(() => SavedMileages().Count));
-        }
-
-        /// <summary>
-        /// Signs in on the fresh install. A login view model of an app launched earlier in this test process (never
-        /// the case on a device, where a launch is a new process) stays subscribed to the static MessagingCenter and
-        /// would spend the sign-in code first, so its subscription is dropped before signing in.
-        /// </summary>
-        private async Task SignIn()
-        {
-            await _app.WaitForPage<OnBoardingPage>();
-            DropLoginSubscriptions();
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
-        }
-
-        /// <summary>
-        /// The closed app's subscriptions to the static MessagingCenter go with it, as they would with its process.
-        /// </summary>
-        internal static void DropSubscriptionsOfClosedApp() =>
-            ((System.Collections.IDictionary)typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessagingCenter.Instance)).Clear();
-
-        internal static void DropLoginSubscriptions()
-        {
-            var subscriptions = (System.Collections.IDictionary)typeof(MessagingCenter).GetField("_subscriptions", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(MessagingCenter.Instance);
-            var stale = subscriptions.Keys.Cast<object>().Where(k => k.ToString().Contains("AuthorizeResponse")).SelectMany(k => ((System.Collections.IEnumerable)subscriptions[k]).Cast<object>())
-                .Select(x => (x.GetType().GetProperty("Subscriber", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(x) as WeakReference)?.Target)
-                .Where(x => x != null).ToList();
-            stale.ForEach(x => MessagingCenter.Unsubscribe<IdentityModel.Client.AuthorizeResponse>(x, "AuthorizeResponse"));
         }
 
         private async Task<MileageExpenseViewModel> OpenNewMileage()

@@ -18,17 +18,11 @@ namespace Galdetec.Tests.App
     {
         private readonly AppHarness _app = new AppHarness();
 
-        public void Dispose()
-        {
-            _app.Dispose();
-            MileageExpenseTests.DropSubscriptionsOfClosedApp();
-        }
+        public void Dispose() => _app.Dispose();
 
         [Fact]
         public async Task WizardChecksDatesAppliesDayRulesAndSavesThePerDiem()
         {
-            await _app.WaitForPage<OnBoardingPage>();
-            MileageExpenseTests.DropLoginSubscriptions();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             await _app.WaitForPage<SavedExpensesPage>();
             // At a user's pace: the start page may still be replaced right after the first synchronization.
