@@ -72,8 +72,9 @@ namespace Galdetec.StandIn
             {
                 var size = (r.Q("size") ?? "420x500").Split('x');
                 int scale = J.Int(r.Q("scale")) ?? 1, width = (J.Int(size[0]) ?? 420) * scale, height = (J.Int(size.ElementAtOrDefault(1)) ?? 500) * scale;
-                var path = (r.Q("path") ?? "").Split('|').FirstOrDefault(p => p.StartsWith("enc:"));
-                var points = path == null ? new List<(double Lat, double Lng)>() : Decode(path.Substring(4));
+                // "enc:" comes last in the path and the encoded line may itself hold '|'.
+                var path = r.Q("path") ?? "";
+                var points = path.Contains("enc:") ? Decode(path.Substring(path.IndexOf("enc:") + 4)) : new List<(double Lat, double Lng)>();
                 var pixels = Enumerable.Repeat((byte)255, width * height * 3).ToArray();
                 if (points.Count > 0)
                 {
