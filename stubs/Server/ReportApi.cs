@@ -44,7 +44,8 @@ namespace Galdetec.StandIn
                 {
                     return Res.NotFound;
                 }
-                var required = r.User.B("DigitalSignatureEnabled") && (s.Master("Workflow", rep.I("WorkflowId"))?.B("RequesterDigitalSignatureRequired") ?? false);
+                var owner = s.User(rep.I("_Owner") ?? 0);
+                var required = owner.B("ElectronicSignatureEnabled") && (owner.B("ElectronicSignatureApplyToAllWorkflows") || (s.Master("Workflow", rep.I("WorkflowId"))?.B("RequesterElectronicSignatureRequired") ?? false));
                 return Res.Ok(new { ErrorResponse = (int?)null, CustomMessage = (string)null, Data = required && InReport(s, rep).Any() });
             });
             R("POST", "Api/Report", r =>

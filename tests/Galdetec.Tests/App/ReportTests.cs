@@ -24,25 +24,8 @@ namespace Galdetec.Tests.App
     /// Reports (jobs 18 to 23): create, list and delete, add and remove expenses, edit, send for
     /// approval and recover, through the view models the pages bind.
     /// </summary>
-    public class ReportTests : IDisposable
+    public class ReportTests : ReportAppTests
     {
-        private const string Employee = "employee@galdetec.test";
-        private readonly AppHarness _app = new AppHarness();
-        private readonly ToastWriter _toasts = new ToastWriter(Console.Out);
-
-        public ReportTests()
-        {
-            Console.SetOut(_toasts);
-        }
-
-        public void Dispose()
-        {
-            Console.SetOut(_toasts.Inner);
-            _app.Dispose();
-        }
-
-        private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
-
         [Fact]
         public async Task CreateReportManuallyWithAnExpenseThenDeleteItWhenTheProfileMayNot()
         {
@@ -98,7 +81,131 @@ namespace Galdetec.Tests.App
             Assert.NotNull(_app.OnUi(() => LocalReport(name)));
         }
 
-        private async Task<SavedReportViewModel> OpenReportList(string name)
+    }
+
+    /// <summary>Job 22: send a report for approval.</summary>
+    public class SendReportForApprovalTests : ReportAppTests
+    {
+        [Fact]
+        public async Task SendWithTheElectronicSignatureAndCcReachesTheApproverUnlessTheReportIsEmpty()
+        {
+            Profile("AllowReviewReportWithoutReceipts", false);
+            Profile("ElectronicSignatureEnabled", true);
+            Profile("ElectronicSignatureApplyToAllWorkflows", true);
+            var empty = NewName("Empty");
+            AddServerReport(empty);
+            var name = NewName("Trip");
+            var id = AddServerReport(name, AddServerExpense(DateTime.UtcNow.AddDays(-2)));
+            await _app.SignInAndSynchronize(Employee, "employee");
+
+            // Harmless mistake: a report with no expenses.
+            var report = await OpenReport(empty);
+            Execute(report.StartRequestApproveFlowCommand);
+            Assert.Contains(Literal("ReportPage_ReportWithoutExpenses"), _toasts.Shown);
+            Assert.Null(_app.OnUi(() => report.ModalType));
+            await _app.OnUiAsync(() => report.Navigation.PopAsync());
+
+            report = await OpenReport(name);
+            await _app.WaitUntil(() => report.MenuItemExpenseData.Any());
+            Execute(report.StartRequestApproveFlowCommand);
+            await _app.WaitUntil(() => Equals(report.ModalType, FloatingModalTypeEnum.ElectronicSignature));
+            Execute(report.ValidateSignatureCommand, new MemoryStream(Encoding.ASCII.GetBytes("signature")));
+            Assert.Equal<object>(FloatingModalTypeEnum.RequestApproveReport, _app.OnUi(() => report.ModalType));
+            _app.OnUi(() => report.CC = "boss@galdetec.test, not-an-address");
+            _app.OnUi(() => report.Comments = "Trip to Bilbao");
+            Execute(report.SendReportCommand);
+
+            await WaitForServer(() => ServerReport(id).I("State") == 2);
+            await _app.WaitUntil(() => LocalReport(name).State == ReportStateEnum.Pending);
+            Assert.Contains(Literal("ReportPage_RequestSuccessfully"), _toasts.Shown);
+            Assert.IsType<SavedReportPage>(_app.CurrentPage);
+            lock (Store.Gate)
+            {
+                Assert.True(Api.IsReviewer(Store, ServerReport(id), 2));
+            }
+        }
+    }
+
+    /// <summary>
+    /// One fresh app per test class, the toasts it shows, and the steps a user takes through the reports.
+    /// </summary>
+    public abstract class ReportAppTests : IDisposable
+    {
+        protected const string Employee = "employee@galdetec.test";
+        protected readonly AppHarness _app = new AppHarness();
+        protected readonly ToastWriter _toasts = new ToastWriter(Console.Out);
+
+        protected ReportAppTests()
+        {
+            Console.SetOut(_toasts);
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(_toasts.Inner);
+            _app.Dispose();
+            lock (Store.Gate)
+            {
+                _profile.ForEach(p => Store.User(1)[p.Key] = p.Value);
+            }
+        }
+
+        private readonly List<KeyValuePair<string, JToken>> _profile = new List<KeyValuePair<string, JToken>>();
+
+        /// <summary>Changes the employee's profile on the server until the test ends.</summary>
+        protected void Profile(string key, JToken value)
+        {
+            lock (Store.Gate)
+            {
+                _profile.Insert(0, new KeyValuePair<string, JToken>(key, Store.User(1)[key]));
+                Store.User(1)[key] = value;
+            }
+        }
+
+        /// <summary>Taps the report in "My reports": the row's selection reaches the view model through
+        /// the list view's two-way binding before the page clears it.</summary>
+        protected async Task<ReportViewModel> OpenReport(string name)
+        {
+            var list = await OpenReportList(name);
+            _app.OnUi(() => _app.CurrentPage.FindByName<ListView>("ReportsListView").SelectedItem = list.MenuItemReportsData.First(r => r.Report.Name == name));
+            return (ReportViewModel)(await _app.WaitForPage<ReportPage>()).BindingContext;
+        }
+
+        /// <summary>An open report of the employee on the server holding the given expenses.</summary>
+        protected static int AddServerReport(string name, params string[] expenseIds)
+        {
+            var s = Store;
+            lock (s.Gate)
+            {
+                var id = (int)s.NewId();
+                var report = new JObject
+                {
+                    ["ExternalId"] = id, ["_Owner"] = 1, ["State"] = 1, ["Name"] = name, ["WorkflowId"] = s.User(1)["DefaultWorkflowId"] ?? 1,
+                    ["Date"] = DateTime.UtcNow, ["StartPeriod"] = DateTime.UtcNow.AddDays(-30), ["EndPeriod"] = DateTime.UtcNow.AddDays(1)
+                };
+                s.Touch(report);
+                s.List("Reports").Add(report);
+                foreach (var e in s.List("Expenses").Where(e => expenseIds.Contains(e.S("ExternalId"))))
+                {
+                    s.Touch(e.Set("ReportId", id));
+                }
+                return id;
+            }
+        }
+
+        protected static JObject ServerReport(int externalId)
+        {
+            lock (Store.Gate)
+            {
+                return Store.List("Reports").First(r => r.I("ExternalId") == externalId);
+            }
+        }
+
+        protected static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
+
+        protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        protected async Task<SavedReportViewModel> OpenReportList(string name)
         {
             Execute(Menu.SavedReportsCommand);
             var list = (SavedReportViewModel)(await _app.WaitForPage<SavedReportPage>()).BindingContext;
@@ -106,17 +213,17 @@ namespace Galdetec.Tests.App
             return list;
         }
 
-        private MenuViewModel Menu => _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
+        protected MenuViewModel Menu => _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
 
-        private void Execute(ICommand command, object parameter = null) => _app.OnUi(() => { command.Execute(parameter); return true; });
+        protected void Execute(ICommand command, object parameter = null) => _app.OnUi(() => { command.Execute(parameter); return true; });
 
-        private string Literal(string key) => _app.OnUi(() => LiteralsHelper.GetLiteral(key));
+        protected string Literal(string key) => _app.OnUi(() => LiteralsHelper.GetLiteral(key));
 
-        private Galdetec.App.DTO.Report LocalReport(string name) =>
+        protected Galdetec.App.DTO.Report LocalReport(string name) =>
             _app.Resolve<IReportRepository>().FirstOrDefault(r => r.Name == name && !r.IsRemoved);
 
         /// <summary>A complete (Ready) expense of the employee, as the server holds one after it was sent.</summary>
-        private static string AddServerExpense(DateTime date)
+        protected static string AddServerExpense(DateTime date)
         {
             var s = Store;
             lock (s.Gate)
@@ -133,7 +240,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        private static JObject ServerExpense(string externalId)
+        protected static JObject ServerExpense(string externalId)
         {
             lock (Store.Gate)
             {
@@ -141,14 +248,14 @@ namespace Galdetec.Tests.App
             }
         }
 
-        private static async Task<JObject> ServerReport(string name)
+        protected static async Task<JObject> ServerReport(string name)
         {
             JObject report = null;
             await WaitForServer(() => (report = Store.List("Reports").FirstOrDefault(r => r.S("Name") == name && !r.B("IsRemoved"))) != null);
             return report;
         }
 
-        private static async Task WaitForServer(Func<bool> condition, int seconds = 20)
+        protected static async Task WaitForServer(Func<bool> condition, int seconds = 20)
         {
             var end = DateTime.UtcNow.AddSeconds(seconds);
             while (true)
@@ -169,7 +276,7 @@ namespace Galdetec.Tests.App
         }
 
         /// <summary>Records the toasts the Android stand-in prints, passing everything on.</summary>
-        private sealed class ToastWriter : TextWriter
+        protected sealed class ToastWriter : TextWriter
         {
             private readonly List<string> _shown = new List<string>();
 
