@@ -126,6 +126,29 @@ namespace Galdetec.Tests.App
         }
     }
 
+    /// <summary>Job 19: delete a report from "My reports".</summary>
+    public class DeleteReportTests : ReportAppTests
+    {
+        [Fact]
+        public async Task DeletedReportLeavesTheListAndIsRemovedOnTheServerWithItsExpensesFreed()
+        {
+            var expenseId = AddServerExpense(DateTime.UtcNow.AddDays(-3));
+            var name = NewName("Old");
+            var id = AddServerReport(name, expenseId);
+            await _app.SignInAndSynchronize(Employee, "employee");
+
+            var list = await OpenReportList(name);
+            var item = _app.OnUi(() => list.MenuItemReportsData.First(r => r.Report.Name == name));
+            AnswerAlerts(true);
+            Execute(item.DeleteReportCommand, item);
+
+            await _app.WaitUntil(() => !list.MenuItemReportsData.Contains(item));
+            Assert.Null(_app.OnUi(() => LocalReport(name)));
+            await WaitForServer(() => ServerReport(id).B("IsRemoved"));
+            Assert.Null(ServerExpense(expenseId).I("ReportId"));
+        }
+    }
+
     /// <summary>
     /// One fresh app per test class, the toasts it shows, and the steps a user takes through the reports.
     /// </summary>
@@ -200,6 +223,14 @@ namespace Galdetec.Tests.App
                 return Store.List("Reports").First(r => r.I("ExternalId") == externalId);
             }
         }
+
+        /// <summary>Answers the alerts the page shows from now on, as the user's tap would.</summary>
+        protected void AnswerAlerts(bool accept) => _app.OnUi(() =>
+        {
+            _app.CurrentPage.IsPlatformEnabled = true;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => alert.SetResult(accept));
+            return true;
+        });
 
         protected static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
