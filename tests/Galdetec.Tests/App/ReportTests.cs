@@ -149,6 +149,36 @@ namespace Galdetec.Tests.App
         }
     }
 
+    /// <summary>Job 20: add expenses to a report and remove them.</summary>
+    public class ReportExpensesTests : ReportAppTests
+    {
+        [Fact]
+        public async Task AddedAndRemovedExpensesChangeTheReportLocallyAndOnTheServer()
+        {
+            var kept = AddServerExpense(DateTime.UtcNow.AddDays(-4));
+            var added = AddServerExpense(DateTime.UtcNow.AddDays(-2));
+            var name = NewName("Visit");
+            var id = AddServerReport(name, kept);
+            await _app.SignInAndSynchronize(Employee, "employee");
+
+            var report = await OpenReport(name);
+            await _app.WaitUntil(() => report.MenuItemExpenseData.Any());
+            Execute(report.AddExpensesToReportCommand);
+            var add = (AddExpensesToReportViewModel)(await _app.WaitForPage<AddExpensesToReportPage>()).BindingContext;
+            await _app.WaitUntil(() => add.AvailableExpenses.Any(x => x.Expense.SummarizedExpense.ExternalId == added));
+            _app.OnUi(() => add.SelectedExpenseData = add.AvailableExpenses.First(x => x.Expense.SummarizedExpense.ExternalId == added));
+            Execute(add.AddExpensesToReportCommand);
+            await _app.WaitForPage<ReportPage>();
+            await WaitForServer(() => ServerExpense(added).I("ReportId") == id);
+
+            AnswerAlerts(true);
+            Execute(report.RemoveExpenseCommand, _app.OnUi(() => report.MenuItemExpenseData.First(x => x.SummarizedExpense.ExternalId == kept)));
+            await _app.WaitUntil(() => report.MenuItemExpenseData.All(x => x.SummarizedExpense.ExternalId != kept));
+            await WaitForServer(() => ServerExpense(kept).I("ReportId") == null);
+            Assert.Equal(id, ServerExpense(added).I("ReportId"));
+        }
+    }
+
     /// <summary>
     /// One fresh app per test class, the toasts it shows, and the steps a user takes through the reports.
     /// </summary>
@@ -228,6 +258,7 @@ namespace Galdetec.Tests.App
         protected void AnswerAlerts(bool accept) => _app.OnUi(() =>
         {
             _app.CurrentPage.IsPlatformEnabled = true;
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => alert.SetResult(accept));
             return true;
         });
