@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Galdetec.App.Core.Synchronization;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.DTO.Enum;
 using Galdetec.App.Enum;
@@ -176,6 +177,54 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => report.MenuItemExpenseData.All(x => x.SummarizedExpense.ExternalId != kept));
             await WaitForServer(() => ServerExpense(kept).I("ReportId") == null);
             Assert.Equal(id, ServerExpense(added).I("ReportId"));
+        }
+    }
+
+    /// <summary>Job 21: edit the report header and see the detail; with jobs 20 and 21's harmless mistake.</summary>
+    public class EditReportTests : ReportAppTests
+    {
+        [Fact]
+        public async Task EditedNameReachesTheServerAndTheDetail()
+        {
+            var name = NewName("Meeting");
+            var id = AddServerReport(name);
+            await _app.SignInAndSynchronize(Employee, "employee");
+
+            var report = await OpenReport(name);
+            Execute(report.EditReportCommand);
+            var edit = (EditReportViewModel)(await _app.WaitForPage<EditReportPage>()).BindingContext;
+            await _app.WaitUntil(() => edit.ReportName == name);
+            var renamed = NewName("Renamed");
+            _app.OnUi(() => edit.ReportName = renamed);
+            Execute(edit.SaveReportCommand);
+            await _app.WaitForPage<ReportPage>();
+            await WaitForServer(() => ServerReport(id).S("Name") == renamed);
+            await _app.WaitUntil(() => report.ReportData.SyncState == SynchronizationState.Synchronized);
+
+            Execute(report.ShowReportDetailCommand);
+            var detail = (ReportDetailViewModel)(await _app.WaitForPage<ReportDetailPage>()).BindingContext;
+            Assert.Equal(renamed, _app.OnUi(() => detail.ReportName));
+        }
+
+        [Fact]
+        public async Task AddingExpensesToOrEditingAReportNotYetSynchronizedOnlyShowsItsToast()
+        {
+            await _app.SignInAndSynchronize(Employee, "employee");
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            try
+            {
+                Execute(Menu.CreateFastReportCommand);
+                var report = (ReportViewModel)(await _app.WaitForPage<ReportPage>()).BindingContext;
+                await _app.WaitUntil(() => report.ReportData != null);
+                Execute(report.AddExpensesToReportCommand);
+                Execute(report.EditReportCommand);
+                Assert.Equal(2, _toasts.Shown.Count(t => t == Literal("ReportPage_ReportNotSynchronized")));
+                Assert.IsType<ReportPage>(_app.CurrentPage);
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
         }
     }
 
