@@ -228,6 +228,57 @@ namespace Galdetec.Tests.App
         }
     }
 
+    /// <summary>Job 23: recover a sent report, and undo its changes (job 21).</summary>
+    public class RecoverReportTests : ReportAppTests
+    {
+        [Fact]
+        public async Task RecoveredPendingReportIsEditableAgainUntilItsChangesAreUndoneButNotWhileOffline()
+        {
+            var expenseId = AddServerExpense(DateTime.UtcNow.AddDays(-2));
+            var name = NewName("Sent");
+            var id = AddServerReport(name, expenseId);
+            lock (Store.Gate)
+            {
+                Store.Touch(ServerReport(id).Set("State", 2).Set("_Step", 0));
+            }
+            await _app.SignInAndSynchronize(Employee, "employee");
+            var report = await OpenReport(name);
+            AnswerAlerts(true);
+
+            // Harmless mistake: confirming while offline.
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            try
+            {
+                Execute(report.RecoverReportCommand);
+                await _app.WaitUntil(() => _toasts.Shown.Contains(Literal("CommonResources_CheckNetwork")));
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
+            Assert.Equal(ReportStateEnum.Pending, _app.OnUi(() => LocalReport(name).State));
+            Assert.Equal(2, ServerReport(id).I("State"));
+
+            Execute(report.RecoverReportCommand);
+            await WaitForServer(() => ServerReport(id).I("State") == 7);
+            await _app.WaitUntil(() => LocalReport(name).State == ReportStateEnum.Recovered);
+            Assert.IsType<SavedReportPage>(_app.CurrentPage);
+
+            // Refreshed, the recovered report loses its expense, then its changes are undone.
+            var list = (SavedReportViewModel)_app.CurrentPage.BindingContext;
+            Execute(list.RefreshCommand);
+            await _app.WaitUntil(() => LocalReport(name).RecoveredDate != null);
+            report = await OpenReport(name);
+            await _app.WaitUntil(() => report.MenuItemExpenseData.Any());
+            AnswerAlerts(true);
+            Execute(report.RemoveExpenseCommand, _app.OnUi(() => report.MenuItemExpenseData.First()));
+            await WaitForServer(() => ServerExpense(expenseId).I("ReportId") == null);
+            Execute(report.UndoReportChangesCommand);
+            await WaitForServer(() => ServerReport(id).I("State") == 2 && ServerExpense(expenseId).I("ReportId") == id);
+            await _app.WaitUntil(() => LocalReport(name).State == ReportStateEnum.Pending);
+        }
+    }
+
     /// <summary>
     /// One fresh app per test class, the toasts it shows, and the steps a user takes through the reports.
     /// </summary>
