@@ -127,6 +127,29 @@ namespace Galdetec.Tests.App
         }
     }
 
+    /// <summary>Job 22 when the server refuses the request.</summary>
+    public class RefusedApprovalRequestTests : ReportAppTests
+    {
+        [Fact]
+        public async Task RefusedRequestPutsTheReportBackToOpenAndShowsTheServersReason()
+        {
+            var name = NewName("Nothing");
+            var id = AddServerReport(name);
+            await _app.SignInAndSynchronize(Employee, "employee");
+
+            var report = await OpenReport(name);
+            Execute(report.StartRequestApproveFlowCommand);
+            Assert.Equal<object>(FloatingModalTypeEnum.RequestApproveReport, _app.OnUi(() => report.ModalType));
+            Execute(report.SendReportCommand);
+
+            var list = (SavedReportViewModel)(await _app.WaitForPage<SavedReportPage>()).BindingContext;
+            await _app.WaitUntil(() => Equals(list.ModalType, FloatingModalTypeEnum.RejectedReportReason));
+            Assert.Equal("The report has no expenses", _app.OnUi(() => list.ModalLiveInfo));
+            Assert.Equal(ReportStateEnum.Open, _app.OnUi(() => LocalReport(name).State));
+            Assert.Equal(1, ServerReport(id).I("State"));
+        }
+    }
+
     /// <summary>Job 19: delete a report from "My reports".</summary>
     public class DeleteReportTests : ReportAppTests
     {
@@ -290,6 +313,10 @@ namespace Galdetec.Tests.App
 
         protected ReportAppTests()
         {
+            lock (Store.Gate)
+            {
+                _firstId = Store.NewId();
+            }
             Console.SetOut(_toasts);
         }
 
@@ -300,8 +327,15 @@ namespace Galdetec.Tests.App
             lock (Store.Gate)
             {
                 _profile.ForEach(p => Store.User(1)[p.Key] = p.Value);
+                // The rows this test's server and app added go, so the next test class finds the seed.
+                foreach (var rows in new[] { "Reports", "Expenses", "Notifications" })
+                {
+                    Store.List(rows).RemoveAll(r => (r.I("ExternalId") ?? r.I("id")) > _firstId);
+                }
             }
         }
+
+        private readonly int _firstId;
 
         private readonly List<KeyValuePair<string, JToken>> _profile = new List<KeyValuePair<string, JToken>>();
 
