@@ -416,7 +416,7 @@ namespace Galdetec.App.ViewModels
                 }
 
                 // Stores the login moment in UTC under this key as the start of the session.
-                _secureManager.Save("AxaSessionDuration", _timeHandler.GetUTCDate());
+                _secureManager.Save("IxnezoSessionDuration", _timeHandler.GetUTCDate());
                 // The first login and a re-login after logout start different sync types. The type
                 // comes only from loginResponse.IsFirstLogin.
                 await Navigation.PushAsync<FirstSynchronizationViewModel, FirstSynchronizationParameters>(new FirstSynchronizationParameters() { FirstSynchronizationType = loginResponse.IsFirstLogin ? FirstSynchronizationType.FirstLogin : FirstSynchronizationType.AfterLogout });
