@@ -253,9 +253,10 @@ namespace Android.OS
         }
 
         /// <summary>
-        /// The stand-in is a release build signed with release keys.
+        /// The stand-in is a release build signed with release keys unless set otherwise
+        /// ("test-keys" makes it report a rooted build).
         /// </summary>
-        public static string Tags => "release-keys";
+        public static string Tags { get; set; } = "release-keys";
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform (called members only): AndroidX (JobIntentService, NotificationCompat, SplashScreen, LocalBroadcastManager), Firebase and Android.Gms.Tasks.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -410,6 +411,18 @@ namespace Firebase.Messaging
         }
 
         public static FirebaseMessaging Instance => s_instance;
+
+        /// <summary>
+        /// FCM delivering a data message: a new instance of the app's service declared for
+        /// com.google.firebase.MESSAGING_EVENT gets OnMessageReceived on a worker thread.
+        /// </summary>
+        public static System.Threading.Tasks.Task Deliver(RemoteMessage message)
+        {
+            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetTypes())
+                .First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false)
+                    .Cast<Android.App.IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
+            return System.Threading.Tasks.Task.Run(() => ((FirebaseMessagingService)Activator.CreateInstance(type)).OnMessageReceived(message));
+        }
 
         public IReadOnlyCollection<string> Topics
         {

@@ -1,6 +1,7 @@
 // Stand-in for the Android platform (called members only): Xamarin.Forms.Platform.Android (Forms.Init, the application activities, and renderer base classes holding only what the app's renderers call).
 using System;
 using System.ComponentModel;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.OS;
@@ -89,7 +90,19 @@ namespace Xamarin.Forms
         public ExportRendererAttribute(Type handler, Type target)
             : base(handler, target)
         {
+            Handler = handler;
+            Target = target;
         }
+
+        /// <summary>
+        /// The element type.
+        /// </summary>
+        public Type Handler { get; }
+
+        /// <summary>
+        /// The renderer type.
+        /// </summary>
+        public Type Target { get; }
     }
 }
 
@@ -531,6 +544,47 @@ namespace Xamarin.Forms.Platform.Android
                 SetNativeControl(new AWebView(Context));
             }
             base.OnElementChanged(e);
+            Load();
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == WebView.SourceProperty.PropertyName)
+            {
+                Load();
+            }
+        }
+
+        void Load()
+        {
+            if (Element?.Source is UrlWebViewSource source && !string.IsNullOrEmpty(source.Url))
+            {
+                Control?.LoadUrl(source.Url);
+            }
+        }
+
+        /// <summary>
+        /// Creates the exported renderer (ExportRenderer in the loaded assemblies) of each web view
+        /// on the page that has none yet; other views get no renderer on the stand-in.
+        /// </summary>
+        internal static void AttachExportedWebViewRenderers(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is WebView webView && Platform.GetRenderer(webView) == null)
+                {
+                    var export = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic)
+                        .SelectMany(a => a.GetCustomAttributes(typeof(ExportRendererAttribute), false).Cast<ExportRendererAttribute>())
+                        .FirstOrDefault(a => a.Handler == webView.GetType());
+                    if (export != null)
+                    {
+                        var renderer = (IVisualElementRenderer)Activator.CreateInstance(export.Target, global::Android.App.Application.Context);
+                        renderer.SetElement(webView);
+                    }
+                }
+                AttachExportedWebViewRenderers(child);
+            }
         }
     }
 

@@ -308,6 +308,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var page in entering)
             {
+                WebViewRenderer.AttachExportedWebViewRenderers(page);
                 page.SendAppearing();
             }
         }
