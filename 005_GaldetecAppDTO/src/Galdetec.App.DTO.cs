@@ -417,7 +417,7 @@ namespace Galdetec.App.DTO
         Form = 3,
         Initial = 4,
         New = 5,
-        ReportsToAccept = 6
+        ReportsToAccept = NewerUpdatedAt
     }
 
     public class ReportsToReviewInApp
