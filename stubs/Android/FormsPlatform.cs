@@ -566,7 +566,8 @@ namespace Xamarin.Forms.Platform.Android
 
         /// <summary>
         /// Creates the exported renderer (ExportRenderer in the loaded assemblies) of each web view
-        /// on the page that has none yet; other views get no renderer on the stand-in.
+        /// on the page that has none yet, and lays the view out; other views get no renderer on
+        /// the stand-in.
         /// </summary>
         internal static void AttachExportedWebViewRenderers(Element element)
         {
@@ -581,6 +582,8 @@ namespace Xamarin.Forms.Platform.Android
                     {
                         var renderer = (IVisualElementRenderer)Activator.CreateInstance(export.Target, global::Android.App.Application.Context);
                         renderer.SetElement(webView);
+                        // The platform's first layout pass: the view gets the screen's size.
+                        webView.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
                     }
                 }
                 AttachExportedWebViewRenderers(child);
