@@ -413,10 +413,10 @@ namespace Galdetec.App.DTO
     {
         OlderUpdatedAt = 0,
         NewerUpdatedAt = 1,
-        CentralPoint = 2,
-        Form = 3,
-        Initial = 4,
-        New = 5,
+        CentralPoint = NewerUpdatedAt,
+        Form = OlderUpdatedAt,
+        Initial = NewerUpdatedAt,
+        New = NewerUpdatedAt,
         ReportsToAccept = NewerUpdatedAt
     }
 
