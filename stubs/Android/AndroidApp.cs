@@ -336,6 +336,13 @@ namespace Android.App
                         s_dataDirectory = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galdetec-android");
                     }
                     System.IO.Directory.CreateDirectory(s_dataDirectory);
+                    // Environment.SpecialFolder.Personal, the app's own area where it keeps its
+                    // database, is $HOME/Documents here and is reported only once it exists.
+                    var home = System.Environment.GetEnvironmentVariable("HOME");
+                    if (!string.IsNullOrEmpty(home))
+                    {
+                        System.IO.Directory.CreateDirectory(System.IO.Path.Combine(home, "Documents"));
+                    }
                     return s_dataDirectory;
                 }
             }

@@ -989,5 +989,52 @@ namespace Android.Webkit
         {
             WebViewClient = client;
         }
+
+        /// <summary>
+        /// Loads the page over HTTP on a worker thread (following redirects), then calls the
+        /// client's OnPageStarted and OnPageFinished on the UI thread; a failed request calls
+        /// OnReceivedError. Nothing is rendered, and only https pages would carry a certificate,
+        /// so Certificate stays null. A non-http URL (such as an app redirect) is only reported.
+        /// </summary>
+        public virtual void LoadUrl(string url)
+        {
+            System.Threading.Tasks.Task.Run(async () =>
+            {
+                string error = null;
+                try
+                {
+                    using (var client = new System.Net.Http.HttpClient(new System.Net.Http.HttpClientHandler { AllowAutoRedirect = false }))
+                    {
+                        while (url.StartsWith("http", StringComparison.OrdinalIgnoreCase))
+                        {
+                            using (var response = await client.GetAsync(url))
+                            {
+                                var location = response.Headers.Location;
+                                if (location == null)
+                                {
+                                    break;
+                                }
+                                url = new Uri(new Uri(url), location).ToString();
+                            }
+                        }
+                    }
+                }
+                catch (System.Net.Http.HttpRequestException e)
+                {
+                    error = e.Message;
+                }
+                Looper.MainLooper.Post(() =>
+                {
+                    Url = url;
+                    if (error != null)
+                    {
+                        WebViewClient?.OnReceivedError(this, ClientError.Unknown, error, url);
+                        return;
+                    }
+                    WebViewClient?.OnPageStarted(this, url, null);
+                    WebViewClient?.OnPageFinished(this, url);
+                });
+            });
+        }
     }
 }
