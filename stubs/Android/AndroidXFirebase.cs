@@ -412,18 +412,6 @@ namespace Firebase.Messaging
 
         public static FirebaseMessaging Instance => s_instance;
 
-        /// <summary>
-        /// FCM delivering a data message: a new instance of the app's service declared for
-        /// com.google.firebase.MESSAGING_EVENT gets OnMessageReceived on a worker thread.
-        /// </summary>
-        public static System.Threading.Tasks.Task Deliver(RemoteMessage message)
-        {
-            var type = AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic).SelectMany(a => a.GetTypes())
-                .First(t => typeof(FirebaseMessagingService).IsAssignableFrom(t) && t.GetCustomAttributes(typeof(Android.App.IntentFilterAttribute), false)
-                    .Cast<Android.App.IntentFilterAttribute>().Any(f => f.Actions.Contains("com.google.firebase.MESSAGING_EVENT")));
-            return System.Threading.Tasks.Task.Run(() => ((FirebaseMessagingService)Activator.CreateInstance(type)).OnMessageReceived(message));
-        }
-
         public IReadOnlyCollection<string> Topics
         {
             get
