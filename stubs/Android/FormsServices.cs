@@ -340,6 +340,7 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var page in entering)
             {
+                WebViewRenderer.AttachExportedWebViewRenderers(page);
                 page.SendAppearing();
             }
         }
