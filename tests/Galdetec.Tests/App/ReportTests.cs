@@ -38,7 +38,7 @@ namespace Galdetec.Tests.App
             }
             try
             {
-                await _app.SignInAndSynchronize(Employee, "employee");
+                await SignIn();
             }
             finally
             {
@@ -97,7 +97,7 @@ namespace Galdetec.Tests.App
             AddServerReport(empty);
             var name = NewName("Trip");
             var id = AddServerReport(name, AddServerExpense(DateTime.UtcNow.AddDays(-2)));
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
 
             // Harmless mistake: a report with no expenses.
             var report = await OpenReport(empty);
@@ -135,7 +135,7 @@ namespace Galdetec.Tests.App
         {
             var name = NewName("Nothing");
             var id = AddServerReport(name);
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
 
             var report = await OpenReport(name);
             Execute(report.StartRequestApproveFlowCommand);
@@ -159,7 +159,7 @@ namespace Galdetec.Tests.App
             var expenseId = AddServerExpense(DateTime.UtcNow.AddDays(-3));
             var name = NewName("Old");
             var id = AddServerReport(name, expenseId);
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
 
             var list = await OpenReportList(name);
             var item = _app.OnUi(() => list.MenuItemReportsData.First(r => r.Report.Name == name));
@@ -183,7 +183,7 @@ namespace Galdetec.Tests.App
             var added = AddServerExpense(DateTime.UtcNow.AddDays(-2));
             var name = NewName("Visit");
             var id = AddServerReport(name, kept);
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
 
             var report = await OpenReport(name);
             await _app.WaitUntil(() => report.MenuItemExpenseData.Any());
@@ -211,7 +211,7 @@ namespace Galdetec.Tests.App
         {
             var name = NewName("Meeting");
             var id = AddServerReport(name);
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
 
             var report = await OpenReport(name);
             Execute(report.EditReportCommand);
@@ -232,7 +232,7 @@ namespace Galdetec.Tests.App
         [Fact]
         public async Task AddingExpensesToOrEditingAReportNotYetSynchronizedOnlyShowsItsToast()
         {
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             try
             {
@@ -264,7 +264,7 @@ namespace Galdetec.Tests.App
             {
                 Store.Touch(ServerReport(id).Set("State", 2).Set("_Step", 0));
             }
-            await _app.SignInAndSynchronize(Employee, "employee");
+            await SignIn();
             var report = await OpenReport(name);
             AnswerAlerts(true);
 
@@ -354,7 +354,8 @@ namespace Galdetec.Tests.App
         protected async Task<ReportViewModel> OpenReport(string name)
         {
             var list = await OpenReportList(name);
-            _app.OnUi(() => _app.CurrentPage.FindByName<ListView>("ReportsListView").SelectedItem = list.MenuItemReportsData.First(r => r.Report.Name == name));
+            var rows = (await _app.WaitForPage<SavedReportPage>()).FindByName<ListView>("ReportsListView");
+            _app.OnUi(() => rows.SelectedItem = list.MenuItemReportsData.First(r => r.Report.Name == name));
             return (ReportViewModel)(await _app.WaitForPage<ReportPage>()).BindingContext;
         }
 
@@ -400,6 +401,21 @@ namespace Galdetec.Tests.App
         protected static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 
         protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        /// <summary>Signs the employee in and waits for the expense list the menu starts from. A resource
+        /// resynchronization started at sign-in rebuilds the root when it ends, so the root must stay put.</summary>
+        protected async Task SignIn()
+        {
+            await _app.SignInAndSynchronize(Employee, "employee");
+            Page root;
+            do
+            {
+                await _app.WaitForPage<SavedExpensesPage>();
+                root = _app.OnUi(() => _app.App.MainPage);
+                await Task.Delay(2000);
+            }
+            while (_app.OnUi(() => _app.App.MainPage) != root);
+        }
 
         protected async Task<SavedReportViewModel> OpenReportList(string name)
         {
