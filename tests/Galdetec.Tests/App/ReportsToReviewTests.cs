@@ -1,11 +1,18 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
+using System.Windows.Input;
+using Android.Runtime;
 using Galdetec.App.DTO;
+using Galdetec.App.Enum;
+using Galdetec.App.Helpers;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -43,6 +50,51 @@ namespace Galdetec.Tests.App
             Assert.Equal(new[] { third, second }, manager.GetReportToReview().Where(r => r.ExternalId >= first).Select(r => r.ExternalId));
         }
 
+        [Fact]
+        public async Task ApproveAndRejectFromTheReportPage()
+        {
+            var incomplete = SeedSentReport("Incomplete", categoryId: null);
+            var approved = SeedSentReport("To approve");
+            var rejected = SeedSentReport("To reject");
+            await _app.SignInAndSynchronize("approver@galdetec.test", "approver");
+
+            // Harmless mistake: approving while an expense is not ready.
+            var vm = await OpenReportToReview(incomplete);
+            Execute(vm.ApproveReportCommand);
+            Assert.Contains("Toast.show " + Literal("ReportPage_ExpensesNoReady"), RecordedCalls.Snapshot());
+            Assert.Equal(2, ServerReport(incomplete).Value<int>("State"));
+
+            vm = await OpenReportToReview(approved);
+            Execute(vm.ShowApproveReportCommand);
+            Assert.Equal(FloatingModalTypeEnum.ApprovalReport, _app.OnUi(() => vm.ModalType));
+            Execute(vm.ApproveReportCommand);
+            await _app.WaitUntil(() => ServerReport(approved).Value<int>("State") == 4);
+            await _app.WaitUntil(() => _app.Resolve<IReportToReviewManager>().GetReportToReviewByExternalId(approved) == null);
+
+            vm = await OpenReportToReview(rejected);
+            _app.OnUi(() => vm.Comments = "Missing receipt");
+            Execute(vm.RejectReportCommand);
+            await _app.WaitUntil(() => ServerReport(rejected).Value<int>("State") == 3);
+            await _app.WaitUntil(() => _app.Resolve<IReportToReviewManager>().GetReportToReviewByExternalId(rejected) == null);
+        }
+
+        /// <summary>Reports menu, "To review" list, tap on the report.</summary>
+        private async Task<ReportToReviewViewModel> OpenReportToReview(int id)
+        {
+            Execute(_app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext).SavedReportsCommand);
+            var page = await _app.WaitForPage<SavedReportPage>();
+            var list = (SavedReportViewModel)page.BindingContext;
+            await _app.WaitUntil(() => list.ReportsToReviewData.Any(r => r.ExternalId == id));
+            _app.OnUi(() => page.FindByName<ListView>("ReportsToReviewListView").SelectedItem = list.ReportsToReviewData.First(r => r.ExternalId == id));
+            var vm = (ReportToReviewViewModel)(await _app.WaitForPage<ReportToReviewPage>()).BindingContext;
+            await _app.WaitUntil(() => vm.MenuItemExpenseData.Any());
+            return vm;
+        }
+
+        private void Execute(ICommand command) => _app.OnUi(() => { command.Execute(null); return true; });
+
+        private string Literal(string key) => _app.OnUi(() => LiteralsHelper.GetLiteral(key));
+
         private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
         private static JObject ServerReport(int id)
@@ -57,7 +109,7 @@ namespace Galdetec.Tests.App
         /// The employee's report with one complete expense, as the server holds it once sent for
         /// approval.
         /// </summary>
-        private static int SeedSentReport(string name)
+        private static int SeedSentReport(string name, int? categoryId = 2)
         {
             lock (Store.Gate)
             {
@@ -66,7 +118,7 @@ namespace Galdetec.Tests.App
                 var expense = new JObject
                 {
                     ["ExternalId"] = Guid.NewGuid().ToString(), ["Provider"] = "Taxi", ["Date"] = DateTime.UtcNow.Date, ["Ammount"] = 12.5m,
-                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = 2, ["ReportId"] = id, ["IsRemoved"] = false
+                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 1, ["CategoryId"] = categoryId, ["ReportId"] = id, ["IsRemoved"] = false
                 };
                 Api.EnrichExpense(s, expense, s.User(1));
                 s.List("Expenses").Add(s.Touch(expense));
