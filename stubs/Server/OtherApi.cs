@@ -1,6 +1,6 @@
 // Stand-in for the company's mobile API: masters, dynamic fields, custom VAT, profile and delegation, notifications
-// and advances (ref/api-endpoints.md §2.2–2.7). Advance states are AdvanceStatusEnum: 1 Requested, 3 Rejected,
-// 4 Liquidated, 5 Approved. The app has no call that approves an advance (the company does that elsewhere), so the
+// and advances (ref/api-endpoints.md §2.2–2.7). Advance states are AdvanceStatusEnum: 1 Requested, 2 Current (approved;
+// the only state the app lets its owner link to a report), 3 Rejected, 4 Liquidated. The app has no call that approves an advance (the company does that elsewhere), so the
 // stand-in adds PUT Api/Advance/Approve|Reject?advanceId=&reason= for the workflow's approver.
 using Newtonsoft.Json.Linq;
 
@@ -254,7 +254,7 @@ namespace Galdetec.StandIn
             }
             else
             {
-                s.Touch(a.Set("statusId", 5).Set("stepId", null));
+                s.Touch(a.Set("statusId", 2).Set("stepId", null));
                 s.Notify(a.I("_Owner") ?? 0, "AdvanceApproved", "Advance approved", a.S("name"), $"{r.User.S("UserName")} approved {a.S("name")}", id, "AdvanceId");
             }
             TouchReport(s, a.I("reportId"));

@@ -62,6 +62,88 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => _app.Resolve<IAdvanceManager>().GetActiveAdvances(profile).Any(a => a.Name == name && a.StatusId == 1));
         }
 
+        [Fact]
+        public async Task AttachACurrentAdvanceToAReportButNotARequestedOne()
+        {
+            var report = SeedReport("Trip report");
+            SeedAdvance("Requested advance", 1);
+            SeedAdvance("Current advance", 2);
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            Execute(Menu.AdvancesListCommand);
+            var page = await _app.WaitForPage<SavedAdvancePage>();
+            var list = (SavedAdvanceViewModel)page.BindingContext;
+            await _app.WaitUntil(() => list.ActiveAdvancesData != null && list.ActiveAdvancesData.Count(a => a.Name.EndsWith(" advance")) == 2);
+
+            // Harmless mistake: attaching an advance that is not approved.
+            var detail = await OpenAdvance(page, "Requested advance");
+            string notice = null;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Title; a.SetResult(true); });
+            try
+            {
+                _app.OnUi(() => { _app.CurrentPage.IsPlatformEnabled = true; detail.AttachAdvanceToReportCommand.Execute(null); return true; });
+                await _app.WaitUntil(() => notice != null);
+            }
+            finally
+            {
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            }
+            Assert.Equal(Literal("AdvanceDetailPage_TitleCanNotAttachAdvanceToReport"), notice);
+            await _app.OnUiAsync(() => _app.CurrentPage.Navigation.PopAsync());
+
+            detail = await OpenAdvance(page, "Current advance");
+            Assert.True(_app.OnUi(() => detail.CanAttachAdvanceToReport));
+            _app.OnUi(() => detail.SelectedReport = "Trip report");
+            Execute(detail.SaveCommand);
+            await _app.WaitUntil(() => ServerAdvance("Current advance").Value<int?>("reportId") == report);
+            Assert.Null(ServerAdvance("Requested advance").Value<int?>("reportId"));
+        }
+
+        /// <summary>Taps the advance in the active list.</summary>
+        private async Task<AdvanceDetailViewModel> OpenAdvance(SavedAdvancePage page, string name)
+        {
+            await _app.WaitForPage<SavedAdvancePage>();
+            _app.OnUi(() => page.FindByName<ListView>("ActiveAdvancesListView").SelectedItem = ((SavedAdvanceViewModel)page.BindingContext).ActiveAdvancesData.First(a => a.Name == name));
+            var vm = (AdvanceDetailViewModel)(await _app.WaitForPage<AdvanceDetailPage>()).BindingContext;
+            Assert.Equal(name, _app.OnUi(() => vm.AdvanceData.Name));
+            return vm;
+        }
+
+        private static int SeedReport(string name)
+        {
+            lock (Store.Gate)
+            {
+                var id = Store.NewId();
+                Store.List("Reports").Add(Store.Touch(new JObject
+                {
+                    ["ExternalId"] = id, ["_Owner"] = 1, ["Name"] = name, ["State"] = 1, ["WorkflowId"] = 1, ["Date"] = DateTime.UtcNow.Date, ["IsRemoved"] = false
+                }));
+                return id;
+            }
+        }
+
+        /// <summary>The employee's advance as the stand-in server holds it once requested (1) or approved (2).</summary>
+        private static void SeedAdvance(string name, int status)
+        {
+            lock (Store.Gate)
+            {
+                var s = Store;
+                var id = s.NewId();
+                var cur = s.Currency(s.User(1), null);
+                var money = new JObject { ["currencyId"] = cur.Value<int>("id"), ["amount"] = 200m };
+                s.List("Advances").Add(s.Touch(new JObject
+                {
+                    ["advanceId"] = id, ["externalId"] = id.ToString(), ["advanceDetailId"] = id, ["userId"] = 1, ["_Owner"] = 1, ["requestDate"] = s.Now(),
+                    ["IsRemoved"] = false, ["name"] = name, ["totalAmount"] = 200m, ["currencyId"] = cur.Value<int>("id"), ["sign"] = cur.Value<string>("sign"),
+                    ["decimalNumbers"] = cur.Value<int>("decimalNumbers"), ["amountStr"] = "200,00", ["statusId"] = status, ["workflowId"] = 2,
+                    ["dynamicFieldValues"] = new JArray(),
+                    ["currencies"] = new JArray(new JObject
+                    {
+                        ["advanceForeignExchangeId"] = s.NewId(), ["active"] = true, ["exchangeRate"] = 1, ["base"] = money, ["source"] = money.DeepClone(), ["target"] = money.DeepClone()
+                    })
+                }));
+            }
+        }
+
         private static JObject ServerAdvance(string name)
         {
             lock (Store.Gate)
