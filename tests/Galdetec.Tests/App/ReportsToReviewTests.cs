@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -126,6 +127,71 @@ namespace Galdetec.Tests.App
                 {
                     ["ExternalId"] = id, ["_Owner"] = 1, ["Name"] = name, ["State"] = 2, ["_Step"] = 0, ["WorkflowId"] = 1,
                     ["Date"] = DateTime.UtcNow.Date, ["IsRemoved"] = false
+                }));
+                return id;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Job 25: the employee's approved reports, fetched ten a page until the server returns none.
+    /// </summary>
+    public class ApprovedReportsTests : IDisposable
+    {
+        private readonly AppHarness _app = new AppHarness();
+
+        public void Dispose() => _app.Dispose();
+
+        [Fact]
+        public async Task PagesOfApprovedReportsAndLoadMoreOffline()
+        {
+            var ids = Enumerable.Range(1, 12).Select(i => SeedApprovedReport("Approved " + i)).ToList();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            Execute(_app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext).SavedReportsCommand);
+            var page = await _app.WaitForPage<SavedReportPage>();
+            var list = (SavedReportViewModel)page.BindingContext;
+            Execute(list.RefreshApprovedReportsCommand);
+            await _app.WaitUntil(() => Approved(list).Count() == 10);
+            Assert.Equal(ids.Skip(2), Approved(list).OrderBy(id => id));
+
+            // Harmless mistake: load more offline.
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            try
+            {
+                Execute(list.LoadMoreApprovedReportsCommand);
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
+            Assert.Contains("Toast.show " + _app.OnUi(() => LiteralsHelper.GetLiteral("CommonResources_CheckNetwork")), RecordedCalls.Snapshot());
+            Assert.Equal(10, Approved(list).Count());
+
+            Execute(list.LoadMoreApprovedReportsCommand);
+            await _app.WaitUntil(() => Approved(list).Count() == 12);
+            Assert.Contains(_app.OnUi(() => list.ApprovedReportData), r => r.IsFakeRefreshingItem);
+            Execute(list.LoadMoreApprovedReportsCommand);
+            await _app.WaitUntil(() => !list.ApprovedReportData.Any(r => r.IsFakeRefreshingItem));
+
+            _app.OnUi(() => page.FindByName<ListView>("ApprovedReportsListView").SelectedItem = list.ApprovedReportData.First(r => r.ExternalId == ids[0]));
+            var vm = (ApprovedReportViewModel)(await _app.WaitForPage<ApprovedReportPage>()).BindingContext;
+            Assert.Equal("Approved 1", _app.OnUi(() => vm.BaseReportData.Name));
+        }
+
+        private IEnumerable<int> Approved(SavedReportViewModel list) =>
+            _app.OnUi(() => list.ApprovedReportData.Where(r => !r.IsFakeRefreshingItem).Select(r => r.ExternalId).ToList());
+
+        private void Execute(ICommand command) => _app.OnUi(() => { command.Execute(null); return true; });
+
+        private static int SeedApprovedReport(string name)
+        {
+            var store = AppHarness.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+            {
+                var id = store.NewId();
+                store.List("Reports").Add(store.Touch(new JObject
+                {
+                    ["ExternalId"] = id, ["_Owner"] = 1, ["Name"] = name, ["State"] = 4, ["WorkflowId"] = 1, ["Date"] = DateTime.UtcNow.Date, ["IsRemoved"] = false
                 }));
                 return id;
             }
