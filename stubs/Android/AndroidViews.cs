@@ -631,6 +631,7 @@ namespace Android.Widget
         {
             RecordedCalls.Add("Toast.show " + _text);
             Console.WriteLine("I/Toast: " + _text);
+            Android.Runtime.RecordedCalls.Add("Toast: " + _text);
         }
     }
 
