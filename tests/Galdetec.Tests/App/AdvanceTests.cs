@@ -96,6 +96,31 @@ namespace Galdetec.Tests.App
             Execute(detail.SaveCommand);
             await _app.WaitUntil(() => ServerAdvance("Current advance").Value<int?>("reportId") == report);
             Assert.Null(ServerAdvance("Requested advance").Value<int?>("reportId"));
+
+            // The report's liquidation resume: nothing spent, so the whole advance is to be returned.
+            Execute(Menu.SavedReportsCommand);
+            var reportsPage = await _app.WaitForPage<SavedReportPage>();
+            var reports = (SavedReportViewModel)reportsPage.BindingContext;
+            Execute(reports.RefreshCommand);
+            var profile = _app.OnUi(() => _app.Resolve<IProfileManager>().GetActiveProfile().IdProfile);
+            await _app.WaitUntil(() => _app.Resolve<IAdvanceManager>().GetReportLiquidationBy(l => l.ReportId == report && l.IdProfile == profile).Any()
+                && reports.MenuItemReportsData.Any(r => r.Report.ExternalId == report));
+            _app.OnUi(() => reportsPage.FindByName<ListView>("ReportsListView").SelectedItem = reports.MenuItemReportsData.First(r => r.Report.ExternalId == report));
+            var reportVm = (ReportViewModel)(await _app.WaitForPage<ReportPage>()).BindingContext;
+            await _app.WaitUntil(() => reportVm.HasAdvance);
+            Execute(reportVm.NavigateToAdvanceResumeCommand);
+            var resume = (AdvanceResumeViewModel)(await _app.WaitForPage<AdvanceResumePage>()).BindingContext;
+            var rows = _app.OnUi(() => resume.AdvanceResumeList.Select(r => (r.LeftString, r.RightString?.Trim())).ToList());
+            Assert.Contains((Literal("AdvanceResumePage_ToReturn"), "200.00 " + CurrencyCode()), rows);
+            Assert.Contains(rows, r => r.LeftString == "Current advance");
+        }
+
+        private static string CurrencyCode()
+        {
+            lock (Store.Gate)
+            {
+                return Store.Currency(Store.User(1)).Value<string>("code");
+            }
         }
 
         /// <summary>Taps the advance in the active list.</summary>
