@@ -68,11 +68,16 @@ namespace Galdetec.Tests.App
             var report = SeedReport("Trip report");
             SeedAdvance("Requested advance", 1);
             SeedAdvance("Current advance", 2);
+            SeedAdvance("Liquidated advance", 4);
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             Execute(Menu.AdvancesListCommand);
             var page = await _app.WaitForPage<SavedAdvancePage>();
             var list = (SavedAdvanceViewModel)page.BindingContext;
             await _app.WaitUntil(() => list.ActiveAdvancesData != null && list.ActiveAdvancesData.Count(a => a.Name.EndsWith(" advance")) == 2);
+            _app.OnUi(() => { list.ChangeFilterCommand.Execute("2"); return true; });
+            Assert.True(_app.OnUi(() => list.ActiveLiquidatedAdvancesTab && !list.ActiveActiveAdvancesTab));
+            Assert.Equal(new[] { "Liquidated advance" }, _app.OnUi(() => list.LiquidatedAdvancesData.Select(a => a.Name).ToList()));
+            _app.OnUi(() => { list.ChangeFilterCommand.Execute("1"); return true; });
 
             // Harmless mistake: attaching an advance that is not approved.
             var detail = await OpenAdvance(page, "Requested advance");
@@ -146,7 +151,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        /// <summary>The employee's advance as the stand-in server holds it once requested (1) or approved (2).</summary>
+        /// <summary>The employee's advance as the stand-in server holds it once requested (1), approved (2) or liquidated (4).</summary>
         private static void SeedAdvance(string name, int status)
         {
             lock (Store.Gate)
