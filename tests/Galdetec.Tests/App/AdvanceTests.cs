@@ -25,12 +25,34 @@ namespace Galdetec.Tests.App
 
         public void Dispose() => _app.Dispose();
 
+        /// <summary>
+        /// Signs in; in a fresh process the app has no texts in memory, so it fetches them again and
+        /// returns to its start page when they arrive (ResourceManager), which may land just after
+        /// the first synchronization: wait for that before tapping.
+        /// </summary>
+        private async Task SignIn(string user, string password)
+        {
+            var noTexts = !Galdetec.App.Resources.Resources.Dictionary.Any();
+            await _app.SignInAndSynchronize(user, password);
+            var main = _app.OnUi(() => _app.App.MainPage);
+            if (noTexts)
+            {
+                try
+                {
+                    await _app.WaitUntil(() => _app.App.MainPage != main, 10);
+                }
+                catch (TimeoutException)
+                {
+                }
+            }
+        }
+
         private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
         [Fact]
         public async Task RequestAnAdvanceAfterAZeroAmount()
         {
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            await SignIn("employee@galdetec.test", "employee");
             Execute(Menu.AdvancesListCommand);
             var list = (SavedAdvanceViewModel)(await _app.WaitForPage<SavedAdvancePage>()).BindingContext;
             Execute(list.NewAdvanceCommand);
@@ -44,12 +66,19 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => vm.TotalAmountEmptyRequired);
             Assert.Contains("Toast.show " + Literal("ManualExpensePage_RequiredEmptyFields"), RecordedCalls.Snapshot());
 
-            _app.OnUi(() => vm.AmountStr = "150");
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
+            // Above the profile's maximum (3000): the notice blocks the request whatever is answered.
+            var notices = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notices.Enqueue(a.Title); a.SetResult(true); });
             try
             {
-                _app.OnUi(() => { page.IsPlatformEnabled = true; vm.SaveCommand.Execute(null); return true; });
+                _app.OnUi(() => { page.IsPlatformEnabled = true; vm.AmountStr = "3500"; vm.SaveCommand.Execute(null); return true; });
+                await _app.WaitUntil(() => notices.Count == 1);
+                Assert.StartsWith(Literal("Advances_AmountGreaterThanMaxTitle"), notices.Single());
+                Assert.IsType<NewAdvancePage>(_app.CurrentPage);
+
+                _app.OnUi(() => { vm.AmountStr = "150"; vm.SaveCommand.Execute(null); return true; });
                 await _app.WaitForPage<SavedAdvancePage>();
+                Assert.Equal(Literal("Advances_SendAdvanceConfirmationTitle"), notices.Last());
             }
             finally
             {
@@ -69,7 +98,7 @@ namespace Galdetec.Tests.App
             SeedAdvance("Requested advance", 1);
             SeedAdvance("Current advance", 2);
             SeedAdvance("Liquidated advance", 4);
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            await SignIn("employee@galdetec.test", "employee");
             Execute(Menu.AdvancesListCommand);
             var page = await _app.WaitForPage<SavedAdvancePage>();
             var list = (SavedAdvanceViewModel)page.BindingContext;

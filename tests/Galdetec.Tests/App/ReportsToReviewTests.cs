@@ -29,12 +29,34 @@ namespace Galdetec.Tests.App
 
         public void Dispose() => _app.Dispose();
 
+        /// <summary>
+        /// Signs in; in a fresh process the app has no texts in memory, so it fetches them again and
+        /// returns to its start page when they arrive (ResourceManager), which may land just after
+        /// the first synchronization: wait for that before tapping.
+        /// </summary>
+        private async Task SignIn(string user, string password)
+        {
+            var noTexts = !Galdetec.App.Resources.Resources.Dictionary.Any();
+            await _app.SignInAndSynchronize(user, password);
+            var main = _app.OnUi(() => _app.App.MainPage);
+            if (noTexts)
+            {
+                try
+                {
+                    await _app.WaitUntil(() => _app.App.MainPage != main, 10);
+                }
+                catch (TimeoutException)
+                {
+                }
+            }
+        }
+
         [Fact]
         public async Task NewerAndOlderBatchesFollowUpdatedAt()
         {
             var first = SeedSentReport("First");
             var second = SeedSentReport("Second");
-            await _app.SignInAndSynchronize("approver@galdetec.test", "approver");
+            await SignIn("approver@galdetec.test", "approver");
             var manager = _app.Resolve<IReportToReviewManager>();
             await _app.WaitUntil(() => manager.GetReportToReviewByExternalId(second) != null);
 
@@ -57,7 +79,7 @@ namespace Galdetec.Tests.App
             var incomplete = SeedSentReport("Incomplete", categoryId: null);
             var approved = SeedSentReport("To approve");
             var rejected = SeedSentReport("To reject");
-            await _app.SignInAndSynchronize("approver@galdetec.test", "approver");
+            await SignIn("approver@galdetec.test", "approver");
 
             // Harmless mistake: approving while an expense is not ready.
             var vm = await OpenReportToReview(incomplete);
@@ -142,11 +164,34 @@ namespace Galdetec.Tests.App
 
         public void Dispose() => _app.Dispose();
 
+        /// <summary>
+        /// Signs in; in a fresh process the app has no texts in memory, so it fetches them again and
+        /// returns to its start page when they arrive (ResourceManager), which may land just after
+        /// the first synchronization: wait for that before tapping.
+        /// </summary>
+        private async Task SignIn(string user, string password)
+        {
+            var noTexts = !Galdetec.App.Resources.Resources.Dictionary.Any();
+            await _app.SignInAndSynchronize(user, password);
+            var main = _app.OnUi(() => _app.App.MainPage);
+            if (noTexts)
+            {
+                try
+                {
+                    await _app.WaitUntil(() => _app.App.MainPage != main, 10);
+                }
+                catch (TimeoutException)
+                {
+                }
+            }
+        }
+
         [Fact]
         public async Task PagesOfApprovedReportsAndLoadMoreOffline()
         {
+            // The newest twelve; others may be left by earlier tests in the shared stand-in server.
             var ids = Enumerable.Range(1, 12).Select(i => SeedApprovedReport("Approved " + i)).ToList();
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            await SignIn("employee@galdetec.test", "employee");
             Execute(_app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext).SavedReportsCommand);
             var page = await _app.WaitForPage<SavedReportPage>();
             var list = (SavedReportViewModel)page.BindingContext;
@@ -168,7 +213,7 @@ namespace Galdetec.Tests.App
             Assert.Equal(10, Approved(list).Count());
 
             Execute(list.LoadMoreApprovedReportsCommand);
-            await _app.WaitUntil(() => Approved(list).Count() == 12);
+            await _app.WaitUntil(() => ids.All(Approved(list).Contains));
             Assert.Contains(_app.OnUi(() => list.ApprovedReportData), r => r.IsFakeRefreshingItem);
             Execute(list.LoadMoreApprovedReportsCommand);
             await _app.WaitUntil(() => !list.ApprovedReportData.Any(r => r.IsFakeRefreshingItem));
