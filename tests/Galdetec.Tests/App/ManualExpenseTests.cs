@@ -5,6 +5,9 @@ using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
 using Galdetec.App.ViewModels.DynamicFields;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xunit;
@@ -77,6 +80,75 @@ namespace Galdetec.Tests.App
             });
             await _app.WaitUntil(() => (bool)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["IsRemoved"], 30);
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+        }
+
+    }
+
+    /// <summary>
+    /// Job 14: a custom VAT breakdown entered on a new expense, stored with it and sent.
+    /// </summary>
+    public class CustomVatTests : UploadTestsBase, IDisposable
+    {
+        // The seed has no 0 % rate; one is added for the restaurant category and removed afterwards.
+        readonly JObject _exempt = JObject.Parse("{ id: 9, name: 'IVA exento', code: 'E0', active: true, deleted: false, categoryIds: [2], defaultCategoryIds: [], periods: [ { percentage: 0, startDate: '2012-09-01T00:00:00' } ] }");
+
+        public CustomVatTests() => Rates().Add(_exempt);
+
+        public new void Dispose()
+        {
+            _exempt.Remove();
+            base.Dispose();
+        }
+
+        static JArray Rates() => (JArray)AppHarness.Server.Services.GetRequiredService<Store>().Seed["Masters"]["CustomVATRate"];
+
+        [Fact]
+        public async Task BreakdownIsCheckedStoredWithTheExpenseAndSent()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            _app.OnUi(() => { Menu().ManualExpenseCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            var vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
+            _app.OnUi(() =>
+            {
+                vm.Date = new DateTime(2024, 5, 3);
+                vm.AmmountStr = "12,10";
+                vm.SelectedCategoryStr = "Restaurante";
+                vm.ExpenseData.Provider = "Bar IVA";
+                return true;
+            });
+            Assert.True(_app.OnUi(() => vm.CustomVatVisible));
+            _app.OnUi(() => { vm.EditCustomVatCommand.Execute(null); return true; });
+            var vatPage = await _app.WaitForPage<CustomVatPage>();
+            var vat = _app.OnUi(() => (CustomVatViewModel)vatPage.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => vat.AvailableCustomVatRates?.Count == 5));
+            Galdetec.App.DTO.CustomVatRateView Rate(string name) => vat.AvailableCustomVatRates.Single(r => r.RateName == name);
+
+            // Harmless mistake: an amount on the 0 % rate.
+            _app.OnUi(() => { Rate("IVA exento").TaxAmountStr = "1.00"; vat.AddVatRatesCommand.Execute(null); return true; });
+            await WaitForToast("InternationalVAT_ZeroPercentageWithAmount");
+            // Amounts that do not add up to the expense's amount.
+            _app.OnUi(() => { Rate("IVA exento").TaxAmountStr = null; Rate("IVA general").TaxAmountStr = "1.00"; vat.AddVatRatesCommand.Execute(null); return true; });
+            await WaitForToast("InternationalVAT_NotValidVATAmounts");
+            Assert.Same(vatPage, _app.CurrentPage);
+
+            // 10 at 21 % plus its 2,10 of tax make the 12,10 (the default rate's share is cleared).
+            _app.OnUi(() => { vat.AvailableCustomVatRates.ForEach(r => r.TaxAmountStr = null); Rate("IVA general").TaxAmountStr = "2.10"; vat.AddVatRatesCommand.Execute(null); return true; });
+            await _app.WaitForPage<ExpensePage>();
+            _app.OnUi(() => { vm.SaveExpenseCommand.Execute(null); return true; });
+
+            var expenses = _app.Resolve<IExpenseRepository>();
+            await _app.WaitUntil(() => expenses.Select(e => e.Provider == "Bar IVA" && e.SyncState == Galdetec.App.Core.Synchronization.SynchronizationState.Sync).Any(), 30);
+            var local = expenses.Select(e => e.Provider == "Bar IVA").Single();
+            var sent = (JArray)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["CustomVATRateAmounts"];
+            Assert.Equal((1, 2.10m), ((int)sent.Single()["CustomVATRateId"], (decimal)sent.Single()["Amount"]));
+            Assert.False((bool)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["VATExempt"]);
+            // Stored at save under the local id; the next pull stores the server's copy under the server id.
+            _app.OnUi(() => { List().RefreshCommand.Execute(null); return true; });
+            var amounts = _app.Resolve<ICustomVATRateAmountRepository>();
+            await _app.WaitUntil(() => amounts.Select(a => a.ExternalId == local.ExternalId).Any(), 30);
+            var stored = amounts.Select(a => a.ExternalId == local.ExternalId).Single();
+            Assert.Equal((1, 2.10m), (stored.CustomVATRateId, stored.Amount));
         }
     }
 }
