@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Threading.Tasks;
 using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.DTO;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
 using Galdetec.App.ViewModels.DynamicFields;
@@ -122,7 +123,7 @@ namespace Galdetec.Tests.App
             var vatPage = await _app.WaitForPage<CustomVatPage>();
             var vat = _app.OnUi(() => (CustomVatViewModel)vatPage.BindingContext);
             await _app.WaitUntil(() => _app.OnUi(() => vat.AvailableCustomVatRates?.Count == 5));
-            Galdetec.App.DTO.CustomVatRateView Rate(string name) => vat.AvailableCustomVatRates.Single(r => r.RateName == name);
+            CustomVatRateView Rate(string name) => vat.AvailableCustomVatRates.Single(r => r.RateName == name);
 
             // Harmless mistake: an amount on the 0 % rate.
             _app.OnUi(() => { Rate("IVA exento").TaxAmountStr = "1.00"; vat.AddVatRatesCommand.Execute(null); return true; });
@@ -149,6 +150,75 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => amounts.Select(a => a.ExternalId == local.ExternalId).Any(), 30);
             var stored = amounts.Select(a => a.ExternalId == local.ExternalId).Single();
             Assert.Equal((1, 2.10m), (stored.CustomVATRateId, stored.Amount));
+        }
+    }
+    /// <summary>
+    /// Job 10: the expense list filtered by payment type and reset, refreshed online and offline.
+    /// </summary>
+    public class ExpenseListTests : UploadTestsBase
+    {
+        [Fact]
+        public async Task ListIsFilteredByPaymentTypeResetAndRefreshedFromTheServer()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var list = List();
+            string[] Shown() => _app.OnUi(() => list.MenuItemExpenseData.SelectMany(i => i is IGrouping<bool, MenuItemSummarizedExpense> g ? g.Cast<object>() : new[] { i })
+                .OfType<MenuItemSummarizedExpense>().Where(i => i.SummarizedExpense != null).Select(i => i.SummarizedExpense.Provider).ToArray());
+            await _app.WaitUntil(() => Shown().Contains("Restaurante El Puerto"));
+
+            async Task Filter(string paymentType, bool apply)
+            {
+                _app.OnUi(() => { list.FilterExpensesCommand.Execute(null); return true; });
+                var page = await _app.WaitForPage<ExpenseFiltersPage>();
+                var filters = _app.OnUi(() => (ExpenseFiltersViewModel)page.BindingContext);
+                await _app.WaitUntil(() => _app.OnUi(() => filters.ExpenseFiltersCandidates?.PaymentTypeFilters.Count == 5));
+                _app.OnUi(() =>
+                {
+                    // The previous choice comes back checked; the user swaps it for this one.
+                    filters.ExpenseFiltersCandidates.PaymentTypeFilters.ForEach(f => f.IsChecked = f.ItemName == paymentType);
+                    (apply ? filters.ApplyFiltersCommand : filters.ResetFiltersCommand).Execute(null);
+                    return true;
+                });
+                if (!apply)
+                    _app.OnUi(() => { filters.ApplyFiltersCommand.Execute(null); return true; });
+                await _app.WaitForPage<SavedExpensesPage>();
+            }
+
+            // The company card shows the seeded expense, flat; cash shows nothing; reset (with a choice made) groups all again.
+            await Filter("Tarjeta de empresa", true);
+            await _app.WaitUntil(() => !_app.OnUi(() => list.IsGrouped));
+            Assert.Equal(new[] { "Restaurante El Puerto" }, Shown());
+            await Filter("Efectivo", true);
+            await _app.WaitUntil(() => Shown().Length == 0);
+            await Filter("Efectivo", false);
+            await _app.WaitUntil(() => _app.OnUi(() => list.IsGrouped) && Shown().Contains("Restaurante El Puerto"));
+
+            // Harmless mistake: refresh offline.
+            var store = AppHarness.Server.Services.GetRequiredService<Store>();
+            JObject remote;
+            lock (store.Gate)
+            {
+                remote = store.List("Expenses").Single(e => (string)e["Provider"] == "Restaurante El Puerto");
+                store.Touch(remote.Set("Provider", "El Puerto Nuevo"));
+            }
+            try
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+                _app.OnUi(() => { list.RefreshCommand.Execute(null); return true; });
+                await WaitForToast("CommonResources_CheckNetwork");
+                Assert.False(_app.OnUi(() => list.IsRefreshing));
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+
+                // Online, the refresh pulls the server's change into the list.
+                _app.OnUi(() => { list.RefreshCommand.Execute(null); return true; });
+                await _app.WaitUntil(() => Shown().Contains("El Puerto Nuevo"), 30);
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+                lock (store.Gate)
+                    remote.Set("Provider", "Restaurante El Puerto");
+            }
         }
     }
 }
