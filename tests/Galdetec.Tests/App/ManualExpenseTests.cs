@@ -221,4 +221,74 @@ namespace Galdetec.Tests.App
             }
         }
     }
+    /// <summary>
+    /// Job 15: a picture attached to a new expense, uploaded after the expense's sync, shown and removed.
+    /// </summary>
+    public class AttachmentTests : UploadTestsBase
+    {
+        [Fact]
+        public async Task PictureIsAttachedUploadedAfterTheExpenseShownAndRemoved()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            _app.OnUi(() => { Menu().ManualExpenseCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            var vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
+            _app.OnUi(() =>
+            {
+                vm.Date = new DateTime(2024, 5, 4);
+                vm.AmmountStr = "8,00";
+                vm.SelectedCategoryStr = "Restaurante";
+                vm.ExpenseData.Provider = "Con adjunto";
+                vm.AttachmentsCommand.Execute(null);
+                return true;
+            });
+            var attachPage = await _app.WaitForPage<AttachmentsPage>();
+            var attachments = _app.OnUi(() => (AttachmentsViewModel)attachPage.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures?.Count == 1));
+
+            // Harmless mistake: Delete with nothing selected gives a notice and removes nothing.
+            string notice = null;
+            _app.OnUi(() =>
+            {
+                attachPage.IsPlatformEnabled = true;
+                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Message; a.SetResult(true); });
+                attachments.DeleteCommand.Execute(null);
+                return true;
+            });
+            await _app.WaitUntil(() => notice != null);
+            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("AttachmentsPage_Need_Select_Image"), notice);
+
+            // Add from the gallery: the source selector, then the picker.
+            Xamarin.Essentials.MediaPicker.PhotoChooser = () => WriteFile("attached.png", Png(30, 30));
+            _app.OnUi(() => { attachments.ShowModalCommand.Execute(null); attachments.ImageSourceSelectorPickCaptureCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures.Count == 2));
+
+            // A second one, selected and deleted (the confirmation is accepted).
+            _app.OnUi(() => { attachments.ShowModalCommand.Execute(null); attachments.ImageSourceSelectorPickCaptureCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures.Count == 3));
+            _app.OnUi(() => { attachments.SelectImagesCommand.Execute(null); attachments.Pictures[2].IsSelected = true; attachments.DeleteCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures.Count == 2));
+
+            // View the first.
+            _app.OnUi(() => { var p = attachments.Pictures[1]; p.Command.Execute(p.ReloadImageSource); return true; });
+            await _app.WaitForPage<ShowImagePage>();
+            _app.OnUi(() => { _app.CurrentPage.Navigation.PopAsync(); return true; });
+            await _app.WaitForPage<AttachmentsPage>();
+            _app.OnUi(() => { attachPage.Navigation.PopAsync(); return true; });
+            await _app.WaitForPage<ExpensePage>();
+            _app.OnUi(() => { vm.SaveExpenseCommand.Execute(null); return true; });
+
+            // The expense is posted, then its picture goes to Api/Expense/AttachImage.
+            var expenses = _app.Resolve<IExpenseRepository>();
+            await _app.WaitUntil(() => expenses.Select(e => e.Provider == "Con adjunto" && e.SyncState == Galdetec.App.Core.Synchronization.SynchronizationState.Sync).Any(), 30);
+            var local = expenses.Select(e => e.Provider == "Con adjunto").Single();
+            var store = AppHarness.Server.Services.GetRequiredService<Store>();
+            await _app.WaitUntil(() => { lock (store.Gate) return store.List("AttachedImages").Any(a => a.I("_Owner") == 1); }, 30);
+            var attachedImages = _app.Resolve<IAttachedImageRepository>();
+            await _app.WaitUntil(() => attachedImages.Select(a => a.EntityId == local.Id).Any(), 30);
+            lock (store.Gate)
+                Assert.Single(store.List("AttachedImages").Where(a => a.I("_Owner") == 1));
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+        }
+    }
 }
