@@ -187,9 +187,10 @@ namespace Galdetec.Tests.App
             // The company card shows the seeded expense, flat; cash shows nothing; reset (with a choice made) groups all again.
             await Filter("Tarjeta de empresa", true);
             await _app.WaitUntil(() => !_app.OnUi(() => list.IsGrouped));
-            Assert.Equal(new[] { "Restaurante El Puerto" }, Shown());
+            Assert.Contains("Restaurante El Puerto", Shown());
+            Assert.All(_app.OnUi(() => list.MenuItemExpenseData.OfType<MenuItemSummarizedExpense>().ToArray()), i => Assert.Equal(2, i.SummarizedExpense.PaymentTypeId));
             await Filter("Efectivo", true);
-            await _app.WaitUntil(() => Shown().Length == 0);
+            await _app.WaitUntil(() => !Shown().Contains("Restaurante El Puerto"));
             await Filter("Efectivo", false);
             await _app.WaitUntil(() => _app.OnUi(() => list.IsGrouped) && Shown().Contains("Restaurante El Puerto"));
 
@@ -226,9 +227,17 @@ namespace Galdetec.Tests.App
     /// </summary>
     public class AttachmentTests : UploadTestsBase
     {
+        static int ImagesOnServer()
+        {
+            var store = AppHarness.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+                return store.List("AttachedImages").Count(a => a.I("_Owner") == 1);
+        }
+
         [Fact]
         public async Task PictureIsAttachedUploadedAfterTheExpenseShownAndRemoved()
         {
+            var uploadedBefore = ImagesOnServer();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             _app.OnUi(() => { Menu().ManualExpenseCommand.Execute(null); return true; });
             var page = await _app.WaitForPage<ExpensePage>();
@@ -283,11 +292,11 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => expenses.Select(e => e.Provider == "Con adjunto" && e.SyncState == Galdetec.App.Core.Synchronization.SynchronizationState.Sync).Any(), 30);
             var local = expenses.Select(e => e.Provider == "Con adjunto").Single();
             var store = AppHarness.Server.Services.GetRequiredService<Store>();
-            await _app.WaitUntil(() => { lock (store.Gate) return store.List("AttachedImages").Any(a => a.I("_Owner") == 1); }, 30);
+            await _app.WaitUntil(() => { lock (store.Gate) return store.List("AttachedImages").Count(a => a.I("_Owner") == 1) > uploadedBefore; }, 30);
             var attachedImages = _app.Resolve<IAttachedImageRepository>();
             await _app.WaitUntil(() => attachedImages.Select(a => a.EntityId == local.Id).Any(), 30);
             lock (store.Gate)
-                Assert.Single(store.List("AttachedImages").Where(a => a.I("_Owner") == 1));
+                Assert.Equal(uploadedBefore + 1, store.List("AttachedImages").Count(a => a.I("_Owner") == 1));
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
         }
     }
