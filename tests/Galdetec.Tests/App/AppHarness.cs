@@ -136,6 +136,20 @@ namespace Galdetec.Tests.App
             }
             Assert.NotNull(await SignIn(user, password));
             await WaitUntil(() => App.MainPage is MasterDetailPage, 120);
+            // A first sign-in loads the literals again and goes back to the start page when they
+            // arrive; the user starts tapping once the menu has settled.
+            var settled = DateTime.UtcNow.AddSeconds(30);
+            var root = OnUi(() => App.MainPage);
+            while (DateTime.UtcNow < settled)
+            {
+                await Task.Delay(2000);
+                var now = OnUi(() => App.MainPage);
+                if (now == root && now is MasterDetailPage)
+                {
+                    break;
+                }
+                root = now;
+            }
         }
 
         public void Dispose()
