@@ -402,19 +402,11 @@ namespace Galdetec.Tests.App
 
         protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
-        /// <summary>Signs the employee in and waits for the expense list the menu starts from. A resource
-        /// resynchronization started at sign-in rebuilds the root when it ends, so the root must stay put.</summary>
+        /// <summary>Signs the employee in and waits for the expense list the menu starts from.</summary>
         protected async Task SignIn()
         {
             await _app.SignInAndSynchronize(Employee, "employee");
-            Page root;
-            do
-            {
-                await _app.WaitForPage<SavedExpensesPage>();
-                root = _app.OnUi(() => _app.App.MainPage);
-                await Task.Delay(2000);
-            }
-            while (_app.OnUi(() => _app.App.MainPage) != root);
+            await _app.WaitForPage<SavedExpensesPage>();
         }
 
         protected async Task<SavedReportViewModel> OpenReportList(string name)
