@@ -541,6 +541,14 @@ namespace Android.App
         }
 
         /// <summary>
+        /// The system ends the app's process: the timers Xamarin.Forms started stop.
+        /// </summary>
+        public static void EndProcess()
+        {
+            (Xamarin.Forms.Device.PlatformServices as Xamarin.Forms.Platform.Android.AndroidPlatformServices)?.StopTimers();
+        }
+
+        /// <summary>
         /// The user comes back: the top activity is restarted, started and resumed.
         /// </summary>
         public static void MoveToForeground()

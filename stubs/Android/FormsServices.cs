@@ -97,6 +97,10 @@ namespace Xamarin.Forms.Platform.Android
             Timer timer = null;
             timer = new Timer(_ => _looper.Post(() =>
             {
+                if (!_timers.ContainsKey(timer))
+                {
+                    return;
+                }
                 var again = false;
                 try
                 {
@@ -117,6 +121,18 @@ namespace Xamarin.Forms.Platform.Android
             }));
             _timers[timer] = 0;
             timer.Change(interval, Timeout.InfiniteTimeSpan);
+        }
+
+        /// <summary>
+        /// The process ends: no timer fires again.
+        /// </summary>
+        internal void StopTimers()
+        {
+            foreach (var timer in _timers.Keys)
+            {
+                _timers.TryRemove(timer, out byte _);
+                timer.Dispose();
+            }
         }
 
         public string GetHash(string input)

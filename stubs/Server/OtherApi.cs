@@ -77,7 +77,9 @@ namespace Galdetec.StandIn
             R("GET", "Api/Profile", r =>
             {
                 var delegations = Delegations(s, r.Uid).ToList();
-                return Res.Ok(r.User.Out().Set("RealUtcReference", DateTime.UtcNow).Set("DelegationActive", delegations.Count > 0)
+                // Advice images are the server's own files, named relative to the base the app called.
+                var advices = new JArray(r.User.A("AdviceElements").Cast<JObject>().Select(a => ((JObject)a.DeepClone()).Set("ImageUrl", a.S("ImageUrl") == null ? null : r.Base + a.S("ImageUrl"))));
+                return Res.Ok(r.User.Out().Set("AdviceElements", advices).Set("RealUtcReference", DateTime.UtcNow).Set("DelegationActive", delegations.Count > 0)
                     .Set("UsersToDelegate", new JArray(delegations.Select(d => new JObject { ["UserId"] = s.User(d.I("ImpersonatedUserId") ?? 0).I("IdMaster"), ["DelegationType"] = d.I("DelegationType") }))));
             });
             R("PUT", "Api/Profile", r => ProfileChange(r, "CurrencyId", s.Master("Currency", J.Int(r.Q("currencyId"))) == null ? null : J.Int(r.Q("currencyId"))));

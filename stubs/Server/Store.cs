@@ -37,6 +37,10 @@ namespace Galdetec.StandIn
             TokenLifetimeSeconds = Company.I("TokenLifetimeSeconds") ?? 3600;
             _nextId = Company.I("FirstId") ?? 1000;
             var start = Started = Now();
+            foreach (var file in ((JObject)Seed["Files"]).Properties())
+            {
+                Files[file.Name] = (Convert.FromBase64String((string)file.Value), "image/png");
+            }
             foreach (var master in ((JObject)Seed["Masters"]).Properties().SelectMany(p => p.Value.Children<JObject>()))
             {
                 master.Set("UpdatedAt", start).Set("IsRemoved", master.B("IsRemoved"));

@@ -37,9 +37,6 @@ namespace Galdetec.Tests.App
             Xamarin.Essentials.VersionTracking.SettingsFile = Path.Combine(folder, "VersionTracking.txt");
             ResetStatic("Galdetec.App.Core.Infrastructure.Database, Galdetec.App.Core", "_connection");
             ResetStatic("Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper, Galdetec.App.Core", "_container");
-            // The previous app's pages and view models stay subscribed to the process-wide
-            // MessagingCenter; a device runs one app per process.
-            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
             AndroidDevice.Start(page => { });
         }
@@ -84,7 +81,7 @@ namespace Galdetec.Tests.App
             {
                 if (DateTime.UtcNow > end)
                 {
-                    throw new TimeoutException("The app did not reach the expected state.");
+                    throw new TimeoutException("The app did not reach the expected state; it shows " + CurrentPage?.GetType().Name + ".");
                 }
                 await Task.Delay(50);
             }
@@ -104,6 +101,9 @@ namespace Galdetec.Tests.App
         public async Task<string> SignIn(string user, string password)
         {
             var page = await WaitForPage<Galdetec.App.Pages.IdentityLoginPage>();
+            // The login view model listens for the web view's answer from 350 ms after the page
+            // appears; a user takes longer than that to type.
+            await Task.Delay(400);
             var loginView = OnUi(() => page.FindByName<Galdetec.App.Components.CustomWebViewLogin>("wvLogin"));
             var authorizeUrl = OnUi(() => ((UrlWebViewSource)loginView.Source).Url);
             using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
@@ -152,9 +152,49 @@ namespace Galdetec.Tests.App
             }
         }
 
+        /// <summary>
+        /// The user leaves the app and the system ends its process.
+        /// </summary>
         public void Dispose()
         {
             AndroidDevice.Stop();
+            EndProcess();
+        }
+
+        /// <summary>
+        /// The system ends the app's process, as before the next app starts on a device: its
+        /// synchronizations, timers and connectivity handlers end with it.
+        /// </summary>
+        public void EndProcess()
+        {
+            // A page's view model starts its work 350 ms after the page appears; MessagingCenter is
+            // process-wide, and a device runs one app per process.
+            System.Threading.Thread.Sleep(400);
+            Looper.MainLooper.WaitForIdle(TimeSpan.FromSeconds(30));
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
+            ActivityHost.EndProcess();
+            typeof(Xamarin.Essentials.Connectivity).GetField("ConnectivityChanged", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            if (App?.Container == null)
+            {
+                return;
+            }
+            // The synchronization under way and those queued before it end first: a new app opens
+            // the database that any later one of them would write to.
+            var manager = (Galdetec.App.Core.Synchronization.SynchronizationManager)Resolve<Galdetec.App.Core.Synchronization.ISynchronizer>();
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                manager.Synchronize(typeof(EndOfQueue), result => done.Set());
+                done.Wait(TimeSpan.FromSeconds(60));
+            }
+            ((Galdetec.App.Core.Synchronization.ISynchronizationModeContextAware)manager).ChangeSynchronizationContext(Galdetec.App.Core.Synchronization.SyncContextMode.NoSync);
+            ((Galdetec.App.Core.Synchronization.SynchronizerQueue)Resolve<Galdetec.App.Core.Synchronization.ISynchronizerQueue>()).CancelPendingSynchronizations();
+        }
+
+        /// <summary>
+        /// No synchronizer takes it: its turn in the queue only tells that the turns before it ended.
+        /// </summary>
+        private sealed class EndOfQueue : Galdetec.App.Core.Infrastructure.IDataEntity
+        {
         }
 
         private static void StartServer()

@@ -22,38 +22,14 @@ namespace Galdetec.Tests.App
     {
         private readonly AppHarness _app = new AppHarness();
 
-        public void Dispose()
-        {
-            _app.Dispose();
-            ForgetLoginViews();
-        }
+        public void Dispose() => _app.Dispose();
 
         private Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
         private MenuViewModel Menu => _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
 
-        /// <summary>
-        /// Each harness stands for a new process, but MessagingCenter is shared by the whole test
-        /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
-        /// page had gone) would answer this app's sign-in too.
-        /// </summary>
-        /// <summary>
-        /// Each harness stands for a new process, but MessagingCenter is shared by the whole test
-        /// process: a login view model of an earlier app (whose delayed OnAppearing ran after its
-        /// page had gone) would answer a later app's sign-in too.
-        /// </summary>
-        private static void ForgetLoginViews()
-        {
-            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
-            foreach (var key in subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,")).ToList())
-            {
-                subscriptions.Remove(key);
-            }
-        }
-
         private async Task SignIn()
         {
-            ForgetLoginViews();
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             await _app.WaitForPage<SavedExpensesPage>();
         }

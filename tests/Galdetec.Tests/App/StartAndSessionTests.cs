@@ -126,6 +126,7 @@ namespace Galdetec.Tests.App
         {
             AndroidDevice.Stop();
             CloseApp();
+            _app.EndProcess();
             typeof(Xamarin.Essentials.VersionTracking).GetField("_trackedFile", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(Database).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             typeof(Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper).GetField("_container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
@@ -165,7 +166,7 @@ namespace Galdetec.Tests.App
 
         private static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
-        [Fact(Skip = "Fails in the full suite after the last merges; open on issue 7")]
+        [Fact]
         public async Task SignInStoresTheSessionAfterAWrongPasswordIsRefused()
         {
             await _app.WaitForPage<OnBoardingPage>();
@@ -196,7 +197,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        [Fact(Skip = "Fails in the full suite after the last merges; open on issue 7")]
+        [Fact]
         public async Task FirstSynchronizationStoresEveryMasterAndTheUsersData()
         {
             await _app.SignInAndSynchronize(Employee, "employee");
@@ -211,12 +212,12 @@ namespace Galdetec.Tests.App
             {
                 Assert.True(db.ExecuteScalar<int>($"select count(*) from {table}") > 0, table);
             }
-            int expenses;
+            List<string> expenses;
             lock (Store.Gate)
             {
-                expenses = Store.List("Expenses").Count(e => e.I("_Owner") == 1 && !e.B("IsRemoved"));
+                expenses = Store.List("Expenses").Where(e => e.I("_Owner") == 1 && !e.B("IsRemoved")).Select(e => e.S("ExternalId")).OrderBy(id => id).ToList();
             }
-            Assert.Equal(expenses, db.ExecuteScalar<int>("select count(*) from Expense"));
+            Assert.Equal(expenses, db.QueryScalars<string>("select ExternalId from Expense").OrderBy(id => id));
         }
 
         [Fact]
@@ -244,7 +245,7 @@ namespace Galdetec.Tests.App
             Assert.Equal(1, db.ExecuteScalar<int>("select count(*) from ReportToReview where ExternalId = ?", report.Data.ExternalId));
         }
 
-        [Fact(Skip = "Fails in the full suite after the last merges; open on issue 7")]
+        [Fact]
         public async Task TheLicenceIsAcceptedOnlineOrDeclinedBySigningOut()
         {
             lock (Store.Gate)
