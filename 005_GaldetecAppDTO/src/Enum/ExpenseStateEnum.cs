@@ -81,7 +81,8 @@ namespace Galdetec.App.DTO.Enum
         PROCESSING_ERROR = 152,
         ReadingFailed = 153,
         ReadingSuccess = 154,
-        ReadyToSend = 155,
+        // A complete expense, as the server sends it (merge, removal and required-field checks read it).
+        ReadyToSend = Ready,
         ReadyWithoutExpensePhoto = 156,
         RealTimeReconciliationSuccess = 157,
         Reimbursed = 158,

@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Firebase.Messaging;
+using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    /// <summary>
+    /// Job 17: the seeded card transaction card-0001 is opened from its push, then reconciled.
+    /// </summary>
+    public abstract class ReconciliationTestsBase : IDisposable
+    {
+        protected readonly AppHarness _app = new AppHarness();
+        protected readonly string _provider = "Taxi " + Guid.NewGuid().ToString("N");
+        private JObject _expense;
+
+        protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        public void Dispose()
+        {
+            lock (Store.Gate)
+            {
+                Store.List("Expenses").Remove(_expense);
+            }
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            _app.Dispose();
+        }
+
+        /// <summary>The card movement on the server (what the push names).</summary>
+        protected static JObject Card()
+        {
+            lock (Store.Gate)
+            {
+                return Store.List("Expenses").Single(e => e.S("RepositoryId") == "card-0001");
+            }
+        }
+
+        /// <summary>A captured, complete expense on the company card, on the server before sign-in.</summary>
+        protected JObject AddCardExpense()
+        {
+            lock (Store.Gate)
+            {
+                _expense = new JObject
+                {
+                    ["ExternalId"] = Store.NewId().ToString(), ["Provider"] = _provider, ["Date"] = "2024-05-02T20:00:00", ["Ammount"] = 18,
+                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2, ["IsRealTimeReconcilable"] = true,
+                    ["ImagePath"] = AppHarness.ServerUrl + "files/taxi"
+                };
+                Api.EnrichExpense(Store, _expense, Store.User(1));
+                Store.List("Expenses").Add(_expense);
+                return _expense;
+            }
+        }
+
+        /// <summary>Signs in, delivers the card-transaction push and taps it: the movement's ExpensePage.</summary>
+        protected async Task<(ExpensePage, ExpenseViewModel)> OpenCardTransaction()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var n = Store.List("Notifications").Last(x => x.S("action") == "CardTransactionReceivedNotMatch" && x.I("_Owner") == 1);
+            var builder = new RemoteMessage.Builder("device");
+            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" })
+            {
+                builder.AddData(key, (string)n[key == "Id" ? "id" : char.ToLowerInvariant(key[0]) + key.Substring(1)]);
+            }
+            var manager = (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
+            await FirebaseMessagingService.Deliver(builder.Build());
+            manager.GetActiveNotifications().Select(s => s.Notification).Last(x => !x.IsGroupSummary).ContentIntent.Send();
+            var page = await _app.WaitForPage<ExpensePage>();
+            return (page, _app.OnUi(() => (ExpenseViewModel)page.BindingContext));
+        }
+
+        /// <summary>Every alert the pages show is answered with <paramref name="accept"/>.</summary>
+        protected void AnswerAlerts(bool accept)
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(accept));
+        }
+
+        protected void Tap(Func<System.Windows.Input.ICommand> command) => _app.OnUi(() => { command().Execute(null); return true; });
+
+        protected Galdetec.App.DTO.Expense Local(string externalId) =>
+            _app.Resolve<IExpenseRepository>().Select(e => e.ExternalId == externalId && !e.IsRemoved).SingleOrDefault();
+    }
+
+    public class MergeBankMovementWithExpenseTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task TappingAnExpenseLinksItToTheMovementOnTheServer()
+        {
+            var expense = AddCardExpense();
+            var (_, vm) = await OpenCardTransaction();
+            Assert.True(_app.OnUi(() => vm.CanReconcileRealTime));
+
+            Tap(() => vm.ShowItemsToMergeCommand);
+            var merge = await _app.WaitForPage<MergeBankMovementWithExpensePage>();
+            var mvm = _app.OnUi(() => (MergeBankMovementWithExpenseViewModel)merge.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => mvm.ReconciliableExpenses.Any()));
+            var item = _app.OnUi(() => mvm.ReconciliableExpenses.Single());
+            Assert.Equal(_provider, item.SummarizedExpense.Provider);
+            _app.OnUi(() => { mvm.SelectedExpenseData = item; return true; });
+
+            await _app.WaitForPage<SavedExpensesPage>();
+            var card = Card();
+            await _app.WaitUntil(() => { lock (Store.Gate) { return expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.Equal(card.S("ExternalId"), (string)expense.A("ConciliatedWithBankMovementsExternalIds").Single());
+            Assert.True(card.B("BankMovementConciliated"));
+            Assert.True(Local(card.S("ExternalId")).BankMovementConciliated);
+        }
+    }
+}
