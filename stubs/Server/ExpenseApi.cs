@@ -307,6 +307,15 @@ namespace Galdetec.StandIn
             var movements = ids.Select(id => FindExpense(r, id)).Where(m => m != null && m != e).ToList();
             if (movements.Count == 0)
             {
+                if (body.G("ConciliatedBankMovements") is JArray)
+                {
+                    // An empty list undoes the reconciliation: the movements it had are pending again.
+                    foreach (var m in e.A("ConciliatedWithBankMovementsExternalIds").Select(t => FindExpense(r, (string)t)).Where(m => m != null))
+                    {
+                        r.Store.Touch(m.Set("BankMovementConciliated", false));
+                    }
+                    e.Set("ConciliatedWithBankMovementsExternalIds", new JArray());
+                }
                 return;
             }
             e.Set("ConciliatedWithBankMovementsExternalIds", new JArray(movements.Select(m => m.S("ExternalId"))));

@@ -22,6 +22,7 @@ namespace Galdetec.Tests.App
         protected readonly AppHarness _app = new AppHarness();
         protected readonly string _provider = "Taxi " + Guid.NewGuid().ToString("N");
         private JObject _expense;
+        private readonly JObject _card = (JObject)Card().DeepClone();
 
         protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
 
@@ -30,6 +31,14 @@ namespace Galdetec.Tests.App
             lock (Store.Gate)
             {
                 Store.List("Expenses").Remove(_expense);
+                // The seeded card transaction goes back to how it was, for the next class.
+                var card = Card();
+                card.RemoveAll();
+                foreach (var property in _card.Properties())
+                {
+                    card.Add(new JProperty(property));
+                }
+                Store.Touch(card);
             }
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             _app.Dispose();
@@ -87,6 +96,16 @@ namespace Galdetec.Tests.App
 
         protected void Tap(Func<System.Windows.Input.ICommand> command) => _app.OnUi(() => { command().Execute(null); return true; });
 
+        /// <summary>Taps the expense in the saved list: its ExpensePage, alerts answered by the test.</summary>
+        protected async Task<ExpenseViewModel> OpenExpense(string externalId)
+        {
+            var list = _app.OnUi(() => (SavedExpensesViewModel)((MasterDetailPage)_app.App.MainPage).Detail.Navigation.NavigationStack
+                .First(p => p.BindingContext is SavedExpensesViewModel).BindingContext);
+            _app.OnUi(() => { list.NavigateToExpense(Local(externalId)); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            return _app.OnUi(() => { page.IsPlatformEnabled = true; return (ExpenseViewModel)page.BindingContext; });
+        }
+
         protected Galdetec.App.DTO.Expense Local(string externalId) =>
             _app.Resolve<IExpenseRepository>().Select(e => e.ExternalId == externalId && !e.IsRemoved).SingleOrDefault();
     }
@@ -114,6 +133,47 @@ namespace Galdetec.Tests.App
             Assert.Equal(card.S("ExternalId"), (string)expense.A("ConciliatedWithBankMovementsExternalIds").Single());
             Assert.True(card.B("BankMovementConciliated"));
             Assert.True(Local(card.S("ExternalId")).BankMovementConciliated);
+        }
+    }
+
+    public class MergeExpenseWithBankMovementsTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task TickedMovementsAreLinkedToTheExpenseAndUndoUnlinksThem()
+        {
+            var expense = AddCardExpense();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var vm = await OpenExpense(expense.S("ExternalId"));
+            await _app.WaitUntil(() => _app.OnUi(() => vm.CanReconcileRealTime));
+
+            Tap(() => vm.ShowItemsToMergeCommand);
+            var page = await _app.WaitForPage<MergeExpenseWithBankMovementsPage>();
+            var mvm = _app.OnUi(() => (MergeExpenseWithBankMovementsViewModel)page.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => mvm.AvailableMovements?.Any() == true));
+            // Nothing ticked: nothing happens.
+            Tap(() => mvm.MergeMovementsWithExpenseCommand);
+            await Task.Delay(300);
+            Assert.Same(page, _app.CurrentPage);
+
+            var card = Card();
+            _app.OnUi(() => { mvm.AvailableMovements.Single(m => m.Expense.SummarizedExpense.ExternalId == card.S("ExternalId")).Checked = true; return true; });
+            Tap(() => mvm.MergeMovementsWithExpenseCommand);
+            await _app.WaitForPage<SavedExpensesPage>();
+            await _app.WaitUntil(() => { lock (Store.Gate) { return expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.True(card.B("BankMovementConciliated"));
+
+            // A save made while the merge's sync still runs is marked unchanged when that sync ends (left as found).
+            await Task.Delay(3000);
+            // Undo from the toolbar, confirmed: the expense has its own image, so it goes back to pending reconciliation.
+            vm = await OpenExpense(expense.S("ExternalId"));
+            AnswerAlerts(true);
+            Tap(() => vm.UndoConciliationCommand);
+            await Task.Delay(8000);
+            var dl = Local(expense.S("ExternalId"));
+            Console.Error.WriteLine($"DBG {dl.State} sync={_app.Resolve<IExpenseRepository>().Select(e => e.Id == dl.Id).Single().SyncState} {string.Join(",", dl.ConciliatedWithBankMovementsExternalIds)} page={_app.CurrentPage} srv={expense}");
+            await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.False(card.B("BankMovementConciliated"));
+            Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));
         }
     }
 }
