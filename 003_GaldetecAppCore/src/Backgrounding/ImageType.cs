@@ -5,7 +5,8 @@ namespace Galdetec.App.Core.Backgrounding
     /// are stored locally only. Expensive is 1 because callers also pass it as the expense entity
     /// type of attached images. The call sites name some types in their own words; those names are
     /// aliases of the type the uploader maps: a camera or picked image is a LabelImage, an in-app
-    /// camera shot or a PDF (saved as given) a ProfileImage, an attachment an AttachedImage.
+    /// camera shot or a PDF (saved as given) a ProfileImage, an attachment an AttachedImage, a bank movement's receipt (a reconcile body) a RealTimeReconciliation image, a
+    /// conventional reconciliation's receipt a JustificantPaymentImage.
     /// </summary>
     public enum ImageType
     {
@@ -18,20 +19,20 @@ namespace Galdetec.App.Core.Backgrounding
         JustificantPaymentImage = 6,
         JustificantImage = 7,
         NoReceipt = AttachedImage,
-        Reconciliation = 9,
-        ReconciliationPdf = 10,
+        Reconciliation = RealTimeReconciliationLabelImage,
+        ReconciliationPdf = RealTimeReconciliationProfileImage,
         Pdf = 11,
         PdfFile = ProfileImage,
         CaptureImage = LabelImage,
         Receipt = ProfileImage,
         PreCreation = 15,
         Attached_File = AttachedImage,
-        ConcilationReceipt = 17,
-        BankMovementImage = 18,
-        BankMovementPdfFile = 19,
+        ConcilationReceipt = JustificantPaymentImage,
+        BankMovementImage = RealTimeReconciliationLabelImage,
+        BankMovementPdfFile = RealTimeReconciliationProfileImage,
         ImageAttach = AttachedImage,
         ImageReceiptAdditionalAttach = 21,
-        ImageRequest = 22,
-        ImageReconcile = 23
+        ImageRequest = RealTimeReconciliationLabelImage,
+        ImageReconcile = RealTimeReconciliationProfileImage
     }
 }

@@ -21,7 +21,7 @@ namespace Galdetec.Tests.App
     {
         protected readonly AppHarness _app = new AppHarness();
         protected readonly string _provider = "Taxi " + Guid.NewGuid().ToString("N");
-        private JObject _expense;
+        private readonly JObject[] _before = Store.List("Expenses").ToArray();
         private readonly JObject _card = (JObject)Card().DeepClone();
 
         protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
@@ -30,7 +30,7 @@ namespace Galdetec.Tests.App
         {
             lock (Store.Gate)
             {
-                Store.List("Expenses").Remove(_expense);
+                Store.List("Expenses").RemoveAll(e => !_before.Contains(e));
                 // The seeded card transaction goes back to how it was, for the next class.
                 var card = Card();
                 card.RemoveAll();
@@ -58,15 +58,15 @@ namespace Galdetec.Tests.App
         {
             lock (Store.Gate)
             {
-                _expense = new JObject
+                var expense = new JObject
                 {
                     ["ExternalId"] = Store.NewId().ToString(), ["Provider"] = _provider, ["Date"] = "2024-05-02T20:00:00", ["Ammount"] = 18,
                     ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2, ["IsRealTimeReconcilable"] = true,
                     ["ImagePath"] = AppHarness.ServerUrl + "files/taxi"
                 };
-                Api.EnrichExpense(Store, _expense, Store.User(1));
-                Store.List("Expenses").Add(_expense);
-                return _expense;
+                Api.EnrichExpense(Store, expense, Store.User(1));
+                Store.List("Expenses").Add(expense);
+                return expense;
             }
         }
 
@@ -174,6 +174,46 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
             Assert.False(card.B("BankMovementConciliated"));
             Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));
+        }
+    }
+
+    public class BankMovementReceiptTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task APdfTooBigGivesItsNoticeAndAPickedPdfIsUploadedWithTheMovement()
+        {
+            var (page, vm) = await OpenCardTransaction();
+            string message = null;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { message = a.Message; a.SetResult(false); });
+            _app.OnUi(() => page.IsPlatformEnabled = true);
+            try
+            {
+                Xamarin.Essentials.FilePicker.FileChooser = () => File("big.pdf", 4000000);
+                Tap(() => vm.AddPdfToConciliateCommand);
+                await _app.WaitUntil(() => message != null);
+                Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("Modal_PdfTooBigBody").Replace("[LIMIT_SIZE]", "4"), message);
+
+                Xamarin.Essentials.FilePicker.FileChooser = () => File("ticket.pdf", 3000);
+                Tap(() => vm.AddPdfToConciliateCommand);
+                await _app.WaitUntil(() => _app.OnUi(() => vm.ReconciliationImageAttached));
+                Tap(() => vm.SaveExpenseCommand);
+                var card = Card();
+                await _app.WaitUntil(() => { lock (Store.Gate) { return Store.List("Expenses").Any(e => e.S("ImagePath") != null && e.A("ConciliatedWithBankMovementsExternalIds").Any(t => (string)t == card.S("ExternalId"))); } }, 30);
+                Assert.True(Local(card.S("ExternalId")).BankMovementConciliated);
+            }
+            finally
+            {
+                Xamarin.Essentials.FilePicker.FileChooser = null;
+            }
+        }
+
+        private static string File(string name, int size)
+        {
+            var head = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n");
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galdetec-tests", Guid.NewGuid().ToString("N") + name);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+            System.IO.File.WriteAllBytes(path, head.Concat(Enumerable.Repeat((byte)' ', size - head.Length)).ToArray());
+            return path;
         }
     }
 }
