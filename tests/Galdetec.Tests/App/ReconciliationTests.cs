@@ -1,0 +1,219 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Firebase.Messaging;
+using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    /// <summary>
+    /// Job 17: the seeded card transaction card-0001 is opened from its push, then reconciled.
+    /// </summary>
+    public abstract class ReconciliationTestsBase : IDisposable
+    {
+        protected readonly AppHarness _app = new AppHarness();
+        protected readonly string _provider = "Taxi " + Guid.NewGuid().ToString("N");
+        private readonly JObject[] _before = Store.List("Expenses").ToArray();
+        private readonly JObject _card = (JObject)Card().DeepClone();
+
+        protected static Store Store => AppHarness.Server.Services.GetRequiredService<Store>();
+
+        public void Dispose()
+        {
+            lock (Store.Gate)
+            {
+                Store.List("Expenses").RemoveAll(e => !_before.Contains(e));
+                // The seeded card transaction goes back to how it was, for the next class.
+                var card = Card();
+                card.RemoveAll();
+                foreach (var property in _card.Properties())
+                {
+                    card.Add(new JProperty(property));
+                }
+                Store.Touch(card);
+            }
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            _app.Dispose();
+        }
+
+        /// <summary>The card movement on the server (what the push names).</summary>
+        protected static JObject Card()
+        {
+            lock (Store.Gate)
+            {
+                return Store.List("Expenses").Single(e => e.S("RepositoryId") == "card-0001");
+            }
+        }
+
+        /// <summary>A captured, complete expense on the company card, on the server before sign-in.</summary>
+        protected JObject AddCardExpense()
+        {
+            lock (Store.Gate)
+            {
+                var expense = new JObject
+                {
+                    ["ExternalId"] = Store.NewId().ToString(), ["Provider"] = _provider, ["Date"] = "2024-05-02T20:00:00", ["Ammount"] = 18,
+                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2, ["IsRealTimeReconcilable"] = true,
+                    ["ImagePath"] = AppHarness.ServerUrl + "files/taxi"
+                };
+                Api.EnrichExpense(Store, expense, Store.User(1));
+                Store.List("Expenses").Add(expense);
+                return expense;
+            }
+        }
+
+        /// <summary>Signs in, delivers the card-transaction push and taps it: the movement's ExpensePage.</summary>
+        protected async Task<(ExpensePage, ExpenseViewModel)> OpenCardTransaction()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var n = Store.List("Notifications").Last(x => x.S("action") == "CardTransactionReceivedNotMatch" && x.I("_Owner") == 1);
+            var builder = new RemoteMessage.Builder("device");
+            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" })
+            {
+                builder.AddData(key, (string)n[key == "Id" ? "id" : char.ToLowerInvariant(key[0]) + key.Substring(1)]);
+            }
+            var manager = (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
+            await FirebaseMessagingService.Deliver(builder.Build());
+            manager.GetActiveNotifications().Select(s => s.Notification).Last(x => !x.IsGroupSummary).ContentIntent.Send();
+            var page = await _app.WaitForPage<ExpensePage>();
+            return (page, _app.OnUi(() => (ExpenseViewModel)page.BindingContext));
+        }
+
+        /// <summary>Every alert the pages show is answered with <paramref name="accept"/>.</summary>
+        protected void AnswerAlerts(bool accept)
+        {
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(accept));
+        }
+
+        protected void Tap(Func<System.Windows.Input.ICommand> command) => _app.OnUi(() => { command().Execute(null); return true; });
+
+        /// <summary>Taps the expense in the saved list: its ExpensePage, alerts answered by the test.</summary>
+        protected async Task<ExpenseViewModel> OpenExpense(string externalId)
+        {
+            var list = _app.OnUi(() => (SavedExpensesViewModel)((MasterDetailPage)_app.App.MainPage).Detail.Navigation.NavigationStack
+                .First(p => p.BindingContext is SavedExpensesViewModel).BindingContext);
+            _app.OnUi(() => { list.NavigateToExpense(Local(externalId)); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            return _app.OnUi(() => { page.IsPlatformEnabled = true; return (ExpenseViewModel)page.BindingContext; });
+        }
+
+        protected Galdetec.App.DTO.Expense Local(string externalId) =>
+            _app.Resolve<IExpenseRepository>().Select(e => e.ExternalId == externalId && !e.IsRemoved).SingleOrDefault();
+    }
+
+    public class MergeBankMovementWithExpenseTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task TappingAnExpenseLinksItToTheMovementOnTheServer()
+        {
+            var expense = AddCardExpense();
+            var (_, vm) = await OpenCardTransaction();
+            Assert.True(_app.OnUi(() => vm.CanReconcileRealTime));
+
+            Tap(() => vm.ShowItemsToMergeCommand);
+            var merge = await _app.WaitForPage<MergeBankMovementWithExpensePage>();
+            var mvm = _app.OnUi(() => (MergeBankMovementWithExpenseViewModel)merge.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => mvm.ReconciliableExpenses.Any()));
+            var item = _app.OnUi(() => mvm.ReconciliableExpenses.Single());
+            Assert.Equal(_provider, item.SummarizedExpense.Provider);
+            _app.OnUi(() => { mvm.SelectedExpenseData = item; return true; });
+
+            await _app.WaitForPage<SavedExpensesPage>();
+            var card = Card();
+            await _app.WaitUntil(() => { lock (Store.Gate) { return expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.Equal(card.S("ExternalId"), (string)expense.A("ConciliatedWithBankMovementsExternalIds").Single());
+            Assert.True(card.B("BankMovementConciliated"));
+            Assert.True(Local(card.S("ExternalId")).BankMovementConciliated);
+        }
+    }
+
+    public class MergeExpenseWithBankMovementsTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task TickedMovementsAreLinkedToTheExpenseAndUndoUnlinksThem()
+        {
+            var expense = AddCardExpense();
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var vm = await OpenExpense(expense.S("ExternalId"));
+            await _app.WaitUntil(() => _app.OnUi(() => vm.CanReconcileRealTime));
+
+            Tap(() => vm.ShowItemsToMergeCommand);
+            var page = await _app.WaitForPage<MergeExpenseWithBankMovementsPage>();
+            var mvm = _app.OnUi(() => (MergeExpenseWithBankMovementsViewModel)page.BindingContext);
+            await _app.WaitUntil(() => _app.OnUi(() => mvm.AvailableMovements?.Any() == true));
+            // Nothing ticked: nothing happens.
+            Tap(() => mvm.MergeMovementsWithExpenseCommand);
+            await Task.Delay(300);
+            Assert.Same(page, _app.CurrentPage);
+
+            var card = Card();
+            _app.OnUi(() => { mvm.AvailableMovements.Single(m => m.Expense.SummarizedExpense.ExternalId == card.S("ExternalId")).Checked = true; return true; });
+            Tap(() => mvm.MergeMovementsWithExpenseCommand);
+            await _app.WaitForPage<SavedExpensesPage>();
+            await _app.WaitUntil(() => { lock (Store.Gate) { return expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.True(card.B("BankMovementConciliated"));
+
+            // A save made while the merge's sync still runs is marked unchanged when that sync ends (left as found).
+            await Task.Delay(3000);
+            // Undo from the toolbar, confirmed: the expense has its own image, so it goes back to pending reconciliation.
+            vm = await OpenExpense(expense.S("ExternalId"));
+            AnswerAlerts(true);
+            Tap(() => vm.UndoConciliationCommand);
+            await Task.Delay(8000);
+            var dl = Local(expense.S("ExternalId"));
+            Console.Error.WriteLine($"DBG {dl.State} sync={_app.Resolve<IExpenseRepository>().Select(e => e.Id == dl.Id).Single().SyncState} {string.Join(",", dl.ConciliatedWithBankMovementsExternalIds)} page={_app.CurrentPage} srv={expense}");
+            await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
+            Assert.False(card.B("BankMovementConciliated"));
+            Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));
+        }
+    }
+
+    public class BankMovementReceiptTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task APdfTooBigGivesItsNoticeAndAPickedPdfIsUploadedWithTheMovement()
+        {
+            var (page, vm) = await OpenCardTransaction();
+            string message = null;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { message = a.Message; a.SetResult(false); });
+            _app.OnUi(() => page.IsPlatformEnabled = true);
+            try
+            {
+                Xamarin.Essentials.FilePicker.FileChooser = () => File("big.pdf", 4000000);
+                Tap(() => vm.AddPdfToConciliateCommand);
+                await _app.WaitUntil(() => message != null);
+                Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("Modal_PdfTooBigBody").Replace("[LIMIT_SIZE]", "4"), message);
+
+                Xamarin.Essentials.FilePicker.FileChooser = () => File("ticket.pdf", 3000);
+                Tap(() => vm.AddPdfToConciliateCommand);
+                await _app.WaitUntil(() => _app.OnUi(() => vm.ReconciliationImageAttached));
+                Tap(() => vm.SaveExpenseCommand);
+                var card = Card();
+                await _app.WaitUntil(() => { lock (Store.Gate) { return Store.List("Expenses").Any(e => e.S("ImagePath") != null && e.A("ConciliatedWithBankMovementsExternalIds").Any(t => (string)t == card.S("ExternalId"))); } }, 30);
+                Assert.True(Local(card.S("ExternalId")).BankMovementConciliated);
+            }
+            finally
+            {
+                Xamarin.Essentials.FilePicker.FileChooser = null;
+            }
+        }
+
+        private static string File(string name, int size)
+        {
+            var head = System.Text.Encoding.ASCII.GetBytes("%PDF-1.4\n");
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "galdetec-tests", Guid.NewGuid().ToString("N") + name);
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(path));
+            System.IO.File.WriteAllBytes(path, head.Concat(Enumerable.Repeat((byte)' ', size - head.Length)).ToArray());
+            return path;
+        }
+    }
+}
