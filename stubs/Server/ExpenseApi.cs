@@ -66,7 +66,7 @@ namespace Galdetec.StandIn
                 {
                     return Res.NotFound;
                 }
-                target.Set("NeedReceipt", false).Set("BankMovementConciliated", true).Set("JustificantExternalId", conciliator.S("ExternalId"));
+                target.Set("NeedReceipt", false).Set("JustificantExternalId", conciliator.S("ExternalId"));
                 conciliator.Set("IsJustificant", true);
                 s.Touch(target);
                 s.Touch(conciliator);

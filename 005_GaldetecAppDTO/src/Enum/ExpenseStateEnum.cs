@@ -30,7 +30,8 @@ namespace Galdetec.App.DTO.Enum
         /// Service.Http enum, which the mapper translates into the Sync* members.
         /// </summary>
         APPROVED = 103,
-        AwaitingSend = 104,
+        // A complete expense not yet in a report (the manual-reconciliation choice lists these).
+        AwaitingSend = Ready,
         BusinessOrPrivate = 105,
         CaptureFailed = 106,
         CardPaymentOk = 107,

@@ -383,6 +383,8 @@ namespace Galdetec.App.ViewModels
         private List<NotificationAreaElement> _notificationAreaElements;
 
         List<NotificationAreaElement> _shownNotificationAreaElements;
+        // The weaver would take _notificationAreaElements for the backing field and skip every set of it.
+        [PropertyChanged.DoNotCheckEquality]
         public List<NotificationAreaElement> NotificationAreaElements
         {
             get { return _shownNotificationAreaElements; }

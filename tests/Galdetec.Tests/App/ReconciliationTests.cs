@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Firebase.Messaging;
 using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Enum;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
 using Galdetec.StandIn;
@@ -174,6 +175,70 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
             Assert.False(card.B("BankMovementConciliated"));
             Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));
+        }
+    }
+
+    public class ConventionalReconciliationTests : ReconciliationTestsBase
+    {
+        [Fact]
+        public async Task AnExistingExpenseChosenManuallyJustifiesTheMovementOnlyOnline()
+        {
+            var justificant = AddCardExpense();
+            JObject movement;
+            lock (Store.Gate)
+            {
+                movement = new JObject
+                {
+                    ["ExternalId"] = Store.NewId().ToString(), ["Provider"] = "Bank " + _provider, ["Date"] = "2024-05-02T20:00:00", ["Ammount"] = 18,
+                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2, ["IsBankinterConciliation"] = true, ["NeedReceipt"] = true
+                };
+                Api.EnrichExpense(Store, movement, Store.User(1));
+                Store.List("Expenses").Add(movement);
+            }
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+
+            // "Needs receipt" notice, then "manually" in the image-source modal: the selection page lists the complete expense.
+            async Task<ExpenseViewModel> ChooseAndSave()
+            {
+                var vm = await OpenExpense(movement.S("ExternalId"));
+                await _app.WaitUntil(() => vm.NotificationAreaElements?.Any(n => n.NotificationType == NotificationAreaType.NeedReceipt) == true);
+                Tap(() => vm.NotificationAreaElements.Single(n => n.NotificationType == NotificationAreaType.NeedReceipt).TapActionCommand);
+                Assert.Equal(FloatingModalTypeEnum.ImageSourceSelector, _app.OnUi(() => vm.ModalType));
+                Tap(() => vm.ImageSourceSelectorManuallyCommand);
+                var page = await _app.WaitForPage<SelectExpenseToConciliePage>();
+                var svm = _app.OnUi(() => (SelectExpenseToConcilieViewModel)page.BindingContext);
+                await _app.WaitUntil(() => svm.Expenses.Any());
+                var item = _app.OnUi(() => svm.Expenses.Single());
+                Assert.Equal(justificant.S("ExternalId"), item.ExternalId);
+                _app.OnUi(() => { svm.SelectedExpenseData = item; return true; });
+                await _app.WaitForPage<ExpensePage>();
+                Tap(() => vm.SaveExpenseCommand);
+                await _app.WaitForPage<SavedExpensesPage>();
+                return vm;
+            }
+
+            // Offline: the check-network notice, and the movement still needs its receipt.
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            try
+            {
+                await ChooseAndSave();
+                Assert.Equal("Toast.show " + Galdetec.App.Helpers.LiteralsHelper.GetLiteral("CommonResources_CheckNetwork"), Android.Runtime.RecordedCalls.Snapshot().Last(c => c.StartsWith("Toast.show")));
+                Assert.True(Local(movement.S("ExternalId")).NeedReceipt);
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
+
+            await ChooseAndSave();
+            lock (Store.Gate)
+            {
+                Assert.False(movement.B("NeedReceipt"));
+                Assert.Equal(justificant.S("ExternalId"), movement.S("JustificantExternalId"));
+                Assert.True(justificant.B("IsJustificant"));
+            }
+            Assert.True(Local(justificant.S("ExternalId")).IsJustificant);
+            Assert.False(Local(movement.S("ExternalId")).NeedReceipt);
         }
     }
 
