@@ -103,7 +103,14 @@ namespace Galdetec.Tests.App
             var page = await WaitForPage<Galdetec.App.Pages.IdentityLoginPage>();
             // The login view model listens for the web view's answer from 350 ms after the page
             // appears; a user takes longer than that to type.
-            await Task.Delay(400);
+            var subscriptions = (IDictionary)typeof(MessagingCenter).GetField("_subscriptions", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(MessagingCenter.Instance);
+            // A device shows one login page; view models of login pages made and left earlier in
+            // this app answer no more.
+            var model = OnUi(() => page.BindingContext);
+            Func<object, bool> isModel = s => ((WeakReference)s.GetType().GetProperty("Subscriber").GetValue(s)).Target == model;
+            var listeners = subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,"));
+            await WaitUntil(() => listeners.SelectMany(k => ((IEnumerable)subscriptions[k]).Cast<object>()).Any(isModel));
+            OnUi(() => listeners.All(k => ((IList)subscriptions[k]).Cast<object>().Where(s => !isModel(s)).ToList().All(s => { ((IList)subscriptions[k]).Remove(s); return true; })));
             var loginView = OnUi(() => page.FindByName<Galdetec.App.Components.CustomWebViewLogin>("wvLogin"));
             var authorizeUrl = OnUi(() => ((UrlWebViewSource)loginView.Source).Url);
             using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))

@@ -213,9 +213,10 @@ namespace Galdetec.Tests.App
                 Assert.True(db.ExecuteScalar<int>($"select count(*) from {table}") > 0, table);
             }
             List<string> expenses;
+            // Mileage expenses come down to a table of their own.
             lock (Store.Gate)
             {
-                expenses = Store.List("Expenses").Where(e => e.I("_Owner") == 1 && !e.B("IsRemoved")).Select(e => e.S("ExternalId")).OrderBy(id => id).ToList();
+                expenses = Store.List("Expenses").Where(e => e.I("_Owner") == 1 && !e.B("IsRemoved") && e.I("ExpenseTypeId") != 5).Select(e => e.S("ExternalId")).OrderBy(id => id).ToList();
             }
             Assert.Equal(expenses, db.QueryScalars<string>("select ExternalId from Expense").OrderBy(id => id));
         }
