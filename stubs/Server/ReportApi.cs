@@ -1,6 +1,8 @@
 // Stand-in for the company's mobile API: reports, their approval by the workflow's approvers, recovery and the
 // approver's reports to review (ref/api-endpoints.md §2.8). States are the DTO ReportStateEnum values:
-// 1 Draft, 2 Review, 3 Rejected, 4 Approved, 7 RecoveredFromPending, 8 RecoveredFromApproved.
+// 1 Draft, 2 Review, 3 Rejected, 4 Approved, 7 RecoveredFromPending, 8 RecoveredFromApproved; with periods on the owner's
+// profile, 10 FailCreateReportPeriods, 11 FailUpdateReportPeriods (the period overlaps another report's) and
+// 12 WithExpenseOutOfPeriod (it holds expenses, in state 90, dated outside its period).
 using Newtonsoft.Json.Linq;
 
 namespace Galdetec.StandIn
@@ -71,23 +73,29 @@ namespace Galdetec.StandIn
                 var ids = body.B("CreateFastReport")
                     ? Mine(r).Where(e => !e.B("IsRemoved") && e.I("ReportId") == null && e.I("State") == 80 && e.I("Source") != 3).Select(e => e.S("ExternalId"))
                     : body.A("ExpensesToAdd").Select(t => (string)t);
-                return Res.Ok(AddExpenses(r, rep, ids.ToList()));
+                var added = AddExpenses(r, rep, ids.ToList());
+                return Res.Ok(added.Set("ReportGaldetecState", Periods(s, rep, 10)));
             });
             R("PUT", "Api/Report", r => ChangeReport(r, rep =>
             {
                 rep.Apply(r.Obj, NotFromReport);
-                var outOfPeriod = InReport(s, rep).Where(e => !InPeriod(rep, e)).ToList();
+                // With periods, expenses left outside the new period stay (see Periods) until the owner removes them.
+                var outOfPeriod = s.User(r.Uid).B("HasReportsGaldetecPeriods") ? new List<JObject>() : InReport(s, rep).Where(e => !InPeriod(rep, e)).ToList();
                 outOfPeriod.ForEach(e => s.Touch(e.Set("ReportId", null)));
                 var res = AddExpenses(r, rep, r.Obj.A("ExpensesToAdd").Select(t => (string)t).ToList());
                 ((JArray)res["ExpensesNotAddedByRule"]).Merge(new JArray(outOfPeriod.Select(e => e.S("ExternalId"))));
-                return res;
+                return res.Set("ReportGaldetecState", Periods(s, rep, 11));
             }));
             R("PUT", "Api/Report/Expenses", r => ChangeReport(r, rep => AddExpenses(r, rep, r.Obj.A("ExpensesToAdd").Select(t => (string)t).ToList())));
-            R("PUT", "Api/Report/RemoveExpenses", r => ChangeReport(r, rep =>
+            R("PUT", "Api/Report/RemoveExpenses", r => !s.Company.B("QuiteExpensesEnabled")
+                ? Res.Ok(new { ErrorResponse = 14, CustomMessage = "Removing expenses from reports is not enabled" }, 409)
+                : ChangeReport(r, rep =>
             {
                 var ids = r.Obj.A("ExpensesToRemove").Select(t => (string)t).ToList();
                 var removed = InReport(s, rep).Where(e => ids.Contains(e.S("ExternalId"))).ToList();
                 removed.ForEach(e => s.Touch(e.Set("ReportId", null)));
+                removed.Where(e => e.I("State") == 90).ToList().ForEach(e => EnrichExpense(s, e, r.User));
+                Periods(s, rep, 11);
                 s.Touch(rep);
                 return ReportResponse(s, rep, new List<string>(), removed.Select(e => e.S("ExternalId")).ToList(), new List<string>(), true);
             }));
@@ -152,7 +160,7 @@ namespace Galdetec.StandIn
 
         public static JObject Report(Store s, int? id) => id == null ? null : s.List("Reports").FirstOrDefault(x => x.I("ExternalId") == id && !x.B("IsRemoved"));
 
-        public static bool Editable(JObject report) => report.I("State") is 1 or 3 or 7 or 8;
+        public static bool Editable(JObject report) => report.I("State") is 1 or 3 or 7 or 8 or 10 or 11 or 12;
 
         /// <summary>True when the expense is in a report that is under review or approved.</summary>
         public static bool Locked(Store s, JObject e)
@@ -188,6 +196,38 @@ namespace Galdetec.StandIn
         {
             var date = e.T("Date");
             return date == null || ((rep.T("StartPeriod") ?? DateTime.MinValue) <= date && date <= (rep.T("EndPeriod")?.AddDays(1) ?? DateTime.MaxValue));
+        }
+
+        /// <summary>
+        /// With periods on the owner's profile, an open report whose period overlaps another of the owner's reports
+        /// is in the given overlap state (10 when created, 11 when updated; a 10 stays 10); otherwise one holding
+        /// expenses outside its period is 12 and those expenses are 90; otherwise it is open again.
+        /// </summary>
+        private static int? Periods(Store s, JObject rep, int overlapState)
+        {
+            var owner = s.User(rep.I("_Owner") ?? 0);
+            if (!owner.B("HasReportsGaldetecPeriods") || !(rep.I("State") is 1 or 10 or 11 or 12))
+            {
+                return rep.I("State");
+            }
+            DateTime? start = rep.T("StartPeriod"), end = rep.T("EndPeriod");
+            var overlap = start != null && end != null && s.List("Reports").Any(x => x.I("_Owner") == rep.I("_Owner") && x.I("ExternalId") != rep.I("ExternalId")
+                && !x.B("IsRemoved") && x.T("StartPeriod") <= end && start <= x.T("EndPeriod"));
+            var outside = InReport(s, rep).Where(e => !InPeriod(rep, e)).ToList();
+            foreach (var e in InReport(s, rep).Where(e => (e.I("State") == 90) != outside.Contains(e)).ToList())
+            {
+                if (outside.Contains(e))
+                {
+                    e.Set("State", 90);
+                }
+                else
+                {
+                    EnrichExpense(s, e, owner);
+                }
+                s.Touch(e);
+            }
+            rep.Set("State", overlap ? (rep.I("State") == 10 ? 10 : overlapState) : outside.Any() ? 12 : 1);
+            return rep.I("State");
         }
 
         private static string CustomerReportName(Store s) => string.Format(J.Es, s.Company.S("CustomReportName") ?? "{0:yyyy-MM}", DateTime.UtcNow);
@@ -338,8 +378,8 @@ namespace Galdetec.StandIn
             var total = expenses.Sum(e => Money(s, e, cur));
             o.Set("Ammount", total).Set("AmmountStr", J.Money(total, cur)).Set("Sign", cur.S("sign")).Set("DecimalNumbers", cur.I("decimalNumbers"));
             o.Set("UserName", owner.S("UserName")).Set("WorkflowName", s.Master("Workflow", rep.I("WorkflowId"))?.S("Name"));
-            var states = new[] { "", "Draft", "Pending approval", "Rejected", "Approved", "Reviewing", "Recovering", "Recovered", "Recovered", "" };
-            o.Set("StateStr", states[Math.Clamp(rep.I("State") ?? 0, 0, 9)]).Set("HasAlerts", false).Set("CreateFastReport", false);
+            var states = new[] { "", "Draft", "Pending approval", "Rejected", "Approved", "Reviewing", "Recovering", "Recovered", "Recovered", "", "Overlapping period", "Overlapping period", "Expenses out of period", "" };
+            o.Set("StateStr", states[Math.Clamp(rep.I("State") ?? 0, 0, 13)]).Set("HasAlerts", false).Set("CreateFastReport", false);
             o.Set("ExpensesToAdd", null).Set("ExpensesToRemove", null).Set("DynamicFieldValues", rep.A("DynamicFieldValues"));
             o.Set("Expense", new JArray(expenses.Where(e => e.I("ExpenseTypeId") != 5).Select(J.Out)));
             o.Set("MileageExpense", new JArray(expenses.Where(e => e.I("ExpenseTypeId") == 5).Select(J.Out)));

@@ -68,9 +68,9 @@ namespace Galdetec.App.DTO.Enum
         GaldetecCardHasNotConfirmedReceipts = 46,
         GenericError = 47,
         None = 48,
-        QuiteExpensesNotEnabled = 49,
+        QuiteExpensesNotEnabled = FailQuiteExpenseFromReport,
         RecoverReportNotEnabled = 50,
         ReportCecoPeriodMisMatch = 51,
-        ReportExpensesOutsidePeriod = 52
+        ReportExpensesOutsidePeriod = ExpenseOutReportPeriod
     }
 }

@@ -25,7 +25,7 @@ namespace Galdetec.App.DTO.Enum
         /// Members from 13 on follow in name order.
         /// </summary>
         Accepted = 13,
-        AddedModified = 14,
+        AddedModified = FailCreateReportPeriods,
         AGREED = 15,
         Agreed = 16,
         ApprovedPendingProcess = 17,
@@ -35,7 +35,7 @@ namespace Galdetec.App.DTO.Enum
         ArchivedByOverlaped = 21,
         AuthorizationPending = 22,
         Borrador = Draft,
-        Closed = 24,
+        Closed = WithExpenseOutOfPeriod,
         Creating = 25,
         Editing = 26,
         Enabled = Draft,
@@ -46,7 +46,7 @@ namespace Galdetec.App.DTO.Enum
         InvalidPeriodDatesUpdating = 32,
         Local = 33,
         MarkedAsDeleted = 34,
-        Modified = 35,
+        Modified = FailUpdateReportPeriods,
         NotFinished = 36,
         NotReady = 37,
         NOTRECOVERED = 38,
