@@ -37,7 +37,7 @@ namespace Galdetec.App.DTO
         ExpenseListAPI = 22,
         Extended = Combined,
         FactCard = 24,
-        Form = 25,
+        Form = MultipleSelector,
         List = ListPicker,
         ListDetail = 27,
         Location = 28,

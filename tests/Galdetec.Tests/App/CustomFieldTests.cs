@@ -1,0 +1,182 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.Pages;
+using Galdetec.App.ViewModels;
+using Galdetec.App.ViewModels.DynamicFields;
+using Galdetec.StandIn;
+using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xunit;
+
+namespace Galdetec.Tests.App
+{
+    /// <summary>
+    /// Job 16: the table, combined and web-service custom fields of a hotel expense, filled from
+    /// the expense page, stored with the expense and sent with it.
+    /// </summary>
+    public class CustomFieldTests : UploadTestsBase
+    {
+        [Fact]
+        public async Task TableRowsAreCheckedStoredWithTheExpenseAndSent()
+        {
+            var vm = await NewHotelExpense("Hotel con asistentes");
+            var table = _app.OnUi(() => vm.DynamicFields.OfType<TableDynamicFieldViewModel>().Single());
+            _app.OnUi(() => { table.SelectedCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<TableRowsDynamicFieldPage>();
+            var rows = _app.OnUi(() => (TableRowsDynamicFieldViewModel)page.BindingContext);
+            await _app.WaitUntil(() => rows.Records.Count == 2);
+
+            // Harmless mistake: the required name left blank.
+            string notice = null;
+            _app.OnUi(() =>
+            {
+                page.IsPlatformEnabled = true;
+                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Message; a.SetResult(true); });
+                rows.Records[1].Value = "Acme";
+                rows.SaveRecordsCommand.Execute(null);
+                return true;
+            });
+            await _app.WaitUntil(() => notice != null);
+            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("ManualExpensePage_RequiredRecordsInDynamicFieldsText"), notice);
+            Assert.Same(page, _app.CurrentPage);
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+
+            // Two rows, the second's optional company left blank.
+            _app.OnUi(() =>
+            {
+                rows.Records[0].Value = "Ana";
+                rows.InsertRecordsCommand.Execute(null);
+                rows.Records[2].Value = "Luis";
+                rows.SaveRecordsCommand.Execute(null);
+                return true;
+            });
+            await _app.WaitForPage<ExpensePage>();
+            Assert.Equal(2, _app.OnUi(() => table.RecordsCount));
+
+            var sent = await SaveAndSend(vm, "Hotel con asistentes", 8);
+            Assert.Equal(JObject.Parse("{'1':{'Nombre':['Ana','1'],'Empresa':['Acme','0']},'2':{'Nombre':['Luis','1'],'Empresa':[null,'0']}}").ToString(), JObject.Parse(sent.S("value")).ToString());
+            Assert.Equal(2, await Reopened<TableDynamicFieldViewModel, int>("Hotel con asistentes", f => f.RecordsCount));
+        }
+
+        [Fact]
+        public async Task CombinedRowIsFilledStoredWithTheExpenseAndSent()
+        {
+            var vm = await NewHotelExpense("Hotel desglosado");
+            var combined = _app.OnUi(() => vm.DynamicFields.OfType<CombinedDynamicFieldViewModel>().Single());
+            _app.OnUi(() => { combined.SelectedCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<CombinedRowsDynamicFieldPage>();
+            var rows = _app.OnUi(() => (CombinedRowsDynamicFieldViewModel)page.BindingContext);
+            await _app.WaitUntil(() => rows.CombinedDFRecordRow.Count == 1);
+            _app.OnUi(() =>
+            {
+                ((TextDynamicFieldViewModel)rows.CombinedDFRecordRow[0].DynamicFieldViewModel.Single()).Value = "Cena de equipo";
+                rows.SaveRecordsCommand.Execute(null);
+                return true;
+            });
+            await _app.WaitForPage<ExpensePage>();
+            Assert.Equal(1, _app.OnUi(() => combined.RecordsCount));
+
+            var sent = (JObject)JArray.Parse((await SaveAndSend(vm, "Hotel desglosado", 9)).S("value")).Single();
+            Assert.Equal(("Cena de equipo", 1, 1), (sent.S("Value"), sent.I("DynamicFieldSourceId"), sent.I("ArrayElementNumber")));
+            Assert.Equal("Cena de equipo", await Reopened<CombinedDynamicFieldViewModel, string>("Hotel desglosado", f => f.CombinedDFRowsValues.Single().Value));
+        }
+
+        [Fact]
+        public async Task WebServiceValueIsSearchedStoredWithTheExpenseAndSent()
+        {
+            var vm = await NewHotelExpense("Hotel proveedor");
+            var field = _app.OnUi(() => vm.DynamicFields.OfType<WebServiceDynamicFieldViewModel>().Single());
+            _app.OnUi(() => { field.SelectedCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<AutoCompletePage>();
+            var search = _app.OnUi(() => (AutoCompleteViewModel)page.BindingContext);
+
+            // Offline the search only tells the user to connect.
+            try
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+                _app.OnUi(() => { search.Text = "Bod"; return true; });
+                await WaitForToast("CommonMobileApp_NeedInternetConnection");
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+            }
+
+            // Online the server's items matching the text come back; the user taps one.
+            _app.OnUi(() => { search.Text = "Bode"; return true; });
+            await _app.WaitUntil(() => search.Items?.Any(i => i.Name == "Bodegas Norte") == true, 30);
+            Assert.DoesNotContain(_app.OnUi(() => search.Items.ToArray()), i => i.Name == "Acme Catering");
+            _app.OnUi(() => { search.AcceptCommand.Execute(search.Items.Single(i => i.Name == "Bodegas Norte")); return true; });
+            await _app.WaitForPage<ExpensePage>();
+            Assert.Equal("Bodegas Norte", _app.OnUi(() => field.Value));
+
+            var sent = await SaveAndSend(vm, "Hotel proveedor", 10);
+            Assert.Equal(("Bodegas Norte", "BNOR"), (sent.S("value"), sent.S("codeValue")));
+
+            // The server's copy, changed there, comes back with the expense on the next refresh.
+            var store = AppHarness.Server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+            {
+                var remote = store.List("Expenses").Single(e => e.S("Provider") == "Hotel proveedor");
+                remote.A("DynamicFieldValues").Cast<JObject>().Single(v => v.I("dynamicFieldId") == 10).Set("value", "Acme Catering").Set("codeValue", "ACAT");
+                store.Touch(remote);
+            }
+            _app.OnUi(() => { List().RefreshCommand.Execute(null); return true; });
+            var values = _app.Resolve<IDynamicFieldValueRepository>();
+            await _app.WaitUntil(() => values.Select(v => v.DynamicFieldId == 10 && v.Value == "Acme Catering").Any(), 30);
+            Assert.Equal("Acme Catering", await Reopened<WebServiceDynamicFieldViewModel, string>("Hotel proveedor", f => f.Value));
+        }
+
+        /// <summary>
+        /// A new manual expense in the hotel category, whose custom fields include the three kinds.
+        /// </summary>
+        private async Task<ExpenseViewModel> NewHotelExpense(string provider)
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            _app.OnUi(() => { Menu().ManualExpenseCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            var vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
+            _app.OnUi(() =>
+            {
+                vm.Date = new DateTime(2024, 5, 6);
+                vm.AmmountStr = "95,00";
+                vm.SelectedCategoryStr = "Hotel";
+                vm.ExpenseData.Provider = provider;
+                return true;
+            });
+            await _app.WaitUntil(() => vm.DynamicFields?.OfType<TableDynamicFieldViewModel>().Any() == true);
+            return vm;
+        }
+
+        /// <summary>
+        /// Saves the expense; once synchronized, the field's value is stored locally with it and
+        /// returns the value the server received.
+        /// </summary>
+        private async Task<JObject> SaveAndSend(ExpenseViewModel vm, string provider, int fieldId)
+        {
+            _app.OnUi(() => { vm.SaveExpenseCommand.Execute(null); return true; });
+            var expenses = _app.Resolve<IExpenseRepository>();
+            await _app.WaitUntil(() => expenses.Select(e => e.Provider == provider && e.SyncState == Galdetec.App.Core.Synchronization.SynchronizationState.Sync).Any(), 30);
+            var local = expenses.Select(e => e.Provider == provider).Single();
+            var sent = Expenses().Single(e => e.S("ExternalId") == local.ExternalId).A("DynamicFieldValues").Cast<JObject>().Single(v => v.I("dynamicFieldId") == fieldId);
+            var stored = _app.Resolve<IDynamicFieldValueRepository>().Select(v => v.DynamicFieldId == fieldId && v.ExternalId == local.ExternalId).Single();
+            Assert.Equal(sent.S("value"), stored.Value);
+            return sent;
+        }
+
+        /// <summary>
+        /// The expense tapped again in the list: what its field shows.
+        /// </summary>
+        private async Task<T> Reopened<TField, T>(string provider, Func<TField, T> shown)
+        {
+            var expenses = _app.Resolve<IExpenseRepository>();
+            _app.OnUi(() => { List().NavigateToExpense(expenses.Select(e => e.Provider == provider).Single()); return true; });
+            await _app.WaitUntil(() => _app.CurrentPage is ExpensePage page && ((ExpenseViewModel)page.BindingContext).DynamicFields?.OfType<TField>().Any() == true);
+            return _app.OnUi(() => shown(((ExpenseViewModel)_app.CurrentPage.BindingContext).DynamicFields.OfType<TField>().Single()));
+        }
+    }
+}
