@@ -131,6 +131,33 @@ namespace Galdetec.Tests.App
             Assert.Equal("Acme Catering", await Reopened<WebServiceDynamicFieldViewModel, string>("Hotel proveedor", f => f.Value));
         }
 
+        [Fact]
+        public async Task WebServiceListGetsSearchedValuesStoredWithTheExpenseAndSent()
+        {
+            var vm = await NewHotelExpense("Hotel con salas");
+            var field = _app.OnUi(() => vm.DynamicFields.OfType<WebServiceListDynamicFieldViewModel>().Single());
+            _app.OnUi(() => { field.SelectedCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<AutoCompleteListPage>();
+            var list = _app.OnUi(() => (AutoCompleteListViewModel)page.BindingContext);
+            foreach (var name in new[] { "Sala Norte", "Sala Sur" })
+            {
+                _app.OnUi(() => { list.InsertCommand.Execute(null); return true; });
+                var searchPage = await _app.WaitForPage<AutoCompletePage>();
+                var search = _app.OnUi(() => (AutoCompleteViewModel)searchPage.BindingContext);
+                _app.OnUi(() => { search.Text = "Sala"; return true; });
+                await _app.WaitUntil(() => search.Items?.Count == 2, 30);
+                _app.OnUi(() => { search.AcceptCommand.Execute(search.Items.Single(i => i.Name == name)); return true; });
+                await _app.WaitForPage<AutoCompleteListPage>();
+            }
+            _app.OnUi(() => { list.SaveCommand.Execute(null); return true; });
+            await _app.WaitForPage<ExpensePage>();
+            Assert.Equal(2, _app.OnUi(() => field.RecordsCount));
+
+            var sent = await SaveAndSend(vm, "Hotel con salas", 11);
+            Assert.Equal(("[\"Sala Norte\",\"Sala Sur\"]", "[\"SNOR\",\"SSUR\"]"), (sent.S("value"), sent.S("codeValue")));
+            Assert.Equal(2, await Reopened<WebServiceListDynamicFieldViewModel, int>("Hotel con salas", f => f.RecordsCount));
+        }
+
         /// <summary>
         /// A new manual expense in the hotel category, whose custom fields include the three kinds.
         /// </summary>
