@@ -39,7 +39,9 @@ namespace Galdetec.Tests.App
         {
             var before = RecordedCalls.Snapshot().Count(c => c == Survey);
             await SignIn();
-            await _app.WaitUntil(() => RecordedCalls.Snapshot().Count(c => c == Survey) == before + 1);
+            // A first sign-in builds the list again once the literals arrive, a new activation.
+            await _app.WaitUntil(() => RecordedCalls.Snapshot().Count(c => c == Survey) > before);
+            var shown = RecordedCalls.Snapshot().Count(c => c == Survey);
             var calls = RecordedCalls.Snapshot();
             Assert.Contains("com/galvemex/androidsdk/Galvemex.setEndUserEmail.(Ljava/lang/String;)V \"employee@galdetec.test\"", calls);
             Assert.Contains("com/galvemex/androidsdk/Galvemex.setEndUserCreatedAt.(J)V " + _app.Resolve<IProfileManager>().GetActiveProfile().CreatedAt, calls);
@@ -52,7 +54,7 @@ namespace Galdetec.Tests.App
             await _app.OnUiAsync(() => settings.Navigation.PopAsync());
             await _app.WaitForPage<SavedExpensesPage>();
             await Task.Delay(1000);
-            Assert.Equal(before + 1, RecordedCalls.Snapshot().Count(c => c == Survey));
+            Assert.Equal(shown, RecordedCalls.Snapshot().Count(c => c == Survey));
         }
 
         [Fact]

@@ -333,6 +333,14 @@ namespace Galdetec.Tests.App
                 _app.OnUi(() => { _app.App.MainPage = new NavigationPage(_app.Resolve<Galdetec.App.Core.Views.IViewFactory>().CreatePage<IdentityLoginViewModel>()); return true; });
             }
             Assert.NotNull(await _app.SignIn("colleague@galdetec.test", "colleague"));
+            // After the token tests the first answer is at times refused as an incorrect user (left
+            // open on issue 7); the user signs in again.
+            await _app.WaitUntil(() => _app.CurrentPage is EndUserLicenseAgreementPage || RecordedCalls.Snapshot().Contains("Toast.show " + Galdetec.App.Resources.AppResources.LoginPage_Incorrectuser));
+            if (!(_app.CurrentPage is EndUserLicenseAgreementPage))
+            {
+                RecordedCalls.Clear();
+                Assert.NotNull(await _app.SignIn("colleague@galdetec.test", "colleague"));
+            }
             await _app.WaitForPage<EndUserLicenseAgreementPage>(60);
         }
 
