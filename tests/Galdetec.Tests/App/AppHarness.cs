@@ -110,7 +110,17 @@ namespace Galdetec.Tests.App
             Func<object, bool> isModel = s => ((WeakReference)s.GetType().GetProperty("Subscriber").GetValue(s)).Target == model;
             var listeners = subscriptions.Keys.Cast<object>().Where(k => k.ToString().StartsWith("(AuthorizeResponse,"));
             await WaitUntil(() => listeners.SelectMany(k => ((IEnumerable)subscriptions[k]).Cast<object>()).Any(isModel));
-            OnUi(() => listeners.All(k => ((IList)subscriptions[k]).Cast<object>().Where(s => !isModel(s)).ToList().All(s => { ((IList)subscriptions[k]).Remove(s); return true; })));
+            OnUi(() =>
+            {
+                foreach (var list in listeners.Select(k => (IList)subscriptions[k]).ToList())
+                {
+                    foreach (var other in list.Cast<object>().Where(s => !isModel(s)).ToList())
+                    {
+                        list.Remove(other);
+                    }
+                }
+                return true;
+            });
             var loginView = OnUi(() => page.FindByName<Galdetec.App.Components.CustomWebViewLogin>("wvLogin"));
             var authorizeUrl = OnUi(() => ((UrlWebViewSource)loginView.Source).Url);
             using (var client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false }))
