@@ -541,11 +541,13 @@ namespace Android.App
         }
 
         /// <summary>
-        /// The system ends the app's process: the timers Xamarin.Forms started stop.
+        /// The system ends the app's process: the timers Xamarin.Forms started stop and the local
+        /// broadcast receivers are dropped.
         /// </summary>
         public static void EndProcess()
         {
             (Xamarin.Forms.Device.PlatformServices as Xamarin.Forms.Platform.Android.AndroidPlatformServices)?.StopTimers();
+            AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.EndProcess();
         }
 
         /// <summary>

@@ -267,6 +267,17 @@ namespace AndroidX.LocalBroadcastManager.Content
             }
             return targets.Count > 0;
         }
+
+        /// <summary>
+        /// The process ends: the receivers its code registered go with it.
+        /// </summary>
+        internal static void EndProcess()
+        {
+            lock (s_instance._lock)
+            {
+                s_instance._receivers.Clear();
+            }
+        }
     }
 }
 

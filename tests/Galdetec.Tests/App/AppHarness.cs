@@ -196,22 +196,26 @@ namespace Galdetec.Tests.App
                 return;
             }
             // The synchronization under way and those queued before it end first: a new app opens
-            // the database that any later one of them would write to.
+            // the database that any later one of them would write to. The queue's loop is held in
+            // the marker's turn until the queue is cancelled, so it takes no later turn (a failed
+            // one put back, say) and ends there.
             var manager = (Galdetec.App.Core.Synchronization.SynchronizationManager)Resolve<Galdetec.App.Core.Synchronization.ISynchronizer>();
-            using (var done = new System.Threading.ManualResetEventSlim())
+            using (var reached = new System.Threading.ManualResetEventSlim())
+            using (var cancelled = new System.Threading.ManualResetEventSlim())
             {
-                manager.Synchronize(typeof(EndOfQueue), result => done.Set());
-                done.Wait(TimeSpan.FromSeconds(60));
+                // A group no synchronizer belongs to: its turn syncs nothing and ends complete.
+                manager.SynchronizeAll("end of queue", result =>
+                {
+                    reached.Set();
+                    cancelled.Wait(TimeSpan.FromSeconds(10));
+                });
+                reached.Wait(TimeSpan.FromSeconds(60));
+                ((Galdetec.App.Core.Synchronization.ISynchronizationModeContextAware)manager).ChangeSynchronizationContext(Galdetec.App.Core.Synchronization.SyncContextMode.NoSync);
+                ((Galdetec.App.Core.Synchronization.SynchronizerQueue)Resolve<Galdetec.App.Core.Synchronization.ISynchronizerQueue>()).CancelPendingSynchronizations();
+                cancelled.Set();
+                // The loop leaves the marker's turn before the events go.
+                System.Threading.Thread.Sleep(100);
             }
-            ((Galdetec.App.Core.Synchronization.ISynchronizationModeContextAware)manager).ChangeSynchronizationContext(Galdetec.App.Core.Synchronization.SyncContextMode.NoSync);
-            ((Galdetec.App.Core.Synchronization.SynchronizerQueue)Resolve<Galdetec.App.Core.Synchronization.ISynchronizerQueue>()).CancelPendingSynchronizations();
-        }
-
-        /// <summary>
-        /// No synchronizer takes it: its turn in the queue only tells that the turns before it ended.
-        /// </summary>
-        private sealed class EndOfQueue : Galdetec.App.Core.Infrastructure.IDataEntity
-        {
         }
 
         private static void StartServer()

@@ -246,7 +246,7 @@ namespace Galdetec.Tests.App
             Assert.Equal(1, db.ExecuteScalar<int>("select count(*) from ReportToReview where ExternalId = ?", report.Data.ExternalId));
         }
 
-        [Fact(Skip = "In the full suite, after the token-expiry test, the colleague's first sign-in gets no answer; passes alone; open on issue 7")]
+        [Fact]
         public async Task TheLicenceIsAcceptedOnlineOrDeclinedBySigningOut()
         {
             lock (Store.Gate)
