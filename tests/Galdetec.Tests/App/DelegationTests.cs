@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Runtime;
@@ -74,9 +75,11 @@ namespace Galdetec.Tests.App
                 Store.List("Expenses").Add(expense);
             }
             var vm = await OpenDelegation();
+            // A short first synchronization may show its page between two looks at the screen.
+            var shown = new List<Page>();
+            _app.App.PageAppearing += (sender, page) => shown.Add(page);
             _app.OnUi(() => vm.SelectedDelegatedUser = vm.UsersToDelegate.Single(u => u.Name == "Luis Martín"));
-            await _app.WaitForPage<FirstSynchronizationPage>();
-            await _app.WaitForPage<SavedExpensesPage>(60);
+            await _app.WaitUntil(() => shown.Any(p => p is FirstSynchronizationPage) && _app.CurrentPage is SavedExpensesPage);
 
             // The delegated refresh gave a token that acts as the colleague for the employee.
             var secure = _app.Resolve<ISecureManager>();
@@ -87,9 +90,8 @@ namespace Galdetec.Tests.App
             Assert.Contains(expenses.Select(x => x.IdProfile == 103), x => x.Provider == "Taxi Luis");
             await _app.WaitUntil(() => Menu.IsDelegating);
 
-            _app.OnUi(() => { Menu.BackToLoggedUserCommand.Execute(null); return true; });
-            await _app.WaitForPage<FirstSynchronizationPage>();
-            await _app.WaitForPage<SavedExpensesPage>(60);
+            _app.OnUi(() => { shown.Clear(); Menu.BackToLoggedUserCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => shown.Any(p => p is FirstSynchronizationPage) && _app.CurrentPage is SavedExpensesPage);
             Assert.False(secure.Contains("impersonatedGaldetecToken"));
             Assert.Equal(1, Store.Check(secure.GetCurrentToken()).UserId);
             Assert.Equal(101, _app.Resolve<IProfileManager>().GetActiveProfile().IdMaster);
