@@ -459,6 +459,8 @@ namespace Galdetec.App.ViewModels
         private List<NotificationAreaElement> _notificationAreaElements;
         private List<NotificationAreaElement> _displayedNotificationAreaElements;
 
+        // The weaver would take _notificationAreaElements for the backing field and skip every set of it.
+        [PropertyChanged.DoNotCheckEquality]
         public List<NotificationAreaElement> NotificationAreaElements
         {
             get => _displayedNotificationAreaElements;
