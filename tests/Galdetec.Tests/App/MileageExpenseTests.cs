@@ -5,6 +5,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Android.Runtime;
 using Galdetec.App.Components;
+using Galdetec.App.Enum;
 using Galdetec.App.Helpers;
 using Galdetec.App.Managers.Interfaces;
 using Galdetec.App.Pages;
@@ -85,6 +86,34 @@ namespace Galdetec.Tests.App
             Assert.Contains("Toast: " + _app.OnUi(() => LiteralsHelper.GetLiteral("MileageExpensePage_ErrorNegativeDistance")), RecordedCalls.Snapshot());
             Assert.IsType<MileageExpensePage>(_app.CurrentPage);
             Assert.Equal(before, _app.OnUi(() => SavedMileages().Count));
+        }
+
+        [Fact]
+        public async Task AMileageRejectedFromItsReportShowsItInItsNoticeArea()
+        {
+            var store = (Store)AppHarness.Server.Services.GetService(typeof(Store));
+            JObject mileage;
+            lock (store.Gate)
+            {
+                mileage = new JObject { ["ExpenseTypeId"] = 5, ["Date"] = DateTime.UtcNow.AddDays(-1), ["Ammount"] = 20, ["Provider"] = "Madrid - Toledo", ["RejectedFromReport"] = true, ["ExternalId"] = store.NewId().ToString() };
+                Api.EnrichExpense(store, mileage, store.User(1));
+                store.List("Expenses").Add(mileage);
+            }
+            try
+            {
+                await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+                await _app.WaitUntil(() => SavedMileages().Any(m => m.ExternalId == mileage.S("ExternalId")));
+                var page = await OpenFromList(_app.OnUi(() => SavedMileages().Single(m => m.ExternalId == mileage.S("ExternalId")).Id));
+                var vm = _app.OnUi(() => (MileageExpenseViewModel)page.BindingContext);
+                await _app.WaitUntil(() => vm.NotificationAreaElements?.Any(n => n.NotificationType == NotificationAreaType.RejectedExpense) == true);
+            }
+            finally
+            {
+                lock (store.Gate)
+                {
+                    store.List("Expenses").Remove(mileage);
+                }
+            }
         }
 
         private async Task<MileageExpenseViewModel> OpenNewMileage()
