@@ -35,6 +35,14 @@ namespace Galdetec.Tests.App
             Directory.CreateDirectory(folder);
             System.Environment.SetEnvironmentVariable("HOME", folder);
             Xamarin.Essentials.VersionTracking.SettingsFile = Path.Combine(folder, "VersionTracking.txt");
+            StartProcess();
+        }
+
+        /// <summary>
+        /// A new process starts the app: no connection, container or cached page of an earlier one.
+        /// </summary>
+        public void StartProcess()
+        {
             ResetStatic("Galdetec.App.Core.Infrastructure.Database, Galdetec.App.Core", "_connection");
             ResetStatic("Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper, Galdetec.App.Core", "_container");
             ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
@@ -91,6 +99,27 @@ namespace Galdetec.Tests.App
         {
             await WaitUntil(() => CurrentPage is TPage, seconds);
             return (TPage)CurrentPage;
+        }
+
+        /// <summary>
+        /// Does what starts a first synchronization, on the UI thread, and waits until its page has
+        /// been shown and the expense list follows it. The pages shown are recorded: a short
+        /// synchronization may show its page between two looks at the screen.
+        /// </summary>
+        public async Task ThroughFirstSynchronization(Action start)
+        {
+            var shown = new List<Page>();
+            EventHandler<Page> appearing = (sender, page) => shown.Add(page);
+            App.PageAppearing += appearing;
+            try
+            {
+                OnUi(() => { start(); return true; });
+                await WaitUntil(() => shown.Any(p => p is Galdetec.App.Pages.FirstSynchronizationPage) && CurrentPage is Galdetec.App.Pages.SavedExpensesPage);
+            }
+            finally
+            {
+                App.PageAppearing -= appearing;
+            }
         }
 
         /// <summary>

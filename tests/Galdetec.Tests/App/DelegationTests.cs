@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Android.Runtime;
@@ -75,11 +74,7 @@ namespace Galdetec.Tests.App
                 Store.List("Expenses").Add(expense);
             }
             var vm = await OpenDelegation();
-            // A short first synchronization may show its page between two looks at the screen.
-            var shown = new List<Page>();
-            _app.App.PageAppearing += (sender, page) => shown.Add(page);
-            _app.OnUi(() => vm.SelectedDelegatedUser = vm.UsersToDelegate.Single(u => u.Name == "Luis Martín"));
-            await _app.WaitUntil(() => shown.Any(p => p is FirstSynchronizationPage) && _app.CurrentPage is SavedExpensesPage);
+            await _app.ThroughFirstSynchronization(() => vm.SelectedDelegatedUser = vm.UsersToDelegate.Single(u => u.Name == "Luis Martín"));
 
             // The delegated refresh gave a token that acts as the colleague for the employee.
             var secure = _app.Resolve<ISecureManager>();
@@ -90,8 +85,7 @@ namespace Galdetec.Tests.App
             Assert.Contains(expenses.Select(x => x.IdProfile == 103), x => x.Provider == "Taxi Luis");
             await _app.WaitUntil(() => Menu.IsDelegating);
 
-            _app.OnUi(() => { shown.Clear(); Menu.BackToLoggedUserCommand.Execute(null); return true; });
-            await _app.WaitUntil(() => shown.Any(p => p is FirstSynchronizationPage) && _app.CurrentPage is SavedExpensesPage);
+            await _app.ThroughFirstSynchronization(() => Menu.BackToLoggedUserCommand.Execute(null));
             Assert.False(secure.Contains("impersonatedGaldetecToken"));
             Assert.Equal(1, Store.Check(secure.GetCurrentToken()).UserId);
             Assert.Equal(101, _app.Resolve<IProfileManager>().GetActiveProfile().IdMaster);

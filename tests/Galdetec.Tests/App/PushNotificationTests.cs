@@ -26,7 +26,7 @@ namespace Galdetec.Tests.App
         private Task SignIn() => _app.SignInAndSynchronize("employee@galdetec.test", "employee");
 
         /// <summary>FCM: the server's notification as the push payload, delivered to the app's service.</summary>
-        private static async Task<Android.App.Notification> Push(JObject n)
+        internal static async Task<Android.App.Notification> Push(JObject n)
         {
             var builder = new RemoteMessage.Builder("device");
             foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" })

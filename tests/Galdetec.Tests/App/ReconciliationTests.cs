@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Firebase.Messaging;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.Enum;
 using Galdetec.App.Pages;
@@ -76,14 +75,7 @@ namespace Galdetec.Tests.App
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             var n = Store.List("Notifications").Last(x => x.S("action") == "CardTransactionReceivedNotMatch" && x.I("_Owner") == 1);
-            var builder = new RemoteMessage.Builder("device");
-            foreach (var key in new[] { "Id", "Header", "Title", "Message", "Action", "Parameters" })
-            {
-                builder.AddData(key, (string)n[key == "Id" ? "id" : char.ToLowerInvariant(key[0]) + key.Substring(1)]);
-            }
-            var manager = (Android.App.NotificationManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.NotificationService);
-            await FirebaseMessagingService.Deliver(builder.Build());
-            manager.GetActiveNotifications().Select(s => s.Notification).Last(x => !x.IsGroupSummary).ContentIntent.Send();
+            (await PushNotificationTests.Push(n)).ContentIntent.Send();
             var page = await _app.WaitForPage<ExpensePage>();
             return (page, _app.OnUi(() => (ExpenseViewModel)page.BindingContext));
         }
@@ -169,9 +161,6 @@ namespace Galdetec.Tests.App
             vm = await OpenExpense(expense.S("ExternalId"));
             AnswerAlerts(true);
             Tap(() => vm.UndoConciliationCommand);
-            await Task.Delay(8000);
-            var dl = Local(expense.S("ExternalId"));
-            Console.Error.WriteLine($"DBG {dl.State} sync={_app.Resolve<IExpenseRepository>().Select(e => e.Id == dl.Id).Single().SyncState} {string.Join(",", dl.ConciliatedWithBankMovementsExternalIds)} page={_app.CurrentPage} srv={expense}");
             await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
             Assert.False(card.B("BankMovementConciliated"));
             Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));

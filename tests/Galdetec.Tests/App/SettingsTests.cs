@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
@@ -98,10 +97,7 @@ namespace Galdetec.Tests.App
             MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
             try
             {
-                var shown = new List<Page>();
-                _app.App.PageAppearing += (sender, appearing) => shown.Add(appearing);
-                _app.OnUi(() => { page.IsPlatformEnabled = true; settings.ResyncAllCommand.Execute(null); return true; });
-                await _app.WaitUntil(() => shown.Any(p => p is FirstSynchronizationPage) && _app.CurrentPage is SavedExpensesPage);
+                await _app.ThroughFirstSynchronization(() => { page.IsPlatformEnabled = true; settings.ResyncAllCommand.Execute(null); });
             }
             finally
             {

@@ -128,10 +128,7 @@ namespace Galdetec.Tests.App
             CloseApp();
             _app.EndProcess();
             typeof(Xamarin.Essentials.VersionTracking).GetField("_trackedFile", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(Database).GetField("_connection", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(Galdetec.App.Core.Infrastructure.Ioc.Bootstrapper).GetField("_container", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            ((IDictionary)typeof(Galdetec.App.Core.Views.ViewFactory).GetField("CacheDictionary", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
-            AndroidDevice.Start(page => { });
+            _app.StartProcess();
             await Task.Yield();
         }
 
