@@ -94,6 +94,7 @@ namespace Galdetec.App.Pages
             grid.Children.Add(buttonLoginView, 0, 0);
 
             var bottomStackLayout = new StackLayout { Style = (Style)Application.Current.Resources["StackLayoutMarginButtonWp"] };
+            bottomStackLayout.Children.Add(grid);
             bottomStackLayout.Children.Add(buttonSkipPresentationView);
             return bottomStackLayout;
         }

@@ -50,13 +50,18 @@ namespace Galdetec.Tests.App
         }
 
         [Fact]
-        public async Task OnboardingShowsThreeSlidesAndSkipOpensLogin()
+        public async Task OnboardingShowsThreeSlidesAndLoginAndSkipOpenLogin()
         {
             var onboarding = await _app.WaitForPage<OnBoardingPage>();
             Assert.Equal(3, ((OnBoardingViewModel)onboarding.BindingContext).Pages.Count());
 
-            var skip = _app.OnUi(() => Descendants(onboarding).OfType<Button>().Single(b => b.StyleId == "btnSkipPresentation"));
-            Tap(skip.Command);
+            var buttons = _app.OnUi(() => Descendants(onboarding).OfType<Button>().ToList());
+            Tap(buttons.Single(b => b.StyleId != "btnSkipPresentation").Command);
+            await _app.WaitForPage<IdentityLoginPage>();
+            await _app.OnUiAsync(() => onboarding.Navigation.PopAsync());
+            await _app.WaitForPage<OnBoardingPage>();
+
+            Tap(buttons.Single(b => b.StyleId == "btnSkipPresentation").Command);
 
             await _app.WaitForPage<IdentityLoginPage>();
             Assert.False(_app.Resolve<ISecureManager>().Get<bool>("ShowTutorial"));
@@ -146,7 +151,7 @@ namespace Galdetec.Tests.App
 
         private void Tap(ICommand command) => _app.OnUi(() => { command.Execute(null); return true; });
 
-        private static IEnumerable<Element> Descendants(Element element) =>
+        internal static IEnumerable<Element> Descendants(Element element) =>
             ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
     }
 
