@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Galdetec.App.Data.Repositories.Interfaces;
 using Galdetec.App.ViewModels;
+using Galdetec.App.Views.Modals;
 using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
@@ -172,10 +173,21 @@ namespace Galdetec.Tests.App
         public async Task PickedAndSharedFilesBecomeProcessingExpensesAndATooBigPdfIsRefused()
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            // "Upload PDF" and "Upload image" in the menu open the upload information, whose button
+            // is the PDF picker (each picks another PDF: the server refuses a repeated receipt).
+            foreach (var entry in new Func<MenuViewModel, ICommand>[] { m => m.PickPdfCommand, m => m.PickExpenseCommand })
+            {
+                var menu = Menu();
+                _app.OnUi(() => { entry(menu).Execute(null); return true; });
+                Button understood = null;
+                await _app.WaitUntil(() => (understood = StartTests.Descendants(_app.CurrentPage).OfType<ModalTemplate>()
+                    .SelectMany(m => StartTests.Descendants(m.FindByName<StackLayout>("stkFSContainer"))).OfType<Button>().FirstOrDefault(b => b.Command != null)) != null);
+                var size = 2000 + Expenses().Length;
+                Xamarin.Essentials.FilePicker.FileChooser = () => WriteFile("ticket.pdf", Pdf(size));
+                var picked = await Captured(() => understood.Command);
+                Assert.NotNull(Expenses().Single(e => (string)e["RepositoryId"] == picked.Seed)["ImagePath"]);
+            }
             var list = List();
-            Xamarin.Essentials.FilePicker.FileChooser = () => WriteFile("ticket.pdf", Pdf(2000));
-            var picked = await Captured(() => list.PickPDFCommand);
-            Assert.NotNull(Expenses().Single(e => (string)e["RepositoryId"] == picked.Seed)["ImagePath"]);
 
             // Too big: 4,000,000 bytes.
             Xamarin.Essentials.FilePicker.FileChooser = () => WriteFile("big.pdf", Pdf(4000000));
