@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Input;
 using Galdetec.App.Core.ViewModels;
@@ -105,15 +104,15 @@ namespace Galdetec.App.ViewModels
             ExpenseFiltersCandidates = _expenseFiltersManager.GetCandidateFilters();
             // The selection is emptied in place on the shared ExpenseFilters object, so the caller
             // sees the reset even without Apply.
-            ExpenseFiltersSelected.PaymentTypeFilters = new List<IMultiSelectionFilter>();
+            ExpenseFiltersSelected.PaymentTypeFilters.Clear();
         }
         
         private void ApplyFilters()
         {
-            // The selected list is rebuilt from scratch, so only candidates checked at apply time
-            // remain. Unchecked items are never in the new list when reached, so the removal
-            // branch finds nothing.
-            ExpenseFiltersSelected.PaymentTypeFilters = new List<IMultiSelectionFilter>();
+            // The shared selected list is emptied in place and refilled, so only candidates checked
+            // at apply time remain. Unchecked items are never in the emptied list when reached, so
+            // the removal branch finds nothing.
+            ExpenseFiltersSelected.PaymentTypeFilters.Clear();
             foreach (var paymentTypeFilter in ExpenseFiltersCandidates.PaymentTypeFilters)
             {
                 if (paymentTypeFilter.IsChecked)

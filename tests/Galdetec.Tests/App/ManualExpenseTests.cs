@@ -166,12 +166,18 @@ namespace Galdetec.Tests.App
                 .OfType<MenuItemSummarizedExpense>().Where(i => i.SummarizedExpense != null).Select(i => i.SummarizedExpense.Provider).ToArray());
             await _app.WaitUntil(() => Shown().Contains("Restaurante El Puerto"));
 
-            async Task Filter(string paymentType, bool apply)
+            async Task Filter(string paymentType, bool apply, bool reload = false)
             {
                 _app.OnUi(() => { list.FilterExpensesCommand.Execute(null); return true; });
                 var page = await _app.WaitForPage<ExpenseFiltersPage>();
                 var filters = _app.OnUi(() => (ExpenseFiltersViewModel)page.BindingContext);
                 await _app.WaitUntil(() => _app.OnUi(() => filters.ExpenseFiltersCandidates?.PaymentTypeFilters.Count == 5));
+                if (reload)
+                {
+                    // The list loads again while the filter page is open (a synchronization ends).
+                    var opened = _app.OnUi(() => list.ExpenseFiltersSelected);
+                    await _app.WaitUntil(() => { list.LoadData(); return list.ExpenseFiltersSelected != opened; });
+                }
                 _app.OnUi(() =>
                 {
                     // The previous choice comes back checked; the user swaps it for this one.
@@ -184,8 +190,8 @@ namespace Galdetec.Tests.App
                 await _app.WaitForPage<SavedExpensesPage>();
             }
 
-            // The company card shows the seeded expense, flat; cash shows nothing; reset (with a choice made) groups all again.
-            await Filter("Tarjeta de empresa", true);
+            // The company card shows the seeded expense, flat, even after a reload while choosing; cash shows nothing; reset (with a choice made) groups all again.
+            await Filter("Tarjeta de empresa", true, true);
             await _app.WaitUntil(() => !_app.OnUi(() => list.IsGrouped));
             Assert.Contains("Restaurante El Puerto", Shown());
             Assert.All(_app.OnUi(() => list.MenuItemExpenseData.OfType<MenuItemSummarizedExpense>().ToArray()), i => Assert.Equal(2, i.SummarizedExpense.PaymentTypeId));
