@@ -85,6 +85,23 @@ namespace Galdetec.Tests.App
             Assert.Contains(expenses.Select(x => x.IdProfile == 103), x => x.Provider == "Taxi Luis");
             await _app.WaitUntil(() => Menu.IsDelegating);
 
+            // The first delegation synchronized all the colleague's masters: a new expense has its currency and reaches the server as the colleague's.
+            _app.OnUi(() => { Menu.ManualExpenseCommand.Execute(null); return true; });
+            var page = await _app.WaitForPage<ExpensePage>();
+            _app.OnUi(() =>
+            {
+                var expenseVm = (ExpenseViewModel)page.BindingContext;
+                expenseVm.Date = new System.DateTime(2024, 5, 6);
+                expenseVm.AmmountStr = "8,20";
+                expenseVm.SelectedCategoryStr = "Restaurante";
+                expenseVm.ExpenseData.Provider = "Bar Luis";
+                expenseVm.SaveExpenseCommand.Execute(null);
+                return true;
+            });
+            JObject made = null;
+            await _app.WaitUntil(() => { lock (Store.Gate) { return (made = Store.List("Expenses").FirstOrDefault(e => e.S("Provider") == "Bar Luis")) != null; } }, 30);
+            Assert.Equal(3, made.I("_Owner"));
+
             await _app.ThroughFirstSynchronization(() => Menu.BackToLoggedUserCommand.Execute(null));
             Assert.False(secure.Contains("impersonatedGaldetecToken"));
             Assert.Equal(1, Store.Check(secure.GetCurrentToken()).UserId);
@@ -93,6 +110,7 @@ namespace Galdetec.Tests.App
             lock (Store.Gate)
             {
                 Store.List("Expenses").Remove(expense);
+                Store.List("Expenses").Remove(made);
             }
         }
     }

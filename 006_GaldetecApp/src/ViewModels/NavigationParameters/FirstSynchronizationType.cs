@@ -1,8 +1,9 @@
 namespace Galdetec.App.ViewModels.NavigationParameters
 {
     /// <summary>
-    /// Which synchronization the first-sync screen starts. A login runs the full sync and a
-    /// delegation the impersonation group, so those names share their values.
+    /// Which synchronization the first-sync screen starts. A login and the first delegation to a
+    /// user run the full sync, later delegations the impersonation group, so those names share
+    /// their values.
     /// </summary>
     public enum FirstSynchronizationType
     {
@@ -12,6 +13,6 @@ namespace Galdetec.App.ViewModels.NavigationParameters
         FirstLogin = SynchronizeAll,
         AfterLogout = SynchronizeAll,
         DelegatedUser = ImpersonationSynchronization,
-        DelegatedUserFirstTime = ImpersonationSynchronization
+        DelegatedUserFirstTime = SynchronizeAll
     }
 }
