@@ -133,9 +133,7 @@ namespace Galdetec.Service.Http
 
         public async Task<ApiResult<JsonReponseApiModel>> ZendeskTicket(string email, string subject, string comments)
         {
-            // Email, subject and comments are placed into the query string as given, without URL
-            // encoding.
-            var url = $"Api/User/ZendeskTicket?email={email}&subject={subject}&comments={comments}&source=V4";
+            var url = $"Api/User/ZendeskTicket?email={Uri.EscapeDataString(email)}&subject={Uri.EscapeDataString(subject)}&comments={Uri.EscapeDataString(comments)}&source=V4";
 
             var result = await PostAsync<JsonReponseApiModel>(url, "", "application/x-www-form-urlencoded");
 
@@ -144,7 +142,7 @@ namespace Galdetec.Service.Http
 
         public async Task<ApiResult<JsonReponseApiModel>> FeedBack(string email, string subject, string comments)
         {
-            var url = $"Api/User/Feedback?email={email}&subject={subject}&comments={comments}&feedback=badFeedback";
+            var url = $"Api/User/Feedback?email={Uri.EscapeDataString(email)}&subject={Uri.EscapeDataString(subject)}&comments={Uri.EscapeDataString(comments)}&feedback=badFeedback";
 
             // Only two arguments are passed here, while the ticket call above passes an empty body
             // and the content type separately.

@@ -137,18 +137,20 @@ namespace Galdetec.Tests.App
         public async Task AProblemAndFeedbackReachTheServerAndAHappyFaceOpensTheStore()
         {
             var settings = await OpenSettings();
-            _app.OnUi(() => { settings.ReportAProblemCommand.Execute(null); settings.Comments = "The total is wrong"; settings.SendProblemCommand.Execute(null); return true; });
+            _app.OnUi(() => { settings.ReportAProblemCommand.Execute(null); settings.Comments = "Receipts: taxi & hotel stay pending #2"; settings.SendProblemCommand.Execute(null); return true; });
             await _app.WaitUntil(() => RecordedCalls.Snapshot().Contains("Toast.show " + LiteralsHelper.GetLiteral("ReportProblemPage_ProblemWithoutTitle")));
             Assert.Null(LastTicket());
 
             _app.OnUi(() => { settings.Subject = "Wrong total"; settings.SendProblemCommand.Execute(null); return true; });
             await _app.WaitUntil(() => Equals(settings.ModalType, FloatingModalTypeEnum.SubmitProblem));
             Assert.Equal(("Ticket", "Wrong total", "employee@galdetec.test"), (LastTicket().S("Kind"), LastTicket().S("subject"), LastTicket().S("email")));
-            Assert.StartsWith("The total is wrong", LastTicket().S("comments"));
+            // "&" and "#" reach the server inside the value, with the lines the app appends and the source.
+            Assert.StartsWith("Receipts: taxi & hotel stay pending #2\nOS: ", LastTicket().S("comments"));
+            Assert.Equal("V4", LastTicket().S("source"));
 
-            _app.OnUi(() => { settings.ReportFeedbackCommand.Execute(null); settings.SubmitBadFeedbackCommand.Execute(null); settings.Subject = "Slow"; settings.Comments = "Too slow"; settings.SendProblemCommand.Execute(null); return true; });
+            _app.OnUi(() => { settings.ReportFeedbackCommand.Execute(null); settings.SubmitBadFeedbackCommand.Execute(null); settings.Subject = "Slow & #3"; settings.Comments = "Too slow"; settings.SendProblemCommand.Execute(null); return true; });
             await _app.WaitUntil(() => LastTicket()?.S("Kind") == "Feedback");
-            Assert.Equal("Slow", LastTicket().S("subject"));
+            Assert.Equal(("Slow & #3", "badFeedback"), (LastTicket().S("subject"), LastTicket().S("feedback")));
 
             _app.OnUi(() => { settings.SubmitGoodFeedbackCommand.Execute(null); settings.OpenStoreCommand.Execute(null); return true; });
             Assert.Contains(RecordedCalls.Snapshot(), c => c.StartsWith("startActivity") && c.Contains("market://details?id="));
