@@ -4,7 +4,8 @@ namespace Galdetec.App.Core.Synchronization
     /// State of a local row in synchronization. The store counts every state other than Unchanged
     /// and 20 as a pending change, and after a sync resets the states below 10 to Unchanged, so
     /// the failed states (10 and up) stay until the row is sent again.
-    /// The other names are the ones callers use for these same states.
+    /// The upload conflicts are states of their own; the other names are the ones callers use for
+    /// the first five states.
     /// </summary>
     public enum SynchronizationState
     {
@@ -13,6 +14,8 @@ namespace Galdetec.App.Core.Synchronization
         Updated = 2,
         AddFailed = 10,
         UpdateFailed = 11,
+        ConflictUploadPending = 12,
+        ConflictUploadPreProcessed = 13,
 
         Synchronized = Unchanged,
         Synced = Unchanged,
@@ -25,11 +28,9 @@ namespace Galdetec.App.Core.Synchronization
         PendingAdd = Added,
         Pending = Added,
         ReadOnlySynchronized = Added,
-        ConflictUploadPending = Added,
         Modified = Added,
 
         UpdatePending = Updated,
-        ConflictUploadPreProcessed = Updated,
 
         DeleteUpdatePending = AddFailed,
         CreateFailed = AddFailed,

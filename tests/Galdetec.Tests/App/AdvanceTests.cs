@@ -92,6 +92,44 @@ namespace Galdetec.Tests.App
         }
 
         [Fact]
+        public async Task AnAdvanceSavedOfflineOpensInItsFormAndIsSentEdited()
+        {
+            await SignIn("employee@galdetec.test", "employee");
+            Execute(Menu.AdvancesListCommand);
+            var listPage = await _app.WaitForPage<SavedAdvancePage>();
+            var list = (SavedAdvanceViewModel)listPage.BindingContext;
+            var name = "Offline " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
+            Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
+            try
+            {
+                foreach (var amount in new[] { "120", "130" })
+                {
+                    if (amount == "120")
+                    {
+                        Execute(list.NewAdvanceCommand);
+                    }
+                    else
+                    {
+                        await _app.WaitUntil(() => list.ActiveAdvancesData?.Any(a => a.Name == name) == true);
+                        _app.OnUi(() => listPage.FindByName<ListView>("ActiveAdvancesListView").SelectedItem = list.ActiveAdvancesData.First(a => a.Name == name));
+                    }
+                    var page = await _app.WaitForPage<NewAdvancePage>();
+                    var vm = (NewAdvanceViewModel)page.BindingContext;
+                    _app.OnUi(() => { page.IsPlatformEnabled = true; vm.AdvanceData.Name = name; vm.AmountStr = amount; vm.SaveCommand.Execute(null); return true; });
+                    await _app.WaitForPage<SavedAdvancePage>();
+                }
+                Assert.Null(ServerAdvance(name));
+            }
+            finally
+            {
+                Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
+                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            }
+            await _app.WaitUntil(() => ServerAdvance(name)?.Value<decimal>("totalAmount") == 130m);
+        }
+
+        [Fact]
         public async Task AttachACurrentAdvanceToAReportButNotARequestedOne()
         {
             var report = SeedReport("Trip report");
