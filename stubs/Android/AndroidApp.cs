@@ -307,9 +307,45 @@ namespace Android.App
     }
 
     /// <summary>
+    /// A dialog on the screen (an alert or an action sheet of the app), as the host sees it. It
+    /// stays open until one of its buttons is tapped (ActivityHost.TapDialogButton).
+    /// </summary>
+    public sealed class ShownDialog
+    {
+        readonly Action<string> _tapped;
+
+        internal ShownDialog(string title, string message, IReadOnlyList<string> buttons, Action<string> tapped)
+        {
+            Title = title;
+            Message = message;
+            Buttons = buttons;
+            _tapped = tapped;
+        }
+
+        public string Title { get; }
+
+        /// <summary>
+        /// Null for an action sheet.
+        /// </summary>
+        public string Message { get; }
+
+        /// <summary>
+        /// The button texts: an alert's accept, then its cancel; an action sheet's buttons, then
+        /// its destruction and cancel (each only when there is one).
+        /// </summary>
+        public IReadOnlyList<string> Buttons { get; }
+
+        internal void Tap(string button)
+        {
+            _tapped(button);
+        }
+    }
+
+    /// <summary>
     /// Plays the Android system for a console host: launches activities, drives their lifecycle
-    /// on the UI thread (Looper.MainLooper), keeps the back stack, starts services, and holds the
-    /// device settings (folders, package, API level). Call it from any thread.
+    /// on the UI thread (Looper.MainLooper), keeps the back stack and the open dialogs, starts
+    /// services, and holds the device settings (folders, package, API level). Call it from any
+    /// thread.
     /// </summary>
     public static class ActivityHost
     {
@@ -317,6 +353,7 @@ namespace Android.App
         static readonly List<Activity> s_stack = new List<Activity>();
         static readonly Dictionary<Type, Service> s_services = new Dictionary<Type, Service>();
         static readonly Dictionary<string, Java.Lang.Object> s_systemServices = new Dictionary<string, Java.Lang.Object>();
+        static readonly List<ShownDialog> s_dialogs = new List<ShownDialog>();
         static int s_startId;
         static string s_dataDirectory;
 
@@ -381,6 +418,46 @@ namespace Android.App
         /// Raised on the UI thread each time an activity reaches the resumed state.
         /// </summary>
         public static event Action<Activity> ActivityResumed;
+
+        /// <summary>
+        /// Raised on the UI thread each time a dialog opens.
+        /// </summary>
+        public static event Action<ShownDialog> DialogShown;
+
+        /// <summary>
+        /// The dialog on top of the screen (null when none is open).
+        /// </summary>
+        public static ShownDialog Dialog
+        {
+            get
+            {
+                lock (s_lock)
+                {
+                    return s_dialogs.LastOrDefault();
+                }
+            }
+        }
+
+        /// <summary>
+        /// The user taps the button with this text on the dialog on top, on the UI thread: the
+        /// dialog closes and the app gets that button as its answer.
+        /// </summary>
+        public static void TapDialogButton(string text)
+        {
+            Looper.MainLooper.Invoke(() =>
+            {
+                var dialog = Dialog;
+                if (dialog == null || !dialog.Buttons.Contains(text))
+                {
+                    throw new InvalidOperationException("No dialog on screen has the button \"" + text + "\".");
+                }
+                lock (s_lock)
+                {
+                    s_dialogs.Remove(dialog);
+                }
+                dialog.Tap(text);
+            });
+        }
 
         /// <summary>
         /// The activity on top of the back stack (null when none is alive).
@@ -541,13 +618,17 @@ namespace Android.App
         }
 
         /// <summary>
-        /// The system ends the app's process: the timers Xamarin.Forms started stop and the local
-        /// broadcast receivers are dropped.
+        /// The system ends the app's process: the timers Xamarin.Forms started stop, the local
+        /// broadcast receivers are dropped and its dialogs close.
         /// </summary>
         public static void EndProcess()
         {
             (Xamarin.Forms.Device.PlatformServices as Xamarin.Forms.Platform.Android.AndroidPlatformServices)?.StopTimers();
             AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.EndProcess();
+            lock (s_lock)
+            {
+                s_dialogs.Clear();
+            }
         }
 
         /// <summary>
@@ -590,6 +671,18 @@ namespace Android.App
                 return;
             }
             Looper.MainLooper.Post(() => LaunchOnUiThread(type, intent));
+        }
+
+        internal static void ShowDialog(ShownDialog dialog)
+        {
+            Looper.MainLooper.Post(() =>
+            {
+                lock (s_lock)
+                {
+                    s_dialogs.Add(dialog);
+                }
+                DialogShown?.Invoke(dialog);
+            });
         }
 
         internal static void ScheduleFinish(Activity activity)

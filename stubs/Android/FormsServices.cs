@@ -1,4 +1,4 @@
-// Stand-in for the Android platform (called members only): what Xamarin.Forms needs from its Android platform off a device (platform services, device info, system styles, page appearing/disappearing).
+// Stand-in for the Android platform (called members only): what Xamarin.Forms needs from its Android platform off a device (platform services, device info, system styles, page appearing/disappearing, alert and action-sheet dialogs).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -6,6 +6,7 @@ using System.ComponentModel;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using System.Threading;
 using System.Threading.Tasks;
 using Android.OS;
@@ -275,11 +276,14 @@ namespace Xamarin.Forms.Platform.Android
     /// <summary>
     /// Plays the renderers' part in the page lifecycle: the page on screen (top of the modal
     /// stack, else MainPage, and the current page inside navigation, tabbed and flyout pages)
-    /// gets SendAppearing, and a page that leaves the screen gets SendDisappearing. Changes are
-    /// picked up on the UI thread after they happen, as a platform's next layout pass would.
+    /// is platform-enabled and gets SendAppearing, and a page that leaves the screen gets
+    /// SendDisappearing. Changes are picked up on the UI thread after they happen, as a
+    /// platform's next layout pass would. The alerts and action sheets of the pages it showed
+    /// last open as dialogs of the ActivityHost; the tapped button answers them.
     /// </summary>
     internal sealed class PagePresenter
     {
+        static readonly ConditionalWeakTable<Page, PagePresenter> s_presenters = new ConditionalWeakTable<Page, PagePresenter>();
         readonly Application _application;
         readonly HashSet<Page> _watched = new HashSet<Page>();
         List<Page> _shown = new List<Page>();
@@ -292,6 +296,8 @@ namespace Xamarin.Forms.Platform.Android
             _application.PropertyChanged += OnApplicationPropertyChanged;
             _application.ModalPushed += OnModalChanged;
             _application.ModalPopped += OnModalChanged;
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, OnAlert);
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, OnActionSheet);
         }
 
         public void Attach()
@@ -303,7 +309,27 @@ namespace Xamarin.Forms.Platform.Android
         public void Detach()
         {
             _attached = false;
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             Refresh();
+        }
+
+        void OnAlert(Page page, AlertArguments arguments)
+        {
+            if (s_presenters.TryGetValue(page, out var presenter) && presenter == this)
+            {
+                var buttons = new[] { arguments.Accept, arguments.Cancel }.Where(b => b != null).ToList();
+                global::Android.App.ActivityHost.ShowDialog(new global::Android.App.ShownDialog(arguments.Title, arguments.Message, buttons, button => arguments.SetResult(button == arguments.Accept)));
+            }
+        }
+
+        void OnActionSheet(Page page, ActionSheetArguments arguments)
+        {
+            if (s_presenters.TryGetValue(page, out var presenter) && presenter == this)
+            {
+                var buttons = (arguments.Buttons ?? Enumerable.Empty<string>()).Concat(new[] { arguments.Destruction, arguments.Cancel }).Where(b => b != null).ToList();
+                global::Android.App.ActivityHost.ShowDialog(new global::Android.App.ShownDialog(arguments.Title, null, buttons, arguments.SetResult));
+            }
         }
 
         void OnApplicationPropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -356,6 +382,10 @@ namespace Xamarin.Forms.Platform.Android
             }
             foreach (var page in entering)
             {
+                // Its renderer enables the page, which sends the alerts it held back to this
+                // presenter.
+                s_presenters.AddOrUpdate(page, this);
+                page.IsPlatformEnabled = true;
                 WebViewRenderer.AttachExportedWebViewRenderers(page);
                 page.SendAppearing();
             }

@@ -1,8 +1,9 @@
 // Stand-in for the Android device and its launcher: launches the app's MainLauncher activity as
-// the launcher does, prints each page the app shows, and sends the app to the background when
-// its standard input closes.
+// the launcher does, prints each page and dialog the app shows, and sends the app to the
+// background when its standard input closes.
 // GALDETEC_SERVER_URL=http://127.0.0.1:5080/ dotnet run --project stubs/AndroidDevice
 using System;
+using System.Linq;
 using Android.App;
 using Android.OS;
 using Xamarin.Forms;
@@ -44,6 +45,7 @@ namespace Galdetec.StandIn
 
         public static void Main()
         {
+            ActivityHost.DialogShown += dialog => Console.WriteLine("Dialog: \"" + dialog.Title + "\" \"" + dialog.Message + "\" " + string.Join(" ", dialog.Buttons.Select(b => "[" + b + "]")));
             Start(page => Console.WriteLine("Page: " + page.GetType().FullName + " \"" + page.Title + "\""));
             Console.In.ReadToEnd();
             Stop();

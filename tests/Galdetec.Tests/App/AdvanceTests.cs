@@ -11,7 +11,6 @@ using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -67,23 +66,13 @@ namespace Galdetec.Tests.App
             Assert.Contains("Toast.show " + Literal("ManualExpensePage_RequiredEmptyFields"), RecordedCalls.Snapshot());
 
             // Above the profile's maximum (3000): the notice blocks the request whatever is answered.
-            var notices = new System.Collections.Concurrent.ConcurrentQueue<string>();
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notices.Enqueue(a.Title); a.SetResult(true); });
-            try
-            {
-                _app.OnUi(() => { page.IsPlatformEnabled = true; vm.AmountStr = "3500"; vm.SaveCommand.Execute(null); return true; });
-                await _app.WaitUntil(() => notices.Count == 1);
-                Assert.StartsWith(Literal("Advances_AmountGreaterThanMaxTitle"), notices.Single());
-                Assert.IsType<NewAdvancePage>(_app.CurrentPage);
+            _app.OnUi(() => { vm.AmountStr = "3500"; vm.SaveCommand.Execute(null); return true; });
+            Assert.StartsWith(Literal("Advances_AmountGreaterThanMaxTitle"), (await _app.TapDialog()).Title);
+            Assert.IsType<NewAdvancePage>(_app.CurrentPage);
 
-                _app.OnUi(() => { vm.AmountStr = "150"; vm.SaveCommand.Execute(null); return true; });
-                await _app.WaitForPage<SavedAdvancePage>();
-                Assert.Equal(Literal("Advances_SendAdvanceConfirmationTitle"), notices.Last());
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            }
+            _app.OnUi(() => { vm.AmountStr = "150"; vm.SaveCommand.Execute(null); return true; });
+            Assert.Equal(Literal("Advances_SendAdvanceConfirmationTitle"), (await _app.TapDialog()).Title);
+            await _app.WaitForPage<SavedAdvancePage>();
             await _app.WaitUntil(() => ServerAdvance(name) != null);
             Assert.Equal(1, ServerAdvance(name).Value<int>("statusId"));
             Assert.Equal(150m, ServerAdvance(name).Value<decimal>("totalAmount"));
@@ -110,18 +99,8 @@ namespace Galdetec.Tests.App
 
             // Harmless mistake: attaching an advance that is not approved.
             var detail = await OpenAdvance(page, "Requested advance");
-            string notice = null;
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Title; a.SetResult(true); });
-            try
-            {
-                _app.OnUi(() => { _app.CurrentPage.IsPlatformEnabled = true; detail.AttachAdvanceToReportCommand.Execute(null); return true; });
-                await _app.WaitUntil(() => notice != null);
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            }
-            Assert.Equal(Literal("AdvanceDetailPage_TitleCanNotAttachAdvanceToReport"), notice);
+            _app.OnUi(() => { detail.AttachAdvanceToReportCommand.Execute(null); return true; });
+            Assert.Equal(Literal("AdvanceDetailPage_TitleCanNotAttachAdvanceToReport"), (await _app.TapDialog()).Title);
             await _app.OnUiAsync(() => _app.CurrentPage.Navigation.PopAsync());
 
             detail = await OpenAdvance(page, "Current advance");

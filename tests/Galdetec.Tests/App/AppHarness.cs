@@ -102,6 +102,19 @@ namespace Galdetec.Tests.App
         }
 
         /// <summary>
+        /// Waits for the dialog the app shows and taps its button with this text, as the user does;
+        /// without a text, its first button (an alert's accept, or its only button). Returns the
+        /// dialog.
+        /// </summary>
+        public async Task<ShownDialog> TapDialog(string button = null)
+        {
+            await WaitUntil(() => ActivityHost.Dialog != null);
+            var dialog = ActivityHost.Dialog;
+            ActivityHost.TapDialogButton(button ?? dialog.Buttons[0]);
+            return dialog;
+        }
+
+        /// <summary>
         /// Does what starts a first synchronization, on the UI thread, and waits until its page has
         /// been shown and the expense list follows it. The pages shown are recorded: a short
         /// synchronization may show its page between two looks at the screen.

@@ -9,7 +9,6 @@ using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -31,19 +30,14 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => rows.Records.Count == 2);
 
             // Harmless mistake: the required name left blank.
-            string notice = null;
             _app.OnUi(() =>
             {
-                page.IsPlatformEnabled = true;
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Message; a.SetResult(true); });
                 rows.Records[1].Value = "Acme";
                 rows.SaveRecordsCommand.Execute(null);
                 return true;
             });
-            await _app.WaitUntil(() => notice != null);
-            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("ManualExpensePage_RequiredRecordsInDynamicFieldsText"), notice);
+            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("ManualExpensePage_RequiredRecordsInDynamicFieldsText"), (await _app.TapDialog()).Message);
             Assert.Same(page, _app.CurrentPage);
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
 
             // Two rows, the second's optional company left blank.
             _app.OnUi(() =>

@@ -68,19 +68,17 @@ namespace Galdetec.Tests.App
             _app.OnUi(() => { vm.AmmountStr = "20,00"; vm.SaveExpenseCommand.Execute(null); return true; });
             await _app.WaitUntil(() => (decimal)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["Ammount"] == 20m, 30);
 
-            // Delete from the detail, confirming the alert.
+            // Delete from the detail: the confirmation is shown as a dialog and its accept tapped.
             _app.OnUi(() => { List().NavigateToExpense(expenses.Select(e => e.Id == local.Id).Single()); return true; });
             page = await _app.WaitForPage<ExpensePage>();
             vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
-            _app.OnUi(() =>
-            {
-                page.IsPlatformEnabled = true;
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
-                vm.DeleteExpenseCommand.Execute(null);
-                return true;
-            });
+            _app.OnUi(() => { vm.DeleteExpenseCommand.Execute(null); return true; });
+            var accept = Galdetec.App.Helpers.LiteralsHelper.GetLiteral("SavedExpensesPage_Accept");
+            var dialog = await _app.TapDialog(accept);
+            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("SavedExpensesPage_ConfirmDelete"), dialog.Message);
+            Assert.Equal(new[] { accept, Galdetec.App.Helpers.LiteralsHelper.GetLiteral("SavedExpensesPage_Cancel") }, dialog.Buttons);
             await _app.WaitUntil(() => (bool)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["IsRemoved"], 30);
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            Assert.Null(Android.App.ActivityHost.Dialog);
         }
 
     }
@@ -256,16 +254,8 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures?.Count == 1));
 
             // Harmless mistake: Delete with nothing selected gives a notice and removes nothing.
-            string notice = null;
-            _app.OnUi(() =>
-            {
-                attachPage.IsPlatformEnabled = true;
-                MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { notice = a.Message; a.SetResult(true); });
-                attachments.DeleteCommand.Execute(null);
-                return true;
-            });
-            await _app.WaitUntil(() => notice != null);
-            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("AttachmentsPage_Need_Select_Image"), notice);
+            _app.OnUi(() => { attachments.DeleteCommand.Execute(null); return true; });
+            Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("AttachmentsPage_Need_Select_Image"), (await _app.TapDialog()).Message);
 
             // Add from the gallery: the source selector, then the picker.
             Xamarin.Essentials.MediaPicker.PhotoChooser = () => WriteFile("attached.png", Png(30, 30));
@@ -276,6 +266,7 @@ namespace Galdetec.Tests.App
             _app.OnUi(() => { attachments.ShowModalCommand.Execute(null); attachments.ImageSourceSelectorPickCaptureCommand.Execute(null); return true; });
             await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures.Count == 3));
             _app.OnUi(() => { attachments.SelectImagesCommand.Execute(null); attachments.Pictures[2].IsSelected = true; attachments.DeleteCommand.Execute(null); return true; });
+            await _app.TapDialog();
             await _app.WaitUntil(() => _app.OnUi(() => attachments.Pictures.Count == 2));
 
             // View the first.
@@ -297,7 +288,6 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => attachedImages.Select(a => a.EntityId == local.Id).Any(), 30);
             lock (store.Gate)
                 Assert.Equal(uploadedBefore + 1, store.List("AttachedImages").Count(a => a.I("_Owner") == 1));
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
         }
     }
 }

@@ -13,7 +13,6 @@ using Galdetec.App.ViewModels;
 using Galdetec.StandIn;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -24,7 +23,6 @@ namespace Galdetec.Tests.App
 
         public void Dispose()
         {
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             _app.Dispose();
         }
 
@@ -58,10 +56,10 @@ namespace Galdetec.Tests.App
             }
 
             // Duplicate from the saved mileage: a second one with the same itinerary reaches the server.
-            AnswerAlerts();
             var page = await OpenFromList(local.Id);
             var detail = _app.OnUi(() => (MileageExpenseViewModel)page.BindingContext);
             _app.OnUi(() => { detail.DuplicateExpenseCommand.Execute(null); return true; });
+            await _app.TapDialog();
             var both = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 2);
             Assert.Equal(posted[0].S("Notes"), both[1].S("Notes"));
             Assert.Equal(2, both[1].A("MileageLorneDexinerary").Count);
@@ -71,6 +69,7 @@ namespace Galdetec.Tests.App
             await _app.OnUiAsync(() => page.Navigation.PopAsync());
             var original = await OpenFromList(local.Id);
             _app.OnUi(() => { ((MileageExpenseViewModel)original.BindingContext).DeleteExpenseCommand.Execute(null); return true; });
+            await _app.TapDialog();
             var left = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 1);
             Assert.NotEqual(local.ExternalId, left[0].S("ExternalId"));
         }
@@ -146,16 +145,11 @@ namespace Galdetec.Tests.App
         {
             var list = await _app.WaitForPage<SavedExpensesPage>();
             _app.OnUi(() => { ((SavedExpensesViewModel)list.BindingContext).SelectedExpenseData = _app.Resolve<IMileageManager>().GetMileage(id); return true; });
-            var page = await _app.WaitForPage<MileageExpensePage>();
-            _app.OnUi(() => page.IsPlatformEnabled = true);
-            return page;
+            return await _app.WaitForPage<MileageExpensePage>();
         }
 
         private List<Galdetec.App.DTO.Mileage> SavedMileages() =>
             _app.Resolve<IMileageManager>().GetSavedMileagesCurrentUser(_app.Resolve<IProfileManager>().GetActiveUserId()).ToList();
-
-        private void AnswerAlerts() =>
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
 
         private async Task<List<JObject>> WaitForServer(Func<JObject, bool> match, int count)
         {

@@ -9,7 +9,6 @@ using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -40,7 +39,6 @@ namespace Galdetec.Tests.App
                 }
                 Store.Touch(card);
             }
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             _app.Dispose();
         }
 
@@ -80,23 +78,16 @@ namespace Galdetec.Tests.App
             return (page, _app.OnUi(() => (ExpenseViewModel)page.BindingContext));
         }
 
-        /// <summary>Every alert the pages show is answered with <paramref name="accept"/>.</summary>
-        protected void AnswerAlerts(bool accept)
-        {
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(accept));
-        }
-
         protected void Tap(Func<System.Windows.Input.ICommand> command) => _app.OnUi(() => { command().Execute(null); return true; });
 
-        /// <summary>Taps the expense in the saved list: its ExpensePage, alerts answered by the test.</summary>
+        /// <summary>Taps the expense in the saved list: its ExpensePage.</summary>
         protected async Task<ExpenseViewModel> OpenExpense(string externalId)
         {
             var list = _app.OnUi(() => (SavedExpensesViewModel)((MasterDetailPage)_app.App.MainPage).Detail.Navigation.NavigationStack
                 .First(p => p.BindingContext is SavedExpensesViewModel).BindingContext);
             _app.OnUi(() => { list.NavigateToExpense(Local(externalId)); return true; });
             var page = await _app.WaitForPage<ExpensePage>();
-            return _app.OnUi(() => { page.IsPlatformEnabled = true; return (ExpenseViewModel)page.BindingContext; });
+            return _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
         }
 
         protected Galdetec.App.DTO.Expense Local(string externalId) =>
@@ -159,8 +150,8 @@ namespace Galdetec.Tests.App
             await Task.Delay(3000);
             // Undo from the toolbar, confirmed: the expense has its own image, so it goes back to pending reconciliation.
             vm = await OpenExpense(expense.S("ExternalId"));
-            AnswerAlerts(true);
             Tap(() => vm.UndoConciliationCommand);
+            await _app.TapDialog();
             await _app.WaitUntil(() => { lock (Store.Gate) { return !expense.A("ConciliatedWithBankMovementsExternalIds").Any(); } });
             Assert.False(card.B("BankMovementConciliated"));
             Assert.Empty(_app.Resolve<IExpenseBankMovementsRepository>().Select(l => l.ExpenseExternalId == expense.S("ExternalId")));
@@ -236,16 +227,13 @@ namespace Galdetec.Tests.App
         [Fact]
         public async Task APdfTooBigGivesItsNoticeAndAPickedPdfIsUploadedWithTheMovement()
         {
-            var (page, vm) = await OpenCardTransaction();
-            string message = null;
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { message = a.Message; a.SetResult(false); });
-            _app.OnUi(() => page.IsPlatformEnabled = true);
+            var (_, vm) = await OpenCardTransaction();
             try
             {
                 Xamarin.Essentials.FilePicker.FileChooser = () => File("big.pdf", 4000000);
                 Tap(() => vm.AddPdfToConciliateCommand);
-                await _app.WaitUntil(() => message != null);
-                Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("Modal_PdfTooBigBody").Replace("[LIMIT_SIZE]", "4"), message);
+                var dialog = await _app.TapDialog(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("CommonMobileApp_Cancel"));
+                Assert.Equal(Galdetec.App.Helpers.LiteralsHelper.GetLiteral("Modal_PdfTooBigBody").Replace("[LIMIT_SIZE]", "4"), dialog.Message);
 
                 Xamarin.Essentials.FilePicker.FileChooser = () => File("ticket.pdf", 3000);
                 Tap(() => vm.AddPdfToConciliateCommand);

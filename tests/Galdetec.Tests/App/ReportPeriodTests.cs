@@ -54,7 +54,6 @@ namespace Galdetec.Tests.App
             Assert.Equal(ReportStateEnum.Closed, _app.OnUi(() => LocalReport(name).State));
 
             // The company does not let expenses be removed from reports.
-            AnswerAlerts(true);
             lock (Store.Gate)
             {
                 Store.Company["QuiteExpensesEnabled"] = false;
@@ -62,6 +61,7 @@ namespace Galdetec.Tests.App
             try
             {
                 Execute(report.RemoveExpensesOutPeriodCommand);
+                await _app.TapDialog();
                 await _app.WaitUntil(() => _toasts.Shown.Contains(Literal("ReportPage_CanNotRemoveExpense")));
             }
             finally
@@ -74,6 +74,7 @@ namespace Galdetec.Tests.App
             Assert.Equal(id, ServerExpense(outside).I("ReportId"));
 
             Execute(report.RemoveExpensesOutPeriodCommand);
+            await _app.TapDialog();
             await WaitForServer(() => ServerExpense(outside).I("ReportId") == null && ServerReport(id).I("State") == 1);
             Assert.Equal(id, ServerExpense(inside).I("ReportId"));
             await _app.WaitUntil(() => LocalReport(name).State == ReportStateEnum.Open

@@ -16,7 +16,6 @@ using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using Xamarin.Forms.Internals;
 using Xunit;
 
 namespace Galdetec.Tests.App
@@ -163,8 +162,8 @@ namespace Galdetec.Tests.App
 
             var list = await OpenReportList(name);
             var item = _app.OnUi(() => list.MenuItemReportsData.First(r => r.Report.Name == name));
-            AnswerAlerts(true);
             Execute(item.DeleteReportCommand, item);
+            await _app.TapDialog();
 
             await _app.WaitUntil(() => !list.MenuItemReportsData.Contains(item));
             Assert.Null(_app.OnUi(() => LocalReport(name)));
@@ -195,8 +194,8 @@ namespace Galdetec.Tests.App
             await _app.WaitForPage<ReportPage>();
             await WaitForServer(() => ServerExpense(added).I("ReportId") == id);
 
-            AnswerAlerts(true);
             Execute(report.RemoveExpenseCommand, _app.OnUi(() => report.MenuItemExpenseData.First(x => x.SummarizedExpense.ExternalId == kept)));
+            await _app.TapDialog();
             await _app.WaitUntil(() => report.MenuItemExpenseData.All(x => x.SummarizedExpense.ExternalId != kept));
             await WaitForServer(() => ServerExpense(kept).I("ReportId") == null);
             Assert.Equal(id, ServerExpense(added).I("ReportId"));
@@ -266,13 +265,13 @@ namespace Galdetec.Tests.App
             }
             await SignIn();
             var report = await OpenReport(name);
-            AnswerAlerts(true);
 
             // Harmless mistake: confirming while offline.
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             try
             {
                 Execute(report.RecoverReportCommand);
+                await _app.TapDialog();
                 await _app.WaitUntil(() => _toasts.Shown.Contains(Literal("CommonResources_CheckNetwork")));
             }
             finally
@@ -283,6 +282,7 @@ namespace Galdetec.Tests.App
             Assert.Equal(2, ServerReport(id).I("State"));
 
             Execute(report.RecoverReportCommand);
+            await _app.TapDialog();
             await WaitForServer(() => ServerReport(id).I("State") == 7);
             await _app.WaitUntil(() => LocalReport(name).State == ReportStateEnum.Recovered);
             Assert.IsType<SavedReportPage>(_app.CurrentPage);
@@ -293,8 +293,8 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => LocalReport(name).RecoveredDate != null);
             report = await OpenReport(name);
             await _app.WaitUntil(() => report.MenuItemExpenseData.Any());
-            AnswerAlerts(true);
             Execute(report.RemoveExpenseCommand, _app.OnUi(() => report.MenuItemExpenseData.First()));
+            await _app.TapDialog();
             await WaitForServer(() => ServerExpense(expenseId).I("ReportId") == null);
             Execute(report.UndoReportChangesCommand);
             await WaitForServer(() => ServerReport(id).I("State") == 2 && ServerExpense(expenseId).I("ReportId") == id);
@@ -388,15 +388,6 @@ namespace Galdetec.Tests.App
                 return Store.List("Reports").First(r => r.I("ExternalId") == externalId);
             }
         }
-
-        /// <summary>Answers the alerts the page shows from now on, as the user's tap would.</summary>
-        protected void AnswerAlerts(bool accept) => _app.OnUi(() =>
-        {
-            _app.CurrentPage.IsPlatformEnabled = true;
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, alert) => alert.SetResult(accept));
-            return true;
-        });
 
         protected static string NewName(string prefix) => prefix + " " + Guid.NewGuid().ToString("N").Substring(0, 6);
 

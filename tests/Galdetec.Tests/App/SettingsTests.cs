@@ -89,20 +89,13 @@ namespace Galdetec.Tests.App
         {
             var settings = await OpenSettings();
             var currencies = _app.Resolve<ICurrencyRepository>();
-            var page = (Page)_app.CurrentPage;
             foreach (var currency in currencies.Select(x => true).ToList())
             {
                 currencies.Delete(currency);
             }
-            MessagingCenter.Subscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
-            try
-            {
-                await _app.ThroughFirstSynchronization(() => { page.IsPlatformEnabled = true; settings.ResyncAllCommand.Execute(null); });
-            }
-            finally
-            {
-                MessagingCenter.Unsubscribe<Page, Xamarin.Forms.Internals.AlertArguments>(this, Page.AlertSignalName);
-            }
+            var resynchronized = _app.ThroughFirstSynchronization(() => settings.ResyncAllCommand.Execute(null));
+            await _app.TapDialog();
+            await resynchronized;
             Assert.Equal(3, currencies.Count(x => !x.IsRemoved && x.IdProfile == 101));
         }
 
