@@ -88,7 +88,6 @@ namespace Galdetec.Tests.App
             var listPage = await _app.WaitForPage<SavedAdvancePage>();
             var list = (SavedAdvanceViewModel)listPage.BindingContext;
             var name = "Offline " + Guid.NewGuid().ToString("N").Substring(0, 6);
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => a.SetResult(true));
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             try
             {
@@ -105,7 +104,8 @@ namespace Galdetec.Tests.App
                     }
                     var page = await _app.WaitForPage<NewAdvancePage>();
                     var vm = (NewAdvanceViewModel)page.BindingContext;
-                    _app.OnUi(() => { page.IsPlatformEnabled = true; vm.AdvanceData.Name = name; vm.AmountStr = amount; vm.SaveCommand.Execute(null); return true; });
+                    _app.OnUi(() => { vm.AdvanceData.Name = name; vm.AmountStr = amount; vm.SaveCommand.Execute(null); return true; });
+                    await _app.TapDialog();
                     await _app.WaitForPage<SavedAdvancePage>();
                 }
                 Assert.Null(ServerAdvance(name));
@@ -113,7 +113,6 @@ namespace Galdetec.Tests.App
             finally
             {
                 Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.Internet;
-                MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
             }
             await _app.WaitUntil(() => ServerAdvance(name)?.Value<decimal>("totalAmount") == 130m);
         }
