@@ -123,11 +123,11 @@ namespace Galdetec.StandIn
             decimal? money = e.D("Ammount");
             if (type == 5)
             {
-                // The app sends the distance as Ammount; the money is distance x the group's rate.
+                // The app sends the distance as Ammount and reads MileageAmount as the rate; the money is distance x the group's rate.
                 var group = s.Masters("MileageGroup").FirstOrDefault(g => g.I("id") == (e.I("MileageGroupId") ?? owner.I("GroupKmId")));
                 var rate = group?.D("rate") ?? 0;
                 money = Math.Round((e.D("Ammount") ?? 0) * rate, 2);
-                e.Set("MileageGroupId", group?.I("id")).Set("MileageAmount", money);
+                e.Set("MileageGroupId", group?.I("id")).Set("MileageAmount", rate);
                 e.Set("Formula", $"{(e.D("Ammount") ?? 0).ToString(J.Es)} km x {rate.ToString(J.Es)}");
                 e.Set("PaymentTypeId", e.I("PaymentTypeId") ?? owner.I("PaymentTypeKmId")).Set("CategoryId", e.I("CategoryId") ?? owner.I("CategoryKmId"));
                 if (string.IsNullOrWhiteSpace(e.S("Provider")))
@@ -141,6 +141,8 @@ namespace Galdetec.StandIn
             var cat = s.Masters("Category").FirstOrDefault(c => c.I("id") == e.I("CategoryId"));
             var pay = s.Masters("PaymentType").FirstOrDefault(p => p.I("id") == e.I("PaymentTypeId"));
             e.Set("Category", cat?.S("name")).Set("PaymentType", pay?.S("name")).Set("IsRepayable", pay?.B("isRepayable"));
+            // Card transactions arrive on the bank-reconcilable payment types: an expense paid with one can be merged with them.
+            e.Set("IsRealTimeReconcilable", pay?.B("isReconcilable") == true);
             var complete = e.T("Date") != null && e.D("Ammount") != null && cat != null && pay != null;
             e.Set("State", complete ? 80 : e.S("ImagePath") != null ? 65 : 66);
             foreach (var list in new[] { "DynamicFieldValues", "AttachedImages", "CustomVATRateAmounts", "ConciliatedWithBankMovementsExternalIds", "Alerts" })

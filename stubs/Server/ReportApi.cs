@@ -236,7 +236,7 @@ namespace Galdetec.StandIn
             amount / (s.Master("Currency", from)?.D("exchangeRate") ?? 1) * (to.D("exchangeRate") ?? 1);
 
         private static decimal Money(Store s, JObject e, JObject to) =>
-            ToCurrency(s, (e.I("ExpenseTypeId") == 5 ? e.D("MileageAmount") : e.D("Ammount")) ?? 0, e.I("CurrencyId"), to);
+            ToCurrency(s, (e.I("ExpenseTypeId") == 5 ? Math.Round((e.D("Ammount") ?? 0) * (e.D("MileageAmount") ?? 0), 2) : e.D("Ammount")) ?? 0, e.I("CurrencyId"), to);
 
         private static Res ChangeReport(Req r, Func<JObject, JObject> change)
         {

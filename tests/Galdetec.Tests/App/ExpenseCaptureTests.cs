@@ -88,7 +88,7 @@ namespace Galdetec.Tests.App
             }
         }
 
-        protected static string WriteFile(string name, byte[] bytes)
+        internal static string WriteFile(string name, byte[] bytes)
         {
             var path = Path.Combine(Path.GetTempPath(), "galdetec-tests", Guid.NewGuid().ToString("N") + name);
             Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -106,7 +106,7 @@ namespace Galdetec.Tests.App
         /// <summary>
         /// A real PNG: grey pixels, one IDAT chunk.
         /// </summary>
-        protected static byte[] Png(int width, int height)
+        internal static byte[] Png(int width, int height)
         {
             var raw = new MemoryStream();
             for (var y = 0; y < height; y++)

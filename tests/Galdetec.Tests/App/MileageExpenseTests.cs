@@ -47,7 +47,7 @@ namespace Galdetec.Tests.App
             var posted = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 1);
             Assert.Equal("Madrid, España - Toledo, España 67.46 km.", posted[0].S("Notes"));
             Assert.Equal(67.46m, posted[0].D("Ammount"));
-            Assert.Equal(Math.Round(67.46m * 0.26m, 2), posted[0].D("MileageAmount"));
+            Assert.Equal(0.26m, posted[0].D("MileageAmount"));
             Assert.Equal(new[] { "Madrid, España", "Toledo, España" }, posted[0].A("MileageLorneDexinerary").Select(i => (string)i["location"]));
             await _app.WaitUntil(() => SavedMileages().Any(m => m.ExternalId == posted[0].S("ExternalId")));
             var local = _app.OnUi(() => SavedMileages().Single(m => m.ExternalId == posted[0].S("ExternalId")));
@@ -56,6 +56,14 @@ namespace Galdetec.Tests.App
             {
                 Assert.Equal("image/png", (await client.GetAsync(local.MapUrl)).Content.Headers.ContentType.MediaType);
             }
+
+            // After a pull the expense list shows the money: the distance times the group's rate.
+            var listPage = await _app.WaitForPage<SavedExpensesPage>();
+            var list = _app.OnUi(() => (SavedExpensesViewModel)listPage.BindingContext);
+            _app.OnUi(() => { list.RefreshCommand.Execute(null); return true; });
+            var money = _app.OnUi(() => Math.Round(67.46m * 0.26m, 2).ToString("N2"));
+            await _app.WaitUntil(() => list.MenuItemExpenseData.SelectMany(i => i is IGrouping<bool, Galdetec.App.DTO.MenuItemSummarizedExpense> g ? g.Cast<object>() : new[] { i })
+                .OfType<Galdetec.App.DTO.MenuItemSummarizedExpense>().Any(i => i.SummarizedExpense?.ExternalId == local.ExternalId && i.SummarizedExpense.AmmountStr == i.SummarizedExpense.Sign + money), 30);
 
             // Duplicate from the saved mileage: a second one with the same itinerary reaches the server.
             AnswerAlerts();

@@ -41,6 +41,7 @@ namespace Galdetec.Tests.App
                 Store.Touch(card);
             }
             MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            Xamarin.Essentials.MediaPicker.PhotoChooser = null;
             _app.Dispose();
         }
 
@@ -61,7 +62,7 @@ namespace Galdetec.Tests.App
                 var expense = new JObject
                 {
                     ["ExternalId"] = Store.NewId().ToString(), ["Provider"] = _provider, ["Date"] = "2024-05-02T20:00:00", ["Ammount"] = 18,
-                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2, ["IsRealTimeReconcilable"] = true,
+                    ["CurrencyId"] = 1, ["PaymentTypeId"] = 2, ["CategoryId"] = 2,
                     ["ImagePath"] = AppHarness.ServerUrl + "files/taxi"
                 };
                 Api.EnrichExpense(Store, expense, Store.User(1));
@@ -70,10 +71,9 @@ namespace Galdetec.Tests.App
             }
         }
 
-        /// <summary>Signs in, delivers the card-transaction push and taps it: the movement's ExpensePage.</summary>
+        /// <summary>Delivers the card-transaction push and taps it: the movement's ExpensePage.</summary>
         protected async Task<(ExpensePage, ExpenseViewModel)> OpenCardTransaction()
         {
-            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             var n = Store.List("Notifications").Last(x => x.S("action") == "CardTransactionReceivedNotMatch" && x.I("_Owner") == 1);
             (await PushNotificationTests.Push(n)).ContentIntent.Send();
             var page = await _app.WaitForPage<ExpensePage>();
@@ -106,9 +106,43 @@ namespace Galdetec.Tests.App
     public class MergeBankMovementWithExpenseTests : ReconciliationTestsBase
     {
         [Fact]
-        public async Task TappingAnExpenseLinksItToTheMovementOnTheServer()
+        public async Task TappingAReceiptCapturedInTheAppLinksItToTheMovementOnTheServer()
         {
-            var expense = AddCardExpense();
+            // A receipt captured in the app, completed by the user and paid with the company card.
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            Xamarin.Essentials.MediaPicker.PhotoChooser = () => UploadTestsBase.WriteFile("receipt.png", UploadTestsBase.Png(40, 60));
+            var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
+            var expenses = _app.Resolve<IExpenseRepository>();
+            var before = expenses.Select(e => true).Select(e => e.Id).ToList();
+            Tap(() => menu.CaptureExpenseCommand);
+            await _app.WaitUntil(() => expenses.Select(e => !before.Contains(e.Id) && e.ExternalId != null).Any(), 30);
+            var externalId = expenses.Select(e => !before.Contains(e.Id)).Single().ExternalId;
+            var receipt = await OpenExpense(externalId);
+            _app.OnUi(() =>
+            {
+                receipt.Date = new DateTime(2024, 5, 2);
+                receipt.AmmountStr = "42,50";
+                receipt.SelectedCategoryStr = "Restaurante";
+                receipt.SelectedPaymentMethodInt = 2;
+                receipt.ExpenseData.Provider = _provider;
+                receipt.SaveExpenseCommand.Execute(null);
+                return true;
+            });
+            JObject expense;
+            lock (Store.Gate)
+            {
+                expense = Store.List("Expenses").Single(e => e.S("ExternalId") == externalId);
+            }
+            await _app.WaitUntil(() => { lock (Store.Gate) { return expense.S("Provider") == _provider; } }, 30);
+            // The list pulled down brings the server's copy: ready, and real-time reconcilable for its payment type.
+            var list = await _app.WaitForPage<SavedExpensesPage>();
+            var listView = _app.OnUi(() => list.FindByName<ListView>("ExpensesListView"));
+            Assert.True(_app.OnUi(() => { listView.BeginRefresh(); return listView.IsRefreshing; }));
+            await _app.WaitUntil(() => !listView.IsRefreshing, 30);
+            // At a user's pace: a second put of the same expense within 2 s of the first is lost (its duplicate report
+            // reads the seed an edited expense has not got; left as found).
+            await Task.Delay(2000);
+
             var (_, vm) = await OpenCardTransaction();
             Assert.True(_app.OnUi(() => vm.CanReconcileRealTime));
 
@@ -236,6 +270,7 @@ namespace Galdetec.Tests.App
         [Fact]
         public async Task APdfTooBigGivesItsNoticeAndAPickedPdfIsUploadedWithTheMovement()
         {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             var (page, vm) = await OpenCardTransaction();
             string message = null;
             MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (p, a) => { message = a.Message; a.SetResult(false); });
