@@ -101,7 +101,8 @@ namespace Galdetec.Tests.App
         {
             // A receipt captured in the app, completed by the user and paid with the company card.
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
-            Xamarin.Essentials.MediaPicker.PhotoChooser = () => UploadTestsBase.WriteFile("receipt.png", UploadTestsBase.Png(40, 60));
+            // A picture no other test sends: the server refuses a repeated receipt.
+            Xamarin.Essentials.MediaPicker.PhotoChooser = () => UploadTestsBase.WriteFile("receipt.png", UploadTestsBase.Png(44, 66));
             var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
             var expenses = _app.Resolve<IExpenseRepository>();
             var before = expenses.Select(e => true).Select(e => e.Id).ToList();
