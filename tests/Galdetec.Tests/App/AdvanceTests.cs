@@ -88,26 +88,21 @@ namespace Galdetec.Tests.App
             var listPage = await _app.WaitForPage<SavedAdvancePage>();
             var list = (SavedAdvanceViewModel)listPage.BindingContext;
             var name = "Offline " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            async Task Save(string amount)
+            {
+                var vm = (NewAdvanceViewModel)(await _app.WaitForPage<NewAdvancePage>()).BindingContext;
+                _app.OnUi(() => { vm.AdvanceData.Name = name; vm.AmountStr = amount; vm.SaveCommand.Execute(null); return true; });
+                await _app.TapDialog();
+                await _app.WaitForPage<SavedAdvancePage>();
+            }
             Xamarin.Essentials.Connectivity.NetworkAccess = Xamarin.Essentials.NetworkAccess.None;
             try
             {
-                foreach (var amount in new[] { "120", "130" })
-                {
-                    if (amount == "120")
-                    {
-                        Execute(list.NewAdvanceCommand);
-                    }
-                    else
-                    {
-                        await _app.WaitUntil(() => list.ActiveAdvancesData?.Any(a => a.Name == name) == true);
-                        _app.OnUi(() => listPage.FindByName<ListView>("ActiveAdvancesListView").SelectedItem = list.ActiveAdvancesData.First(a => a.Name == name));
-                    }
-                    var page = await _app.WaitForPage<NewAdvancePage>();
-                    var vm = (NewAdvanceViewModel)page.BindingContext;
-                    _app.OnUi(() => { vm.AdvanceData.Name = name; vm.AmountStr = amount; vm.SaveCommand.Execute(null); return true; });
-                    await _app.TapDialog();
-                    await _app.WaitForPage<SavedAdvancePage>();
-                }
+                Execute(list.NewAdvanceCommand);
+                await Save("120");
+                await _app.WaitUntil(() => list.ActiveAdvancesData?.Any(a => a.Name == name) == true);
+                _app.OnUi(() => listPage.FindByName<ListView>("ActiveAdvancesListView").SelectedItem = list.ActiveAdvancesData.First(a => a.Name == name));
+                await Save("130");
                 Assert.Null(ServerAdvance(name));
             }
             finally

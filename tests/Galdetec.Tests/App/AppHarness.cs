@@ -115,6 +115,18 @@ namespace Galdetec.Tests.App
         }
 
         /// <summary>
+        /// Runs the command and returns the new local expense once the server has given it its id.
+        /// </summary>
+        public async Task<Galdetec.App.DTO.Expense> Captured(Func<System.Windows.Input.ICommand> command)
+        {
+            var expenses = Resolve<Galdetec.App.Data.Repositories.Interfaces.IExpenseRepository>();
+            var before = expenses.Select(e => true).Select(e => e.Id).ToList();
+            OnUi(() => { command().Execute(null); return true; });
+            await WaitUntil(() => expenses.Select(e => !before.Contains(e.Id) && e.ExternalId != null).Any(), 30);
+            return expenses.Select(e => !before.Contains(e.Id)).Single();
+        }
+
+        /// <summary>
         /// Does what starts a first synchronization, on the UI thread, and waits until its page has
         /// been shown and the expense list follows it. The pages shown are recorded: a short
         /// synchronization may show its page between two looks at the screen.

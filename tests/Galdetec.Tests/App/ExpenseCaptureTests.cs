@@ -26,7 +26,7 @@ namespace Galdetec.Tests.App
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
             Xamarin.Essentials.MediaPicker.PhotoChooser = () => WriteFile("receipt.png", Png(40, 60));
 
-            var local = await Captured(() => Menu().CaptureExpenseCommand);
+            var local = await _app.Captured(() => Menu().CaptureExpenseCommand);
 
             var remote = Expenses().Single(e => (string)e["RepositoryId"] == local.Seed);
             Assert.Equal((string)remote["ExternalId"], local.ExternalId);
@@ -61,18 +61,6 @@ namespace Galdetec.Tests.App
 
         protected SavedExpensesViewModel List() => _app.OnUi(() => (SavedExpensesViewModel)((MasterDetailPage)_app.App.MainPage).Detail.Navigation.NavigationStack
             .First(p => p.BindingContext is SavedExpensesViewModel).BindingContext);
-
-        /// <summary>
-        /// Runs the command and returns the new local expense once the server has given it its id.
-        /// </summary>
-        protected async Task<Galdetec.App.DTO.Expense> Captured(Func<ICommand> command)
-        {
-            var expenses = _app.Resolve<IExpenseRepository>();
-            var before = expenses.Select(e => true).Select(e => e.Id).ToList();
-            _app.OnUi(() => { command().Execute(null); return true; });
-            await _app.WaitUntil(() => expenses.Select(e => !before.Contains(e.Id) && e.ExternalId != null).Any(), 30);
-            return expenses.Select(e => !before.Contains(e.Id)).Single();
-        }
 
         protected async Task WaitForToast(string key)
         {
@@ -184,7 +172,7 @@ namespace Galdetec.Tests.App
                     .SelectMany(m => StartTests.Descendants(m.FindByName<StackLayout>("stkFSContainer"))).OfType<Button>().FirstOrDefault(b => b.Command != null)) != null);
                 var size = 2000 + Expenses().Length;
                 Xamarin.Essentials.FilePicker.FileChooser = () => WriteFile("ticket.pdf", Pdf(size));
-                var picked = await Captured(() => understood.Command);
+                var picked = await _app.Captured(() => understood.Command);
                 Assert.NotNull(Expenses().Single(e => (string)e["RepositoryId"] == picked.Seed)["ImagePath"]);
             }
             var list = List();

@@ -104,11 +104,7 @@ namespace Galdetec.Tests.App
             // A picture no other test sends: the server refuses a repeated receipt.
             Xamarin.Essentials.MediaPicker.PhotoChooser = () => UploadTestsBase.WriteFile("receipt.png", UploadTestsBase.Png(44, 66));
             var menu = _app.OnUi(() => (MenuViewModel)((MasterDetailPage)_app.App.MainPage).Master.BindingContext);
-            var expenses = _app.Resolve<IExpenseRepository>();
-            var before = expenses.Select(e => true).Select(e => e.Id).ToList();
-            Tap(() => menu.CaptureExpenseCommand);
-            await _app.WaitUntil(() => expenses.Select(e => !before.Contains(e.Id) && e.ExternalId != null).Any(), 30);
-            var externalId = expenses.Select(e => !before.Contains(e.Id)).Single().ExternalId;
+            var externalId = (await _app.Captured(() => menu.CaptureExpenseCommand)).ExternalId;
             var receipt = await OpenExpense(externalId);
             _app.OnUi(() =>
             {
