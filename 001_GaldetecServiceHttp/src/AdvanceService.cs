@@ -63,8 +63,10 @@ namespace Galdetec.Service.Http
 
             var apiPostResponse = await PostAsync<PostAdvanceResponse>(url, serializeData);
 
-            // PostAsync returns null after a forced logout. Reading Succeeded would then throw
-            // NullReferenceException.
+            // PostAsync returns null after a forced logout. That case is reported as a failed result.
+            if (apiPostResponse == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             var apiResultData = new ApiResult<T>()
             {
                 Succeeded = apiPostResponse.Succeeded,
@@ -85,6 +87,9 @@ namespace Galdetec.Service.Http
 
             // StatusCode is not copied here, unlike in PostAdvance. Callers of PutAdvance see the
             // default value.
+            if (apiPostResponse == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             var apiResultData = new ApiResult<T>()
             {
                 Succeeded = apiPostResponse.Succeeded,
