@@ -56,10 +56,9 @@ namespace Galdetec.Service.Http
 
         private async Task<IEnumerable<T>> GetDynamicFields<T>(DateTime timestamp, string code, EntityTypeCustomField entityTypeCustomField)
         {
-            // The timestamp is formatted with the current culture's default DateTime format,
-            // unlike GetDynamicFieldItems which uses round-trip "O"; values here are also not
+            // The timestamp is sent as a URL-encoded round-trip "O" value; the code is not
             // URL-encoded, so a code containing '&' or '=' changes the query.
-            var urlResource = $"Api/Masters/DynamicField?UpdatedAt={timestamp}&TypeEntityCustomField={(int)entityTypeCustomField}&code={code}";
+            var urlResource = $"Api/Masters/DynamicField?UpdatedAt={Uri.EscapeDataString(timestamp.ToString("O"))}&TypeEntityCustomField={(int)entityTypeCustomField}&code={code}";
 
             return await GetAsync<IEnumerable<T>>(urlResource);
         }
