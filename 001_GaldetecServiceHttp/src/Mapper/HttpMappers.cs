@@ -787,10 +787,8 @@ namespace Galdetec.Service.Http.Mapper
                         // An id such as "abc-12x" with IdProfile 12 is left as it is.
                         if (externalId.EndsWith("-" + src.IdProfile.ToString()))
                         {
-                            // The pattern is built from the digits of an int plus a dash, so it
-                            // has no regex metacharacters and matches literally. Only the text
-                            // before the first match is kept.
-                            dest.ExternalId = Regex.Split(externalId, "-" + src.IdProfile.ToString())[0];
+                            // Only the trailing dash and profile id are removed.
+                            dest.ExternalId = externalId.Substring(0, externalId.Length - ("-" + src.IdProfile.ToString()).Length);
                         }
                         else
                         {
@@ -841,7 +839,7 @@ namespace Galdetec.Service.Http.Mapper
 
                         if (externalId.EndsWith("-" + src.IdProfile.ToString()))
                         {
-                            dest.ExternalId = Regex.Split(externalId, "-" + src.IdProfile.ToString())[0];
+                            dest.ExternalId = externalId.Substring(0, externalId.Length - ("-" + src.IdProfile.ToString()).Length);
                         }
                         else
                         {
@@ -952,7 +950,7 @@ namespace Galdetec.Service.Http.Mapper
 
                         if (externalId.EndsWith("-" + src.IdProfile.ToString()))
                         {
-                            dest.ExternalId = Regex.Split(externalId, "-" + src.IdProfile.ToString())[0];
+                            dest.ExternalId = externalId.Substring(0, externalId.Length - ("-" + src.IdProfile.ToString()).Length);
                         }
                         else
                         {
