@@ -38,7 +38,15 @@ namespace Galdetec.Service.Http
             if (1 == myTurn)
             {
                 // First refresh token
-                await identityServerService.RefreshToken();
+                try
+                {
+                    await identityServerService.RefreshToken();
+                }
+                catch
+                {
+                    ReleaseTurn();
+                    throw;
+                }
             }
             else
             {
