@@ -33,6 +33,8 @@ namespace Galdetec.App.Droid.Components
         {
             base.OnElementChanged(e);
 
+            if (e.NewElement == null || Control == null) return;
+
             // 1900-01-01 marks "no date picked"; that date shows the culture date format in grey
             // instead of a date.
             var defaultDate = new DateTime(1900, 1, 1, 00, 00, 000);
