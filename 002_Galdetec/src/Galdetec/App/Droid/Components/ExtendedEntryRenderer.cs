@@ -22,6 +22,7 @@ namespace Galdetec.App.Droid.Components
 	{
 		private const int MinDistance = 10;
 		private float _downX, _downY, _upX, _upY;
+		private bool _swipeRaised;
 		private readonly string _decimalPoint = ".";
 		private readonly string _decimalComma = ",";
 		private readonly string _negativeSign = "-";
@@ -37,6 +38,11 @@ namespace Galdetec.App.Droid.Components
 		protected override void OnElementChanged(ElementChangedEventArgs<Entry> e)
 		{
 			base.OnElementChanged(e);
+			if (e.NewElement == null)
+			{
+				Touch -= HandleTouch;
+				return;
+			}
 			var extendedEntry = (ExtendedEntry)Element;
 			if (Control != null && e.NewElement != null && e.NewElement.IsPassword)
 			{
@@ -87,12 +93,14 @@ namespace Galdetec.App.Droid.Components
 				case MotionEventActions.Down:
 					_downX = e.Event.GetX();
 					_downY = e.Event.GetY();
+					_swipeRaised = false;
 					break;
 				case MotionEventActions.Up:
 				// Move and Cancel are measured like Up, so a swipe can fire while the finger is
 				// still moving.
 				case MotionEventActions.Move:
 				case MotionEventActions.Cancel:
+					if (_swipeRaised) break;
 
 					_upX = e.Event.GetX();
 					_upY = e.Event.GetY();
@@ -108,6 +116,7 @@ namespace Galdetec.App.Droid.Components
 						// Have we swiped at least minimum distance?
 						if (Math.Abs(deltaX) > MinDistance)
 						{
+							_swipeRaised = true;
 							// Did we swipe right to left?
 							if (deltaX < 0)
 							{
