@@ -58,9 +58,9 @@ namespace Galdetec.App.Droid.Components
                 int width = Math.Min((int) sourceRectangle.Width, (int) cropRectangle.Width);
                 int height = Math.Min((int) sourceRectangle.Height, (int) cropRectangle.Height);
 
-                // Screen units are converted to pixels: a crop at x 30, width 100 with scale 10
-                // takes pixels 300 to 1300.
-                Rect cropRect = new Rect((int)(cropX * widthScale), (int)(cropY * heightScale), (int)((cropX + width) * widthScale), (int)((cropY + height) * heightScale));
+                // Screen units relative to the source origin are converted to pixels: a crop at
+                // x 30 from the origin, width 100 with scale 10 takes pixels 300 to 1300.
+                Rect cropRect = new Rect((int)((cropX - sourceRectangle.X) * widthScale), (int)((cropY - sourceRectangle.Y) * heightScale), (int)((cropX - sourceRectangle.X + width) * widthScale), (int)((cropY - sourceRectangle.Y + height) * heightScale));
 
                 // Rgb565 drops alpha, which JPEG output cannot keep anyway.
                 using (Bitmap resizedBitmap = Bitmap.CreateBitmap(cropRect.Width(), cropRect.Height(), Bitmap.Config.Rgb565))
@@ -94,7 +94,7 @@ namespace Galdetec.App.Droid.Components
                 int width = Math.Min((int) sourceRectangle.Width, (int) cropRectangle.Width);
                 int height = Math.Min((int) sourceRectangle.Height, (int) cropRectangle.Height);
 
-                Rect cropRect = new Rect((int)(cropX * widthScale), (int)(cropY * heightScale), (int)((cropX + width) * widthScale), (int)((cropY + height) * heightScale));
+                Rect cropRect = new Rect((int)((cropX - sourceRectangle.X) * widthScale), (int)((cropY - sourceRectangle.Y) * heightScale), (int)((cropX - sourceRectangle.X + width) * widthScale), (int)((cropY - sourceRectangle.Y + height) * heightScale));
 
                 using (Bitmap resizedBitmap = Bitmap.CreateBitmap(cropRect.Width(), cropRect.Height(), Bitmap.Config.Rgb565))
                 {
