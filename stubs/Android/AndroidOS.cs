@@ -394,6 +394,8 @@ namespace Android.OS
         {
         }
 
+        public static Java.IO.File DataDirectory => new Java.IO.File(Android.App.ActivityHost.DataDirectory);
+
         public static string DirectoryDcim => "DCIM";
 
         public static string DirectoryDocuments => "Documents";

@@ -22,7 +22,7 @@ namespace Galdetec.App.Droid.Core
             activityManager = (ActivityManager)Application.Context.GetSystemService(Context.ActivityService);
             memInfo = new ActivityManager.MemoryInfo();
             activityManager.GetMemoryInfo(memInfo);
-            internalStorageInfo = GetStorageInformation(Android.OS.Environment.GetExternalStoragePublicDirectory("").ToString());
+            internalStorageInfo = GetStorageInformation(Android.OS.Environment.DataDirectory.Path);
             removableStorageInfo = GetStorageInformation(Android.OS.Environment.GetExternalStoragePublicDirectory("").ToString());
         }
 
