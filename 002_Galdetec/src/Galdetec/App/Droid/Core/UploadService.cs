@@ -47,7 +47,7 @@ namespace Galdetec.App.Droid.Core
 
         protected override void OnHandleWork(Intent intent)
         {
-            // The work runs on a task that is not awaited, so OnHandleWork returns before the POST
+            // The work runs on a task that is waited on, so OnHandleWork returns only after the POST
             // is done.
             Task.Run(async () =>
             {
@@ -86,7 +86,7 @@ namespace Galdetec.App.Droid.Core
                     Analytics.TrackEvent("Failed Upload", new Dictionary<string, string> { {"Exception: ", $"{ex.Message} - {_deviceInfoProvider.AppVersion} - {_deviceInfoProvider.OS}"} });
                     BroadcastUploadResult(false, null, parameters: parameters);
                 }
-            });
+            }).GetAwaiter().GetResult();
         }
 
         public static void EnqueueWork(Context context, Intent work)
