@@ -140,12 +140,18 @@ namespace Galdetec.App.Droid
 			}			
 		}
 
-		// Every activity result, whatever its code, is handled as a captured photo at
-		// Documents/.crop/temporaryImage.jpg. The media scanner is told about the file before
-		// subscribers receive its path.
+		// A result other than Ok is reported as a cancelled capture. An Ok result is handled as a
+		// captured photo at Documents/.crop/temporaryImage.jpg. The media scanner is told about
+		// the file before subscribers receive its path.
 		protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
 		{
 			base.OnActivityResult(requestCode, resultCode, data);
+
+			if (resultCode != Result.Ok)
+			{
+				OnPictureCancelled?.Invoke(null, new MediaPickerArgs());
+				return;
+			}
 
 			var documentsDirectory = new Java.IO.File(Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryDocuments), ".crop");
 			if (!documentsDirectory.Exists())
