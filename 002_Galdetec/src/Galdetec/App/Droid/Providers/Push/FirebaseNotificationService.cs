@@ -79,7 +79,7 @@ namespace Galdetec.App.Droid.Providers.Push
 
             // Blocks this receiving thread, polling every 500 ms, until the application has built
             // its Autofac container.
-            while (_app.Container == null)
+            while (_app?.Container == null)
             {
                 Thread.Sleep(500);
                 _app = (GaldetecApplication)(Xamarin.Forms.Application.Current);
