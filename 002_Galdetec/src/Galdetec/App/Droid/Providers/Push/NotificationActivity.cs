@@ -17,9 +17,11 @@ namespace Galdetec.App.Droid.Providers.Push
             // Closes this activity so the screen beneath it stays visible; the notification is
             // then handed over.
             OnBackPressed();
-            // Subscribers to "OpenNotifications" may receive null when the extras hold no Id,
+            // Nothing is sent to "OpenNotifications" when the extras hold no Id,
             // Title or Message.
-            MessagingCenter.Send<Notification>(NotificationsHelper.ProcessNotificationWithClosedApp(Intent), "OpenNotifications");
+            var notification = NotificationsHelper.ProcessNotificationWithClosedApp(Intent);
+            if (notification != null)
+                MessagingCenter.Send<Notification>(notification, "OpenNotifications");
         }
     }
 }
