@@ -18,6 +18,7 @@ namespace Galdetec.App.Droid.Providers
         {
             var taskCompletionSource = new TaskCompletionSource<bool>();
             Toast.MakeText(Application.Context, description, ToastLength.Short).Show(); 
+            taskCompletionSource.TrySetResult(true);
             return taskCompletionSource.Task;
         }
 
