@@ -133,6 +133,11 @@ namespace Java.IO
                 stream.Write(buffer, 0, buffer.Length);
             }
         }
+
+        /// <summary>Each Write closes the file itself, so there is nothing left to release.</summary>
+        public void Close()
+        {
+        }
     }
 }
 

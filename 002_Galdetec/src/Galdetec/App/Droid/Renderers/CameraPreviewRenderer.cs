@@ -103,6 +103,8 @@ namespace Galdetec.App.Droid.Renderers
                 {
                     cameraPreview.Preview.StopPreview();
                     Java.IO.FileOutputStream outputs = new Java.IO.FileOutputStream(file);
+                    outputs.Write(data);
+                    outputs.Close();
 
                     var realImage = Android.Graphics.BitmapFactory.DecodeByteArray(data, 0, data.Length);
                     // Scaled to 1200 px wide with the aspect ratio kept.
@@ -139,18 +141,22 @@ namespace Galdetec.App.Droid.Renderers
 
                     _oldControl.ProcessPicture(bitmapData);
 
-                    // Subscribing again and restarting the preview re-arms the next tap. These
-                    // lines are skipped when a file exception is caught.
+                    // Subscribing again and restarting the preview re-arms the next tap. The file
+                    // exception handlers below do the same.
                     cameraPreview.Click += OnCameraPreviewClicked;
                     cameraPreview.Preview.StartPreview();
                 }
                 catch (Java.IO.FileNotFoundException fnfe)
                 {
                     System.Console.WriteLine("Info", "File not found: " + fnfe.Message);
+                    cameraPreview.Click += OnCameraPreviewClicked;
+                    cameraPreview.Preview.StartPreview();
                 }
                 catch (Java.IO.IOException ioe)
                 {
                     System.Console.WriteLine("TAG", "Error accessing file: " + ioe.Message);
+                    cameraPreview.Click += OnCameraPreviewClicked;
+                    cameraPreview.Preview.StartPreview();
                 }
                 catch (Exception ex)
                 {
