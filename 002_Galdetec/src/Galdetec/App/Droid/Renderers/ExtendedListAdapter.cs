@@ -40,9 +40,8 @@ namespace Galdetec.App.Droid.Renderers
                 var viewText = sender as TextView;
                 var list = textView.Parent as ListView;
                 var vg = list.Parent as ViewGroup;
-                // The item index comes from the tapped view's position among the list's current
-                // children, not from the position argument.
-                var pos = list.IndexOfChild(viewText);
+                // The item index comes from the position argument this row was created for.
+                var pos = position;
                 _secondaryItems[pos].Command.Execute(_secondaryItems[pos].CommandParameter);
                 vg.RemoveView(list);
             };
