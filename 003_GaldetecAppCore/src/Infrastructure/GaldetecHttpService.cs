@@ -144,6 +144,7 @@ namespace Galdetec.App.Core.Infrastructure {
             // that may take a while on the server.
             using (var client = new HttpClient(new GaldetecNativeMessageHandler(_baseUrl, _publicKeys, _rawData, _passPhrase) { DisableCaching = true, Timeout = new TimeSpan(0, 6, 0) }))
             {
+                client.Timeout = new TimeSpan(0, 6, 0);
                 AddAccessToken(client, token);
                 AddDeviceInfo(client);
                 StringContent postContent = type != null ? new StringContent(obj, Encoding.UTF8, type) : new StringContent(obj, Encoding.UTF8, "application/json");
