@@ -17,9 +17,12 @@ namespace Galdetec.App.Core.Synchronization
             _context = context;
             // A connection allows only one open transaction, so this polls every 200 ms until the
             // current one ends, blocking the calling thread.
-            while (_context.IsInTransaction)
-                Task.Delay(200).GetAwaiter().GetResult();
-            _context.BeginTransaction();
+            lock (_context)
+            {
+                while (_context.IsInTransaction)
+                    Task.Delay(200).GetAwaiter().GetResult();
+                _context.BeginTransaction();
+            }
         }
         /// <summary>
         /// Only sets a flag. The actual commit happens in Dispose.
