@@ -153,8 +153,8 @@ var changedEntitiesCache = context.Local.ChangedEntities;
                         $"File:{nameof(TwoWaySyncStrategy)}.cs Function:{nameof(Synchronize)} ModelType:{typeof(TEntity)} Exception.Message:{ex.Message}"));
             }
 
-            // On exception the result is an empty default SyncResult; callers get no failure flag.
-            return new SyncResult();
+            // On exception the result is an empty SyncResult flagged as failed.
+            return new SyncResult { HasFailedDownloads = true };
         }
 
         private async Task<ServerResults<TEntity>> UpdateServer<TEntity>(ISynchronizationEntityProxy<TEntity> proxy, List<TEntity> entities)
@@ -212,10 +212,9 @@ var changedEntitiesCache = context.Local.ChangedEntities;
                     Crashes.TrackError(
                         new Exception(
                             $"File:{nameof(TwoWaySyncStrategy)}.cs Function:{nameof(UpdateServer)} ModelType:{typeof(TEntity)} Exception.Message:{ex.Message}"));
+                    // A failed upload is rethrown after logging, so no sync states change.
+                    throw;
                 }
-
-                // A failed upload returns empty results, so no sync states change.
-                return new ServerResults<TEntity>();
             }
 
             return new ServerResults<TEntity>();
