@@ -127,7 +127,7 @@ namespace Galdetec.App.Core.Synchronization
 
                         // Waits in slices of up to five minutes, rechecking availability after
                         // each wake-up.
-                        while (!_connectivity.IsNetworkAvailable)
+                        while (!_connectivity.IsNetworkAvailable && !token.IsCancellationRequested)
                         {
                             await WaitUntilConnectedAgainOrTimeout(TimeSpan.FromMinutes(5), token);
                         }
@@ -138,7 +138,7 @@ namespace Galdetec.App.Core.Synchronization
 
                         // Incomplete jobs go to the back of the queue to be retried after jobs
                         // queued meanwhile.
-                        if (!synchronizationTask.IsCompleted)
+                        if (!synchronizationTask.IsCompleted && !token.IsCancellationRequested)
                         {
                             PushSynchronization(synchronizationTask);
                         }
