@@ -52,11 +52,22 @@ namespace Galdetec.App.Behaviors
 
             if (regexp != null)
             {
-                // Empty text counts as valid. A match running over 250 ms throws
-                // RegexMatchTimeoutException, which isn't caught here.
-                IsValid = string.IsNullOrEmpty(regexp) || string.IsNullOrEmpty(e.NewTextValue) ||
-                          Regex.IsMatch(e.NewTextValue, regexp,
-                              RegexOptions.None, TimeSpan.FromMilliseconds(250));
+                // Empty text counts as valid. A malformed pattern, or a match running over 250 ms,
+                // counts as invalid.
+                try
+                {
+                    IsValid = string.IsNullOrEmpty(regexp) || string.IsNullOrEmpty(e.NewTextValue) ||
+                              Regex.IsMatch(e.NewTextValue, regexp,
+                                  RegexOptions.None, TimeSpan.FromMilliseconds(250));
+                }
+                catch (ArgumentException)
+                {
+                    IsValid = false;
+                }
+                catch (RegexMatchTimeoutException)
+                {
+                    IsValid = false;
+                }
 
                 ((Entry)sender).TextColor = IsValid
                     ? Color.Gray
