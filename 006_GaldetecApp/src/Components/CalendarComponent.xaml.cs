@@ -77,14 +77,13 @@ namespace Galdetec.App.Components
         );
 
         /// <summary>
-        /// This default collection is one instance shared by every CalendarComponent that never
-        /// sets its own list.
+        /// Each CalendarComponent that never sets its own list gets its own default collection.
         /// </summary>
         public static readonly BindableProperty DisabledDatesListProperty = BindableProperty.Create(
             propertyName: "DisabledDatesList",
             returnType: typeof(ObservableCollection<DateTime>),
             declaringType: typeof(CalendarComponent),
-            defaultValue: new ObservableCollection<DateTime>(),
+            defaultValueCreator: bindable => new ObservableCollection<DateTime>(),
             defaultBindingMode: BindingMode.OneWay,
             propertyChanged: DisabledDatesPropertyChanged
         );
@@ -175,6 +174,7 @@ namespace Galdetec.App.Components
         public CalendarComponent()
         {
             InitializeComponent();
+            DisabledDatesPropertyChanged(this, null, DisabledDatesList);
         }
 
 
@@ -211,7 +211,7 @@ namespace Galdetec.App.Components
 
             // The first day of the period is the selection by default, so a rebuild forgets any
             // day the user picked.
-            _selectedDate = IniDate;
+            _selectedDate = IniDate.Date;
 
             CreateButtons(IniDate);
         }
@@ -254,9 +254,8 @@ namespace Galdetec.App.Components
                         LabelStyle = (Style)Application.Current.Resources["CalendarDayLabel"]
                     };
 
-                    // The comparison includes the time of day. If IniDate has a time part, its own
-                    // midnight cell falls outside the period and cannot be tapped.
-                    if (dateForBtn >= IniDate && dateForBtn <= FinalDate)
+                    // The start of the period is compared by calendar day, ignoring its time part.
+                    if (dateForBtn >= IniDate.Date && dateForBtn <= FinalDate)
                     {
                         dayCalendarComp.DayBackgroundColor = PeriodBackgroundColor;
                         var gestureRecognizer = new TapGestureRecognizer();
@@ -418,18 +417,16 @@ namespace Galdetec.App.Components
                     // selection back to IniDate.
                     if (e.Action == NotifyCollectionChangedAction.Reset)
                     {
-                        view._selectedDate = view.IniDate;
-                        view.CreateButtons(view.IniDate);
+                        view._selectedDate = view.IniDate.Date;
+                        view.CreateButtons(view._currentYearMonth);
                     }
                 };
                 if (newValue is ObservableCollection<DateTime> disabledDatesList)
                 {
-                    foreach (var date in disabledDatesList)
+                    foreach (var day in view._calendarDays)
                     {
-                        // Days are toggled here instead of being disabled outright. A date that
-                        // was already disabled when this grid was built gets switched back to
-                        // enabled.
-                        view.ToggleDisableDate(date);
+                        // Each shown day is enabled or disabled according to the new list.
+                        day.IsDayEnabled = !disabledDatesList.Contains(day.DateOfCalendar);
                     }
                 }
             }
