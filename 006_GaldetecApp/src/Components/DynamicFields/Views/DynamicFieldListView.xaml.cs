@@ -26,18 +26,16 @@ namespace Galdetec.App.Components.DynamicFields.Views
             get => (IList<DynamicField>)GetValue(ItemsProperty);
             set
             {
-                // Skipping an equal list stops the loop through the property-changed callback,
-                // which assigns Items again and would otherwise rebuild the children every time.
+                // Skipping an equal list leaves the existing children as they are.
                 if (Equals(Items, value))
                 {
                     return;
                 }
 
+                // Every accepted assignment clears and rebuilds all child views through the
+                // changed callback, so editing the list in place shows nothing until a different
+                // list is assigned.
                 SetValue(ItemsProperty, value);
-
-                // Every accepted assignment clears and rebuilds all child views, so editing the
-                // list in place shows nothing until a different list is assigned.
-                LoadData(value);
 
                 OnPropertyChanged();
             }
@@ -79,15 +77,15 @@ namespace Galdetec.App.Components.DynamicFields.Views
         }
 
         /// <summary>
-        /// The default is one shared empty list. Its changed callback assigns Items, whose setter
-        /// compares the values before setting them again.
+        /// The default is one shared empty list. Its changed callback rebuilds the child views
+        /// from the new value.
         /// </summary>
         public static BindableProperty ItemsProperty =
             BindableProperty.Create(nameof(Items), typeof(IList<DynamicField>), typeof(DynamicFieldListView),
                 new List<DynamicField>(), BindingMode.OneWay, null, null,
                 (bindable, oldValue, newValue) =>
                 {
-                    ((DynamicFieldListView)bindable).Items = (IList<DynamicField>)newValue;
+                    ((DynamicFieldListView)bindable).LoadData((IList<DynamicField>)newValue);
                 });
     }
 }
