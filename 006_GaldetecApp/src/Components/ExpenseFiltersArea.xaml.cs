@@ -38,8 +38,8 @@ namespace Galdetec.App.Components
             {
                 var filterToShow = new List<FilterToShow>();
 
-                // FiltersSelected and its PaymentTypeFilters must not be null here, but the
-                // property's default value is null.
+                // FiltersSelected may be null here, since the property's default value is null.
+                if (FiltersSelected != null)
                 foreach (var filter in FiltersSelected.PaymentTypeFilters)
                 {
                     filterToShow.Add(
@@ -61,7 +61,7 @@ namespace Galdetec.App.Components
 
                 // The strip shows or hides from HasFiltersSelected, not from the count of
                 // payment-type tags.
-                IsVisible = FiltersSelected.HasFiltersSelected;
+                IsVisible = FiltersSelected != null && FiltersSelected.HasFiltersSelected;
             }
         }
 
