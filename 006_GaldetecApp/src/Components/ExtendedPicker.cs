@@ -342,7 +342,7 @@ namespace Galdetec.App.Components
             // Items must not be null here. Each entry is copied, so marking the copies leaves the
             // bound models untouched.
             List<ExtendedPickerListModel> items = Items.Select(x => new ExtendedPickerListModel() { Id = x.Id, Text = x.Text, Hits = x.Hits, IsSelected = false, Type = ExtendedPickerValueType.Normal }).ToList();
-            var disabledItemExist = items.Any(x => x.IsDisabled && x.Text.Equals(NoSelectedValue));
+            var disabledItemExist = items.Any(x => x.Text.Equals(NoSelectedValue));
 
             if (items.Any(x => x.Text.Equals(NoSelectedValue)))
             {
