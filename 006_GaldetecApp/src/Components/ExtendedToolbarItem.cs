@@ -88,30 +88,30 @@ namespace Galdetec.App.Components
                     if (item.Position != null)
                     {
                         bool isadded = false;
-                        int index = 0;
-                        foreach (ExtendedToolbarItem i in items)
+                        int index = parent.ToolbarItems.Count;
+                        foreach (var i in items.OfType<ExtendedToolbarItem>())
                         {
                             // isadded keeps the first match. A later, larger position cannot move
                             // the index.
                             if (item.Position < i.Position && !isadded)
 
                             {
-                                index = items.IndexOf(i);
+                                index = parent.ToolbarItems.IndexOf(i);
 
                                 isadded = true;
                             }
                         }
 
-                        items.Insert(index, item);
+                        parent.ToolbarItems.Insert(index, item);
                     }
                     else
-                        items.Add(item);
+                        parent.ToolbarItems.Add(item);
                 }
             }
             else
             {
                 if (items.Contains(item))
-                    items.Remove(item);
+                    parent.ToolbarItems.Remove(item);
             }
         }
     }
