@@ -87,6 +87,8 @@ namespace Galdetec.App.Components
             {
                 if (_cropWidth == value)
                     return;
+                if (_initValues)
+                    SetBounds();
                 _cropWidth = value;
                 OnPropertyChanged(nameof(CropWidth));
                 SetBounds();
@@ -100,6 +102,8 @@ namespace Galdetec.App.Components
             {
                 if (_cropHeight == value)
                     return;
+                if (_initValues)
+                    SetBounds();
                 _cropHeight = value;
                 OnPropertyChanged(nameof(CropHeight));
                 SetBounds();
