@@ -13,9 +13,14 @@ namespace Galdetec.App.Components
     {
         /// <summary>
         /// Shared by every NotificationArea instance, and each new instance resets it to null. It
-        /// holds the list that was last rendered, so an equal list set again skips the rebuild.
+        /// holds the list that was last rendered by any instance.
         /// </summary>
         public static List<NotificationAreaElement> lastValue;
+
+        /// <summary>
+        /// The list this instance last rendered, so an equal list set again skips the rebuild.
+        /// </summary>
+        private List<NotificationAreaElement> _lastRenderedValue;
 
         /// <summary>
         /// Static and last written by GetExpandableArea, so it holds the item count of the most
@@ -34,8 +39,8 @@ namespace Galdetec.App.Components
             BindableProperty.Create(nameof(NotificationElement), typeof(NotificationAreaElement),
                 typeof(NotificationArea), defaultBindingMode: BindingMode.TwoWay, propertyChanged: RefreshControl);
         /// <summary>
-        /// The list is compared with lastValue element by element through SequenceEqual, which uses
-        /// NotificationAreaElement's Equals.
+        /// The list is compared with the list this control last rendered element by element through
+        /// SequenceEqual, which uses NotificationAreaElement's Equals.
         /// </summary>
         public static readonly BindableProperty NotificationElementsProperty =
             BindableProperty.Create(nameof(NotificationElements), typeof(List<NotificationAreaElement>),
@@ -101,12 +106,12 @@ namespace Galdetec.App.Components
                 bool isEqual = false;
                 // Comparison happens only when both lists are non-empty. An empty list on either
                 // side always counts as different, so it rebuilds.
-                if (param != null && lastValue != null && param.Any() && lastValue.Any())
+                if (param != null && control._lastRenderedValue != null && param.Any() && control._lastRenderedValue.Any())
                 {
-                    // The list is compared with lastValue by reference first. If the caller
-                    // mutates the same list object and sets it again, the two compare equal and
-                    // nothing is redrawn.
-                    isEqual = param.SequenceEqual(lastValue);
+                    // The list is compared with this control's last rendered list by reference
+                    // first. If the caller mutates the same list object and sets it again, the two
+                    // compare equal and nothing is redrawn.
+                    isEqual = param.SequenceEqual(control._lastRenderedValue);
                 }
 
                 if (!isEqual)
@@ -114,6 +119,7 @@ namespace Galdetec.App.Components
                     // The reference is cached, not a copy, so later changes to this list also
                     // change lastValue.
                     lastValue = param;
+                    control._lastRenderedValue = param;
                     control.Notifications.Children.Clear();
                     foreach (NotificationAreaElement notificationElement in param)
                     {
