@@ -30,7 +30,7 @@ namespace Galdetec.App.Components
             {
                 // IsShown is read when the queued delegate runs, not when it is queued. Rapid Show
                 // and Hide calls can therefore both draw the final state.
-                Device.BeginInvokeOnMainThread(() => OnDraw(IsShown));
+                Device.BeginInvokeOnMainThread(() => OnDraw?.Invoke(IsShown));
             }
         }
     }
