@@ -202,6 +202,10 @@ using Xamarin.Forms.Xaml;
 			// to finish before hiding it.
 			await this.TranslateTo(0, 70, AnimationDuration);
 
+			// The bar was opened again while it was sliding down, so it stays shown.
+			if (IsOpen)
+				return;
+
 			// Resets IsOpen once the bar is hidden, so the next true value raises IsOpenChanged
 			// again and reopens it.
 			IsOpen = IsVisible = false;
