@@ -139,6 +139,11 @@ namespace Galdetec.App.Components
                     ButtonText.Text = CloseText;
                 }
             }
+            else if (propertyName == IsOpenProperty.PropertyName)
+            {
+                ButtonText.Text = IsOpen ? CloseText : OpenText;
+                ButtonIcon.Source = IsOpen ? _iconOpened : _iconClosed;
+            }
         }
     }
 }
