@@ -52,11 +52,10 @@ namespace Galdetec.App.Managers
             var body = JsonConvert.DeserializeObject<AttachmentImageBody>(json);
 
             byte[] imageByteArray = Convert.FromBase64String(body.Image);
-            MemoryStream stream = new MemoryStream(imageByteArray);
 
-            // The lambda returns the same stream every time, so a second read by the image source
-            // starts at the end unless the stream is rewound.
-            return ImageSource.FromStream(() => stream);
+            // The lambda returns a fresh stream over the decoded bytes each time, so a second read
+            // by the image source starts at the beginning.
+            return ImageSource.FromStream(() => new MemoryStream(imageByteArray));
         }
 
         /// <summary>
@@ -81,7 +80,7 @@ namespace Galdetec.App.Managers
         public async Task<string> GetTicketBody(Stream stream, string seed, ImageType imageType)
         {
             byte[] data = new byte[stream.Length];
-            await stream.ReadAsync(data, 0, data.Length);
+            await ReadFullyAsync(stream, data);
             string base64 = Convert.ToBase64String(data);
 
             // Any image type other than Pdf is labelled "png", whatever its actual encoding.
@@ -104,7 +103,7 @@ namespace Galdetec.App.Managers
         public async Task<string> GetExpenseToReconcileBody(Stream stream, Expense expense, ImageType imageType)
         {
             byte[] data = new byte[stream.Length];
-            await stream.ReadAsync(data, 0, data.Length);
+            await ReadFullyAsync(stream, data);
             string base64 = Convert.ToBase64String(data);
 
             // Only ReconciliationPdf yields "pdf" here; plain Pdf maps to "png" in this body.
@@ -127,7 +126,7 @@ namespace Galdetec.App.Managers
         public async Task<string> GetAttachImageBody(Stream stream, string seed, string externalId)
         {
             byte[] data = new byte[stream.Length];
-            await stream.ReadAsync(data, 0, data.Length);
+            await ReadFullyAsync(stream, data);
             string base64 = Convert.ToBase64String(data);
 
             AttachmentImageBody bodyObject = new AttachmentImageBody()
@@ -266,6 +265,17 @@ namespace Galdetec.App.Managers
             var imageBase64 = Convert.ToBase64String(memoryStream.ToArray());
 
             return imageBase64;
+        }
+
+        private static async Task ReadFullyAsync(Stream stream, byte[] data)
+        {
+            int offset = 0;
+            int read;
+            while (offset < data.Length
+                   && (read = await stream.ReadAsync(data, offset, data.Length - offset)) > 0)
+            {
+                offset += read;
+            }
         }
     }
 }
