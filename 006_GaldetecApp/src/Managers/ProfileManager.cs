@@ -97,21 +97,22 @@ namespace Galdetec.App.Managers
         /// </summary>
         public void SaveUsersToDelegate(int profileId, IEnumerable<Data.Entities.UserToDelegate> usersToDelegate)
         {
-            var currentUsersToDelegate = _userToDelegateRepository.Select(x => x.ProfileId == profileId);
-            var addedUserToDelegate = usersToDelegate.Where(userToDelegate =>
-                !currentUsersToDelegate.Any(x => x.UserId == userToDelegate.UserId && x.DelegationType == userToDelegate.DelegationType));
+            var currentUsersToDelegate = _userToDelegateRepository.Select(x => x.ProfileId == profileId).ToList();
             var deletedUserToDelegate = currentUsersToDelegate.Where(actualUserToDelegate =>
                 !usersToDelegate.Any(x =>
-                    x.UserId == actualUserToDelegate.UserId && x.DelegationType == actualUserToDelegate.DelegationType));
-
-            foreach (var userToDelegate in addedUserToDelegate)
-            {
-                _userToDelegateRepository.Add(new DTO.UserToDelegate{ProfileId = profileId, UserId = userToDelegate.UserId, DelegationType = userToDelegate.DelegationType});
-            }
+                    x.UserId == actualUserToDelegate.UserId && x.DelegationType == actualUserToDelegate.DelegationType)).ToList();
+            var addedUserToDelegate = usersToDelegate.Where(userToDelegate =>
+                deletedUserToDelegate.Any(x => x.UserId == userToDelegate.UserId) ||
+                !currentUsersToDelegate.Any(x => x.UserId == userToDelegate.UserId && x.DelegationType == userToDelegate.DelegationType)).ToList();
 
             foreach (var userToDelegate in deletedUserToDelegate)
             {
                 _userToDelegateRepository.Delete(userToDelegate.ProfileId, userToDelegate.UserId);
+            }
+
+            foreach (var userToDelegate in addedUserToDelegate)
+            {
+                _userToDelegateRepository.Add(new DTO.UserToDelegate{ProfileId = profileId, UserId = userToDelegate.UserId, DelegationType = userToDelegate.DelegationType});
             }
         }
 
