@@ -31,6 +31,7 @@ namespace Galdetec.App.Pages
             base.OnAppearing();
             if (this.BindingContext is AdvanceDetailViewModel vm)
             {
+                vm.NavigateToSelectableReports -= this.NavigateToSelectableReports;
                 vm.NavigateToSelectableReports += this.NavigateToSelectableReports;
             }
         }
