@@ -86,10 +86,10 @@ namespace Galdetec.App.Services
             if(places != null && places.Count > MIN_LOCATIONS)
             {
                 var intermediateStops = new List<string>(places);
-                // Remove deletes the first match, so if the last place equals an intermediate
-                // stop, that stop is removed and the duplicate end place stays in the list.
-                intermediateStops.Remove(places.First());
-                intermediateStops.Remove(places.Last());
+                // The origin and destination are removed by position, so repeated places keep
+                // their order.
+                intermediateStops.RemoveAt(0);
+                intermediateStops.RemoveAt(intermediateStops.Count - 1);
                 waypoints = $"&waypoints={Uri.EscapeDataString(string.Join("|", intermediateStops))}";
             }
 
