@@ -605,7 +605,7 @@ namespace Galdetec.App.Services
                     if (parameters.ImageType == (int)ImageType.RealTimeReconciliationLabelImage ||
                         parameters.ImageType == (int)ImageType.RealTimeReconciliationProfileImage)
                     {
-                        if (expense.IsReconciled)
+                        if (expense != null && expense.IsReconciled)
                         {
                             var bankMovement = _expenseManager.UpdateBankMovementsReconciliationState(expense.ConciliatedWithBankMovementsExternalIds, false);
                             ShowNotificationReconciliationProcessWentWrong(bankMovement);
