@@ -67,7 +67,7 @@ namespace Galdetec.App.Synchronizers
         public override void ResolveConflict(Expense local, Expense remote, SynchronizationDirection direction)
         {
             // Avoid conflict resolution by forcing local
-            if (local.State == (ExpenseStateDTO.Draft | ExpenseStateDTO.Uploading))
+            if (local.State == ExpenseStateDTO.Draft || local.State == ExpenseStateDTO.Uploading)
             {
                 return;
             }
@@ -340,9 +340,9 @@ namespace Galdetec.App.Synchronizers
                         }
 
                         expense.State = ExpenseStateDTO.Live;
-                        expense.Ammount = res.Data.ReconciliationValuesResponse.Amount ?? expense.Ammount;
-                        expense.CurrencyId = res.Data.ReconciliationValuesResponse.CurrencyId ?? expense.CurrencyId;
-                        expense.Date = res.Data.ReconciliationValuesResponse.Date ?? expense.Date;
+                        expense.Ammount = res.Data?.ReconciliationValuesResponse?.Amount ?? expense.Ammount;
+                        expense.CurrencyId = res.Data?.ReconciliationValuesResponse?.CurrencyId ?? expense.CurrencyId;
+                        expense.Date = res.Data?.ReconciliationValuesResponse?.Date ?? expense.Date;
                     }
                 }
 
@@ -601,12 +601,15 @@ namespace Galdetec.App.Synchronizers
                 }
 
                 var dto = _expenseManager.UpdateBankMovementsReconciliationState(expense.ConciliatedWithBankMovementsExternalIds, false);
-                MessagingCenter.Send(new ReconciliationNavigationParameters
+                if (dto is not null)
                 {
-                    ReconciliationExpenseId = dto.Id,
-                    ReconciliationReportIdentifier = dto.ReportId,
-                    ReconciliationResults = Enum.ReconciliationResultsEnum.ReconciliationWentWrong
-                }, "ReconciliationResult");
+                    MessagingCenter.Send(new ReconciliationNavigationParameters
+                    {
+                        ReconciliationExpenseId = dto.Id,
+                        ReconciliationReportIdentifier = dto.ReportId,
+                        ReconciliationResults = Enum.ReconciliationResultsEnum.ReconciliationWentWrong
+                    }, "ReconciliationResult");
+                }
             }
         }
 
