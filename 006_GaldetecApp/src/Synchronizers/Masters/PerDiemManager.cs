@@ -149,6 +149,7 @@ namespace Galdetec.App.Synchronizers.Masters
             var profileId = _profileManager.GetActiveUserId();
 
             return _perDiemPolicyRuleRepository.Select(x =>
+                x.IdProfile == profileId &&
                 (x.PerDiemPolicyId == selectedPolicyId) &&
                 ((x.RuleTypeId == 1 && x.Operator == "<" && StartTimeValue <= x.Threshold) ||
                  (x.RuleTypeId == 1 && x.Operator == ">" && StartTimeValue >= x.Threshold) ||
