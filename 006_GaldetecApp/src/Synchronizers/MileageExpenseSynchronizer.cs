@@ -135,8 +135,9 @@ namespace Galdetec.App.Synchronizers
                     // A 203 response counts as success but leaves the local amount, provider and
                     // images untouched; only the toast below reacts to it.
                     if (result.StatusCode != System.Net.HttpStatusCode.NonAuthoritativeInformation)
-                    {
                         _imageUploadManager.UploadPendingImages(_mapper.Map<Mileage, DO.Mileage>(mileage));
+                    if (result.StatusCode != System.Net.HttpStatusCode.NonAuthoritativeInformation && result.Data != null)
+                    {
                         _mileageManager.UploadFavouriteValues(result.Data.NewFavouriteValues);
 
                         mileage.Ammount = result.Data.Ammount;
