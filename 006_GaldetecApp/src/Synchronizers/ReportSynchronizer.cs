@@ -173,10 +173,10 @@ namespace Galdetec.App.Synchronizers
 
                 // A report held in an invalid updating state counts as uploaded so it is not
                 // resent on every sync.
-                if (report.State == ReportStateEnum.InvalidCECOPerioduPdating || report.State == ReportStateEnum.InvalidPeriodDatesUpdating)
+                if (apiResult != null && (report.State == ReportStateEnum.InvalidCECOPerioduPdating || report.State == ReportStateEnum.InvalidPeriodDatesUpdating))
                     apiResult.Succeeded = true;//Marcar el report como subido aunque quede en un estado invalido.
 
-                results.AddEntity(report, apiResult.Succeeded);
+                results.AddEntity(report, apiResult != null && apiResult.Succeeded);
             }
 
             /** Delete process **/
@@ -262,13 +262,13 @@ namespace Galdetec.App.Synchronizers
 
                     // A 409 means the report could not be created automatically; the local copy is
                     // deleted and the user is sent to manual creation.
-                    if (apiResult.StatusCode == HttpStatusCode.Conflict)
+                    if (apiResult?.StatusCode == HttpStatusCode.Conflict)
                     {
                         message = LiteralsHelper.GetLiteral("GaldetecReports_CannotCreateReportAutomatically");
                         // Delete the report and open the Report from scratch page.
                         _reportRepository.Delete(_mapper.Map<Report, Domain.Report>(report));
                     }
-                    else if (apiResult.StatusCode == HttpStatusCode.BadRequest)
+                    else if (apiResult?.StatusCode == HttpStatusCode.BadRequest)
                     {
                         // A 400 is shown as empty required fields.
                         message = LiteralsHelper.GetLiteral("GaldetecReports_msgEmptyRequiredFields");
