@@ -343,7 +343,7 @@ namespace Galdetec.App.ViewModels
             // unticking an item already in it removes nothing here.
             if (_addExpensesToReportParameters.IsNewReport)
             {
-                var toDelete = _addExpensesToReportParameters.ExpensesData.Where(x => !selectedExpenses.Contains(x)).ToList();
+                var toDelete = _addExpensesToReportParameters.ExpensesData.Where(x => !selectedExpenses.Contains(x) && AvailableExpenses.Any(a => a.Expense.SummarizedExpense.ExternalId == x.SummarizedExpense.ExternalId)).ToList();
                 foreach (var itemToDelete in toDelete.Where(x => x.SummarizedExpense.GetType() == typeof(DTO.Expense)))
                 {
                     _addExpensesToReportParameters.ExpensesData.Remove(itemToDelete);
@@ -368,7 +368,7 @@ namespace Galdetec.App.ViewModels
 
             if (_addExpensesToReportParameters.IsNewReport)
             {
-                var toDelete = _addExpensesToReportParameters.ExpensesData.Where(x => !selectedExpenses.Contains(x)).ToList();
+                var toDelete = _addExpensesToReportParameters.ExpensesData.Where(x => !selectedExpenses.Contains(x) && AvailableExpenses.Any(a => a.Expense.SummarizedExpense.ExternalId == x.SummarizedExpense.ExternalId)).ToList();
                 foreach (var itemToDelete in toDelete.Where(x => x.SummarizedExpense.GetType() == typeof(DTO.Mileage)))
                 {
                     _addExpensesToReportParameters.ExpensesData.Remove(itemToDelete);
