@@ -328,12 +328,12 @@ namespace Galdetec.App.ViewModels
 
             // The report is matched back by display name, so two selectable reports with the same
             // name resolve to the first one; the placeholder or a read-only report name matches
-            // nothing and leaves the report id null.
+            // nothing; the placeholder clears the report id and a read-only name keeps it.
             var selectedReport = _databaseReports.FirstOrDefault(i => i.Name == SelectedReport);
             // Kept so the local change can be reverted if the server rejects the update.
             var oldReportId    = AdvanceData.ReportId;
 
-            AdvanceData.ReportId           = selectedReport?.ExternalId ?? (int?) null;
+            AdvanceData.ReportId           = selectedReport?.ExternalId ?? (SelectedReport == NoSelectedValue ? (int?) null : oldReportId);
             AdvanceData.DynamicFieldValues = _advanceManager.GetDynamicFieldValuesByAdvance(AdvanceData);
 
             // The advance is written locally before the request, so the list shown after popping
