@@ -435,7 +435,7 @@ namespace Galdetec.App.ViewModels
 
             // Expenses are synchronized before reports.
             _synchronizer.SynchronizeAll("expense");
-            _synchronizer.SynchronizeAll("report");
+            _synchronizer.SynchronizeAll("report", result => IsRefreshing = false);
         }
 
         private async Task RecoverReport()
