@@ -305,6 +305,7 @@ namespace Galdetec.App.ViewModels
         private async Task LoadData()
         {
             InitializeEmptyPicturesGrid();
+            var pictures = Pictures;
 
             // Server images first get a quick source from the stored path. ReloadImagePaths then
             // refreshes the path and the bytes once the grid is on screen.
@@ -334,7 +335,7 @@ namespace Galdetec.App.ViewModels
                     source = ImageSource.FromFile("red_alert_expense.png");
                 }
 
-                Pictures.Add(new PictureViewModel
+                pictures.Add(new PictureViewModel
                 {
                     Command = ImageTapCommand,
                     Source = source,
@@ -351,7 +352,7 @@ namespace Galdetec.App.ViewModels
             {
                 var fileState = GetFileState(fileInfo.ImageState);
 
-                Pictures.Add(new PictureViewModel
+                pictures.Add(new PictureViewModel
                 {
                     Command = ImageTapCommand,
                     Source = fileInfo.ImageSource,
@@ -365,6 +366,9 @@ namespace Galdetec.App.ViewModels
 
             // More than one item means at least one photo besides the add tile. For example, the
             // add tile plus two photos gives 3, so selection is enabled.
+            if (pictures != Pictures)
+                return;
+
             CanSelectImages = Pictures.Count > 1 && !IsReview;
 
             await ReloadImagePaths();
@@ -586,6 +590,7 @@ namespace Galdetec.App.ViewModels
 
         public async Task PickPicture()
         {
+            _capturesManager.IncreasePendingCapturesCounter();
             _mediaPicker.OnMediaCaptured += CaptureImage;
             _mediaPicker.OnMediaCanceled += CancelCapture;
 
