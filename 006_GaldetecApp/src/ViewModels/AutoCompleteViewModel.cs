@@ -190,7 +190,7 @@ namespace Galdetec.App.ViewModels
 
                 // With no item given, the item whose name equals the typed text ignoring case is
                 // used. If none matches, a new item is built from the free text.
-                var itemSelected = item ?? Items.FirstOrDefault(i => string.Compare(i.Name, Text, System.StringComparison.OrdinalIgnoreCase) == 0) ?? new FilterableItem() { Name = Text };
+                var itemSelected = item ?? Items?.FirstOrDefault(i => string.Compare(i.Name, Text, System.StringComparison.OrdinalIgnoreCase) == 0) ?? new FilterableItem() { Name = Text };
                 _filterService.SelectItem(itemSelected);
                 // The page is popped on the main thread because the command may run from a
                 // background continuation.
