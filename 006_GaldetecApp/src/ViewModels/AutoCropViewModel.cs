@@ -60,6 +60,9 @@ namespace Galdetec.App.ViewModels
         {
             base.OnAppearing();
 
+            MessagingCenter.Unsubscribe<string>(this, "CloseAutoCrop");
+            MessagingCenter.Unsubscribe<MemoryStream>(this, "AcceptAutoCrop");
+
             MessagingCenter.Subscribe<MemoryStream>(this, "AcceptAutoCrop", (img) =>
             {
                 // Ignores a second accept that arrives while one is still being handled.
