@@ -795,8 +795,8 @@ namespace Galdetec.App.ViewModels
         /// Assumes the dates carry no time yet, meaning they are compared before FormatPeriods. If
         /// the days differ, they decide the result. On the same day the hours and then the minutes
         /// are compared, and equal start and end times are allowed. Seconds are ignored, so
-        /// 10:00:30 to 10:00:10 passes. An empty time counts as hour 0 here, unlike the 23:59 that
-        /// FormatPeriods uses for the end.
+        /// 10:00:30 to 10:00:10 passes. An empty start counts as 00:00 and an empty end as 23:59,
+        /// the same as in FormatPeriods.
         /// </summary>
         private bool ValidateReportPeriods()
         {
@@ -805,12 +805,12 @@ namespace Galdetec.App.ViewModels
             if (result > 0) return false;
 
             int sh = string.IsNullOrEmpty(StartTimeValue) ? 0 : Convert.ToInt32(StartTimeValue.Split(':')[0]);
-            int eh = string.IsNullOrEmpty(EndTimeValue) ? 0 : Convert.ToInt32(EndTimeValue.Split(':')[0]);
+            int eh = string.IsNullOrEmpty(EndTimeValue) ? 23 : Convert.ToInt32(EndTimeValue.Split(':')[0]);
             if (sh < eh) return true;
             if (sh > eh) return false;
 
             int sm = string.IsNullOrEmpty(StartTimeValue) ? 0 : Convert.ToInt32(StartTimeValue.Split(':')[1]);
-            int em = string.IsNullOrEmpty(EndTimeValue) ? 0 : Convert.ToInt32(EndTimeValue.Split(':')[1]);
+            int em = string.IsNullOrEmpty(EndTimeValue) ? 59 : Convert.ToInt32(EndTimeValue.Split(':')[1]);
             return sm <= em;
         }
 
