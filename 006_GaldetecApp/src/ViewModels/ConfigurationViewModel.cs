@@ -215,7 +215,7 @@ namespace Galdetec.App.ViewModels
 
                 // The offline branch needs UserProfile and a non-empty CurrenciesStr. It also
                 // expects the profile currency's Name to appear among the picker texts.
-                if (!_connectivityManager.IsNetworkAvailable)
+                if (!string.IsNullOrEmpty(value) && !_connectivityManager.IsNetworkAvailable)
                 {
                     var userCurrency = Currencies.FirstOrDefault(c => c.Id == UserProfile.CurrencyId);
 
@@ -931,6 +931,7 @@ namespace Galdetec.App.ViewModels
 
         private void ReportAProblem()
         {
+            _feedback = FeedbackEnum.None;
             ModalType = FloatingModalTypeEnum.ReportProblem;
         }
 
