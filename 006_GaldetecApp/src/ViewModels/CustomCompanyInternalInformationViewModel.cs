@@ -70,7 +70,14 @@ namespace Galdetec.App.ViewModels
                 // Set before the await so the view can switch to its online state while the HTML
                 // is still loading.
                 this.NetworkAvailable = true;
-                HTMLSource = await _profileManager.GetCustomCompanyInternalInformation();
+                try
+                {
+                    HTMLSource = await _profileManager.GetCustomCompanyInternalInformation();
+                }
+                catch (Exception)
+                {
+                    this.NetworkAvailable = false;
+                }
             }
             else
             {
