@@ -405,7 +405,7 @@ namespace Galdetec.App.ViewModels
                 
                 // Stored amounts are kept only for rates that still have a parseable entry.
                 // Clearing a field therefore removes that rate's amount from the expense.
-                ExpenseData.CustomVATRateAmounts=  ExpenseData.CustomVATRateAmounts.Where(x => customVatRates.Select(y => y.CustomVatRateId).Contains(x.CustomVATRateId)).ToList();
+                ExpenseData.CustomVATRateAmounts=  (ExpenseData.CustomVATRateAmounts ?? new List<CustomVATRateAmount>()).Where(x => customVatRates.Select(y => y.CustomVatRateId).Contains(x.CustomVATRateId)).ToList();
 
                 foreach (var rateView in customVatRates)
                 {
