@@ -243,6 +243,7 @@ namespace Galdetec.App.ViewModels
                 _selectedDelegatedUser = null;
                 Toast(LiteralsHelper.GetLiteral("MenuPage_CannotBeAccessed"));
                 _accessingToAccount = false;
+                IsBusy = false;
                 return;
             }
 
