@@ -182,9 +182,9 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 _combinedDFRowsValues = new List<CombinedRecordValue>();
             }
 
-            // Rebuilds rows only when their count differs from the stored values. This avoids
+            // Rebuilds rows only when none have been built yet. This avoids
             // duplicating rows when the page reappears.
-            if (_combinedDFRowsValues.Any() && CombinedDFRecordRow.Count != _combinedDFRowsValues.Count())
+            if (_combinedDFRowsValues.Any() && !CombinedDFRecordRow.Any())
             {
                 InsertIntialRecords();
             }
@@ -309,13 +309,13 @@ namespace Galdetec.App.ViewModels.DynamicFields
                         tryToSave |= df.HighlightEmptyAndRequired();
                     }
 
-                    if (combinedRow.DynamicFieldViewModel[DYNAMIC_FIELD_VIEW_MODEL_POSITION] is ListDynamicFieldViewModel
+                    if (combinedRow.DynamicFieldViewModel.ElementAtOrDefault(DYNAMIC_FIELD_VIEW_MODEL_POSITION) is ListDynamicFieldViewModel
                         listField)
                     {
                         tryToSave |= listField.HasEmptyRequiredDetail();
                     }
                     
-                    if (combinedRow.DynamicFieldViewModel[DYNAMIC_FIELD_VIEW_MODEL_POSITION] is FilterableListDynamicFieldViewModel
+                    if (combinedRow.DynamicFieldViewModel.ElementAtOrDefault(DYNAMIC_FIELD_VIEW_MODEL_POSITION) is FilterableListDynamicFieldViewModel
                         filterableListField)
                     {
                         tryToSave |= filterableListField.HasEmptyRequiredDetail();
@@ -435,7 +435,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
         /// <summary>
         /// Takes the repository record for the whole combined field (filtered by ExternalId when
         /// one is set) only for its identity and sync metadata. Value and Detail come from the
-        /// stored row value. When no record exists, the row's value is not applied at all.
+        /// stored row value. When no record exists, a new value carries the row's value and detail.
         /// </summary>
         private DynamicFieldValue GetDynamicFieldValue(CombinedRecordValue value)
         {
@@ -457,7 +457,10 @@ namespace Galdetec.App.ViewModels.DynamicFields
             {
                 dynamicFieldValue = new DynamicFieldValue()
                 {
-                    DynamicFieldId = BaseCombinedViewModel.DynamicFieldId
+                    DynamicFieldId = BaseCombinedViewModel.DynamicFieldId,
+                    ExternalId = BaseCombinedViewModel.ExternalId,
+                    Value = GetValue(value),
+                    Detail = value.Detail
                 };
             }
             else
