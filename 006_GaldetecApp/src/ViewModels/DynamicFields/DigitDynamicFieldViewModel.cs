@@ -25,13 +25,16 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 if (string.IsNullOrWhiteSpace(ValueStr))
                     return null;
 
-                // Parsed with the profile's culture; text that does not fit that format throws
-                // here.
-                return double.Parse(ValueStr, _profileManager.GetCultureInfo());
+                // Parsed with the profile's culture; text that does not fit that format yields
+                // null.
+                if (double.TryParse(ValueStr, NumberStyles.Float | NumberStyles.AllowThousands,
+                        _profileManager.GetCultureInfo(), out var parsed))
+                    return parsed;
+                return null;
             }
             set
             {
-                // The comparison reads Value, so ValueStr must already parse.
+                // The comparison reads Value, which is null while ValueStr does not parse.
                 if (Value == value)
                     return;
                 ValueStr = Convert.ToString(value, _profileManager.GetCultureInfo());
