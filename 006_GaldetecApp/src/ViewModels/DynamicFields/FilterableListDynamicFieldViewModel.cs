@@ -130,8 +130,8 @@ namespace Galdetec.App.ViewModels.DynamicFields
 
             if (Value != 0)
             {
-                // Detail is restored only when the item is among the first 20; an item found only
-                // in the repository keeps an empty Detail.
+                // Detail is restored whether the item is among the first 20 or found only in the
+                // repository.
                 if (Items != null && Items.Any(i => i.Id == Value))
                 {
                     SelectedItem = Items.FirstOrDefault(i => i.Id == Value);
@@ -142,6 +142,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                     // Falls back to the full repository for a saved item outside the top 20;
                     // SelectedItem stays null if it no longer belongs to this user.
                     SelectedItem = _dynamicFieldItemRepository.FirstOrDefault(dfi => dfi.Id == Value && dfi.IdProfile == CurrentUserId);
+                    Detail = dynamicFieldValue.Detail;
                 }
 
                 IsItemSelected = true;
@@ -234,8 +235,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 dynamicFieldItem = _dynamicFieldItemRepository.FirstOrDefault(dfi => dfi.Id == item.Id && dfi.IdProfile == CurrentUserId);
             }
 
-            // Picking the placeholder sets Value to 0 but leaves the previous SelectedItem, which
-            // GetDynamicFieldValue still saves.
+            // Picking the placeholder sets Value to 0 and clears the previous SelectedItem.
             if (dynamicFieldItem != null && !dynamicFieldItem.Name.Equals(NoSelectedValue))
             {
                 SelectedItem = dynamicFieldItem;
@@ -243,6 +243,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
             }
             else
             {
+                SelectedItem = null;
                 Value = 0;
             }
 
@@ -252,7 +253,8 @@ namespace Galdetec.App.ViewModels.DynamicFields
 
         public async void CleanItem()
         {
-            // Only Value is reset; SelectedItem remains, so GetDynamicFieldValue restores its id.
+            // Value and SelectedItem are reset, so GetDynamicFieldValue saves no value.
+            SelectedItem = null;
             Value = 0;
         }
     }
