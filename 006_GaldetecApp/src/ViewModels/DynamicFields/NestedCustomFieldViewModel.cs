@@ -203,7 +203,9 @@ namespace Galdetec.App.ViewModels.DynamicFields
             else
             {
                 ToastNotification();
+                RemoveChildrenOfCurrentNode(node);
                 ResetLastSelectedNodeValue();
+                DrawPath();
             }
             // Any new pick clears earlier validation marks on all nodes.
             ResetValidations();
@@ -360,6 +362,10 @@ namespace Galdetec.App.ViewModels.DynamicFields
         {
             // Keeps this node and its ancestors, e.g. with levels 0–3 and node at level 1, only 0
             // and 1 remain.
+            if (node == null)
+            {
+                return;
+            }
             _nestedPath = _nestedPath.Where(i => i.Key <= node.NestedFieldNodeLevel).ToDictionary(i => i.Key, i => i.Value);
         }
 
