@@ -192,7 +192,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
                 // Assigning the row on every cell is harmless. It reassigns the same JObject until
                 // the row is complete, and then a fresh JObject starts the next row.
                 json[jsonId.ToString()] = data;
-                if (++valueIndex % Values.Count == 0)
+                if (++valueIndex % Records.Count() == 0)
                 {
                     data = new JObject();
                     index = 0;
@@ -323,6 +323,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
             _navigation = navigation;
             SelectedCommand = new Command(async param => { await Selected(); });
             Records = new List<DynamicFieldRecordViewModel>();
+            Values = new List<RecordValue>();
             try
             {
                 var profile = profileManager.GetActiveProfile();
