@@ -97,6 +97,7 @@ namespace Galdetec.App.ViewModels.DynamicFields
         /// </summary>
         public override void OnAppearing()
         {
+            Records.Clear();
             InsertInitialRecords();
             if (!Records.Any())
             {
