@@ -161,8 +161,8 @@ namespace Galdetec.App.ViewModels
 			{
 				if (_userProfile.DefaultWorkflowId != default(int?)) //has default workflow id
 				{
-                    // This throws if the default workflow id is not among the loaded workflows.
-                    SelectedWorkflowStr = Workflows.FirstOrDefault(x => x.Id == _userProfile.DefaultWorkflowId).Name;
+                    // Falls back to no selection if the default workflow id is not among the loaded workflows.
+                    SelectedWorkflowStr = Workflows.FirstOrDefault(x => x.Id == _userProfile.DefaultWorkflowId)?.Name ?? NoSelectedValue;
                 }
             }
 
