@@ -1299,6 +1299,7 @@ namespace Galdetec.App.ViewModels
             }
 
             CanSaveExpense = true;
+            IsBusy = false;
         }
 
         private void Subscriptions()
