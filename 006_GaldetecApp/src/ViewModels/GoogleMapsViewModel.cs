@@ -279,7 +279,15 @@ namespace Galdetec.App.ViewModels
                 // itinerary. SaveMileageRoute can then find that text in the notes and replace it
                 // instead of appending a second copy. This only works while the recomputed
                 // distance matches the one saved earlier.
-                string previousComment = await GetPreviousRouteComment(places);
+                string previousComment = null;
+                try
+                {
+                    previousComment = await GetPreviousRouteComment(places);
+                }
+                catch (Exception)
+                {
+                    // The earlier text cannot be rebuilt, so saving appends instead of replacing.
+                }
 
                 _previousComment = previousComment;
 
@@ -530,7 +538,16 @@ namespace Galdetec.App.ViewModels
             if (RoundtripActive || places.First() == places.Last())
             {
                 places.Remove(places.Last());
-                roundTripRoute = await _googleMapsService.GetRoute(places);
+                try
+                {
+                    roundTripRoute = await _googleMapsService.GetRoute(places);
+                }
+                catch (Exception)
+                {
+                    _validRoute = false;
+                    Toast(LiteralsHelper.GetLiteral("MileageMapPage_ErrorRouteProcessing"));
+                    return;
+                }
 
                 // This restores the full list after removing the last stop, so the check below
                 // still sees first equal to last.
