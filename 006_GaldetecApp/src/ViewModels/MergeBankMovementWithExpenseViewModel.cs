@@ -65,19 +65,18 @@ namespace Galdetec.App.ViewModels
 
                 // Picking an item triggers the merge directly, with no confirm step. The value is
                 // dereferenced without a null check, so clearing the selection would throw.
-                if (value.SummarizedExpense is Expense selectedExpense)
+                if (value?.SummarizedExpense is Expense selectedExpense)
                 {
-                    // Without a bank movement in the parameters, _expense and _bankMovement keep
-                    // whatever they held before and are passed to the merge as they are.
+                    // Without a bank movement in the parameters, no merge is run.
                     if (_parameters.BankMovementToReconcile != null)
                     {
                         _bankMovement = _parameters.BankMovementToReconcile;
                         // The expense is fetched again by Id so that the full stored record is
                         // updated, not the summary shown in the list.
                         _expense = _expenseManager.GetExpense(selectedExpense.Id);
-                    }
 
-                    MergeBankMovementWithExpense(_expense, _bankMovement);
+                        MergeBankMovementWithExpense(_expense, _bankMovement);
+                    }
                 }
                 
                 OnPropertyChanged();
