@@ -1280,7 +1280,7 @@ namespace Galdetec.App.ViewModels
         public async Task DeleteDistance()
         {
             // The route selection is cleared first, which unlocks the amount. The itinerary, map
-            // and amount are then reset and the screen state is reloaded.
+            // and amount are then reset and the distance fields of the screen are restored.
             SelectedRouteStr = "";
             (ExpenseData as Mileage).RouteId = null;
             (ExpenseData as Mileage).MileageLorneDexinerary = null;
@@ -1289,7 +1289,11 @@ namespace Galdetec.App.ViewModels
             ExpenseData.Ammount = new decimal();
             OnPropertyChanged("DeleteDistance");
             //Reinicio los valores
-            LoadData();
+            AmmountStr = ExpenseData.Ammount.GetValueOrDefault(0).ToString("0.00", _profileManager.GetCultureInfo());
+            IsAmmountEditable = true;
+            MapVisible = true;
+            RemoveDistanceVisible = false;
+            MapLabel = LiteralsHelper.GetLiteral("MileageMapPage_Map");
         }
 
         public async Task DuplicateExpense()
@@ -1299,9 +1303,18 @@ namespace Galdetec.App.ViewModels
 
             if (canDuplicateExpense)
             {
-                // This is the same object as ExpenseData, not a copy. Resetting the ids, date and
-                // report below changes the expense shown on screen too.
+                // This is the same object as ExpenseData, not a copy. The ids, date, report and
+                // child collections are kept here and restored on the shown expense afterwards.
                 var duplicatedExpenseData = ExpenseData;
+                var originalId = ExpenseData.Id;
+                var originalExternalId = ExpenseData.ExternalId;
+                var originalDate = ExpenseData.Date;
+                var originalReportId = ExpenseData.ReportId;
+                var originalDynamicFieldValues = ExpenseData.DynamicFieldValues;
+                var originalAttachedImages = ExpenseData.AttachedImages;
+                var originalCustomVATRateAmounts = ExpenseData.CustomVATRateAmounts;
+                var originalItinerary = (ExpenseData as Mileage).MileageLorneDexinerary;
+                var originalMapUrl = (ExpenseData as Mileage).MapUrl;
                 // Id 0 and a null ExternalId make the save store the record as a new expense. The
                 // report link is cleared, so the check on ReportId further down is always false.
                 duplicatedExpenseData.Id = 0;
@@ -1333,6 +1346,16 @@ namespace Galdetec.App.ViewModels
                 {
                     Toast(LiteralsHelper.GetLiteral("CommonResources_CheckNetwork"), ToastNotificationType.Information);
                 }
+
+                ExpenseData.Id = originalId;
+                ExpenseData.ExternalId = originalExternalId;
+                ExpenseData.Date = originalDate;
+                ExpenseData.ReportId = originalReportId;
+                ExpenseData.DynamicFieldValues = originalDynamicFieldValues;
+                ExpenseData.AttachedImages = originalAttachedImages;
+                ExpenseData.CustomVATRateAmounts = originalCustomVATRateAmounts;
+                (ExpenseData as Mileage).MileageLorneDexinerary = originalItinerary;
+                (ExpenseData as Mileage).MapUrl = originalMapUrl;
             }
         }
 
