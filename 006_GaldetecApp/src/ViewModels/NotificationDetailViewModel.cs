@@ -31,6 +31,7 @@ namespace Galdetec.App.ViewModels
         private WebViewSource _webViewSource;
         private bool _isWebView;
         private WebNavigationResult _webNavigationResult;
+        private Notification _unescapedNotification;
         private readonly IReportRepository _reportRepository;
         private readonly IReportToReviewRepository _reportToReviewRepository;
         private readonly INotificationManager _notificationManager;
@@ -299,7 +300,11 @@ namespace Galdetec.App.ViewModels
             }
             // Regex.Unescape turns escape sequences such as a literal backslash-n into the actual
             // characters before the message is shown.
-            Notification.Message = Regex.Unescape(Notification.Message);
+            if (Notification.Message != null && !ReferenceEquals(_unescapedNotification, Notification))
+            {
+                Notification.Message = Regex.Unescape(Notification.Message);
+                _unescapedNotification = Notification;
+            }
             OnPropertyChanged("Notification");
             // The command is created again on every load, so each binding refresh gets a fresh
             // instance.
@@ -318,7 +323,7 @@ namespace Galdetec.App.ViewModels
         {
             // Only "Oauth" notifications use the web view. The page address comes from the "Uri"
             // parameter.
-            if (Notification.Action.Equals("Oauth"))
+            if (string.Equals(Notification.Action, "Oauth"))
             {
                 var values = NotificationHelper.GetNotificationParameters(Notification.Parameters);
                 Notification.WebViewUrl = GetStringValueFromDictionary(values, "Uri");
@@ -366,6 +371,9 @@ namespace Galdetec.App.ViewModels
                     // optional parameter, because C# prefers the candidate that needs no default
                     // values.
                     await OpenAdvance(values, currentProfile);
+                    break;
+                default:
+                    ShowSpinner = false;
                     break;
             }
         }
@@ -415,7 +423,10 @@ namespace Galdetec.App.ViewModels
                 {
                     NavigateTo<ApprovedReportViewModel>(report, false);
                 }
-                NavigateTo<ReportViewModel>(report, false);
+                else
+                {
+                    NavigateTo<ReportViewModel>(report, false);
+                }
                 FinishedSincronization();
             }
             else if (ValidateConnection())
@@ -440,8 +451,10 @@ namespace Galdetec.App.ViewModels
             {
                 ValidateReport<ApprovedReportViewModel>(report, "NotificationPage_NoExistThisReport");
             }
-
-            ValidateReport<ReportViewModel>(report, "NotificationPage_NoExistThisReport");
+            else
+            {
+                ValidateReport<ReportViewModel>(report, "NotificationPage_NoExistThisReport");
+            }
             FinishedSincronization();
         }
 
@@ -512,6 +525,7 @@ namespace Galdetec.App.ViewModels
                 }
 
                 NavigateTo<ApprovedReportViewModel>(report, false);
+                return;
             }
             else if (ValidateConnection() && currentProfile != null)
             {
@@ -562,9 +576,9 @@ namespace Galdetec.App.ViewModels
         {
             var advanceId = GetIntValueFromDictionary(values, "AdvanceId");
 
-            // Here advance starts as a new instance, not null. When online, it is replaced only by
+            // Here advance starts as null. When online, it is replaced only by
             // a downloaded advance or by the fallback read after an exception.
-            var advance = new Advance();
+            Advance advance = null;
             if (ValidateConnection())
             {
                 Advance downloadedAdvance = null;
@@ -613,6 +627,10 @@ namespace Galdetec.App.ViewModels
                 {
                     ValidateAdvance<AdvanceDetailViewModel>(advance, "NotificationPage_NoExistThisAdvance");
                 }
+            }
+            else
+            {
+                ValidateAdvance<AdvanceDetailViewModel>(advance, "NotificationPage_NoExistThisAdvance");
             }
         }
         /// <summary>
