@@ -295,7 +295,7 @@ namespace Galdetec.App.ViewModels
 
         private void LoadNotifications()
         {
-            if (_notificationRepository != null)
+            if (_notificationRepository != null && _userProfile != null)
             {
                 // Mailbox is everything not archived whose Action is not "ReportToReview"; the
                 // tasks query below is its exact complement within the same profile.
