@@ -1426,7 +1426,8 @@ namespace Galdetec.App.ViewModels.PerDiem
                 SelectedDTODestination = Destinations.FirstOrDefault(i => i.Name == newSelectedDestination);
 
                 //reset DestinationEmptyReguired in View
-                IsEmptySelectedDestination = DestinationEmptyRequired = false;
+                IsEmptySelectedDestination = SelectedDTODestination == null;
+                DestinationEmptyRequired = false;
             }
             else
             {
