@@ -631,6 +631,7 @@ namespace Galdetec.App.ViewModels
 
                 // The report is set to Creating and saved locally before the call, with
                 // synchronization suppressed so the state change does not sync back to the server.
+                var previousState = ReportToReviewData.State;
                 ReportToReviewData.State = ReportStateEnum.Creating;
                 ModalType = FloatingModalTypeEnum.None;
                 var request = new PutSendReport
@@ -660,6 +661,12 @@ namespace Galdetec.App.ViewModels
                 }
                 else
                 {
+                    ReportToReviewData.State = previousState;
+                    using (_synchronizer.CreateNoSynchronizationContext())
+                    {
+                        _reportToReviewRepository.Update(ReportToReviewData);
+                    }
+
                     var customError = string.Empty;
 
                     // If Data is null the error text stays empty and the modal opens with no
