@@ -873,7 +873,10 @@ namespace Galdetec.App.ViewModels
             _reportTracker.Resume();
             _reportsToReviewTracker.Resume();
 
-            LoadSignatureRequirements();
+            if (ReportData != null)
+            {
+                LoadSignatureRequirements();
+            }
         }
 
         public override void OnDisappearing()
