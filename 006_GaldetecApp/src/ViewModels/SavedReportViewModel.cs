@@ -895,6 +895,8 @@ namespace Galdetec.App.ViewModels
             || (FilterSelected == ReportsFilterEnum.ReviewReports && EmptyReportsToReview))
             {
                 FilterSelected = ReportsFilterEnum.UserReports;
+                ActiveMyReportsTab = true;
+                ActiveToReviewTab = ActiveApprovedTab = false;
             }
         }
 
@@ -902,6 +904,8 @@ namespace Galdetec.App.ViewModels
         {
             // Each activation starts on the user's own reports tab.
             FilterSelected = ReportsFilterEnum.UserReports;
+            ActiveMyReportsTab = true;
+            ActiveToReviewTab = ActiveApprovedTab = false;
         }
 
         #endregion
