@@ -106,10 +106,9 @@ namespace Galdetec.App.ViewModels
             // were given.
             if (UserImpersonationParameters != null && UserImpersonationParameters.ImpersonationUsers.Any())
             {
-                // A fresh list is assigned before filling it so the setter sees a new instance and
-                // notifies; AddRange afterwards raises no further change.
-                ImpersonationUsers = new List<ImpersonatedUser>();
-                ImpersonationUsers.AddRange(UserImpersonationParameters.ImpersonationUsers);
+                // A fresh list is filled before it is assigned so the setter sees a new instance and
+                // notifies with the complete contents.
+                ImpersonationUsers = new List<ImpersonatedUser>(UserImpersonationParameters.ImpersonationUsers);
             }
             else
             {
@@ -132,8 +131,7 @@ namespace Galdetec.App.ViewModels
             if (logedProfile != null)
             {
                 var impersonationUsers = _userDelegateRepository.Select(i => i.IdProfile == logedProfile.IdMaster);
-                ImpersonationUsers = new List<ImpersonatedUser>();
-                ImpersonationUsers.AddRange(impersonationUsers);
+                ImpersonationUsers = new List<ImpersonatedUser>(impersonationUsers);
             }
         }
 
