@@ -110,8 +110,8 @@ namespace Galdetec.App.Views
         }
 
         /// <summary>
-        /// Handles Add and Remove only, and only for the first item in each notification. Other
-        /// actions leave the rows as they are.
+        /// Handles Add and Remove, only for the first item in each notification, and rebuilds all
+        /// rows on Reset. Other actions leave the rows as they are.
         /// </summary>
         private void DynamicFieldRecordCollectionContentsChanged(object sender, NotifyCollectionChangedEventArgs notification)
         {
@@ -134,6 +134,17 @@ namespace Galdetec.App.Views
                         if (view != null)
                         {
                             this._list.Children.Remove(view);
+                        }
+
+                        break;
+                    }
+
+                case NotifyCollectionChangedAction.Reset:
+                    {
+                        this._list.Children.Clear();
+                        foreach (var record in (ObservableCollection<CombinedRecordValueViewModel>)sender)
+                        {
+                            this._list.Children.Add(new DynamicFields.CombinedRecordValueView { BindingContext = record });
                         }
 
                         break;
