@@ -144,6 +144,17 @@ namespace Galdetec.App.Views
 
                         break;
                     }
+
+                case NotifyCollectionChangedAction.Reset:
+                    {
+                        this.list.Children.Clear();
+                        foreach (var dynamicfield in (ObservableCollection<DynamicFieldViewModel>)sender)
+                        {
+                            this.list.Children.Add(this._factory.CreateView(dynamicfield));
+                        }
+
+                        break;
+                    }
             }
         }
     }
