@@ -29,6 +29,7 @@ namespace Galdetec.App.Views.DynamicFields
 
             if (BindingContext is NestedCustomFieldViewModel context)
             {
+                if (_context != null) _context.AddNewNode -= AddNewNode;
                 _context = context;
                 // Unsubscribe before subscribing so that repeated binding context changes leave
                 // exactly one handler attached.
