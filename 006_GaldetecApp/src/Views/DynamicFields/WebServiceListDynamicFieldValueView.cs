@@ -117,6 +117,16 @@ namespace Galdetec.App.Views.DynamicFields
                         }
                         break;
                     }
+                default:
+                    {
+                        // Reset, Replace and Move rebuild the rows from the collection.
+                        _list.Children.Clear();
+                        foreach (var item in (ObservableCollection<ValueViewModel>)sender)
+                        {
+                            _list.Children.Add(new ValueView() { BindingContext = item });
+                        }
+                        break;
+                    }
             }
         }
     }
