@@ -139,10 +139,17 @@ namespace Galdetec.App.Views.Modals
                     Device.BeginInvokeOnMainThread(async () =>
                     {
 
-                        var memoryStream = await GetImageAsByteArray(properties.Url);
-                        // The lambda returns the same MemoryStream on every call, so the stream is
-                        // already read through if the image source asks for it a second time.
-                        element.Source = ImageSource.FromStream(() => memoryStream);
+                        try
+                        {
+                            var memoryStream = await GetImageAsByteArray(properties.Url);
+                            // The lambda returns the same MemoryStream on every call, so the stream is
+                            // already read through if the image source asks for it a second time.
+                            element.Source = ImageSource.FromStream(() => memoryStream);
+                        }
+                        catch (Exception)
+                        {
+                            // When the download fails, the image from Value, if any, stays.
+                        }
                     });
                 }
                 if (!string.IsNullOrEmpty(properties.Style))
