@@ -50,16 +50,17 @@ namespace Galdetec.App.Views.Modals
 
         private static void RefreshLiveInfo(BindableObject bindable, object oldValue, object newValue)
         {
-            // Stored in a static field, so every ModalTemplate shares the last LiveInfo set. It is
-            // read only when ModalType changes, so LiveInfo must be set before ModalType to reach
-            // the new content.
+            // Also kept in a static field shared by every ModalTemplate. Content is built from this
+            // instance's LiveInfo, so it is rebuilt here when text arrives for an open modal.
             _liveInfo = newValue as string;
+            if (newValue != null && bindable is ModalTemplate template && template.ModalType != null
+                && !Equals(template.ModalType, FloatingModalTypeEnum.None))
+                RefreshView(template, template.ModalType, template.ModalType);
         }
 
         private static void RefreshView(BindableObject bindable, object oldValue, object newValue)
         {
-            // Every ModalType change makes this instance the shared Control that
-            // CloseModalCommandAsync acts on, whichever instance's tap called it.
+            // Every ModalType change makes this instance the shared Control.
             Control = bindable as ModalTemplate;
             if (Control != null)
             {
@@ -80,7 +81,7 @@ namespace Galdetec.App.Views.Modals
                     if (newval != FloatingModalTypeEnum.None)
                     {
                         var liveInfoLayout = ModalContentFactory.SwitchFloatingModal(
-                            (FloatingModalTypeEnum)newValue, _liveInfo);
+                            (FloatingModalTypeEnum)newValue, Control.LiveInfo);
                         Control.stkContainer.Children.Add(liveInfoLayout);
                     }
                     else
@@ -88,13 +89,23 @@ namespace Galdetec.App.Views.Modals
 
                     // Invalid-certificate warnings hide the close icon and strip the tap handlers
                     // from the three background strips, so only content from the factory can
-                    // dismiss them. The strips are never given their handlers again in this class.
+                    // dismiss them. Other floating modal types give the handlers back.
                     if (newval == FloatingModalTypeEnum.InvalidCertificate)
                     {
                         Control.closeModal.IsVisible = false;
                         Control.modalBackgroundLeft.GestureRecognizers.Clear();
                         Control.modalBackgroundRight.GestureRecognizers.Clear();
                         Control.modalBackgroundCenter.GestureRecognizers.Clear();
+                    }
+                    else
+                    {
+                        Control.closeModal.IsVisible = true;
+                        if (Control.modalBackgroundCenter.GestureRecognizers.Count == 0)
+                        {
+                            Control.modalBackgroundLeft.GestureRecognizers.Add(Control.CreateTapGesture());
+                            Control.modalBackgroundRight.GestureRecognizers.Add(Control.CreateTapGesture());
+                            Control.modalBackgroundCenter.GestureRecognizers.Add(Control.CreateTapGesture());
+                        }
                     }
 
                     // Start the sheet 600 units below its resting place so the 200 ms TranslateTo
@@ -110,7 +121,7 @@ namespace Galdetec.App.Views.Modals
                     NavigationPage.SetHasNavigationBar(Control.Parent.Parent, false);
                     Control.FullScreenModal.IsVisible = true;
                     var liveInfoLayout = ModalContentFactory.SwitchFullScreenModal(
-                        (FullScreenModalTypeEnum)newValue, _liveInfo);
+                        (FullScreenModalTypeEnum)newValue, Control.LiveInfo);
                     Control.stkFSContainer.Children.Add(liveInfoLayout);
                 }
             }
@@ -129,13 +140,13 @@ namespace Galdetec.App.Views.Modals
 
         public async Task CloseModalCommandAsync()
         {
-            await Control.GridFrame.TranslateTo(0, 600, 200);
-            Control.GridFrame.IsVisible = false;
+            await this.GridFrame.TranslateTo(0, 600, 200);
+            this.GridFrame.IsVisible = false;
             // Setting None calls RefreshView again, which clears both containers and hides the
             // panel.
-            Control.ModalType = FloatingModalTypeEnum.None;
-            Control.IsVisible = false;
-            NavigationPage.SetHasNavigationBar(Control.Parent.Parent, true);
+            this.ModalType = FloatingModalTypeEnum.None;
+            this.IsVisible = false;
+            NavigationPage.SetHasNavigationBar(this.Parent.Parent, true);
         }
     }
 }
