@@ -47,6 +47,7 @@ namespace Galdetec.App.Views
     StackLayout _layout;
     Grid _currentGrid;
     double _picturesHeight;
+    NotifyCollectionChangedEventHandler _picturesChangedHandler;
 
     void BuildPictureList()
     {
@@ -59,7 +60,24 @@ namespace Galdetec.App.Views
         Padding = new Thickness(0),
         HorizontalOptions = LayoutOptions.FillAndExpand
       };
+      _layout.SizeChanged += (sender, e) => UpdatePicturesHeight();
       Content = _layout;
+    }
+
+    void UpdatePicturesHeight()
+    {
+      if (_layout.Width <= 0)
+      {
+        return;
+      }
+      _picturesHeight = _layout.Width / 2;
+      foreach (var grid in _layout.Children.OfType<Grid>())
+      {
+        foreach (var child in grid.Children)
+        {
+          child.HeightRequest = _picturesHeight;
+        }
+      }
     }
 
     void CreateNewGrid()
@@ -86,8 +104,8 @@ namespace Galdetec.App.Views
       if (_currentGrid == null)
       {
         // Height is fixed when the first row is started: half the layout width makes cells roughly
-        // square. If the layout has not been measured yet, its width is not a real size and every
-        // cell keeps that height.
+        // square. If the layout has not been measured yet, its width is not a real size; cells are
+        // resized once the layout gets its size.
         _picturesHeight = _layout.Width / 2;
       }
 
@@ -123,11 +141,21 @@ namespace Galdetec.App.Views
       var view = bindable as PictureListView;
       if (view != null)
       {
+        var oldPictures = oldValue as ObservableCollection<PictureViewModel>;
+        if (oldPictures != null && view._picturesChangedHandler != null)
+        {
+          oldPictures.CollectionChanged -= view._picturesChangedHandler;
+        }
+        view._picturesChangedHandler = null;
         view.ClearPictureViews();
+        if (view.Pictures == null)
+        {
+          return;
+        }
         // Only Add is handled, and it always builds from the last item, so inserts elsewhere,
         // removals, moves and resets do not change the grid. The handler is attached to the new
-        // collection, and assigning a null collection would throw here.
-        view.Pictures.CollectionChanged += (sender, e) =>
+        // collection and detached from the old one.
+        view._picturesChangedHandler = (sender, e) =>
         {
           if (e.Action == NotifyCollectionChangedAction.Add)
           {
@@ -141,6 +169,7 @@ namespace Galdetec.App.Views
             }
           }
         };
+        view.Pictures.CollectionChanged += view._picturesChangedHandler;
 
         foreach (var picture in view.Pictures)
         {
