@@ -90,7 +90,7 @@ namespace Galdetec.App.Views
         }
 
         /// <summary>
-        /// Only Add and Remove change the rows. Any other action leaves them as they are.
+        /// Add and Remove change single rows, and Reset rebuilds them all. Any other action leaves them as they are.
         /// </summary>
         private void DynamicFieldRecordCollectionContentsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -121,6 +121,19 @@ namespace Galdetec.App.Views
                     if (view != null)
                     {
                         list.Children.Remove(view);
+                    }
+                    break;
+                }
+                case NotifyCollectionChangedAction.Reset:
+                {
+                    list.Children.Clear();
+
+                    foreach (var vm in (ObservableCollection<RecordValueViewModel>)sender)
+                    {
+                        list.Children.Add(new RecordValueView
+                        {
+                            BindingContext = vm
+                        });
                     }
                     break;
                 }
