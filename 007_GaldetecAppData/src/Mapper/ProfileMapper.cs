@@ -334,8 +334,7 @@ namespace Galdetec.App.Data.Mapper
         }
 
         /// <summary>
-        /// DelegationOnly and DelegationBackOnly are not copied here, so after a round trip they
-        /// keep their default values.
+        /// Copies every advice field, including the two delegation flags.
         /// </summary>
         public static Galdetec.App.DTO.AdviceElement AdviceElementEntityToDTO(Galdetec.App.Data.Entities.AdviceElement entity)
         {
@@ -353,7 +352,9 @@ namespace Galdetec.App.Data.Mapper
                 Text = entity.Text,
                 ImageUrl = entity.ImageUrl,
                 ImageNameAndVersion = entity.ImageNameAndVersion,
-                SecondsShowing = entity.SecondsShowing
+                SecondsShowing = entity.SecondsShowing,
+                DelegationOnly = entity.DelegationOnly,
+                DelegationBackOnly = entity.DelegationBackOnly
             };
         }
 
