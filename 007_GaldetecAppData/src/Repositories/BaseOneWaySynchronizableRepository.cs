@@ -47,7 +47,7 @@ namespace Galdetec.App.Data.Repositories
 
         /// <summary>
         /// Batch inserts read the clock and active user once, so all entities share one timestamp
-        /// and owner, with no Profile special case.
+        /// and owner, except Profile rows, which keep their own IdMaster.
         /// </summary>
         public override void OnAdding(IEnumerable<TEntity> entities)
         {
@@ -55,7 +55,7 @@ namespace Galdetec.App.Data.Repositories
             var profileId = GetProfileId();
             foreach (var entity in entities)
             {
-                SetSyncProperties(entity, profileId, now);
+                SetSyncProperties(entity, typeof(TEntity) == typeof(Profile) ? ((entity as Profile)?.IdMaster ?? 0) : profileId, now);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Galdetec.App.Data.Repositories
         }
 
         /// <summary>
-        /// Batch updates likewise skip the Profile rule, unlike the single-entity overload.
+        /// Batch updates likewise apply the Profile rule, like the single-entity overload.
         /// </summary>
         public override void OnUpdating(IEnumerable<TEntity> entities)
         {
@@ -85,7 +85,7 @@ namespace Galdetec.App.Data.Repositories
             var profileId = GetProfileId();
             foreach (var entity in entities)
             {
-                SetSyncProperties(entity, profileId, now);
+                SetSyncProperties(entity, typeof(TEntity) == typeof(Profile) ? ((entity as Profile)?.IdMaster ?? 0) : profileId, now);
             }
         }
 
