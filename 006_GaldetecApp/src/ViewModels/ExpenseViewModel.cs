@@ -1213,6 +1213,7 @@ namespace Galdetec.App.ViewModels
 
                 if (_mediaPicker != null)
                 {
+                    _capturesManager.IncreasePendingCapturesCounter();
                     _mediaPicker.OnMediaCaptured += CaptureImage;
                     _mediaPicker.OnMediaCanceled += CancelCapture;
 
