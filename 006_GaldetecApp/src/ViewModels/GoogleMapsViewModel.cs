@@ -537,7 +537,7 @@ namespace Galdetec.App.ViewModels
             // If roundtrip, remove destination to get only the route
             if (RoundtripActive || places.First() == places.Last())
             {
-                places.Remove(places.Last());
+                places.RemoveAt(places.Count - 1);
                 try
                 {
                     roundTripRoute = await _googleMapsService.GetRoute(places);

@@ -1574,7 +1574,7 @@ namespace Galdetec.App.ViewModels
             // in. An empty list throws here.
             if (places.First() == places.Last())
             {
-                places.Remove(places.Last());
+                places.RemoveAt(places.Count - 1);
             }
 
             GoogleRoute googleRoute;
