@@ -141,10 +141,10 @@ namespace Galdetec.App.Views.Modals
 
                         try
                         {
-                            var memoryStream = await GetImageAsByteArray(properties.Url);
-                            // The lambda returns the same MemoryStream on every call, so the stream is
-                            // already read through if the image source asks for it a second time.
-                            element.Source = ImageSource.FromStream(() => memoryStream);
+                            var imageBytes = (await GetImageAsByteArray(properties.Url)).ToArray();
+                            // The lambda returns a fresh stream over the downloaded bytes each time,
+                            // so a second read by the image source starts at the beginning.
+                            element.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
                         }
                         catch (Exception)
                         {
