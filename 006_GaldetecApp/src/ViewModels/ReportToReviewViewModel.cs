@@ -747,6 +747,7 @@ namespace Galdetec.App.ViewModels
                     Language = ProfileManager.GetCultureInfoCode()
                 };
 
+                var previousState = ReportToReviewData.State;
                 ReportToReviewData.State = ReportStateEnum.Creating;
 
                 using (_synchronizer.CreateNoSynchronizationContext())
@@ -766,8 +767,13 @@ namespace Galdetec.App.ViewModels
                 }
                 else
                 {
-                    // A failed rejection leaves the report in the Creating state it was saved with
-                    // locally.
+                    // A failed rejection puts the report back in the state it had before.
+                    ReportToReviewData.State = previousState;
+                    using (_synchronizer.CreateNoSynchronizationContext())
+                    {
+                        _reportToReviewRepository.Update(ReportToReviewData);
+                    }
+
                     Toast(LiteralsHelper.GetLiteral("ReportPage_CanRejectSuccessfully"));
                 }
             }
