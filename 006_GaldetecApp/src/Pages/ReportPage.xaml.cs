@@ -34,6 +34,7 @@ namespace Galdetec.App.Pages
                 // The view model can ask for a refresh later, for example after its permissions
                 // change. The handler re-reads BindingContext at that point, not the context
                 // captured here.
+                context.RefreshToolbarItems -= RefreshToolbarItems;
                 context.RefreshToolbarItems += RefreshToolbarItems;
             }
         }

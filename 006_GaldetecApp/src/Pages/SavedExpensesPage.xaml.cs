@@ -37,6 +37,7 @@ namespace Galdetec.App.Pages
             // match in both places.
             RelativeLayout.SetYConstraint(quickCapture, Constraint.RelativeToParent(parent => parent.Height * 0.82));
 
+            ((SavedExpensesViewModel)this.BindingContext).PropertyChanged -= ViewModel_PropertyChanged;
             ((SavedExpensesViewModel)this.BindingContext).PropertyChanged += ViewModel_PropertyChanged;
         }
 
