@@ -20,6 +20,8 @@ namespace Galdetec.App.Droid.Components
         {
             base.OnElementChanged(e);
 
+            if (e.NewElement == null) return;
+
             var label = (MultiLineLabel)Element;
 
             // Nothing to do without a native control or when the limit already matches.
