@@ -441,7 +441,7 @@ namespace Galdetec.App.ViewModels
             {
                 // When the expense is not deductible, all per-rate amounts are dropped.
                 // VATExemptAmount is not touched here.
-                ExpenseData.CustomVATRateAmounts.Clear();
+                ExpenseData.CustomVATRateAmounts?.Clear();
             }
 
             // The page closes only after saving or clearing. The validation branches above return
