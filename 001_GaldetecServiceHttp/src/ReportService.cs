@@ -69,6 +69,9 @@ namespace Galdetec.Service.Http
             var reports=
                 await PostAsync<IEnumerable<ReportToReviewApiModel>>(url, json);
 
+            if (reports == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 Succeeded = reports.Succeeded,
@@ -131,6 +134,9 @@ namespace Galdetec.Service.Http
 
             var result = await PostAsync<BaseApiResponseApiModel<bool>>(url, json);
 
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -150,6 +156,9 @@ namespace Galdetec.Service.Http
 
             var result =
                 await PostAsync<PostReportReponseApiModel>(url, json);
+
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
 
             return new ApiResult<T>
             {
@@ -171,6 +180,9 @@ namespace Galdetec.Service.Http
 
             // Unlike PostReport, this result carries no StatusCode; callers see the property's
             // default.
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -189,6 +201,9 @@ namespace Galdetec.Service.Http
                 await PutAsync<PostReportReponseApiModel>(url, json);
 
             // StatusCode is not copied here either.
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -207,6 +222,9 @@ namespace Galdetec.Service.Http
                 await PutAsync<PostReportReponseApiModel>(url, json);
 
             // StatusCode is not copied here either.
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -226,6 +244,9 @@ namespace Galdetec.Service.Http
             var result =
                 await PutAsync<BaseApiResponseApiModel>(url, json);
 
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
+
             return new ApiResult<T>
             {
                 StatusCode = result.StatusCode,
@@ -241,8 +262,9 @@ namespace Galdetec.Service.Http
 
             var json = JsonConvert.SerializeObject(_mapper.Map<PutSendReport, PutSendReportApiModel>(reportRejected));
 
-            // Returns the untyped result directly, so no mapping step applies.
-            return await PutAsync(url, json);
+            // Returns the untyped result directly, so no mapping step applies; a forced logout's
+            // null result is reported as a failed one.
+            return await PutAsync(url, json) ?? new ApiResult { Succeeded = false };
         }
 
         public async Task<ApiResult<T>> PutRecoverReport<T>(PutSendReport request)
@@ -253,6 +275,9 @@ namespace Galdetec.Service.Http
 
             var result =
                 await PutAsync<BaseApiResponseApiModel>(url, json);
+
+            if (result == null)
+                return new ApiResult<T>() { Succeeded = false };
 
             return new ApiResult<T>
             {
