@@ -68,6 +68,14 @@ namespace Galdetec.Tests.App
             _app.OnUi(() => { vm.AmmountStr = "20,00"; vm.SaveExpenseCommand.Execute(null); return true; });
             await _app.WaitUntil(() => (decimal)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["Ammount"] == 20m, 30);
 
+            // Edited again at once: the second PUT reaches the server too.
+            _app.OnUi(() => { List().NavigateToExpense(expenses.Select(e => e.Id == local.Id).Single()); return true; });
+            page = await _app.WaitForPage<ExpensePage>();
+            vm = _app.OnUi(() => (ExpenseViewModel)page.BindingContext);
+            await _app.WaitUntil(() => !string.IsNullOrEmpty(vm.AmmountStr));
+            _app.OnUi(() => { vm.AmmountStr = "30,00"; vm.SaveExpenseCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => (decimal)Expenses().Single(e => (string)e["ExternalId"] == local.ExternalId)["Ammount"] == 30m, 30);
+
             // Delete from the detail: the confirmation is shown as a dialog and its accept tapped.
             _app.OnUi(() => { List().NavigateToExpense(expenses.Select(e => e.Id == local.Id).Single()); return true; });
             page = await _app.WaitForPage<ExpensePage>();

@@ -83,6 +83,52 @@ namespace Galdetec.Tests.App
         }
 
         [Fact]
+        public async Task ARouteThroughAStopTwiceKeepsTheOrderOfItsStops()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var vm = await OpenNewMileage();
+            _app.OnUi(() => { vm.OpenGoogleMapsCommand.Execute(null); return true; });
+            var maps = await _app.WaitForPage<GoogleMapsPage>();
+            var mapsVm = _app.OnUi(() => (GoogleMapsViewModel)maps.BindingContext);
+            await PickPlace(maps, 0, "Madr");
+            await PickPlace(maps, 1, "Tole");
+            foreach (var (stop, text) in new[] { (2, "Sego"), (3, "Tole") })
+            {
+                _app.OnUi(() => { mapsVm.AddNewDestinationCommand.Execute(null); return true; });
+                await PickPlace(maps, stop, text);
+            }
+
+            // Madrid - Toledo - Segovia - Toledo: the server's legs in that order make the distance.
+            decimal expected;
+            using (var client = new HttpClient())
+            {
+                var route = JObject.Parse(await client.GetStringAsync(AppHarness.ServerUrl + "maps/api/directions/json?origin=Madrid, España&waypoints=Toledo, España|Segovia, España&destination=Toledo, España"));
+                expected = Math.Round((decimal)(route["routes"][0]["legs"].Sum(l => (int)l["distance"]["value"]) / 1000.0), 2);
+            }
+            await _app.WaitUntil(() => _app.OnUi(() => mapsVm.Distance) == expected, 30);
+        }
+
+        [Fact]
+        public async Task AMileageSavedAgainAfterItsDuplicateUpdatesTheOriginal()
+        {
+            await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            var vm = await OpenNewMileage();
+            _app.OnUi(() => { vm.AmmountStr = "12,5"; vm.AddMileageExpenseCommand.Execute(null); return true; });
+            bool Mine(JObject e) => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved") && e.D("Ammount") == 12.5m;
+            var posted = await WaitForServer(Mine, 1);
+            await _app.WaitUntil(() => SavedMileages().Any(m => m.ExternalId == posted[0].S("ExternalId")));
+            var page = await OpenFromList(_app.OnUi(() => SavedMileages().Single(m => m.ExternalId == posted[0].S("ExternalId")).Id));
+            var detail = _app.OnUi(() => (MileageExpenseViewModel)page.BindingContext);
+            _app.OnUi(() => { detail.DuplicateExpenseCommand.Execute(null); return true; });
+            await _app.TapDialog();
+            await WaitForServer(Mine, 2);
+
+            _app.OnUi(() => { detail.ExpenseData.Notes = "Otra visita"; detail.AddMileageExpenseCommand.Execute(null); return true; });
+            await WaitForServer(e => Mine(e) && e.S("ExternalId") == posted[0].S("ExternalId") && e.S("Notes") == "Otra visita", 1);
+            Assert.Equal(2, (await WaitForServer(Mine, 2)).Count);
+        }
+
+        [Fact]
         public async Task NegativeDistanceShowsItsToastAndSavesNothing()
         {
             await _app.SignInAndSynchronize("employee@galdetec.test", "employee");

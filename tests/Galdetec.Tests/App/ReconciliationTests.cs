@@ -127,9 +127,6 @@ namespace Galdetec.Tests.App
             var listView = _app.OnUi(() => list.FindByName<ListView>("ExpensesListView"));
             Assert.True(_app.OnUi(() => { listView.BeginRefresh(); return listView.IsRefreshing; }));
             await _app.WaitUntil(() => !listView.IsRefreshing, 30);
-            // At a user's pace: a second put of the same expense within 2 s of the first is lost (its duplicate report
-            // reads the seed an edited expense has not got; left as found).
-            await Task.Delay(2000);
 
             var (_, vm) = await OpenCardTransaction();
             Assert.True(_app.OnUi(() => vm.CanReconcileRealTime));

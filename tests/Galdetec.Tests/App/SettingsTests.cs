@@ -145,6 +145,11 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => LastTicket()?.S("Kind") == "Feedback");
             Assert.Equal(("Slow & #3", "badFeedback"), (LastTicket().S("subject"), LastTicket().S("feedback")));
 
+            // A feedback begun and left for a problem report: that is a ticket.
+            _app.OnUi(() => { settings.ReportFeedbackCommand.Execute(null); settings.SubmitBadFeedbackCommand.Execute(null); settings.ReportAProblemCommand.Execute(null); settings.Subject = "Missing receipt"; settings.Comments = "Lost"; settings.SendProblemCommand.Execute(null); return true; });
+            await _app.WaitUntil(() => LastTicket()?.S("subject") == "Missing receipt");
+            Assert.Equal("Ticket", LastTicket().S("Kind"));
+
             _app.OnUi(() => { settings.SubmitGoodFeedbackCommand.Execute(null); settings.OpenStoreCommand.Execute(null); return true; });
             Assert.Contains(RecordedCalls.Snapshot(), c => c.StartsWith("startActivity") && c.Contains("market://details?id="));
         }
