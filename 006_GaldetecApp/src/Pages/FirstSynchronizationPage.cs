@@ -69,11 +69,15 @@ namespace Galdetec.App.Pages
 			}
 
 
-			var imageAsByteArray = await _imagedownloaderManager.GetImageAsByteArray(imageUrl);
-			
-			// The factory is called on each load, so a fresh stream over the same byte array is
-			// made every time.
-			this.adviceImage.Source = ImageSource.FromStream(() => new MemoryStream(imageAsByteArray));
+			try {
+				var imageAsByteArray = await _imagedownloaderManager.GetImageAsByteArray(imageUrl);
+
+				// The factory is called on each load, so a fresh stream over the same byte array is
+				// made every time.
+				this.adviceImage.Source = ImageSource.FromStream(() => new MemoryStream(imageAsByteArray));
+			} catch (Exception) {
+				// An unreachable host leaves the image shown before; the texts still change.
+			}
 			
 			this.labelTitle.Text = title;
 			this.labelText.Text = text;

@@ -319,10 +319,18 @@ namespace Galdetec.App.ViewModels
                 {
                     if (_connectivityManager.IsNetworkAvailable)
                     {
-                        var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
-                        // The bytes are captured, so each call of the stream factory gets a new
-                        // MemoryStream over the same data.
-                        source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                        try
+                        {
+                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
+                            // The bytes are captured, so each call of the stream factory gets a new
+                            // MemoryStream over the same data.
+                            source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                        }
+                        catch (Exception)
+                        {
+                            // An unreachable host shows the same picture as being offline.
+                            source = ImageSource.FromFile("image_disconnected.png");
+                        }
                     }
                     else
                     {
@@ -394,8 +402,15 @@ namespace Galdetec.App.ViewModels
                     {
                         if (isNetworkAvailable)
                         {
-                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
-                            picture.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            try
+                            {
+                                var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
+                                picture.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            }
+                            catch (Exception)
+                            {
+                                picture.Source = ImageSource.FromFile("image_disconnected.png");
+                            }
                         }
                         else
                         {
@@ -552,8 +567,15 @@ namespace Galdetec.App.ViewModels
                     {
                         if (_connectivityManager.IsNetworkAvailable)
                         {
-                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imageSource);
-                            parameters.ExpenseImage = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            try
+                            {
+                                var bytes = await _imageDownloaderManager.GetImageAsByteArray(imageSource);
+                                parameters.ExpenseImage = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            }
+                            catch (Exception)
+                            {
+                                parameters.ExpenseImage = ImageSource.FromFile("image_disconnected.png");
+                            }
                         }
                         else
                         {
