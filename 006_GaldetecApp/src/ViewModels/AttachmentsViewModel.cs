@@ -305,6 +305,7 @@ namespace Galdetec.App.ViewModels
         private async Task LoadData()
         {
             InitializeEmptyPicturesGrid();
+            var pictures = Pictures;
 
             // Server images first get a quick source from the stored path. ReloadImagePaths then
             // refreshes the path and the bytes once the grid is on screen.
@@ -318,10 +319,18 @@ namespace Galdetec.App.ViewModels
                 {
                     if (_connectivityManager.IsNetworkAvailable)
                     {
-                        var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
-                        // The bytes are captured, so each call of the stream factory gets a new
-                        // MemoryStream over the same data.
-                        source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                        try
+                        {
+                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
+                            // The bytes are captured, so each call of the stream factory gets a new
+                            // MemoryStream over the same data.
+                            source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                        }
+                        catch (Exception)
+                        {
+                            // An unreachable host shows the same picture as being offline.
+                            source = ImageSource.FromFile("image_disconnected.png");
+                        }
                     }
                     else
                     {
@@ -334,7 +343,7 @@ namespace Galdetec.App.ViewModels
                     source = ImageSource.FromFile("red_alert_expense.png");
                 }
 
-                Pictures.Add(new PictureViewModel
+                pictures.Add(new PictureViewModel
                 {
                     Command = ImageTapCommand,
                     Source = source,
@@ -351,7 +360,7 @@ namespace Galdetec.App.ViewModels
             {
                 var fileState = GetFileState(fileInfo.ImageState);
 
-                Pictures.Add(new PictureViewModel
+                pictures.Add(new PictureViewModel
                 {
                     Command = ImageTapCommand,
                     Source = fileInfo.ImageSource,
@@ -365,6 +374,9 @@ namespace Galdetec.App.ViewModels
 
             // More than one item means at least one photo besides the add tile. For example, the
             // add tile plus two photos gives 3, so selection is enabled.
+            if (pictures != Pictures)
+                return;
+
             CanSelectImages = Pictures.Count > 1 && !IsReview;
 
             await ReloadImagePaths();
@@ -390,8 +402,15 @@ namespace Galdetec.App.ViewModels
                     {
                         if (isNetworkAvailable)
                         {
-                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
-                            picture.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            try
+                            {
+                                var bytes = await _imageDownloaderManager.GetImageAsByteArray(imagePath);
+                                picture.Source = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            }
+                            catch (Exception)
+                            {
+                                picture.Source = ImageSource.FromFile("image_disconnected.png");
+                            }
                         }
                         else
                         {
@@ -548,8 +567,15 @@ namespace Galdetec.App.ViewModels
                     {
                         if (_connectivityManager.IsNetworkAvailable)
                         {
-                            var bytes = await _imageDownloaderManager.GetImageAsByteArray(imageSource);
-                            parameters.ExpenseImage = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            try
+                            {
+                                var bytes = await _imageDownloaderManager.GetImageAsByteArray(imageSource);
+                                parameters.ExpenseImage = ImageSource.FromStream(() => new MemoryStream(bytes));
+                            }
+                            catch (Exception)
+                            {
+                                parameters.ExpenseImage = ImageSource.FromFile("image_disconnected.png");
+                            }
                         }
                         else
                         {
@@ -586,6 +612,7 @@ namespace Galdetec.App.ViewModels
 
         public async Task PickPicture()
         {
+            _capturesManager.IncreasePendingCapturesCounter();
             _mediaPicker.OnMediaCaptured += CaptureImage;
             _mediaPicker.OnMediaCanceled += CancelCapture;
 
