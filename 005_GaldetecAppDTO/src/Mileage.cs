@@ -35,6 +35,6 @@ namespace Galdetec.App.DTO {
 		/// <summary>
 		/// Mileage expense itinerary
 		/// </summary>
-		public IEnumerable<MileageLorneDexinerary> MileageLorneDexinerary { get; set; }
+		public IEnumerable<MileageItinerary> MileageItinerary { get; set; }
 	}
 }

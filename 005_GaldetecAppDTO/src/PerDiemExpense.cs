@@ -13,10 +13,10 @@ namespace Galdetec.App.DTO
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
         public int PolicyDestinationId { get; set; }
-        public IEnumerable<PerDiemLorneDexem> Items { get; set; } = new List<PerDiemLorneDexem>();
+        public IEnumerable<PerDiemItem> Items { get; set; } = new List<PerDiemItem>();
     }
 
-    public class PerDiemLorneDexem
+    public class PerDiemItem
     {
         public int RepositoryId { get; set; }
         public string ExpenseExternalId { get; set; }

@@ -224,7 +224,7 @@ namespace Galdetec.App
             builder.RegisterType<AdvanceDynamicFieldRepository>().As<IAdvanceDynamicFieldRepository>().SingleInstance();
             builder.RegisterType<ReportLiquidationRepository>().As<IReportLiquidationRepository>().SingleInstance();
 
-            builder.RegisterType<MileageLorneDexineraryRepository>().As<IMileageLorneDexineraryRepository>().SingleInstance();
+            builder.RegisterType<MileageItineraryRepository>().As<IMileageItineraryRepository>().SingleInstance();
 
             builder.RegisterType<PerDiemPolicyRepository>().As<IPerDiemPolicyRepository>().SingleInstance();
             builder.RegisterType<PerDiemPolicyRuleRepository>().As<IPerDiemPolicyRuleRepository>().SingleInstance();
@@ -233,7 +233,7 @@ namespace Galdetec.App
             builder.RegisterType<PerDiemPolicyDestinationPeriodItemRepostory>().As<IPerDiemPolicyDestinationPeriodItemRepository>().SingleInstance();
 
             builder.RegisterType<PerDiemExpenseRepository>().As<IPerDiemExpenseRepository>().SingleInstance();
-            builder.RegisterType<PerDiemLorneDexemRepository>().As<IPerDiemLorneDexemRepository>().SingleInstance();
+            builder.RegisterType<PerDiemItemRepository>().As<IPerDiemItemRepository>().SingleInstance();
 
             builder.RegisterType<ExpenseBankMovementsRepository>().As<IExpenseBankMovementsRepository>().SingleInstance();
 

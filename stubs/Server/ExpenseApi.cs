@@ -132,7 +132,7 @@ namespace Galdetec.StandIn
                 e.Set("PaymentTypeId", e.I("PaymentTypeId") ?? owner.I("PaymentTypeKmId")).Set("CategoryId", e.I("CategoryId") ?? owner.I("CategoryKmId"));
                 if (string.IsNullOrWhiteSpace(e.S("Provider")))
                 {
-                    e.Set("Provider", string.Join(" - ", e.A("MileageLorneDexinerary").Cast<JObject>().OrderBy(i => i.I("order")).Select(i => i.S("location"))));
+                    e.Set("Provider", string.Join(" - ", e.A("MileageItinerary").Cast<JObject>().OrderBy(i => i.I("order")).Select(i => i.S("location"))));
                 }
             }
             var cur = s.Currency(owner, e.I("CurrencyId"));

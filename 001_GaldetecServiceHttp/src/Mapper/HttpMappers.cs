@@ -717,9 +717,9 @@ namespace Galdetec.Service.Http.Mapper
                             dynamicFieldValue.ExternalId = src.ExternalId;
                         }
                     }
-                    if (dest.MileageLorneDexinerary != null)
+                    if (dest.MileageItinerary != null)
                     {
-                        foreach (MileageLorneDexinerary itinerary in dest.MileageLorneDexinerary)
+                        foreach (MileageItinerary itinerary in dest.MileageItinerary)
                         {
                             // Itinerary rows are linked to their mileage through
                             // MileageExternalId, set here from the parent.
@@ -727,7 +727,7 @@ namespace Galdetec.Service.Http.Mapper
                         }
                     }
                 });
-            CreateMap<PerDiemLorneDexemApiModel, PerDiemLorneDexem>();
+            CreateMap<PerDiemItemApiModel, PerDiemItem>();
             CreateMap<PerDiemExpenseApiModel, PerDiemExpense>();
             CreateMap<ExpenseApiModel, Expense>()
                 .BeforeMap((src, dest) =>
@@ -763,7 +763,7 @@ namespace Galdetec.Service.Http.Mapper
                     });
                 });
             CreateMap<ManualConciliationApiModel, ManualConciliation>();
-            CreateMap<MileageLorneDexineraryApiModel, MileageLorneDexinerary>();
+            CreateMap<MileageItineraryApiModel, MileageItinerary>();
 
             CreateMap<Expense, PutExpenseApiModel>()
                 .AfterMap((src, dest) =>
@@ -847,7 +847,7 @@ namespace Galdetec.Service.Http.Mapper
                         }
                     }
                 });
-            CreateMap<PerDiemLorneDexem, PerDiemLorneDexemApiModel>();
+            CreateMap<PerDiemItem, PerDiemItemApiModel>();
             CreateMap<Expense, PostPerDiemExpenseApiModel>()
                 .ForMember(dest => dest.Reason, opt =>
                 {
@@ -967,7 +967,7 @@ namespace Galdetec.Service.Http.Mapper
                     });
                 });
             CreateMap<ManualConciliation, ManualConciliationApiModel>();
-            CreateMap<MileageLorneDexinerary, MileageLorneDexineraryApiModel>();
+            CreateMap<MileageItinerary, MileageItineraryApiModel>();
         }
     }
 }

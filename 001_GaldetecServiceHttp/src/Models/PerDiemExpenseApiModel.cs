@@ -24,7 +24,7 @@ namespace Galdetec.Service.Http.Models
 
         public string Description { get; set; }
 
-        public IEnumerable<PerDiemLorneDexemApiModel> ExpensePerDiemItems { get; set; }
+        public IEnumerable<PerDiemItemApiModel> ExpensePerDiemItems { get; set; }
 
         public IEnumerable<DynamicFieldValueApiModel> DynamicFieldValues { get; set; }
 
@@ -50,10 +50,10 @@ namespace Galdetec.Service.Http.Models
 
         public int PolicyDestinationId { get; set; }
 
-        public IEnumerable<PerDiemLorneDexemApiModel> Items { get; set; } = new List<PerDiemLorneDexemApiModel>();
+        public IEnumerable<PerDiemItemApiModel> Items { get; set; } = new List<PerDiemItemApiModel>();
     }
 
-    public class PerDiemLorneDexemApiModel
+    public class PerDiemItemApiModel
     {
         public DateTime Date { get; set; }
 

@@ -87,6 +87,6 @@ namespace Galdetec.Service.Http.Models
         /// <summary>
         /// Gets or sets the mileage expense itinerary.
         /// </summary>
-        public IEnumerable<MileageLorneDexineraryApiModel> MileageLorneDexinerary { get; set; }
+        public IEnumerable<MileageItineraryApiModel> MileageItinerary { get; set; }
     }
 }

@@ -39,7 +39,7 @@ namespace Galdetec.App.Managers
         private readonly IReportManager _reportManager;
         private readonly IConnectivityManager _connectivityManager;
         private readonly IPerDiemExpenseRepository _perDiemExpenseRepository;
-        private readonly IPerDiemLorneDexemRepository _perDiemLorneDexemRepository;
+        private readonly IPerDiemItemRepository _perDiemItemRepository;
         private readonly IExpenseBankMovementsRepository _expenseBankMovementsRepository;
         private readonly IMapper _mapper;
 
@@ -62,7 +62,7 @@ namespace Galdetec.App.Managers
             IReportManager reportManager,
             IConnectivityManager connectivityManager,
             IPerDiemExpenseRepository perDiemExpenseRepository,
-            IPerDiemLorneDexemRepository perDiemLorneDexemRepository,
+            IPerDiemItemRepository perDiemItemRepository,
             IExpenseBankMovementsRepository expenseBankMovementsRepository,
             IMapper mapper)
         {
@@ -84,7 +84,7 @@ namespace Galdetec.App.Managers
             _reportManager = reportManager;
             _connectivityManager = connectivityManager;
             _perDiemExpenseRepository = perDiemExpenseRepository;
-            _perDiemLorneDexemRepository = perDiemLorneDexemRepository;
+            _perDiemItemRepository = perDiemItemRepository;
             _expenseBankMovementsRepository = expenseBankMovementsRepository;
             _mapper = mapper;
         }
@@ -376,7 +376,7 @@ namespace Galdetec.App.Managers
                 _attachmentManager.RemoveAttachedImages(expense.Id, (int)ImageType.Expensive);
 
                 _perDiemExpenseRepository.DeleteByExpenseExternalId(expense.ExternalId);
-                _perDiemLorneDexemRepository.DeleteByExpenseExternalId(expense.ExternalId);
+                _perDiemItemRepository.DeleteByExpenseExternalId(expense.ExternalId);
 
                 _expenseBankMovementsRepository.DeleteByExpenseExternalId(expense.ExternalId);
 
@@ -790,7 +790,7 @@ namespace Galdetec.App.Managers
 
             if (perDiemExpense != null)
             {
-                perDiemExpense.Items = _perDiemLorneDexemRepository.Select(i => i.ExpenseExternalId == externalId);
+                perDiemExpense.Items = _perDiemItemRepository.Select(i => i.ExpenseExternalId == externalId);
             }
 
             return perDiemExpense;
@@ -808,24 +808,24 @@ namespace Galdetec.App.Managers
 
                 _perDiemExpenseRepository.Add(expense.PerDiem);
 
-                SavePerDiemLorneDexems(expense.PerDiem);
+                SavePerDiemItems(expense.PerDiem);
             }
         }
 
         public void DeletePerDiemExpenseByExpenseExternalId(string expenseExternalId)
         {
             _perDiemExpenseRepository.DeleteByExpenseExternalId(expenseExternalId);
-            _perDiemLorneDexemRepository.DeleteByExpenseExternalId(expenseExternalId);
+            _perDiemItemRepository.DeleteByExpenseExternalId(expenseExternalId);
         }
 
-        void SavePerDiemLorneDexems(PerDiemExpense perDiemExpense)
+        void SavePerDiemItems(PerDiemExpense perDiemExpense)
         {
             foreach (var value in perDiemExpense.Items)
             {
                 value.ExpenseExternalId = perDiemExpense.ExpenseExternalId;
             }
 
-            _perDiemLorneDexemRepository.Add(perDiemExpense.Items);
+            _perDiemItemRepository.Add(perDiemExpense.Items);
         }
 
         public void LoadPerDiem(IEnumerable<Galdetec.App.Data.Entities.Expense> expenses)
@@ -843,7 +843,7 @@ namespace Galdetec.App.Managers
             var perDiemDTO = _mapper.Map<Galdetec.App.Data.Entities.PerDiemExpense, Galdetec.App.DTO.PerDiemExpense>(perDiem);
 
             _perDiemExpenseRepository.Update(perDiemDTO);
-            _perDiemLorneDexemRepository.Update(perDiemDTO.Items);
+            _perDiemItemRepository.Update(perDiemDTO.Items);
         }
 
         public void SaveExpenseBankMovements(Galdetec.App.Data.Entities.Expense expense)

@@ -23,7 +23,7 @@ namespace Galdetec.App.Managers
         private readonly IAttachmentManager _attachmentManager;
         private readonly IAlertRepository _alertRepository;
         private readonly IProfileManager _profileManager;
-        private readonly IMileageLorneDexineraryRepository _mileageLorneDexineraryRepository;
+        private readonly IMileageItineraryRepository _mileageItineraryRepository;
         private readonly IMapper _mapper;
 
         public MileageManager(ISynchronizer synchronizer,
@@ -33,7 +33,7 @@ namespace Galdetec.App.Managers
                             IAttachmentManager attachmentManager,
                             IAlertRepository alertRepository,
                             IProfileManager profileManager,
-                            IMileageLorneDexineraryRepository mileageLorneDexineraryRepository,
+                            IMileageItineraryRepository mileageItineraryRepository,
                             IMapper mapper)
         {
             _synchronizer = synchronizer;
@@ -43,7 +43,7 @@ namespace Galdetec.App.Managers
             _attachmentManager = attachmentManager;
             _alertRepository = alertRepository;
             _profileManager = profileManager;
-            _mileageLorneDexineraryRepository = mileageLorneDexineraryRepository;
+            _mileageItineraryRepository = mileageItineraryRepository;
             _mapper = mapper;
         }
 
@@ -93,7 +93,7 @@ namespace Galdetec.App.Managers
                 mileage.AttachedImages = _attachmentManager.GetAttachedImages(id, (int)EntityTypeEnum.Mileage);
                 // Itineraries are linked by external id, so they follow the expense across the
                 // temporary-to-server id change only if both are updated together.
-                mileage.MileageLorneDexinerary = _mileageLorneDexineraryRepository.Select(i => i.MileageExternalId == mileage.ExternalId);
+                mileage.MileageItinerary = _mileageItineraryRepository.Select(i => i.MileageExternalId == mileage.ExternalId);
 
                 if (mileage.HasAlerts)
                 {
@@ -166,7 +166,7 @@ namespace Galdetec.App.Managers
                 }
 
                 SaveDynamicFieldValues(mileageResult);
-                SaveMileageLorneDexineraries(mileageResult);
+                SaveMileageItineraries(mileageResult);
                 _attachmentManager.SaveAttachedImages(mileageResult);
                 _attachmentManager.AssignImages(mileageResult.Id);
 
@@ -238,17 +238,17 @@ namespace Galdetec.App.Managers
         /// <summary>
         /// Old itineraries are always deleted; a null list leaves the expense with none.
         /// </summary>
-        public void SaveMileageLorneDexineraries(Mileage mileage)
+        public void SaveMileageItineraries(Mileage mileage)
         {
-            _mileageLorneDexineraryRepository.DeleteByExternalId(mileage.ExternalId);
+            _mileageItineraryRepository.DeleteByExternalId(mileage.ExternalId);
 
-            if (mileage.MileageLorneDexinerary != null)
+            if (mileage.MileageItinerary != null)
             {
-                foreach (var value in mileage.MileageLorneDexinerary)
+                foreach (var value in mileage.MileageItinerary)
                 {
                     value.MileageExternalId = mileage.ExternalId;
                 }
-                _mileageLorneDexineraryRepository.Add(mileage.MileageLorneDexinerary);
+                _mileageItineraryRepository.Add(mileage.MileageItinerary);
             }
         }
 
@@ -256,13 +256,13 @@ namespace Galdetec.App.Managers
         /// Maps each mileage's stored itineraries into entity form, replacing any list already on
         /// the entity.
         /// </summary>
-        public void LoadMileageLorneDexineraries(IEnumerable<Data.Entities.Mileage> mileages)
+        public void LoadMileageItineraries(IEnumerable<Data.Entities.Mileage> mileages)
         {
             foreach (var mileage in mileages)
             {
-                mileage.MileageLorneDexinerary = _mileageLorneDexineraryRepository
+                mileage.MileageItinerary = _mileageItineraryRepository
                                                   .Select(v => v.MileageExternalId == mileage.ExternalId)
-                                                  .Select(v => _mapper.Map<DTO.MileageLorneDexinerary, Data.Entities.MileageLorneDexinerary>(v))
+                                                  .Select(v => _mapper.Map<DTO.MileageItinerary, Data.Entities.MileageItinerary>(v))
                                                   .ToList();
             }
         }

@@ -35,7 +35,7 @@ namespace Galdetec.App.Managers
         private readonly ITimeHandler _timeHandler;
         private readonly IAdvanceManager _advanceManager;
         private readonly IPerDiemExpenseRepository _perDiemExpenseRepository;
-        private readonly IPerDiemLorneDexemRepository _perDiemLorneDexemRepository;
+        private readonly IPerDiemItemRepository _perDiemItemRepository;
         private readonly IWorkflowManager _workflowManager;
         private readonly IMapper _mapper;
         private readonly IMileageManager _mileageManager;
@@ -52,7 +52,7 @@ namespace Galdetec.App.Managers
                              IReportService reportService, ISynchronizer synchronizer, IAttachmentManager attachmentManager,
                              ICustomVATRateAmountRepository customVATRateAmountRepository,
                              IAdvanceManager advanceManager, IPerDiemExpenseRepository perDiemExpenseRepository,
-                             IPerDiemLorneDexemRepository perDiemLorneDexemRepository, IWorkflowManager workflowManager,
+                             IPerDiemItemRepository perDiemItemRepository, IWorkflowManager workflowManager,
                              IMapper mapper, IMileageManager mileageManager)
         {
             _reportRepository = reportRepository;
@@ -69,7 +69,7 @@ namespace Galdetec.App.Managers
             _timeHandler = timeHandler;
             _advanceManager = advanceManager;
             _perDiemExpenseRepository = perDiemExpenseRepository;
-            _perDiemLorneDexemRepository = perDiemLorneDexemRepository;
+            _perDiemItemRepository = perDiemItemRepository;
             _workflowManager = workflowManager;
             _mapper = mapper;
             _mileageManager = mileageManager;
@@ -502,7 +502,7 @@ namespace Galdetec.App.Managers
                     using (_synchronizer.CreateNoSynchronizationContext())
                     {
                         _perDiemExpenseRepository.Add(perDiem);
-                        _perDiemLorneDexemRepository.Add(perDiem.Items);
+                        _perDiemItemRepository.Add(perDiem.Items);
                     }
                 }
             }
@@ -533,7 +533,7 @@ namespace Galdetec.App.Managers
                 }
 
                 // Itineraries are saved from the stored mileage returned by Add.
-                _mileageManager.SaveMileageLorneDexineraries(itemMilageSavedId);
+                _mileageManager.SaveMileageItineraries(itemMilageSavedId);
             }
 
             _advanceManager.SaveReportLiquidations(newAprovedReport.ReportLiquidations, newAprovedReport.ExternalId, profileId);
@@ -586,7 +586,7 @@ namespace Galdetec.App.Managers
                 _customVATRateAmountRepository.DeleteByExternalId(expense.ExternalId.ToString());
 
                 _perDiemExpenseRepository.DeleteByExpenseExternalId(expense.ExternalId);
-                _perDiemLorneDexemRepository.DeleteByExpenseExternalId(expense.ExternalId);
+                _perDiemItemRepository.DeleteByExpenseExternalId(expense.ExternalId);
             }
         }
 

@@ -744,11 +744,11 @@ namespace Galdetec.App.Managers
                         }
                     }
 
-                    if (newMileageExpense.MileageLorneDexinerary != null && newMileageExpense.MileageLorneDexinerary.Any())
+                    if (newMileageExpense.MileageItinerary != null && newMileageExpense.MileageItinerary.Any())
                     {
                         using (_synchronizer.CreateNoSynchronizationContext())
                         {
-                            _mileageManager.SaveMileageLorneDexineraries(newMileageExpense);
+                            _mileageManager.SaveMileageItineraries(newMileageExpense);
                         }
                     }
                 }

@@ -480,9 +480,9 @@ namespace Galdetec.App.Synchronizers
             {
                 expense.PerDiem.ExpenseExternalId = externalId;
 
-                foreach (var perDiemLorneDexem in expense.PerDiem.Items)
+                foreach (var perDiemItem in expense.PerDiem.Items)
                 {
-                    perDiemLorneDexem.ExpenseExternalId = externalId;
+                    perDiemItem.ExpenseExternalId = externalId;
                 }
                 _expenseManager.UpdatePerDiemExpense(expense.PerDiem);
             }

@@ -29,7 +29,7 @@ namespace Galdetec.App.Synchronizers
         private readonly IAttachmentManager _attachmentManager;
         private readonly IProfileManager _profileManager;
         private readonly ISynchronizer _synchronizer;
-        private readonly IMileageLorneDexineraryRepository _mileageLorneDexineraryRepository;
+        private readonly IMileageItineraryRepository _mileageItineraryRepository;
         private readonly IReportManager _reportManager;
 
         public MileageExpenseSynchronizer(
@@ -42,7 +42,7 @@ namespace Galdetec.App.Synchronizers
             ICurrencyRepository currencyRepository,
             IProfileManager profileManager,
             ISynchronizer synchronizer,
-            IMileageLorneDexineraryRepository mileageLorneDexineraryRepository,
+            IMileageItineraryRepository mileageItineraryRepository,
             IReportManager reportManager)
         {
             _service = service;
@@ -54,7 +54,7 @@ namespace Galdetec.App.Synchronizers
             _attachmentManager = attachmentManager;
             _profileManager = profileManager;
             _synchronizer = synchronizer;
-            _mileageLorneDexineraryRepository = mileageLorneDexineraryRepository;
+            _mileageItineraryRepository = mileageItineraryRepository;
             _reportManager = reportManager;
         }
 
@@ -88,7 +88,7 @@ namespace Galdetec.App.Synchronizers
 
                 _attachmentManager.SaveAttachedImages(mileage);
 
-                _mileageManager.SaveMileageLorneDexineraries(mileage);
+                _mileageManager.SaveMileageItineraries(mileage);
             }
 
             foreach (var field in updates)
@@ -99,7 +99,7 @@ namespace Galdetec.App.Synchronizers
 
                 _attachmentManager.SaveAttachedImages(mileage);
 
-                _mileageManager.SaveMileageLorneDexineraries(mileage);
+                _mileageManager.SaveMileageItineraries(mileage);
             }
         }
 
@@ -120,8 +120,8 @@ namespace Galdetec.App.Synchronizers
             _mileageManager.LoadAttachedImages(updates);
             _mileageManager.LoadAttachedImages(adds);
 
-            _mileageManager.LoadMileageLorneDexineraries(updates);
-            _mileageManager.LoadMileageLorneDexineraries(adds);
+            _mileageManager.LoadMileageItineraries(updates);
+            _mileageManager.LoadMileageItineraries(adds);
 
             var results = new ServerResults<Mileage>();
 
@@ -250,10 +250,10 @@ namespace Galdetec.App.Synchronizers
 
         private void ReconcileMileageItineraryExternalIds(Mileage mileage, string externalId)
         {
-            foreach (var field in mileage.MileageLorneDexinerary)
+            foreach (var field in mileage.MileageItinerary)
             {
                 field.MileageExternalId = externalId;
-                _mileageLorneDexineraryRepository.Update(_mapper.Map<MileageLorneDexinerary, DO.MileageLorneDexinerary>(field));
+                _mileageItineraryRepository.Update(_mapper.Map<MileageItinerary, DO.MileageItinerary>(field));
             }
         }
 

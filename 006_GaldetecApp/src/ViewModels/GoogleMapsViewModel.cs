@@ -259,7 +259,7 @@ namespace Galdetec.App.ViewModels
         {
             _distanceUnitText = (_profileManager.GetActiveProfile().Miles) ? MILES_TEXT : KILOMETERS_TEXT;
 
-            var itinerary = MileageExpense?.MileageLorneDexinerary;
+            var itinerary = MileageExpense?.MileageItinerary;
 
             if (itinerary != null && itinerary.Any())
             {
@@ -495,17 +495,17 @@ namespace Galdetec.App.ViewModels
                 // value.
                 MileageExpense.Ammount = Distance;
 
-                List<MileageLorneDexinerary> itineraries = new List<MileageLorneDexinerary>();
+                List<MileageItinerary> itineraries = new List<MileageItinerary>();
                 int order = 1;
                 foreach (var googleMapsPlace in GoogleMapsPlaces)
                 {
                     // Orders are renumbered from 1 in list order rather than taken from
                     // AddressInfo.Order, so the saved itinerary follows what is on screen.
-                    itineraries.Add(new MileageLorneDexinerary { MileageExternalId = MileageExpense.ExternalId, Location = googleMapsPlace.Address, Order = order });
+                    itineraries.Add(new MileageItinerary { MileageExternalId = MileageExpense.ExternalId, Location = googleMapsPlace.Address, Order = order });
                     order++;
                 }
 
-                MileageExpense.MileageLorneDexinerary = itineraries;
+                MileageExpense.MileageItinerary = itineraries;
 
                 await Navigation.PopAsync();
             }

@@ -619,7 +619,7 @@ namespace Galdetec.App.ViewModels
                 // An itinerary without a route means the distance came from the map. It stays
                 // locked, with the edit-map label and the remove button, and the rest of this
                 // method is skipped.
-                if ((ExpenseData as Mileage).MileageLorneDexinerary != null && (ExpenseData as Mileage).MileageLorneDexinerary.Any())
+                if ((ExpenseData as Mileage).MileageItinerary != null && (ExpenseData as Mileage).MileageItinerary.Any())
                 {
                     if (!(ExpenseData as Mileage).RouteId.HasValue)
                     {
@@ -830,8 +830,8 @@ namespace Galdetec.App.ViewModels
                     }
                 }
 
-                if ((ExpenseData as Mileage).MileageLorneDexinerary != null &&
-                    (ExpenseData as Mileage).MileageLorneDexinerary.Any())
+                if ((ExpenseData as Mileage).MileageItinerary != null &&
+                    (ExpenseData as Mileage).MileageItinerary.Any())
                 {
                     MapLabel = LiteralsHelper.GetLiteral("MileageMapPage_EditMap");
                     RemoveDistanceVisible = true;
@@ -1283,7 +1283,7 @@ namespace Galdetec.App.ViewModels
             // and amount are then reset and the distance fields of the screen are restored.
             SelectedRouteStr = "";
             (ExpenseData as Mileage).RouteId = null;
-            (ExpenseData as Mileage).MileageLorneDexinerary = null;
+            (ExpenseData as Mileage).MileageItinerary = null;
             (ExpenseData as Mileage).MapUrl = null;
             (ExpenseData as Mileage).Date = Date;
             ExpenseData.Ammount = new decimal();
@@ -1313,7 +1313,7 @@ namespace Galdetec.App.ViewModels
                 var originalDynamicFieldValues = ExpenseData.DynamicFieldValues;
                 var originalAttachedImages = ExpenseData.AttachedImages;
                 var originalCustomVATRateAmounts = ExpenseData.CustomVATRateAmounts;
-                var originalItinerary = (ExpenseData as Mileage).MileageLorneDexinerary;
+                var originalItinerary = (ExpenseData as Mileage).MileageItinerary;
                 var originalMapUrl = (ExpenseData as Mileage).MapUrl;
                 // Id 0 and a null ExternalId make the save store the record as a new expense. The
                 // report link is cleared, so the check on ReportId further down is always false.
@@ -1331,7 +1331,7 @@ namespace Galdetec.App.ViewModels
 
                 // A duplicate with an itinerary is saved only if a map URL could be fetched again.
                 // A failed route lookup shows the network toast and nothing is saved.
-                if (await DuplicateMileageLorneDexinerary(duplicatedExpenseData))
+                if (await DuplicateMileageItinerary(duplicatedExpenseData))
                 {
                     _mileageManager.SaveMileage(duplicatedExpenseData as Mileage);
 
@@ -1354,7 +1354,7 @@ namespace Galdetec.App.ViewModels
                 ExpenseData.DynamicFieldValues = originalDynamicFieldValues;
                 ExpenseData.AttachedImages = originalAttachedImages;
                 ExpenseData.CustomVATRateAmounts = originalCustomVATRateAmounts;
-                (ExpenseData as Mileage).MileageLorneDexinerary = originalItinerary;
+                (ExpenseData as Mileage).MileageItinerary = originalItinerary;
                 (ExpenseData as Mileage).MapUrl = originalMapUrl;
             }
         }
@@ -1414,22 +1414,22 @@ namespace Galdetec.App.ViewModels
             }
         }
 
-        private async Task<bool> DuplicateMileageLorneDexinerary(SummarizedExpense duplicatedExpenseData)
+        private async Task<bool> DuplicateMileageItinerary(SummarizedExpense duplicatedExpenseData)
         {
             // With no itinerary, there is nothing to fetch and duplication goes on.
-            if ((duplicatedExpenseData as Mileage).MileageLorneDexinerary != null && (duplicatedExpenseData as Mileage).MileageLorneDexinerary.Any())
+            if ((duplicatedExpenseData as Mileage).MileageItinerary != null && (duplicatedExpenseData as Mileage).MileageItinerary.Any())
             {
-                var mileageLorneDexineraries = new List<MileageLorneDexinerary>();
-                foreach (var milegeItinerary in (duplicatedExpenseData as Mileage).MileageLorneDexinerary)
+                var mileageItineraries = new List<MileageItinerary>();
+                foreach (var milegeItinerary in (duplicatedExpenseData as Mileage).MileageItinerary)
                 {
-                    mileageLorneDexineraries.Add(new MileageLorneDexinerary()
+                    mileageItineraries.Add(new MileageItinerary()
                     {
                         Location = milegeItinerary.Location,
                         Order = milegeItinerary.Order
                     });
                 }
-                (duplicatedExpenseData as Mileage).MileageLorneDexinerary = mileageLorneDexineraries;
-                (duplicatedExpenseData as Mileage).MapUrl = await GetMapUrl((duplicatedExpenseData as Mileage).MileageLorneDexinerary.Select(x => x.Location).ToList());
+                (duplicatedExpenseData as Mileage).MileageItinerary = mileageItineraries;
+                (duplicatedExpenseData as Mileage).MapUrl = await GetMapUrl((duplicatedExpenseData as Mileage).MileageItinerary.Select(x => x.Location).ToList());
 
                 // GetMapUrl returns null on any service exception, so a blank result means the
                 // lookup failed.

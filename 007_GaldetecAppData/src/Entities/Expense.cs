@@ -80,16 +80,16 @@ namespace Galdetec.App.Data.Entities
         public int PolicyDestinationId { get; set; }
 
         /// <summary>
-        /// Not persisted; items are stored as PerDiemLorneDexem rows sharing ExpenseExternalId.
+        /// Not persisted; items are stored as PerDiemItem rows sharing ExpenseExternalId.
         /// </summary>
         [Ignore]
-        public IEnumerable<PerDiemLorneDexem> Items { get; set; } = new List<PerDiemLorneDexem>();
+        public IEnumerable<PerDiemItem> Items { get; set; } = new List<PerDiemItem>();
     }
 
     /// <summary>
     /// One dated amount of a per-diem expense.
     /// </summary>
-    public class PerDiemLorneDexem : IDataEntity
+    public class PerDiemItem : IDataEntity
     {
         [PrimaryKey]
         [AutoIncrement]

@@ -17,9 +17,9 @@ namespace Galdetec.App.Data.Entities
         public string Formula { get; set; }
 
         /// <summary>
-        /// Not persisted; stops are stored as MileageLorneDexinerary rows.
+        /// Not persisted; stops are stored as MileageItinerary rows.
         /// </summary>
         [SQLite.Ignore]
-        public IEnumerable<MileageLorneDexinerary> MileageLorneDexinerary { get; set; }
+        public IEnumerable<MileageItinerary> MileageItinerary { get; set; }
     }
 }

@@ -189,17 +189,17 @@ namespace Galdetec.App.Data.Mapper
             CreateMap<Entities.Expense, DTO.Expense>();
             CreateMap<Entities.Mileage, DTO.Mileage>();
             CreateMap<Entities.ExpenseWaitingToBeProcessedLongTime, DTO.ExpenseWaitingToBeProcessedLongTime>();
-            CreateMap<Entities.MileageLorneDexinerary, DTO.MileageLorneDexinerary>();
+            CreateMap<Entities.MileageItinerary, DTO.MileageItinerary>();
             CreateMap<Entities.PerDiemExpense, DTO.PerDiemExpense>();
-            CreateMap<Entities.PerDiemLorneDexem, DTO.PerDiemLorneDexem>();
+            CreateMap<Entities.PerDiemItem, DTO.PerDiemItem>();
             CreateMap<Entities.ExpenseBankMovements, DTO.ExpenseBankMovements>();
 
             CreateMap<DTO.Expense, Entities.Expense>();
             CreateMap<DTO.Mileage, Entities.Mileage>();
             CreateMap<DTO.ExpenseWaitingToBeProcessedLongTime, Entities.ExpenseWaitingToBeProcessedLongTime>();
-            CreateMap<DTO.MileageLorneDexinerary, Entities.MileageLorneDexinerary>();
+            CreateMap<DTO.MileageItinerary, Entities.MileageItinerary>();
             CreateMap<DTO.PerDiemExpense, Entities.PerDiemExpense>();
-            CreateMap<DTO.PerDiemLorneDexem, Entities.PerDiemLorneDexem>();
+            CreateMap<DTO.PerDiemItem, Entities.PerDiemItem>();
             CreateMap<DTO.ExpenseBankMovements, Entities.ExpenseBankMovements>();
         }
 

@@ -46,7 +46,7 @@ namespace Galdetec.Tests.App
             Assert.Equal("Madrid, España - Toledo, España 67.46 km.", posted[0].S("Notes"));
             Assert.Equal(67.46m, posted[0].D("Ammount"));
             Assert.Equal(0.26m, posted[0].D("MileageAmount"));
-            Assert.Equal(new[] { "Madrid, España", "Toledo, España" }, posted[0].A("MileageLorneDexinerary").Select(i => (string)i["location"]));
+            Assert.Equal(new[] { "Madrid, España", "Toledo, España" }, posted[0].A("MileageItinerary").Select(i => (string)i["location"]));
             await _app.WaitUntil(() => SavedMileages().Any(m => m.ExternalId == posted[0].S("ExternalId")));
             var local = _app.OnUi(() => SavedMileages().Single(m => m.ExternalId == posted[0].S("ExternalId")));
             Assert.StartsWith(AppHarness.ServerUrl + "maps/api/staticmap?", local.MapUrl);
@@ -70,7 +70,7 @@ namespace Galdetec.Tests.App
             await _app.TapDialog();
             var both = await WaitForServer(e => e.I("ExpenseTypeId") == 5 && !e.B("IsRemoved"), 2);
             Assert.Equal(posted[0].S("Notes"), both[1].S("Notes"));
-            Assert.Equal(2, both[1].A("MileageLorneDexinerary").Count);
+            Assert.Equal(2, both[1].A("MileageItinerary").Count);
             Assert.Contains("Toast: " + _app.OnUi(() => LiteralsHelper.GetLiteral("MileageExpensePage_DuplicationSucceeded")), RecordedCalls.Snapshot());
 
             // Delete the original: the server marks it removed.

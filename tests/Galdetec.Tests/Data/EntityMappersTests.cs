@@ -27,7 +27,7 @@ namespace Galdetec.Tests.Data
                 Source = ExpenseSourceEnum.CardTransaction, IsTip = true, Seed = "20240203_abc", Notes = "Taxi to airport",
                 DynamicFieldValues = new[] { new DTO.DynamicFieldValue { DynamicFieldId = 2, Value = "CC-1" } },
                 ConciliatedWithBankMovementsExternalIds = new[] { "BM-1" },
-                PerDiem = new DTO.PerDiemExpense { PolicyDestinationId = 5, Items = new[] { new DTO.PerDiemLorneDexem { Amount = 30m } } }
+                PerDiem = new DTO.PerDiemExpense { PolicyDestinationId = 5, Items = new[] { new DTO.PerDiemItem { Amount = 30m } } }
             };
 
             var row = _mapper.Map<DTO.Expense, Entities.Expense>(form);

@@ -32,7 +32,7 @@ namespace Galdetec.App.Managers.Interfaces
         /// <summary>
         /// Itineraries are saved separately from the mileage itself.
         /// </summary>
-        void SaveMileageLorneDexineraries(Mileage mileage);
-        void LoadMileageLorneDexineraries(IEnumerable<Data.Entities.Mileage> mileages);
+        void SaveMileageItineraries(Mileage mileage);
+        void LoadMileageItineraries(IEnumerable<Data.Entities.Mileage> mileages);
     }
 }

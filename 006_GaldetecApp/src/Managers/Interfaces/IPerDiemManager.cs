@@ -13,7 +13,7 @@ namespace Galdetec.App.Managers.Interfaces
         /// userId 0 uses the default user.
         /// </summary>
         IEnumerable<PerDiemPolicy> GetPerDiemPolicies(int userId = 0);
-        List<PerDiemLorneDexem> GetPerDiemLorneDexems(string expenseExternalId);
+        List<PerDiemItem> GetPerDiemItems(string expenseExternalId);
         /// <summary>
         /// Builds one entry per day in the date range for the destination.
         /// </summary>

@@ -24,7 +24,7 @@ namespace Galdetec.App.Synchronizers.Masters
         private readonly IPerDiemPolicyDestinationRepository _perDiemPolicyDestinationRepository;
         private readonly IPerDiemPolicyDestinationPeriodRepository _perDiemPolicyDestinationPeriodRepository;
         private readonly IPerDiemPolicyDestinationPeriodItemRepository _perDiemPolicyDestinationPeriodItemRepository;
-        private readonly IPerDiemLorneDexemRepository _perDiemLorneDexemRepository;
+        private readonly IPerDiemItemRepository _perDiemItemRepository;
 
         public PerDiemManager(IProfileManager profileManager
             , IPerDiemPolicyRepository perDiemPolicyRepository
@@ -32,7 +32,7 @@ namespace Galdetec.App.Synchronizers.Masters
             , IPerDiemPolicyDestinationRepository perDiemPolicyDestinationRepository
             , IPerDiemPolicyDestinationPeriodRepository perDiemPolicyDestinationPeriodRepository
             , IPerDiemPolicyDestinationPeriodItemRepository perDiemPolicyDestinationPeriodItemRepository
-            , IPerDiemLorneDexemRepository perDiemLorneDexemRepository)
+            , IPerDiemItemRepository perDiemItemRepository)
         {
             _profileManager = profileManager;
             _perDiemPolicyRepository = perDiemPolicyRepository;
@@ -40,7 +40,7 @@ namespace Galdetec.App.Synchronizers.Masters
             _perDiemPolicyDestinationRepository = perDiemPolicyDestinationRepository;
             _perDiemPolicyDestinationPeriodRepository = perDiemPolicyDestinationPeriodRepository;
             _perDiemPolicyDestinationPeriodItemRepository = perDiemPolicyDestinationPeriodItemRepository;
-            _perDiemLorneDexemRepository = perDiemLorneDexemRepository;
+            _perDiemItemRepository = perDiemItemRepository;
         }
 
         /// <summary>
@@ -118,9 +118,9 @@ namespace Galdetec.App.Synchronizers.Masters
             return days;
         }
 
-        public List<DTO.PerDiemLorneDexem> GetPerDiemLorneDexems(string expenseExternalId)
+        public List<DTO.PerDiemItem> GetPerDiemItems(string expenseExternalId)
         {
-            return _perDiemLorneDexemRepository.Select(x => x.ExpenseExternalId == expenseExternalId).ToList();
+            return _perDiemItemRepository.Select(x => x.ExpenseExternalId == expenseExternalId).ToList();
         }
 
         /// <summary>

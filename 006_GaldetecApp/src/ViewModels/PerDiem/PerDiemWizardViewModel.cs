@@ -639,7 +639,7 @@ namespace Galdetec.App.ViewModels.PerDiem
         private List<PerdiemDay> _perdiemDays;
 
         // All the perdiem items already selected by the user
-        private List<PerDiemLorneDexem> _perdiemLorneDexems;
+        private List<PerDiemItem> _perdiemItems;
 
         private DateTime _selectedDate;
 
@@ -721,7 +721,7 @@ namespace Galdetec.App.ViewModels.PerDiem
             if (ExpenseData == null || ((Expense)ExpenseData).PerDiem == null)
             {
                 // Creating new perdiem
-                ExpenseData = new Expense { PerDiem = new PerDiemExpense { Items = new List<PerDiemLorneDexem>() } };
+                ExpenseData = new Expense { PerDiem = new PerDiemExpense { Items = new List<PerDiemItem>() } };
                 PerDiemPageTitle = LiteralsHelper.GetLiteral("PerDiemWizardPage_CreatePerdiem");
 
                 // The profile's default policy is applied only when it is among the policies
@@ -995,7 +995,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 // Excluding removes every item ticked for the day. Including again re-adds only
                 // the items allowed on that date, with their default amounts, not the earlier
                 // selection.
-                _perdiemLorneDexems.RemoveAll(x => x.Date == _selectedDate);
+                _perdiemItems.RemoveAll(x => x.Date == _selectedDate);
                 DisabledDates.Add(_selectedDate);
             }
             else
@@ -1005,7 +1005,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 {
                     if (IsItemEnabled(_selectedDate, item))
                     {
-                        _perdiemLorneDexems.Add(new PerDiemLorneDexem
+                        _perdiemItems.Add(new PerDiemItem
                         {
                             ExpenseExternalId = ExpenseExternalId,
                             Date = _selectedDate,
@@ -1022,12 +1022,12 @@ namespace Galdetec.App.ViewModels.PerDiem
 
         private void AddOrRemovePerDiemItem(int perDiemItemId)
         {
-            var lorneDexem = _perdiemLorneDexems.FirstOrDefault(x =>
+            var item = _perdiemItems.FirstOrDefault(x =>
                 (x.Date == _selectedDate && x.PerDiemItemId == perDiemItemId));
 
-            if (lorneDexem != null)
+            if (item != null)
             {
-                _perdiemLorneDexems.Remove(lorneDexem);
+                _perdiemItems.Remove(item);
             }
             else
             {
@@ -1035,7 +1035,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 // id is expected to come from the list built in RefreshPerDiemItemsView.
                 var itemDetails = _perdiemDays.First(x => x.Day == _selectedDate).Items.First(
                     y => y.Id == perDiemItemId);
-                _perdiemLorneDexems.Add(new PerDiemLorneDexem
+                _perdiemItems.Add(new PerDiemItem
                 {
                     ExpenseExternalId = ExpenseExternalId,
                     Date = _selectedDate,
@@ -1046,7 +1046,7 @@ namespace Galdetec.App.ViewModels.PerDiem
 
             // A day whose last item was unticked counts as excluded and joins the disabled dates.
             // Ticking any item on it enables it again.
-            AllDayExcluded = !_perdiemLorneDexems.Any(y => y.Date == _selectedDate);
+            AllDayExcluded = !_perdiemItems.Any(y => y.Date == _selectedDate);
 
             if (AllDayExcluded)
             {
@@ -1095,7 +1095,7 @@ namespace Galdetec.App.ViewModels.PerDiem
             {
                 // Reset values
                 PerDiemItemListView = new ObservableCollection<PerDiemItemParameters>();
-                _perdiemLorneDexems = new List<PerDiemLorneDexem>();
+                _perdiemItems = new List<PerDiemItem>();
                 _selectedDate = StartDateValue;
                 DisabledDates.Clear();
 
@@ -1115,14 +1115,14 @@ namespace Galdetec.App.ViewModels.PerDiem
 
             // When ExpenseExternalId is not null, it means it is an existing Perdiem Expense
             // We need to get the existing items
-            if (ExpenseExternalId != null && !_perdiemFirstStepModified && !_perdiemLorneDexems.Any())
+            if (ExpenseExternalId != null && !_perdiemFirstStepModified && !_perdiemItems.Any())
             {
-                LoadPerDiemLorneDexems();
+                LoadPerDiemItems();
             }
             // Otherwise, create the items with default values                
-            else if (!_perdiemLorneDexems.Any())
+            else if (!_perdiemItems.Any())
             {
-                CreatePerDiemLorneDexems();
+                CreatePerDiemItems();
             }
         }
 
@@ -1157,14 +1157,14 @@ namespace Galdetec.App.ViewModels.PerDiem
             return true;
         }
 
-        private void LoadPerDiemLorneDexems()
+        private void LoadPerDiemItems()
         {
-            _perdiemLorneDexems = _perDiemManager.GetPerDiemLorneDexems(ExpenseExternalId);
+            _perdiemItems = _perDiemManager.GetPerDiemItems(ExpenseExternalId);
 
             // Adding disabled dates
             foreach (var date in StartDateValue.EachDayUntil(EndDateValue))
             {
-                if (!_perdiemLorneDexems.Any(x => x.Date == date))
+                if (!_perdiemItems.Any(x => x.Date == date))
                 {
                     DisabledDates.Add(date);
                 }
@@ -1173,7 +1173,7 @@ namespace Galdetec.App.ViewModels.PerDiem
             RefreshPerDiemItemsView();
         }
 
-        private void CreatePerDiemLorneDexems()
+        private void CreatePerDiemItems()
         {
             // Every item allowed on each day by IsItemEnabled is ticked by default, using the
             // amount from the per diem day.
@@ -1186,7 +1186,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 {
                     if (IsItemEnabled(date, item))
                     {
-                        _perdiemLorneDexems.Add(new PerDiemLorneDexem
+                        _perdiemItems.Add(new PerDiemItem
                         {
                             ExpenseExternalId = ExpenseExternalId,
                             Date = date,
@@ -1246,7 +1246,7 @@ namespace Galdetec.App.ViewModels.PerDiem
             ExpenseData.Category = GetSelectedCategoryStr();
             ((Expense)ExpenseData).CurrencyId = SelectedDTODestination.CurrencyId;
             ((Expense)ExpenseData).PerDiem.ExpenseExternalId = ExpenseData.ExternalId;
-            ((Expense)ExpenseData).PerDiem.Items = _perdiemLorneDexems;
+            ((Expense)ExpenseData).PerDiem.Items = _perdiemItems;
 
             PersistExpense();
 
@@ -1266,15 +1266,15 @@ namespace Galdetec.App.ViewModels.PerDiem
 
             // Get total of all day per all perdiem expense items
             // Overwrite if the day is enabled and has any discount frm policy rules
-            var totalFirstDay = _perdiemLorneDexems.Where(y => y.Date == StartDateValue)
+            var totalFirstDay = _perdiemItems.Where(y => y.Date == StartDateValue)
                 .Sum(y => y.Amount) * (_firstDayRulePercentage ?? 100) / 100;
 
-            var totalLastDay = _perdiemLorneDexems
+            var totalLastDay = _perdiemItems
                 .Where(y => y.Date == EndDateValue)
                 .Sum(y => y.Amount) * (_lastDayRulePercentage ?? 100) / 100;
 
             // Days strictly between the start and end dates get no reduction.
-            var totalBetweenDays = _perdiemLorneDexems
+            var totalBetweenDays = _perdiemItems
                 .Where(y => y.Date != StartDateValue && y.Date != EndDateValue)
                 .Sum(y => y.Amount);
 
@@ -1292,7 +1292,7 @@ namespace Galdetec.App.ViewModels.PerDiem
             }
             else
             {
-                totalPerDiem = _perdiemLorneDexems.Where(y => y.Date == _selectedDate)
+                totalPerDiem = _perdiemItems.Where(y => y.Date == _selectedDate)
                     .Sum(y => y.Amount);
             }
 
@@ -1326,7 +1326,7 @@ namespace Galdetec.App.ViewModels.PerDiem
                 PerDiemItemListView.Add(new PerDiemItemParameters
                 {
                     PerDiemItemId = x.Id,
-                    IsItemSelected = _perdiemLorneDexems.Any(y => y.PerDiemItemId == x.Id && y.Date == _selectedDate),
+                    IsItemSelected = _perdiemItems.Any(y => y.PerDiemItemId == x.Id && y.Date == _selectedDate),
                     BaseStackLayoutStyle = (Style)Xamarin.Forms.Application.Current.Resources["ReadOnlyActionableInnerGridStyle"],
                     LeftStyle = (Style)Xamarin.Forms.Application.Current.Resources["Body1BlackLeft"],
                     LeftString = x.Name,
@@ -1338,7 +1338,7 @@ namespace Galdetec.App.ViewModels.PerDiem
 
             ExpensesIncluded = LiteralsHelper.GetLiteral("PerDiem_ExpensesIncluded") + " " + _selectedDate.ToString("d", CultureInfo.CurrentCulture);
 
-            AllDayExcluded = !_perdiemLorneDexems.Any(y => y.Date == _selectedDate);
+            AllDayExcluded = !_perdiemItems.Any(y => y.Date == _selectedDate);
             RefreshAmounts();
         }
 

@@ -7,12 +7,12 @@ namespace Galdetec.Service.Http.Models
     /// The Mileage expense itinerary API model.
     /// </summary>
     [JsonObject(NamingStrategyType = typeof(CamelCaseNamingStrategy))]
-    public class MileageLorneDexineraryApiModel
+    public class MileageItineraryApiModel
     {
         /// <summary>
         /// Gets or sets the mobile id.
         /// </summary>
-        public int MileageLorneDexineraryId { get; set; }
+        public int MileageItineraryId { get; set; }
 
         /// <summary>
         /// Gets or sets the waypoint expense_external_id.

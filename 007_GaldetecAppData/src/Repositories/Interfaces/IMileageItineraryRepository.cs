@@ -3,7 +3,7 @@ using Galdetec.App.Data.Entities;
 
 namespace Galdetec.App.Data.Repositories.Interfaces
 {
-    public interface IMileageLorneDexineraryRepository : IRepository<DTO.MileageLorneDexinerary, MileageLorneDexinerary>
+    public interface IMileageItineraryRepository : IRepository<DTO.MileageItinerary, MileageItinerary>
     {
         /// <summary>
         /// Removes itinerary rows of the mileage expense with this external id.

@@ -3,7 +3,7 @@ using Galdetec.App.Data.Entities;
 
 namespace Galdetec.App.Data.Repositories.Interfaces
 {
-	public interface IPerDiemLorneDexemRepository : IRepository<DTO.PerDiemLorneDexem, PerDiemLorneDexem>
+	public interface IPerDiemItemRepository : IRepository<DTO.PerDiemItem, PerDiemItem>
     {
         /// <summary>
         /// Deletes per diem items of the expense identified by its string external id.

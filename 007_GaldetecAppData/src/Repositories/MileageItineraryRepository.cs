@@ -5,9 +5,9 @@ using System;
 
 namespace Galdetec.App.Data.Repositories
 {
-	public class MileageLorneDexineraryRepository : Repository<Galdetec.App.DTO.MileageLorneDexinerary, Galdetec.App.Data.Entities.MileageLorneDexinerary>, IMileageLorneDexineraryRepository
+	public class MileageItineraryRepository : Repository<Galdetec.App.DTO.MileageItinerary, Galdetec.App.Data.Entities.MileageItinerary>, IMileageItineraryRepository
 	{
-		public MileageLorneDexineraryRepository(IDatabase context) : base(context)
+		public MileageItineraryRepository(IDatabase context) : base(context)
 		{
 		}
 

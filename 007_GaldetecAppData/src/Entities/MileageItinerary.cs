@@ -5,14 +5,14 @@ namespace Galdetec.App.Data.Entities
     /// <summary>
     /// One stop of a mileage route, linked by MileageExternalId.
     /// </summary>
-    public class MileageLorneDexinerary : SynchronizableDataEntity
+    public class MileageItinerary : SynchronizableDataEntity
     {
         [SQLite.PrimaryKey]
         [SQLite.AutoIncrement]
         public int Id { get; set; }
 
         [SynchronizationKey]
-        public int MileageLorneDexineraryId { get; set; }
+        public int MileageItineraryId { get; set; }
 
         public string MileageExternalId { get; set; }
 

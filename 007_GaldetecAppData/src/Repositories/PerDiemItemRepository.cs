@@ -5,9 +5,9 @@ using Galdetec.App.Core.Infrastructure;
 
 namespace Galdetec.App.Data.Repositories
 {
-	public class PerDiemLorneDexemRepository : Repository<Galdetec.App.DTO.PerDiemLorneDexem, Galdetec.App.Data.Entities.PerDiemLorneDexem>, IPerDiemLorneDexemRepository
+	public class PerDiemItemRepository : Repository<Galdetec.App.DTO.PerDiemItem, Galdetec.App.Data.Entities.PerDiemItem>, IPerDiemItemRepository
 	{
-		public PerDiemLorneDexemRepository(IDatabase context) : base(context)
+		public PerDiemItemRepository(IDatabase context) : base(context)
 		{
 		}
 

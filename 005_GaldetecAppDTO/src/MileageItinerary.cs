@@ -2,7 +2,7 @@ namespace Galdetec.App.DTO {
 	/// <summary>
 	/// Mileage expense itinerary.
 	/// </summary>
-	public class MileageLorneDexinerary : BaseModel {
+	public class MileageItinerary : BaseModel {
 
 		/// <summary>
 		/// Entity Id
@@ -12,7 +12,7 @@ namespace Galdetec.App.DTO {
 		/// <summary>
 		/// Id of Itinerary
 		/// </summary>>
-		public int MileageLorneDexineraryId { get; set; }
+		public int MileageItineraryId { get; set; }
 
 		/// <summary>
 		/// Mileage external Id
