@@ -19,7 +19,7 @@ namespace Galdetec.App.Components
         private double _cropHeight;
         private const int TouchSize = 10;
         private LineTouch _currentMovement;
-        private bool goe;
+        private bool _allowChangeWidthHeight;
         private bool _initValues = true;
         private double _touchMargin = 30;
         private int _minCropWidth = 100;
@@ -52,12 +52,12 @@ namespace Galdetec.App.Components
 
         public bool AllowChangeWidthHeight
         {
-            get => goe;
+            get => _allowChangeWidthHeight;
             set
             {
-                if (goe == value)
+                if (_allowChangeWidthHeight == value)
                     return;
-                goe = value;
+                _allowChangeWidthHeight = value;
                 OnPropertyChanged(nameof(AllowChangeWidthHeight));
             }
         }

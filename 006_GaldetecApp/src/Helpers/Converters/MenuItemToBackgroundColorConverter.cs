@@ -18,7 +18,7 @@ namespace Galdetec.App.Helpers.Converters
             int currentItem = int.Parse(parameter.ToString());
             if ((int)menuItem == currentItem)
             {
-                result = (Color)Application.Current.Resources["MenuSelectedemBackgroundColor"];
+                result = (Color)Application.Current.Resources["MenuSelectedItemBackgroundColor"];
             }
             return result;
         }
