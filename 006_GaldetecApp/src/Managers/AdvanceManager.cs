@@ -47,11 +47,11 @@ namespace Galdetec.App.Managers
 
         public IEnumerable<Advance> GetActiveAdvances(int profileId)
         {
-            // Status 4 is the only thing separating this list from GetLiquidatedAdvances, so the
-            // two lists never overlap. Ties on RequestDate fall back to UpdatedAt, then to the
-            // identifier.
+            // The liquidated status is the only thing separating this list from
+            // GetLiquidatedAdvances, so the two lists never overlap. Ties on RequestDate fall back
+            // to UpdatedAt, then to the identifier.
             var selectedAdvance = _advanceRepository
-                .Select(x => !x.IsRemoved && x.IsToReview == false && x.IdProfile == profileId && x.StatusId != 4)
+                .Select(x => !x.IsRemoved && x.IsToReview == false && x.IdProfile == profileId && x.StatusId != (int)DTO.Enum.AdvanceStatusEnum.Liquidated)
                 .OrderByDescending(x => x.RequestDate).ThenByDescending(y => y.UpdatedAt).ThenByDescending( z => z.AdvanceIdentifier).ToList();
 
             return FillAdvances(selectedAdvance);
@@ -60,7 +60,7 @@ namespace Galdetec.App.Managers
         public IEnumerable<Advance> GetLiquidatedAdvances(int profileId)
         {
             var selectedAdvance = _advanceRepository
-                .Select(x => !x.IsRemoved && x.IsToReview == false && x.IdProfile == profileId && x.StatusId == 4)
+                .Select(x => !x.IsRemoved && x.IsToReview == false && x.IdProfile == profileId && x.StatusId == (int)DTO.Enum.AdvanceStatusEnum.Liquidated)
                 .OrderByDescending(x => x.RequestDate).ThenByDescending(y => y.UpdatedAt).ThenByDescending( z => z.AdvanceIdentifier).ToList();
 
             return FillAdvances(selectedAdvance);

@@ -32,7 +32,7 @@ namespace Galdetec.App.Managers
         public bool ShouldShowDoubleLineCategory(Category category)
         {
             var currentProfile = _profileManager.GetActiveProfile();
-            return category != null && category.IdParentCategory != 0 && (currentProfile?.CategoryMode ?? 0) == 2;
+            return category != null && category.IdParentCategory != 0 && (currentProfile?.CategoryMode ?? 0) == (int)DTO.Enum.CategoryModeEnum.ShowDoubleLine;
         }
 
         /// <summary>

@@ -27,9 +27,9 @@ namespace Galdetec.App.Managers
         {
             var result = GetAllPaymentTypesByUserId(userId);
 
-            // A null ConciliationType counts as 1, so only types explicitly set to 2 are dropped.
-            // Removed types are dropped unless includeDeleted is true.
-            return result.Where(i => (i.ConciliationType ?? 1) != 2 && (includeDeleted || !i.IsRemoved));
+            // A null ConciliationType counts as 1, so only types explicitly set to OffLine are
+            // dropped. Removed types are dropped unless includeDeleted is true.
+            return result.Where(i => (i.ConciliationType ?? 1) != (int)PaymentType.PaymentTypeConciliationType.OffLine && (includeDeleted || !i.IsRemoved));
         }
 
         public PaymentType GetPaymentTypeById(int paymentTypeId, int userId = 0, bool includeDeleted = false)

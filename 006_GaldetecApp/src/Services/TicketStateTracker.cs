@@ -77,8 +77,8 @@ namespace Galdetec.App.Services
         {
             _userGaldetec = _profileManager.GetActiveProfile();
             // Counts only tickets of the active profile that are not removed, not in a report, not
-            // a justificant, and in state 20 or 40; with no active profile it returns false.
-            return _userGaldetec != null && _expenseRepository.Select(x => x.IdProfile == _userGaldetec.IdMaster && !x.IsRemoved && (x.ReportId == null && !x.IsJustificant && (x.State == 20 || x.State == 40))).Any();
+            // a justificant, and uploading or pending; with no active profile it returns false.
+            return _userGaldetec != null && _expenseRepository.Select(x => x.IdProfile == _userGaldetec.IdMaster && !x.IsRemoved && (x.ReportId == null && !x.IsJustificant && (x.State == (int)DTO.Enum.ExpenseStateEnum.Uploading || x.State == (int)DTO.Enum.ExpenseStateEnum.Pending))).Any();
         }
 
         public void RequestTicketStatesFromServer()

@@ -1937,7 +1937,7 @@ namespace Galdetec.App.ViewModels
                     foreach (var paymentType in databasePaymentTypes.Where(x => isMileage || !x.MileageDefaultsOnly))
                     {
                         if (!paymentType.IsRemoved && !paymentType.OnlyIntegrations)
-                            if ((paymentType.ConciliationType ?? 1) != 2 ||
+                            if ((paymentType.ConciliationType ?? 1) != (int)PaymentType.PaymentTypeConciliationType.OffLine ||
                                 !string.IsNullOrWhiteSpace(((Expense)ExpenseData).ImagePath))
                                 paymentMethodPicker.Add(
                                     new ExtendedPickerModel(paymentType.Id, paymentType.Name,

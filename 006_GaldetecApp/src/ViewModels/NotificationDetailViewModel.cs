@@ -617,9 +617,9 @@ namespace Galdetec.App.ViewModels
 
             if (advance != null)
             {
-                // StatusId 3 opens the editable new-advance page. Every other status opens the
-                // detail page.
-                if (advance.StatusId == 3)
+                // A rejected advance opens the editable new-advance page. Every other status opens
+                // the detail page.
+                if (advance.StatusId == (int)DTO.Enum.AdvanceStatusEnum.Rejected)
                 {
                     ValidateAdvance<NewAdvanceViewModel>(advance, "NotificationPage_NoExistThisAdvance");
                 }

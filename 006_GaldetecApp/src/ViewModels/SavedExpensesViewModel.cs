@@ -880,8 +880,8 @@ namespace Galdetec.App.ViewModels
             }
             else if (summarizedExpense is Expense expense)
             {
-                // Expense type 6 opens the per-diem wizard instead of the expense editor.
-                if (expense.ExpenseTypeId == 6)
+                // A per-diem expense opens the per-diem wizard instead of the expense editor.
+                if (expense.ExpenseTypeId == ExpenseTypeDTO.PerDiem)
                 {
                     await Navigation.PushAsync<Galdetec.App.ViewModels.PerDiem.PerDiemWizardViewModel, ExpenseParameters>(parameters);
                 }

@@ -106,7 +106,7 @@ namespace Galdetec.App.Helpers.Converters
         /// <summary>
         /// A null ConciliationType counts as 0, so it is not real time.
         /// </summary>
-        private bool PaymentTypeIsRealTimeReconcilable(PaymentType paymentType) => paymentType.ConciliationType.GetValueOrDefault() == 2;
+        private bool PaymentTypeIsRealTimeReconcilable(PaymentType paymentType) => paymentType.ConciliationType.GetValueOrDefault() == (int)PaymentType.PaymentTypeConciliationType.OffLine;
 
         private bool HasReconciliationV3Enabled() => _profileManager.HasReconciliationV3Enabled();
 

@@ -38,7 +38,7 @@ namespace Galdetec.App.Helpers.Converters
 
             SynchronizationState expenseSyncState = summarizedExpense.SyncState;
             bool isMileage = summarizedExpense is Mileage;
-            bool isPerDiem = summarizedExpense is Expense && summarizedExpense.ExpenseTypeId == 6;
+            bool isPerDiem = summarizedExpense is Expense && summarizedExpense.ExpenseTypeId == DTO.Enum.ExpenseTypeDTO.PerDiem;
 
             // If failed while saving or sync
             if (expenseSyncState == SynchronizationState.FailSyncing || expenseSyncState == SynchronizationState.FailSaving)

@@ -151,10 +151,10 @@ namespace Galdetec.App.Synchronizers.Masters
             return _perDiemPolicyRuleRepository.Select(x =>
                 x.IdProfile == profileId &&
                 (x.PerDiemPolicyId == selectedPolicyId) &&
-                ((x.RuleTypeId == 1 && x.Operator == "<" && StartTimeValue <= x.Threshold) ||
-                 (x.RuleTypeId == 1 && x.Operator == ">" && StartTimeValue >= x.Threshold) ||
-                 (x.RuleTypeId == 2 && x.Operator == "<" && EndTimeValue <= x.Threshold) ||
-                 (x.RuleTypeId == 2 && x.Operator == ">" && EndTimeValue >= x.Threshold))
+                ((x.RuleTypeId == (int)DTO.Enum.PerDiemRuleEnum.FirstDay && x.Operator == "<" && StartTimeValue <= x.Threshold) ||
+                 (x.RuleTypeId == (int)DTO.Enum.PerDiemRuleEnum.FirstDay && x.Operator == ">" && StartTimeValue >= x.Threshold) ||
+                 (x.RuleTypeId == (int)DTO.Enum.PerDiemRuleEnum.LastDay && x.Operator == "<" && EndTimeValue <= x.Threshold) ||
+                 (x.RuleTypeId == (int)DTO.Enum.PerDiemRuleEnum.LastDay && x.Operator == ">" && EndTimeValue >= x.Threshold))
             );
         }
 

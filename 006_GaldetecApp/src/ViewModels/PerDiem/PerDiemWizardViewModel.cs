@@ -1101,10 +1101,10 @@ namespace Galdetec.App.ViewModels.PerDiem
 
                 // Policy Rules
                 _policyRules = _perDiemManager.GetRulesByPolicyId(SelectedDTOPolicy.Id, StartTimeValue, EndTimeValue);
-                // Rule type 1 is read as the first-day reduction and rule type 2 as the last-day
-                // reduction. A missing rule leaves null, which RefreshAmounts treats as 100%.
-                _firstDayRulePercentage = _policyRules.FirstOrDefault(x => x.RuleTypeId == 1)?.Percentage;
-                _lastDayRulePercentage = _policyRules.FirstOrDefault(x => x.RuleTypeId == 2)?.Percentage;
+                // The first-day rule type is read as the first-day reduction and the last-day one
+                // as the last-day reduction. A missing rule leaves null, which RefreshAmounts treats as 100%.
+                _firstDayRulePercentage = _policyRules.FirstOrDefault(x => x.RuleTypeId == (int)PerDiemRuleEnum.FirstDay)?.Percentage;
+                _lastDayRulePercentage = _policyRules.FirstOrDefault(x => x.RuleTypeId == (int)PerDiemRuleEnum.LastDay)?.Percentage;
 
                 // Currency
                 _currencyDestination = _currencyManager.GetCurrenciesBy(x => x.Id == SelectedDTODestination.CurrencyId).FirstOrDefault();
@@ -1229,8 +1229,8 @@ namespace Galdetec.App.ViewModels.PerDiem
                 ExpenseData.State = ExpenseStateEnum.NotEntry;
             }
 
-            // 6 is the expense type id this screen writes for every claim it saves.
-            ExpenseData.ExpenseTypeId = 6;
+            // The per-diem type is the expense type id this screen writes for every claim it saves.
+            ExpenseData.ExpenseTypeId = ExpenseTypeDTO.PerDiem;
             // A new expense, with no external id yet, gets a hash seed; existing expenses have it
             // cleared.
             ExpenseData.Seed = ExpenseData.ExternalId == null ? ExpenseData.GetDTOUniqueHash() : null;

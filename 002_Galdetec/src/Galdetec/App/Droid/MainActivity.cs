@@ -78,7 +78,7 @@ namespace Galdetec.App.Droid
 			Xamarin.FormsGoogleMaps.Init(this, savedInstanceState);
 			// From API 33 the recents thumbnail is turned off here once; below 33 the same effect
 			// comes from the Secure flag set in OnPause.
-			if ((int) Build.VERSION.SdkInt >= 33)
+			if (Build.VERSION.SdkInt >= BuildVersionCodes.Tiramisu)
 			{
 				SetRecentsScreenshotEnabled(false);
 			}
@@ -223,7 +223,7 @@ namespace Galdetec.App.Droid
 		// API levels below 33.
 		protected override void OnResume()
 		{
-			if ((int)Build.VERSION.SdkInt < 33)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
 			{
 				Window.ClearFlags(WindowManagerFlags.Secure);
 			}
@@ -235,7 +235,7 @@ namespace Galdetec.App.Droid
 		// on API levels below 33.
 		protected override void OnPause()
 		{
-			if ((int)Build.VERSION.SdkInt < 33)
+			if (Build.VERSION.SdkInt < BuildVersionCodes.Tiramisu)
 			{
 				Window.SetFlags(WindowManagerFlags.Secure, WindowManagerFlags.Secure);
 			}
