@@ -141,7 +141,7 @@ namespace Galdetec.App.Core.Synchronization
         {
             if (changes != null && changes.Any())
             {
-                var keys = changes.Select(entity => (object) new EntityWrapper<TEntity>(entity).PrimaryKey).ToArray();
+                var keys = changes.Select(entity => new EntityWrapper<TEntity>(entity).PrimaryKey).ToArray();
                 // Builds one "?" placeholder per key, for example three keys give "?,?,?", so the
                 // keys are bound rather than spliced into the SQL.
                 var ids = string.Join(",", keys.Select(_ => "?"));

@@ -64,7 +64,7 @@ namespace Galdetec.App.ViewModels
             }
             set
             {
-                if (object.Equals((object)_addExpensesCommand, (object)value))
+                if (object.Equals(_addExpensesCommand, value))
                     return;
                 _addExpensesCommand = value;
                 OnPropertyChanged("AddExpensesCommand");
@@ -79,7 +79,7 @@ namespace Galdetec.App.ViewModels
             }
             set
             {
-                if (object.Equals((object)_saveCommand, (object)value))
+                if (object.Equals(_saveCommand, value))
                     return;
                 _saveCommand = value;
                 OnPropertyChanged("SaveCommand");
@@ -94,7 +94,7 @@ namespace Galdetec.App.ViewModels
             }
             set
             {
-                if (object.Equals((object)_reportData, (object)value))
+                if (object.Equals(_reportData, value))
                     return;
                 _reportData = value;
                 OnPropertyChanged("ReportData");
@@ -124,7 +124,7 @@ namespace Galdetec.App.ViewModels
             }
             set
             {
-                if (object.Equals((object)MenuItemSummarizedExpenses, (object)value))
+                if (object.Equals(MenuItemSummarizedExpenses, value))
                     return;
                 _menuItemSummarizedExpenses = value;
                 // ExpensesResume is computed from this collection, so it is notified whenever the

@@ -46,14 +46,14 @@ namespace Galdetec.App.Droid.Helpers
                         }
                     }
 
-                    var title = (string)intent.Extras.GetString("Title");
+                    var title = intent.Extras.GetString("Title");
                     if (title != null)
                     {
                         notification.Title = title;
                         validData++;
                     }
 
-                    var message = (string)intent.Extras.GetString("Message");
+                    var message = intent.Extras.GetString("Message");
                     if (message != null)
                     {
                         notification.Message = message;
@@ -70,20 +70,20 @@ namespace Galdetec.App.Droid.Helpers
                         }
                     }
 
-                    var action = (string)intent.Extras.GetString("Action");
+                    var action = intent.Extras.GetString("Action");
                     if (action != null)
                     {
                         notification.Action = action;
                     }
 
-                    var header = (string)intent.Extras.GetString("Header");
+                    var header = intent.Extras.GetString("Header");
 
                     if (header != null)
                     {
                         notification.Header = header;
                     }
 
-                    var parameters = (string)intent.Extras.GetString("Parameters");
+                    var parameters = intent.Extras.GetString("Parameters");
                     if (parameters != null)
                     {
                         notification.Parameters = parameters;
