@@ -16,7 +16,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Jobs 26 and 27: the employee requests an advance, and tracks the advances the approver decided.
+    /// The employee requests an advance, and tracks the advances the approver decided.
     /// </summary>
     public class AdvanceTests : IDisposable
     {

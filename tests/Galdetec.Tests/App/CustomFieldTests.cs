@@ -14,7 +14,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 16: the table, combined and web-service custom fields of a hotel expense, filled from
+    /// The table, combined and web-service custom fields of a hotel expense, filled from
     /// the expense page, stored with the expense and sent with it.
     /// </summary>
     public class CustomFieldTests : UploadTestsBase

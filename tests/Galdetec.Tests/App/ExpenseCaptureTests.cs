@@ -16,7 +16,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 8 on its own harness: a photo captured from the menu is uploaded and its expense synced.
+    /// A photo captured from the menu is uploaded and its expense synced.
     /// </summary>
     public class ExpenseCaptureTests : UploadTestsBase
     {
@@ -153,7 +153,7 @@ namespace Galdetec.Tests.App
     }
 
     /// <summary>
-    /// Job 9 on its own harness: a picked PDF, a PDF shared from another app, a PDF too big.
+    /// A picked PDF, a PDF shared from another app, a PDF too big.
     /// </summary>
     public class FileUploadTests : UploadTestsBase
     {

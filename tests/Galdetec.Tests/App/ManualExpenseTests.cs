@@ -16,7 +16,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 11 on its own harness: a manual expense created, edited, its image shown and deleted.
+    /// A manual expense created, edited, its image shown and deleted.
     /// </summary>
     public class ManualExpenseTests : UploadTestsBase
     {
@@ -92,7 +92,7 @@ namespace Galdetec.Tests.App
     }
 
     /// <summary>
-    /// Job 14: a custom VAT breakdown entered on a new expense, stored with it and sent.
+    /// A custom VAT breakdown entered on a new expense, stored with it and sent.
     /// </summary>
     public class CustomVatTests : UploadTestsBase, IDisposable
     {
@@ -159,7 +159,7 @@ namespace Galdetec.Tests.App
         }
     }
     /// <summary>
-    /// Job 10: the expense list filtered by payment type and reset, refreshed online and offline.
+    /// The expense list filtered by payment type and reset, refreshed online and offline.
     /// </summary>
     public class ExpenseListTests : UploadTestsBase
     {
@@ -235,7 +235,7 @@ namespace Galdetec.Tests.App
         }
     }
     /// <summary>
-    /// Job 15: a picture attached to a new expense, uploaded after the expense's sync, shown and removed.
+    /// A picture attached to a new expense, uploaded after the expense's sync, shown and removed.
     /// </summary>
     public class AttachmentTests : UploadTestsBase
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 17: the seeded card transaction card-0001 is opened from its push, then reconciled.
+    /// The seeded card transaction card-0001 is opened from its push, then reconciled.
     /// </summary>
     public abstract class ReconciliationTestsBase : IDisposable
     {

@@ -13,7 +13,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Reports (jobs 18 and 20): the fast report from the menu, the removal of the expenses outside
+    /// Reports: the fast report from the menu, the removal of the expenses outside
     /// a report's period and the reports whose periods overlap.
     /// </summary>
     public class ReportPeriodTests : ReportAppTests

@@ -21,7 +21,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Reports (jobs 18 to 23): create, list and delete, add and remove expenses, edit, send for
+    /// Reports: create, list and delete, add and remove expenses, edit, send for
     /// approval and recover, through the view models the pages bind.
     /// </summary>
     public class ReportTests : ReportAppTests
@@ -73,7 +73,7 @@ namespace Galdetec.Tests.App
             await _app.WaitUntil(() => LocalReport(name)?.ExternalId == report.I("ExternalId"));
             Assert.Equal(ReportStateEnum.Open, _app.OnUi(() => LocalReport(name).State));
 
-            // Job 19, harmless mistake: the profile may not delete reports.
+            // Harmless mistake: the profile may not delete reports.
             var list = await OpenReportList(name);
             var item = _app.OnUi(() => list.MenuItemReportsData.First(r => r.Report.Name == name));
             Execute(item.DeleteReportCommand, item);
@@ -83,7 +83,7 @@ namespace Galdetec.Tests.App
 
     }
 
-    /// <summary>Job 22: send a report for approval.</summary>
+    /// <summary>Send a report for approval.</summary>
     public class SendReportForApprovalTests : ReportAppTests
     {
         [Fact]
@@ -126,7 +126,7 @@ namespace Galdetec.Tests.App
         }
     }
 
-    /// <summary>Job 22 when the server refuses the request.</summary>
+    /// <summary>Sending for approval when the server refuses the request.</summary>
     public class RefusedApprovalRequestTests : ReportAppTests
     {
         [Fact]
@@ -149,7 +149,7 @@ namespace Galdetec.Tests.App
         }
     }
 
-    /// <summary>Job 19: delete a report from "My reports".</summary>
+    /// <summary>Delete a report from "My reports".</summary>
     public class DeleteReportTests : ReportAppTests
     {
         [Fact]
@@ -172,7 +172,7 @@ namespace Galdetec.Tests.App
         }
     }
 
-    /// <summary>Job 20: add expenses to a report and remove them.</summary>
+    /// <summary>Add expenses to a report and remove them.</summary>
     public class ReportExpensesTests : ReportAppTests
     {
         [Fact]
@@ -202,7 +202,7 @@ namespace Galdetec.Tests.App
         }
     }
 
-    /// <summary>Job 21: edit the report header and see the detail; with jobs 20 and 21's harmless mistake.</summary>
+    /// <summary>Edit the report header and see the detail, with the harmless mistakes of adding expenses and editing.</summary>
     public class EditReportTests : ReportAppTests
     {
         [Fact]
@@ -250,7 +250,7 @@ namespace Galdetec.Tests.App
         }
     }
 
-    /// <summary>Job 23: recover a sent report, and undo its changes (job 21).</summary>
+    /// <summary>Recover a sent report, and undo its changes.</summary>
     public class RecoverReportTests : ReportAppTests
     {
         [Fact]

@@ -19,7 +19,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 24: the approver's reports to review, fetched in newer/older batches by UpdatedAt. The employee's report is put in the stand-in
+    /// The approver's reports to review, fetched in newer/older batches by UpdatedAt. The employee's report is put in the stand-in
     /// server's state as sent for approval (State 2, first step), as PUT Api/Report/Approve by its
     /// owner leaves it.
     /// </summary>
@@ -156,7 +156,7 @@ namespace Galdetec.Tests.App
     }
 
     /// <summary>
-    /// Job 25: the employee's approved reports, fetched ten a page until the server returns none.
+    /// The employee's approved reports, fetched ten a page until the server returns none.
     /// </summary>
     public class ApprovedReportsTests : IDisposable
     {

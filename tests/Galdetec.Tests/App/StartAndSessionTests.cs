@@ -28,7 +28,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Jobs 1, 2, 6 and 7: what the app shows when it starts, and the pages that take over the screen.
+    /// What the app shows when it starts, and the pages that take over the screen.
     /// </summary>
     public class StartTests : IDisposable
     {
@@ -156,7 +156,7 @@ namespace Galdetec.Tests.App
     }
 
     /// <summary>
-    /// Jobs 3, 4, 5 and 33 and the stand-in server's calls through 001 as the app registers them:
+    /// The stand-in server's calls through the app's HTTP services as the app registers them:
     /// sign-in, first synchronization, licence, log out, token renewal.
     /// </summary>
     public class SessionTests : IDisposable

@@ -10,7 +10,7 @@ using Xunit;
 namespace Galdetec.Tests.App
 {
     /// <summary>
-    /// Job 36, the upload queue: a failed upload is retried at once, three times at most.
+    /// The upload queue: a failed upload is retried at once, three times at most.
     /// </summary>
     public class UploadQueueTests : UploadTestsBase
     {
