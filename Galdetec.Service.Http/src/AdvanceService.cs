@@ -63,10 +63,7 @@ namespace Galdetec.Service.Http
 
             var apiPostResponse = await PostAsync<PostAdvanceResponse>(url, serializeData);
 
-            // PostAsync returns null after a forced logout. That case is reported as a failed result.
-            if (apiPostResponse == null)
-                return new ApiResult<T>() { Succeeded = false };
-
+            // PostAsync reports a forced logout as a failed result.
             var apiResultData = new ApiResult<T>()
             {
                 Succeeded = apiPostResponse.Succeeded,
@@ -87,9 +84,6 @@ namespace Galdetec.Service.Http
 
             // StatusCode is not copied here, unlike in PostAdvance. Callers of PutAdvance see the
             // default value.
-            if (apiPostResponse == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             var apiResultData = new ApiResult<T>()
             {
                 Succeeded = apiPostResponse.Succeeded,

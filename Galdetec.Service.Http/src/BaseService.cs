@@ -79,9 +79,8 @@ namespace Galdetec.Service.Http
                 catch (UnauthorizedAccessException)
                 {
                     ForceLogout();
-                    // The non-generic and generic ApiResult variants return null here, not an
-                    // ApiResult with Succeeded false.
-                    return null;
+                    // The ApiResult variants report a forced logout as a failed result.
+                    return new ApiResult<T> { Succeeded = false };
                 }
             }
         }
@@ -107,7 +106,7 @@ namespace Galdetec.Service.Http
                 catch (UnauthorizedAccessException)
                 {
                     ForceLogout();
-                    return null;
+                    return new ApiResult { Succeeded = false };
                 }
             }
         }
@@ -133,7 +132,7 @@ namespace Galdetec.Service.Http
                 catch (UnauthorizedAccessException)
                 {
                     ForceLogout();
-                    return null;
+                    return new ApiResult<T> { Succeeded = false };
                 }
             }
         }
@@ -159,7 +158,7 @@ namespace Galdetec.Service.Http
                 catch (UnauthorizedAccessException)
                 {
                     ForceLogout();
-                    return null;
+                    return new ApiResult { Succeeded = false };
                 }
             }
         }
@@ -184,7 +183,7 @@ namespace Galdetec.Service.Http
                 catch (UnauthorizedAccessException)
                 {
                     ForceLogout();
-                    return null;
+                    return new ApiResult { Succeeded = false };
                 }
             }
         }

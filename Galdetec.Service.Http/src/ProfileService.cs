@@ -69,7 +69,7 @@ namespace Galdetec.Service.Http
             // The value travels in the query string, so the request body is left empty.
             var result = await PutAsync(apiAddress, "");
 
-            return result != null && result.Succeeded;
+            return result.Succeeded;
         }
 
         public async Task<bool> PutDefaultPaymentMethod(int defaultPaymentMethod)
@@ -80,7 +80,7 @@ namespace Galdetec.Service.Http
 
             var result = await PutAsync(apiAddress, "");
 
-            return result != null && result.Succeeded;
+            return result.Succeeded;
         }
 
         public async Task<bool> PutEULAAccepted(bool eulaaAccepted)

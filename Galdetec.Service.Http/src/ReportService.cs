@@ -69,9 +69,6 @@ namespace Galdetec.Service.Http
             var reports=
                 await PostAsync<IEnumerable<ReportToReviewApiModel>>(url, json);
 
-            if (reports == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 Succeeded = reports.Succeeded,
@@ -134,9 +131,6 @@ namespace Galdetec.Service.Http
 
             var result = await PostAsync<BaseApiResponseApiModel<bool>>(url, json);
 
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -156,9 +150,6 @@ namespace Galdetec.Service.Http
 
             var result =
                 await PostAsync<PostReportReponseApiModel>(url, json);
-
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
 
             return new ApiResult<T>
             {
@@ -180,9 +171,6 @@ namespace Galdetec.Service.Http
 
             // Unlike PostReport, this result carries no StatusCode; callers see the property's
             // default.
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -201,9 +189,6 @@ namespace Galdetec.Service.Http
                 await PutAsync<PostReportReponseApiModel>(url, json);
 
             // StatusCode is not copied here either.
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -222,9 +207,6 @@ namespace Galdetec.Service.Http
                 await PutAsync<PostReportReponseApiModel>(url, json);
 
             // StatusCode is not copied here either.
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 Succeeded = result.Succeeded,
@@ -244,9 +226,6 @@ namespace Galdetec.Service.Http
             var result =
                 await PutAsync<BaseApiResponseApiModel>(url, json);
 
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
-
             return new ApiResult<T>
             {
                 StatusCode = result.StatusCode,
@@ -262,9 +241,8 @@ namespace Galdetec.Service.Http
 
             var json = JsonConvert.SerializeObject(_mapper.Map<PutSendReport, PutSendReportApiModel>(reportRejected));
 
-            // Returns the untyped result directly, so no mapping step applies; a forced logout's
-            // null result is reported as a failed one.
-            return await PutAsync(url, json) ?? new ApiResult { Succeeded = false };
+            // Returns the untyped result directly, so no mapping step applies.
+            return await PutAsync(url, json);
         }
 
         public async Task<ApiResult<T>> PutRecoverReport<T>(PutSendReport request)
@@ -275,9 +253,6 @@ namespace Galdetec.Service.Http
 
             var result =
                 await PutAsync<BaseApiResponseApiModel>(url, json);
-
-            if (result == null)
-                return new ApiResult<T>() { Succeeded = false };
 
             return new ApiResult<T>
             {
