@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 namespace Galdetec.App.Core.Helpers
 {
     /// <summary>
-    /// Reads values from the payload of a JWT access token without checking its signature.
+    /// Reads values from the payload of a JWT without checking its signature.
     /// </summary>
     public static class JwtDecodification
     {
@@ -14,10 +14,22 @@ namespace Galdetec.App.Core.Helpers
         /// </summary>
         public static DateTime GetTokenExpirationTime(string token)
         {
+            return DateTimeOffset.FromUnixTimeSeconds(GetClaims(token).Value<long>("exp")).UtcDateTime;
+        }
+
+        /// <summary>
+        /// The token's "nonce" claim, or null when it has none.
+        /// </summary>
+        public static string GetTokenNonce(string token)
+        {
+            return GetClaims(token).Value<string>("nonce");
+        }
+
+        private static JObject GetClaims(string token)
+        {
             var payload = token.Split('.')[1].Replace('-', '+').Replace('_', '/');
             payload = payload.PadRight(payload.Length + (4 - payload.Length % 4) % 4, '=');
-            var claims = JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(payload)));
-            return DateTimeOffset.FromUnixTimeSeconds(claims.Value<long>("exp")).UtcDateTime;
+            return JObject.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(payload)));
         }
     }
 }

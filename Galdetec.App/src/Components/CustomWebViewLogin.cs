@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Autofac;
+using Galdetec.App.Core.Helpers;
 using Galdetec.App.Core.Infrastructure.Ioc;
 using Galdetec.App.Helpers;
 using Galdetec.App.Interfaces;
@@ -24,6 +25,7 @@ namespace Galdetec.App.Components
         private IAppConfig _appConfig;
         private AuthorizeResponse _authResponse;
         private string _currentCSRFToken;
+        private string _currentNonce;
         private bool _isLoginPage;
 
         public ShouldTrustCertificate ShouldTrustUnknownCertificate
@@ -81,9 +83,9 @@ namespace Galdetec.App.Components
             {
                 IsVisible = false;
                 _authResponse = new AuthorizeResponse(url);
-                // A response whose state differs from the last one issued is dropped silently; the
-                // view stays hidden and nothing is sent.
-                if (_authResponse.Values["state"] != _currentCSRFToken)
+                // A response whose state, or whose ID token's nonce, differs from the last one
+                // issued is dropped silently; the view stays hidden and nothing is sent.
+                if (_authResponse.Values["state"] != _currentCSRFToken || JwtDecodification.GetTokenNonce(_authResponse.Values["id_token"]) != _currentNonce)
                 {
                     return;
                 }
@@ -120,13 +122,15 @@ namespace Galdetec.App.Components
 
         public Dictionary<string, string> GetParameters()
         {
+            // The nonce is kept so the ID token of the response can be matched to this request.
+            _currentNonce = Guid.NewGuid().ToString("N");
             var parameters = new Dictionary<string, string>
             {
                 { "client_id", "YOUR_CLIENT_ID" },
                 { "response_type", "code id_token" },
                 { "scope", "openid profile offline_access mobile_api" },
                 { "redirect_uri", "intent://app.galdetec.com/redirect" },
-                { "nonce", Guid.NewGuid().ToString("N") }
+                { "nonce", _currentNonce }
             };
 
             // Any configured method other than empty or "galdetec" is sent as an idp hint in
