@@ -88,7 +88,7 @@ namespace Galdetec.App.Core.Infrastructure {
                 // exception is dropped and default(T) is returned.
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                 }
             }
             return data;
@@ -129,7 +129,7 @@ namespace Galdetec.App.Core.Infrastructure {
 
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                     result.Exception = policyResult.FinalException;
                 }
 
@@ -177,7 +177,7 @@ namespace Galdetec.App.Core.Infrastructure {
 
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                     apiResult.Exception = policyResult.FinalException;
                 }
 
@@ -221,7 +221,7 @@ namespace Galdetec.App.Core.Infrastructure {
 
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                     result.Exception = policyResult.FinalException;
                 }
 
@@ -262,7 +262,7 @@ namespace Galdetec.App.Core.Infrastructure {
 
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                     apiResult.Exception = policyResult.FinalException;
                 }
 
@@ -291,7 +291,7 @@ namespace Galdetec.App.Core.Infrastructure {
 
                 if (policyResult.FinalException != null)
                 {
-                    CheckCertificatePinningError(policyResult.FinalException.HResult);
+                    CheckCertificatePinningError(policyResult.FinalException);
                     result.Exception = policyResult.FinalException;
                 }
             }
@@ -299,9 +299,12 @@ namespace Galdetec.App.Core.Infrastructure {
             return result;
         }
 
-        private void CheckCertificatePinningError(int hResult)
+        /// <summary>
+        /// A timeout is a TaskCanceledException with the same HResult; it stays a plain failure.
+        /// </summary>
+        private void CheckCertificatePinningError(Exception exception)
         {
-            if (hResult == HRESULT_CERTIFICATE_PINNING_ERROR)
+            if (exception.HResult == HRESULT_CERTIFICATE_PINNING_ERROR && !(exception is TaskCanceledException))
             {
                 throw new UnauthorizedAccessException();
             }
