@@ -246,14 +246,14 @@ namespace Galdetec.App.Core.ViewModels
 
         /// <summary>
         /// Runs the action only when not already busy. IsBusy is cleared in finally, even when the
-        /// action throws.
+        /// action throws; a skipped call leaves it as it was.
         /// </summary>
         protected async Task FromBusyContext(Func<Task> action)
         {
+            if (IsBusy)
+                return;
             try
             {
-                if (IsBusy)
-                    return;
                 IsBusy = true;
                 await action();
             }
