@@ -9,12 +9,19 @@ namespace Galdetec.App.Components
     public partial class ExtendedButton
     {
         /// <summary>
-        /// Bindable backing stores for the button. Values are copied into the child views only in
-        /// OnParentSet, so later changes do not reach the layout.
+        /// Bindable backing stores for the button. Values are copied into the child views in
+        /// OnParentSet; Text and Icon also reach them whenever they change later.
         /// </summary>
-        public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(ExtendedButton), null);
+        public static readonly BindableProperty TextProperty = BindableProperty.Create("Text", typeof(string), typeof(ExtendedButton), null,
+            propertyChanged: (bindable, oldValue, newValue) => ((ExtendedButton)bindable).btnText.Text = (string)newValue);
         public static readonly BindableProperty TextColorProperty = BindableProperty.Create("TextColor", typeof(Xamarin.Forms.Color), typeof(ExtendedButton), Xamarin.Forms.Color.White);
-        public static readonly BindableProperty IconProperty = BindableProperty.Create("Icon", typeof(ImageSource), typeof(ExtendedButton), null);
+        public static readonly BindableProperty IconProperty = BindableProperty.Create("Icon", typeof(ImageSource), typeof(ExtendedButton), null,
+            propertyChanged: (bindable, oldValue, newValue) =>
+            {
+                var button = (ExtendedButton)bindable;
+                button.btnIconL.Source = (ImageSource)newValue;
+                button.btnIconR.Source = (ImageSource)newValue;
+            });
         /// <summary>
         /// The declaring type given here is ExtendedDatePicker, not ExtendedButton, so the property
         /// is registered under that type.
@@ -169,8 +176,9 @@ namespace Galdetec.App.Components
         }
 
         /// <summary>
-        /// Applies every bindable value to the template once the button joins a parent. A value set
-        /// or bound after that point is not shown until the parent changes again.
+        /// Applies every bindable value to the template once the button joins a parent. Of the
+        /// values set or bound after that point, only Text and Icon are shown before the parent
+        /// changes again.
         /// </summary>
         protected override void OnParentSet()
         {
