@@ -4,8 +4,8 @@ namespace Galdetec.App.Components
 {
 	public class Toggle : StackLayout
 	{
-		private static readonly ImageSource _imageOn;
-		private static readonly ImageSource _imageOff;
+		private static readonly ImageSource _imageOn = ImageSource.FromFile("toggle_on");
+		private static readonly ImageSource _imageOff = ImageSource.FromFile("toggle_off");
 
 		private Image _imageView;
 		private Image _image

@@ -130,6 +130,9 @@ namespace Galdetec.Tests.App
             var vat = _app.OnUi(() => (CustomVatViewModel)vatPage.BindingContext);
             await _app.WaitUntil(() => _app.OnUi(() => vat.AvailableCustomVatRates?.Count == 5));
             CustomVatRateView Rate(string name) => vat.AvailableCustomVatRates.Single(r => r.RateName == name);
+            // The deductible switch shows the picture of its state.
+            Assert.Equal(_app.OnUi(() => vat.DeductibleRate) ? "toggle_on" : "toggle_off",
+                _app.OnUi(() => ((FileImageSource)((Image)StartTests.Descendants(vatPage).OfType<Galdetec.App.Components.Toggle>().Single().Children.Single()).Source).File));
 
             // Harmless mistake: an amount on the 0 % rate.
             _app.OnUi(() => { Rate("IVA exento").TaxAmountStr = "1.00"; vat.AddVatRatesCommand.Execute(null); return true; });
