@@ -1,12 +1,17 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Threading.Tasks;
 using Galdetec.App.Data.Repositories.Interfaces;
+using Galdetec.App.DTO;
 using Galdetec.App.Pages;
 using Galdetec.App.ViewModels;
 using Galdetec.App.ViewModels.DynamicFields;
+using Galdetec.App.ViewModels.NavigationParameters;
 using Galdetec.StandIn;
 using Microsoft.Extensions.DependencyInjection;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xunit;
@@ -65,6 +70,8 @@ namespace Galdetec.Tests.App
             var page = await _app.WaitForPage<CombinedRowsDynamicFieldPage>();
             var rows = _app.OnUi(() => (CombinedRowsDynamicFieldViewModel)page.BindingContext);
             await _app.WaitUntil(() => rows.CombinedDFRecordRow.Count == 1);
+            var heard = new List<string>();
+            ((INotifyPropertyChanged)combined).PropertyChanged += (sender, e) => heard.Add(e.PropertyName);
             _app.OnUi(() =>
             {
                 ((TextDynamicFieldViewModel)rows.CombinedDFRecordRow[0].DynamicFieldViewModel.Single()).Value = "Cena de equipo";
@@ -73,10 +80,51 @@ namespace Galdetec.Tests.App
             });
             await _app.WaitForPage<ExpensePage>();
             Assert.Equal(1, _app.OnUi(() => combined.RecordsCount));
+            // The page, listening as bindings do, hears the new records text.
+            Assert.Contains(nameof(CombinedDynamicFieldViewModel.RecordsText), heard);
 
             var sent = (JObject)JArray.Parse((await SaveAndSend(vm, "Hotel desglosado", 9)).S("value")).Single();
             Assert.Equal(("Cena de equipo", 1, 1), (sent.S("Value"), sent.I("DynamicFieldSourceId"), sent.I("ArrayElementNumber")));
             Assert.Equal("Cena de equipo", await Reopened<CombinedDynamicFieldViewModel, string>("Hotel desglosado", f => f.CombinedDFRowsValues.Single().Value));
+        }
+
+        [Fact]
+        public async Task CombinedValuesCountStartedRecordsAndAreWrittenAsStrictJson()
+        {
+            // Three rows a record for the time of this test: the seed's one and two more.
+            var records = (JArray)((JArray)AppHarness.Server.Services.GetRequiredService<Store>().Seed["Masters"]["DynamicField"]).Single(f => (int)f["id"] == 9)["records"];
+            var added = new[] { JObject.Parse("{ Id: 4, Name: 'Noches', IsRequired: false, DynamicFieldSourceId: 1, Type: 1 }"), JObject.Parse("{ Id: 5, Name: 'Notas', IsRequired: false, DynamicFieldSourceId: 1, Type: 1 }") };
+            records.Add(added[0]);
+            records.Add(added[1]);
+            try
+            {
+                await _app.SignInAndSynchronize("employee@galdetec.test", "employee");
+            }
+            finally
+            {
+                added[0].Remove();
+                added[1].Remove();
+            }
+            var profileId = _app.OnUi(() => _app.Resolve<Galdetec.App.Managers.Interfaces.IProfileManager>().GetActiveProfile().IdMaster);
+            var desglose = _app.OnUi(() => _app.Resolve<Galdetec.App.Managers.Interfaces.IDynamicFieldManager>().GetDynamicField(profileId, 9));
+            CombinedDynamicFieldViewModel Stored(DynamicField definition, params DynamicFieldTypeEnum[] types) => _app.OnUi(() =>
+                (CombinedDynamicFieldViewModel)_app.Resolve<IDynamicFieldViewModelFactory>().GetViewModel(definition, new DynamicFieldValue
+                {
+                    DynamicFieldId = definition.Id,
+                    Value = JsonConvert.SerializeObject(types.Select(t => new CombinedRecordValue { DynamicFieldSourceType = t, DynamicFieldSourceId = 1, Value = "Cena" }))
+                }, false, true));
+            var text = DynamicFieldTypeEnum.TextBoxText;
+
+            // A started record counts as one.
+            Assert.Equal(1, Stored(desglose, text).RecordsCount);
+            Assert.Equal(3, Stored(desglose, text, text, text, text, text, text, text).RecordsCount);
+            // A value of unset type is left out, and no comma is left behind it.
+            var written = _app.OnUi(() => Stored(desglose, text, DynamicFieldTypeEnum.Default).GetDynamicFieldValue().Value);
+            Assert.Equal(1, System.Text.Json.JsonDocument.Parse(written).RootElement.GetArrayLength());
+            // A combined field with no rows keeps its values in the first record.
+            var noRows = new DynamicField { Id = 12, Name = "Desglose sin filas", Type = DynamicFieldTypeEnum.Combined };
+            written = _app.OnUi(() => Stored(noRows, text).GetDynamicFieldValue().Value);
+            Assert.Equal(1, ((JObject)JArray.Parse(written).Single()).I("ArrayElementNumber"));
         }
 
         [Fact]

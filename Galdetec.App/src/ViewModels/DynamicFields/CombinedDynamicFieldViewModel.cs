@@ -118,6 +118,9 @@ namespace Galdetec.App.ViewModels.DynamicFields
 											 bool isEditable)
 		   : base(dynamicField, dynamicFieldValue, true, true)
 		{
+			// Bindings listen to this class's PropertyChanged, so the base class's notifications
+			// are passed on to it.
+			base.PropertyChanged += (sender, e) => PropertyChanged?.Invoke(this, e);
 			_navigation = navigation;
 			_dynamicFieldRecordManager = dynamicFieldRecordManager;
 			_profileManager = profileManager;
@@ -221,19 +224,19 @@ namespace Galdetec.App.ViewModels.DynamicFields
                     
                     numberOfElements++;
 
-                    // The comma check compares to the full count including skipped values, so a
-                    // skipped last value leaves a trailing comma.
-                    if (numberOfElements != recordValues.Count)
+                    // The comma goes before every written value but the first, so skipped values
+                    // leave no trailing comma.
+                    if (numberOfElements != 1)
                     {
-                        values.Append($"{obj},");
+                        values.Append($",{obj}");
                     }
                     else
                     {
                         values.Append($"{obj}");
                     }
 
-                    // Zero rows with a typed value makes this a division by zero.
-                    if ((numberOfElements % CombinedDFRows.Count) == 0)
+                    // With no rows every value stays in the first record.
+                    if (CombinedDFRows.Count > 0 && (numberOfElements % CombinedDFRows.Count) == 0)
                     {
                         arrayIdentifier++;
                     }
@@ -263,9 +266,9 @@ namespace Galdetec.App.ViewModels.DynamicFields
 		}
 
 		/// <summary>
-		/// Number of records, from rows per record and stored values. Examples: 3 rows, 6 values
-		/// gives 2; 3 rows, 3 values gives 1; 3 rows, 2 values gives 3 % 2 = 1; 3 rows, 7 values
-		/// gives 7 % 3 = 1.
+		/// Number of records, from rows per record and stored values, a started record counting as
+		/// one. Examples: 3 rows, 6 values gives 2; 3 rows, 3 values gives 1; 3 rows, 1 value
+		/// gives 1; 3 rows, 7 values gives 3.
 		/// </summary>
 		public void GetNumberOfRecords()
 		{
@@ -278,14 +281,14 @@ namespace Galdetec.App.ViewModels.DynamicFields
 				}
 				else if (CombinedDFRows.Count > CombinedDFRowsValues.Count)
 				{
-					recordsNumber = CombinedDFRows.Count % CombinedDFRowsValues.Count;
+					recordsNumber = 1;
 				}
 				else if (CombinedDFRowsValues.Count > CombinedDFRows.Count)
 				{
-					recordsNumber = CombinedDFRowsValues.Count % CombinedDFRows.Count;
-					if (recordsNumber == 0)
+					recordsNumber = CombinedDFRowsValues.Count / CombinedDFRows.Count;
+					if (CombinedDFRowsValues.Count % CombinedDFRows.Count != 0)
 					{
-						recordsNumber = CombinedDFRowsValues.Count / CombinedDFRows.Count;
+						recordsNumber++;
 					}
 				}
 			}
