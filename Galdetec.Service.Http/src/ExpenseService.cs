@@ -155,14 +155,12 @@ namespace Galdetec.Service.Http
         }
 
         /// <summary>
-        /// Returns true whenever DeleteAsync completes without throwing; a failure shows up only as
-        /// an exception.
+        /// Returns whether the server accepted the delete.
         /// </summary>
         public async Task<bool> DeleteExpense(string externalId)
         {
             var address = "Api/Expense";
-            await DeleteAsync($"{address}/{externalId}");
-            return true;
+            return (await DeleteAsync($"{address}/{externalId}")).Succeeded;
         }
 
         /// <summary>

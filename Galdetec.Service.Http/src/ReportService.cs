@@ -272,16 +272,13 @@ namespace Galdetec.Service.Http
         }
 
         /// <summary>
-        /// Always returns true once DeleteAsync completes without throwing; the result of the
-        /// delete call is not inspected.
+        /// Returns whether the server accepted the delete.
         /// </summary>
         public async Task<bool> DeleteReport(int id)
         {
             var url = $"Api/Report";
 
-            await DeleteAsync($"{url}/{id.ToString()}");
-
-            return true;
+            return (await DeleteAsync($"{url}/{id.ToString()}")).Succeeded;
         }
 
         /// <summary>

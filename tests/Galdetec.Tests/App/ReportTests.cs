@@ -170,6 +170,38 @@ namespace Galdetec.Tests.App
             await WaitForServer(() => ServerReport(id).B("IsRemoved"));
             Assert.Null(ServerExpense(expenseId).I("ReportId"));
         }
+
+        [Fact]
+        public async Task ADeleteTheServerRefusesIsKeptToBeSentAgain()
+        {
+            var name = NewName("Sent");
+            var id = AddServerReport(name);
+            await SignIn();
+            var list = await OpenReportList(name);
+            // Meanwhile the report was sent for approval from elsewhere; the server refuses its delete.
+            lock (Store.Gate)
+            {
+                ServerReport(id)["State"] = 2;
+            }
+            var synchronized = new TaskCompletionSource<bool>();
+            _app.Resolve<TinyMessenger.ITinyMessengerHub>().Subscribe<EntitySynchronizationFinished>(m =>
+            {
+                if (m.EntityType == typeof(Galdetec.App.Data.Entities.Report))
+                {
+                    synchronized.TrySetResult(true);
+                }
+            });
+
+            var item = _app.OnUi(() => list.MenuItemReportsData.First(r => r.Report.Name == name));
+            Execute(item.DeleteReportCommand, item);
+            await _app.TapDialog();
+            await synchronized.Task.WaitAsync(TimeSpan.FromSeconds(30));
+
+            Assert.False(ServerReport(id).B("IsRemoved"));
+            var kept = _app.OnUi(() => _app.Resolve<IReportRepository>().FirstOrDefault(r => r.Name == name));
+            Assert.True(kept.IsRemoved);
+            Assert.NotEqual(SynchronizationState.Synchronized, kept.SyncState);
+        }
     }
 
     /// <summary>Add expenses to a report and remove them.</summary>
